@@ -1,0 +1,24 @@
+namespace Garnovia {
+
+using System;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Holds just a pointer; no set contents are read or copied in managed code.
+/// </summary>
+public class SWIGTYPE_p_std__setT_std__string_t {
+  private HandleRef swigCPtr;
+
+  internal SWIGTYPE_p_std__setT_std__string_t(IntPtr cPtr, bool futureUse) {
+    swigCPtr = new HandleRef(this, cPtr);
+  }
+
+  protected SWIGTYPE_p_std__setT_std__string_t() {
+    swigCPtr = new HandleRef(null, IntPtr.Zero);
+  }
+
+  internal static HandleRef getCPtr(SWIGTYPE_p_std__setT_std__string_t obj) {
+    return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+  }
+}
+}

@@ -1,0 +1,24 @@
+namespace Garnovia {
+
+using System;
+using System.Runtime.InteropServices;
+
+public class SWIGTYPE_p_std__unordered_setT_std__string_t {
+  private HandleRef swigCPtr;
+
+  /// <summary>
+  /// The wrapper never frees cPtr, so the native object must outlive every use of this handle.
+  /// </summary>
+  internal SWIGTYPE_p_std__unordered_setT_std__string_t(IntPtr cPtr, bool futureUse) {
+    swigCPtr = new HandleRef(this, cPtr);
+  }
+
+  protected SWIGTYPE_p_std__unordered_setT_std__string_t() {
+    swigCPtr = new HandleRef(null, IntPtr.Zero);
+  }
+
+  internal static HandleRef getCPtr(SWIGTYPE_p_std__unordered_setT_std__string_t obj) {
+    return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+  }
+}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Page view models expose a title that the navigation bar can bind to.
+/// </summary>
+public interface IPageViewModel
+{
+    string NavTitle { get; set; }
+}

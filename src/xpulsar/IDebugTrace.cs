@@ -1,0 +1,9 @@
+namespace xpulsar
+{
+    public interface IDebugTrace
+    {
+        void TraceMark(string traceMessage);
+        void TraceBegin(string traceMessage);
+        void TraceEnd();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace xpulsar
+{
+    public interface IDialer
+    {
+        bool CanDialPhone { get; }
+
+        Task<DialerResult> DialPhone(string phoneNumber);
+    }
+}

@@ -1,0 +1,10 @@
+using xpulsar.Diagnostic;
+
+namespace xpulsar
+{
+    internal interface IFileGenerator
+    {
+        void OnFileGenerated(string filePath);
+
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using xpulsar.XAMLControls;
+using Pulsar = xpulsar.Util;
+
+namespace xpulsar.Models
+{
+    public delegate void SegmentedControlHandler(SObjectSegmentedControl control, EventArgs args);
+    public delegate void LinkEventHandler(Pulsar.SFLayoutFieldInfo info, string linkString, EventArgs e);
+}
+
+namespace xpulsar.Views.Controls
+{
+    /// <summary>
+    /// Size classes are in ascending order from xs to lg.
+    /// </summary>
+    public enum LayoutSize
+    {
+        xs,
+        sm,
+        md,
+        lg
+    }
+}

@@ -1,0 +1,8 @@
+namespace xpulsar.Views
+{
+    public interface IDisplayableItem
+    {
+        string Name { get; }
+        bool IsSelected { get; set; }
+    }
+}

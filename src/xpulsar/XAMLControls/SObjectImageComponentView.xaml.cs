@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static xpulsar.Models.IdentityManager;
+using Formatting = Newtonsoft.Json.Formatting;
+
+namespace xpulsar.XAMLControls
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class SObjectImageComponentView : ContentView
+	{
+		public SObjectImageComponentView ()
+		{
+			// Loads the XAML, which declares no child content for this view.
+			InitializeComponent ();
+		}
+	}
+}
