@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 /// Wraps one native configuration object; swigCPtr holds its address and swigCMemOwnBase says
 /// whether this wrapper must delete it.
 /// </summary>
-public class NativeConfigurationSubsystem : landeto.IConfigurationSubsystem, IDisposable {
+public class NativeConfigurationSubsystem : xpulsar.IConfigurationSubsystem, IDisposable {
   /// <summary>
   /// HandleRef keeps this wrapper reachable for the length of each native call, so the finalizer
   /// cannot free the object mid-call.

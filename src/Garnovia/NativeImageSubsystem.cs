@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Wraps one native image-subsystem object through a handle. Every call forwards to the native
 /// side, then rethrows any error the native code queued during that call.
 /// </summary>
-public class NativeImageSubsystem : landeto.IImageSubsystem, global::System.IDisposable {
+public class NativeImageSubsystem : xpulsar.IImageSubsystem, global::System.IDisposable {
   private global::System.Runtime.InteropServices.HandleRef swigCPtr;
   /// <summary>
   /// True only while this wrapper must delete the native object. It is cleared before the delete,

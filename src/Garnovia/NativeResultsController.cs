@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Wraps a native results controller that holds the query clauses and serves rows in windows. Each
 /// call rethrows any error the native side queued during that call.
 /// </summary>
-public class NativeResultsController : landeto.IResultsController, global::System.IDisposable {
+public class NativeResultsController : xpulsar.IResultsController, global::System.IDisposable {
   private global::System.Runtime.InteropServices.HandleRef swigCPtr;
   private bool _dispose_lock = true;
 

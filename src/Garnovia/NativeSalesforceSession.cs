@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 /// this wrapper's handle, then rethrows any exception parked during the native call. Whether the
 /// native object is deleted here depends on swigCMemOwnBase, and Dispose deletes it at most once.
 /// </summary>
-public class NativeSalesforceSession : landeto.ISalesforceSession, IDisposable {
+public class NativeSalesforceSession : xpulsar.ISalesforceSession, IDisposable {
   /// <summary>
   /// HandleRef ties the native pointer to this wrapper. The wrapper stays reachable for the length
   /// of each platform call that receives the handle, so the finalizer cannot delete the native

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 /// throws it here, so failures arrive as exceptions as well as through status codes. Only Dispose
 /// takes a lock, so this class does nothing to serialize calls made from different threads.
 /// </summary>
-public class NativeSalesforceSubsystem : landeto.ISalesforceSubsystem, IDisposable {
+public class NativeSalesforceSubsystem : xpulsar.ISalesforceSubsystem, IDisposable {
   /// <summary>
   /// HandleRef keeps this wrapper reachable for the length of each native call that receives it.
   /// That stops collection, and so the finalizer, from freeing the native object partway through a

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using xpulsar.Models;
 using xpulsar.Util;
-using xpulsar.SFLayout;
+using static xpulsar.SFLayout;
 
 namespace PulsarFlow
 {

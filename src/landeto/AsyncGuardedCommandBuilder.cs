@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Builds a command that runs one async action at a time while progress notification is on. It

@@ -1,12 +1,10 @@
 using System;
-using LightningUtility;
 using Xamarin.Forms;
-using static landeto.Globals;
-using static landeto.Util;
+using xpulsar.Util;
 
 /* SF ADDITIONAL CONTROLS - CHECKBOX. */
 
-namespace landeto
+namespace xpulsar
 {
     public delegate void CheckboxToggleHandler(object sender, EventArgs args);
     /// <summary>

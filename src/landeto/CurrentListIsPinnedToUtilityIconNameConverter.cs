@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Converts whether the current list is pinned to the utility icon name.

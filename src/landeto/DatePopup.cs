@@ -3,9 +3,9 @@ using System.Threading.Tasks;
 
 using Xamarin.Forms;
 
-using landeto.Util;
+using xpulsar.Util;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Edits one record field whose type is "date", "datetime" or "time". Any other type shows no
@@ -199,9 +199,9 @@ namespace landeto
                 this,
                 _fieldLabel,
                 _cancelAction,
-                new LabelTextFamily(landeto.Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular),
+                new LabelTextFamily(xpulsar.Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular),
                 selectAction,
-                new LabelTextFamily(landeto.Resources.AppResources.Select, Setting.Instance.FontFamilyRegular),
+                new LabelTextFamily(xpulsar.Resources.AppResources.Select, Setting.Instance.FontFamilyRegular),
                 true);
         }
     }

@@ -2,7 +2,7 @@ using System;
 
 using Xamarin.Forms;
 
-namespace landeto
+namespace xpulsar
 {
 	public static class DeviceDialer
 	{

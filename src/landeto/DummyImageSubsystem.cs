@@ -1,6 +1,6 @@
 using Garnovia;
 
-namespace landeto
+namespace xpulsar
 {
     public class DummyImageSubsystem : IImageSubsystem
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Carries the text for an error popup and the action to run when OK is pressed. All values are

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using System.Reflection;
 using System.Windows.Input;
 
-namespace landeto
+namespace xpulsar
 {
     public class ExtendedCommand : Command
     {

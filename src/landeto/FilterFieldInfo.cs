@@ -1,4 +1,4 @@
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Every field starts null and nothing here checks or fills them.

@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-namespace landeto
+namespace xpulsar
 {
     class ImageCircle: Image
     {

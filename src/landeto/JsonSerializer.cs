@@ -3,7 +3,7 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// JSON serializer

@@ -2,11 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using landeto.CustomRenderedControls;
-using landeto.Util;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Util;
 
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Full-screen overlay that dims the page and shows a spinner, a two-line status label and an

@@ -2,7 +2,7 @@ using System;
 using Xamarin.Forms;
 
 /* LUListView is an overriding of Xamarin.Forms.ListView to allow for hooking a Change Collection Handler according to SF Mobile's needs..*/
-namespace landeto
+namespace xpulsar
 {
     public class LUListView : ListView
     {

@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;
-using landeto.Util;
+using xpulsar.Util;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Lightly shaded backdrop placed behind popups. A tap on it runs tapAction unless the popup is

@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
-using landeto.Util;
+using xpulsar.Util;
 
-namespace landeto
+namespace xpulsar
 {
     public class SuggestionSelectedEventArgs : EventArgs
     {

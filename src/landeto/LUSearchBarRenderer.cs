@@ -3,7 +3,7 @@ using Android.Content;
 using Android.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using landeto.Droid;
+using xpulsar.Droid;
 using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Database;
 using Android.Graphics.Drawables.Shapes;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Restyles the platform SearchView's internal child views, looked up by their framework ids,

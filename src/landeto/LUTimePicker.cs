@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// A time picker that can also show no time: a null NullableTime blanks the text through the

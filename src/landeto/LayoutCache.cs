@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
-namespace landeto
+namespace xpulsar
 {
     public class RecordTypeInfo
     {

@@ -2,22 +2,21 @@ using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using landeto;
-using landeto.CustomRenderedControls;
+using xpulsar;
+using xpulsar.CustomRenderedControls;
 using Xamarin.Forms;
 using PCLStorage;
 using System.ComponentModel;
-using ZXing.Net.Mobile.Forms;
 using Xamarin.Forms.Shapes;
-using landeto.Util;
+using xpulsar.Util;
 using Xamarin.Essentials;
 using Salesforce;
 using Autofac;
 using System.Linq;
-using landeto.Models;
+using xpulsar.Models;
 
 
-namespace landeto
+namespace xpulsar
 {
     using AppResources = Resources.AppResources;
 

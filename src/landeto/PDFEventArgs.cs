@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace landeto
+namespace xpulsar
 {
   public class PDFEventArgs : System.EventArgs
   {

@@ -5,9 +5,9 @@ using Garnovia;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Reactive.Linq;
-using landeto.Util;
+using xpulsar.Util;
 
-namespace landeto
+namespace xpulsar
 {
 public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPageViewModel {
     private Models.IObjectDataModel _objectModel;

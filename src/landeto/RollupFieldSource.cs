@@ -1,5 +1,5 @@
 using System;
-namespace landeto
+namespace xpulsar
 {
 	internal class RollupFieldSource
 	{

@@ -1,8 +1,8 @@
-using landeto.Util;
+using xpulsar.Util;
 using Xamarin.Forms;
 
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Pairs a layout field with the view made for it and that view's parent element.

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json.Linq;
 
-namespace landeto
+namespace xpulsar
 {
     /// <summary>
     /// Type says whether the layout is an object, quick action or flow screen layout.

@@ -1,4 +1,4 @@
-namespace landeto
+namespace xpulsar
 {
     public class SortFieldInfo
     {

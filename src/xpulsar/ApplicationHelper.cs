@@ -7,13 +7,8 @@ using Newtonsoft.Json;
 using PCLStorage;
 using xpulsar.ListViewPerformance;
 using xpulsar.Models;
-using xpulsar.Salesforce;
-using xpulsar.Salesforce.Factory;
-using xpulsar.Salesforce.Services.Storage;
 using xpulsar.Util;
 using xpulsar.ViewModels;
-using xpulsar.ViewModels.Details;
-using xpulsar.ViewModels.Services;
 using Xamarin.Forms;
 
 namespace xpulsar {

@@ -23,7 +23,5 @@ namespace xpulsar
         Task Stop();
     }
 
-    public delegate void CheckboxToggleHandler(object sender, EventArgs e);
-
     public delegate void DateTimeSelectedHandler(object sender, EventArgs e);
 }

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Plugin.Permissions.Abstractions;
 
-using ZXing.Net.Mobile.Forms;
 using xpulsar.CustomRenderedControls;
 using Xamarin.Forms;
 using xpulsar.Models;

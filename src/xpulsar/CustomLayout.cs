@@ -1,7 +1,6 @@
 using System;
 using Garnovia;
 using System.Linq;
-using xpulsar.Helpers;
 using Newtonsoft.Json;
 using static xpulsar.LayoutObject;
 using xpulsar.Util;

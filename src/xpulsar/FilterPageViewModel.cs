@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using Garnovia;
 
 using Newtonsoft.Json;
-using xpulsar.Dataservices;
 using xpulsar.Util;
 
 namespace xpulsar

@@ -16,7 +16,6 @@ using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using xpulsar.Views.Controls;
-using Plugin.CurrentActivity;
 using xpulsar.OnlineStatus;
 using xpulsar.Navigation;
 using xpulsar.Views;

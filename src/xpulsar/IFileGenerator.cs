@@ -1,4 +1,3 @@
-using xpulsar.Diagnostic;
 
 namespace xpulsar
 {

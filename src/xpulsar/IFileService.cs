@@ -5,7 +5,6 @@ using System.IO;
 using PCLStorage;
 using Xamarin.Forms;
 using xpulsar.Droid;
-using xpulsar.Salesforce;
 using Android.Database.Sqlite;
 using Java.Net;
 

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 using xpulsar.Util;
 using xpulsar.CustomRenderedControls;
-using Media.Plugin.Abstractions;
 using xpulsar.UIHelpers;
 
 namespace xpulsar

@@ -606,23 +606,6 @@ namespace xpulsar
             callback(response);
         }
 
-        /// <summary>
-        /// Deletes the given file found at filePath within the Pulsar<nobr />/SalesforceFiles folder.
-        /// </summary>
-        protected async Task JSAPI_deletesffile(RequestObject request, Dictionary<string, object> dict, JSAPICallback callback) {
-            RequestObject response = null;
-            if (dict.TryGetStringValue("filePath", out string filePath)) {
-                var success = await FileUtil.DeleteSalesforceFileAsync(filePath);
-                if (!success) {
-                    response = ErrorResponse("deleteFile: delete failed");
-                }
-                else {
-                    response = Response("deleteFileResponse", "Ok");
-                }
-            }
-            callback(response);
-        }
-
         protected async Task JSAPI_getfilecachepath(RequestObject request, Dictionary<string, object> dict, JSAPICallback callback) {
             RequestObject response = null;
             var folder = await FileUtil.GetDocumentStagingDataCacheDirectory();

@@ -17,7 +17,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using xpulsar.Droid;
 using xpulsar.Models;
-using xpulsar.Services;
 using xpulsar.Util;
 
 namespace xpulsar {

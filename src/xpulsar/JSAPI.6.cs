@@ -5,14 +5,10 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Garnovia;
 using Newtonsoft.Json.Linq;
-using xpulsar.Model;
 using xpulsar.Navigation;
-using xpulsar.ServiceProxy;
 using xpulsar.Util;
-using xpulsar.Util.Caching;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Folders = xpulsar.FolderService.Folders;
 
 namespace xpulsar
 {

@@ -441,32 +441,6 @@ namespace xpulsar
     }
 
     // JS Supported..
-    protected async Task JSAPI_showcreate(JSAPI.RequestObject request, System.Collections.Generic.Dictionary<string, object> dict, JSAPI.JSAPICallback callback ) {
-      var tcs = new TaskCompletionSource<Tuple<bool, string>>();
-      var objectType = dict["object"] as string;
-      var dataDict = new System.Collections.Generic.Dictionary<string, string>();
-      if(dict.ContainsKey("defaultFieldValues")) {
-        dataDict = convertDictObjects(dict["defaultFieldValues"] as System.Collections.Generic.IDictionary<string, object>);
-      }
-
-      await Device.InvokeOnMainThreadAsync(async () => {
-        try {
-          await Util.ViewUtil.PushDetailPageForObject(null, objectType, dataDict, false, SFLayoutMode.Full, null, (success, createdId) => {
-            // onAfterDismiss
-            var response = new Tuple<bool, string>(success, createdId);
-            tcs.SetResult(response);
-          });
-        }
-        catch (Exception e) {
-          var msg = "JSAPI_showcreate : " + e.Message;
-          log.Error(msg);
-          Tuple<bool, string> errResponse = new Tuple<bool, string>(false, "Error: " + e.Message);
-          tcs.SetResult(errResponse);
-        }
-      });
-    }
-
-    // JS Supported..
     protected async Task JSAPI_viewObject(JSAPI.RequestObject request, System.Collections.Generic.Dictionary<string, object> dict, JSAPI.JSAPICallback callback) {
       var tcs = new TaskCompletionSource<string>();
       var objId = dict["id"] as string;
@@ -492,28 +466,6 @@ namespace xpulsar
           tcs.SetResult(null);
         }
       });
-    }
-
-    // JS Supported..
-    protected async Task JSAPI_viewrelated(JSAPI.RequestObject request, System.Collections.Generic.Dictionary<string, object> dict, JSAPI.JSAPICallback callback ) {
-      if (request.Args is string id) {
-        var ospvm = new ObjectSplitPageViewModel();
-        ospvm.SObjectId = id;
-        if (dict.TryGetStringValue("relationshipName", out var relationshipName)) {
-          var tcs = new TaskCompletionSource<bool>();
-          await Device.InvokeOnMainThreadAsync(async () => {
-            var sov = await Models.SObjectViewModel.CreateNew(ospvm);
-            sov.IsShowingRelatedLists = true;
-            sov.IsShowingRelatedList = true;
-            var sop = new SObjectPage(sov);
-            sov.SetSelectedRelatedList(relationshipName);
-            sop.AfterDismissAction = (success, Id) => {
-              tcs.SetResult(true);
-            };
-            await PushAsync(sop);
-          });
-        }
-      }
     }
 
     // JS Supported..

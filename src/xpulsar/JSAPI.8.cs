@@ -8,7 +8,6 @@ using xpulsar.Navigation;
 using CallbackHandle = System.Int64;
 
 using log4net;
-using xpulsar.Notifications;
 
 namespace xpulsar
 {

@@ -10,12 +10,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 
 using xpulsar;
-using xpulsar.Activities;
-using xpulsar.Controller;
-using xpulsar.Controls;
-using xpulsar.Interfaces;
 using xpulsar.Models;
-using xpulsar.Services;
 using xpulsar.Util;
 using xpulsar.Windows.Shared;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
 using System.Threading.Tasks;
-using NLog;
 using AlphaChiTech.Virtualization;
 using Autofac;
 using Garnovia;
@@ -12,9 +11,7 @@ using Xamarin.Forms;
 
 using Resources;
 
-using xpulsar.Constructs;
 
-using xpulsar.Find;
 
 using xpulsar.Util;
 using xpulsar.UIHelpers;

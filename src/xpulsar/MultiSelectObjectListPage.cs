@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Xamarin.Forms;
-using xpulsar.Extensions;
-using xpulsar.Helpers;
 using xpulsar.Navigation;
 using xpulsar.ViewModels;
-using xpulsar.ViewModels.ListPages;
 
 namespace xpulsar
 {

@@ -4,19 +4,13 @@ using System.Linq;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using xpulsar.UIHelpers;
-using xpulsar.RuntimeData;
-using xpulsar.RuntimeData.Models;
 using xpulsar.XAMLControls;
 using xpulsar.Navigation;
 using xpulsar.Util;
 using System.Threading.Tasks;
-using LogUtility = xpulsar.Util.Log;
 using Garnovia;
-using xpulsar.Util.NetworkConnectivity;
 using xpulsar.CustomRenderedControls;
-using xpulsar.Services;
 using xpulsar.Views.Controls;
-using xpulsar.Renderers;
 
 namespace xpulsar
 {

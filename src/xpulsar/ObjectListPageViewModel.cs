@@ -9,7 +9,6 @@ using Garnovia;
 using Xamarin.Forms;
 
 using xpulsar.ListViews.SearchStrategies;
-using xpulsar.Services;
 using xpulsar.Util;
 using Resources;
 

@@ -10,14 +10,11 @@ using Plugin.Geolocator.Abstractions;
 using Xamarin.Forms;
 using xpulsar.DependencyServices;
 using xpulsar.Util;
-using xpulsar.Pages;
 using xpulsar.Models;
-using xpulsar.Pages.Layout.SFObjectDetailLayout;
 using xpulsar.OnlineStatus;
 using xpulsar.Navigation;
 using Shiny.BluetoothLE;
 using xpulsar.Bluetooth.Models;
-using xpulsar.Extensions;
 using System.Reactive.Linq;
 
 namespace xpulsar

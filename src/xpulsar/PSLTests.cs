@@ -1,14 +1,10 @@
 using System;
 using Xamarin.Forms;
 using xpulsar.Models;
-using xpulsar.Pages;
 using xpulsar.Util;
-using Garnovia.Errors;
 using xpulsar;
 using xpulsar.Navigation;
 using Salesforce;
-using xpulsar.Framework;
-using xpulsar.Offline;
 
 namespace xpulsar
 {

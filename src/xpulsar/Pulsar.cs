@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using xpulsar.Pages;
 using Garnovia;
-using Garnovia.Errors;
 using xpulsar.Util;
 using System.Threading.Tasks;
 using xpulsar.Navigation;
-using xpulsar.Offline;
 using xpulsar.Windows.Shared;
 using xpulsar.Models;
 

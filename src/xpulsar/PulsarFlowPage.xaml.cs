@@ -1,27 +1,16 @@
-using Salesforce.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using xpulsar.Controllers;
 using xpulsar.Models;
 using xpulsar.Views.Controls;
-using xpulsar.Views.Controls.MessageAlertsControls;
 using SignaturePad.Forms;
-using xpulsar.Droid.Models.BuildSObjectModel;
 using Acr.UserDialogs;
-using xpulsar.Models.Offline;
 using Xamarin.Essentials;
-using xpulsar.Utilities;
 using Plugin.Permissions.Abstractions;
-using xpulsar.Droid.Resources.localization;
-using xpulsar.Droid.Controls;
 using NodaTime.Text;
-using xpulsar.Droid.Models.Cache;
 using NodaTime;
 using Microsoft.AppCenter.Crashes;
-using Salesforce.SDK.SmartSyncExplorer;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using xpulsar.Models.Menu;
 
 namespace xpulsar
 {

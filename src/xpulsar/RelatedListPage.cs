@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using xpulsar.Util;
 using xpulsar.ViewModels;
 using xpulsar.CustomRenderedControls;
-using xpulsar.Views.SalesforceControls;
 using xpulsar.Views.Controls;
 using xpulsar.Navigation;
 using System.Reactive.Linq;

@@ -6,8 +6,6 @@ using xpulsar.Util;
 
 namespace xpulsar
 {
-    public delegate void SObjectDeletedHandler();
-
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SObjectEditPage : SObjectBasePage
     {

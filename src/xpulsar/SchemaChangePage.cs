@@ -8,9 +8,7 @@ using Autofac;
 using xpulsar.Util;
 using System.Net.Http;
 using Newtonsoft.Json;
-using ZXing.Net.Mobile.Forms;
 using Xamarin.Essentials;
-using xpulsar.Map;
 using Resources;
 
 namespace xpulsar {

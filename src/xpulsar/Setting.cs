@@ -10,9 +10,7 @@ using xpulsar.Navigation;
 using xpulsar.Util;
 using Xamarin.Forms;
 
-using log = Garnovia.Logger;
 using static xpulsar.Resources.AppResources;
-using static xpulsar.Session.UserSession;
 
 namespace xpulsar
 {

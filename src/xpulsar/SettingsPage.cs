@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using xpulsar.CustomRenderedControls;
-using xpulsar.Models.JSONSObject;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using xpulsar.Util;
@@ -13,13 +12,10 @@ using NodaTime;
 using xpulsar.Bluetooth.Views;
 using Resources;
 using Garnovia;
-using xpulsar.Sql;
 using System.Linq;
 using System.Text;
 using Xamarin.Auth;
-using xpulsar.Sql.CriumSql;
 using xpulsar.Navigation;
-using xpulsar.Sync;
 using xpulsar.UIHelpers;
 
 namespace xpulsar

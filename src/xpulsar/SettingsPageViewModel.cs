@@ -7,11 +7,9 @@ using Newtonsoft.Json;
 using Plugin.Permissions.Abstractions;
 using Resources;
 using Salesforce;
-using UI_Scheduling;
 using Xamarin.Forms;
 using xpulsar.UIHelpers;
 using xpulsar.Util;
-using ZXing.Net.Mobile.Forms;
 
 namespace xpulsar {
 	class SettingsPageViewModel : ISettingsPageViewModel {

@@ -4,7 +4,6 @@ using System.Reflection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using xpulsar.Helpers;
 
 namespace xpulsar
 {

@@ -5,11 +5,8 @@ using Autofac;
 using Garnovia;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using xpulsar.Enums;
 using xpulsar.Models;
-using xpulsar.PageViewModels;
 using xpulsar.Util;
-using xpulsar.Services.UserDialogs;
 using AppResources = Resources.AppResources;
 
 namespace xpulsar

@@ -17,7 +17,6 @@ using Device = Xamarin.Forms.Device;
 using System.IO.Compression;
 using Salesforce;
 using Xamarin.Auth;
-using RoutingClient = Salesforce.RoutingClient;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;

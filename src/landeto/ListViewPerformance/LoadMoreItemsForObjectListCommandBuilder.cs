@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Garnovia;
-using landeto.Services;
-using landeto.Util;
+using xpulsar.Util;
 
-namespace landeto.ListViewPerformance
+namespace xpulsar.ListViewPerformance
 {
     public class LoadMoreItemsForObjectListCommandBuilder: AsyncGuardedDataContextCommandBuilder<INewObjectListViewModel>, ILoadMoreItemsForObjectListCommandBuilder
     {

@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using landeto.PresentationObjects;
 
-namespace landeto.ListViewPerformance
+namespace xpulsar.ListViewPerformance
 {
     /// <summary>
     /// Builds the text of the paged select query and the matching count query that list screens run

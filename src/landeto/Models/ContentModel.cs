@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Plugin.Media.Abstractions;
 
-namespace landeto.Models
+namespace xpulsar.Models
 {
     public class ContentModel : INotifyPropertyChanged
     {

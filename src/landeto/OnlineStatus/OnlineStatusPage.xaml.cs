@@ -2,22 +2,19 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
-using landeto.CustomRenderedControls;
-using landeto.Util;
-using landeto.ViewModels;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Util;
+using xpulsar.ViewModels;
 using Resources;
-using landeto;
-using landeto.Services;
+using xpulsar;
 using Xamarin.Forms.Xaml;
 using System.Diagnostics.CodeAnalysis;
 using Garnovia;
-using landeto.Model.SyncResults;
 using Acr.UserDialogs;
-using landeto.Model;
-using landeto.Navigation;
-using landeto.Views.Controls;
+using xpulsar.Navigation;
+using xpulsar.Views.Controls;
 
-namespace landeto.OnlineStatus
+namespace xpulsar.OnlineStatus
 {
     // Shows the overall status, the network status and the sync status.
     // Lets the user force offline mode, toggle autosync, start a sync or interrupt a running one.

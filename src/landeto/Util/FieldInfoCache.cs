@@ -1,8 +1,7 @@
-using landeto.Utl;
 using System;
 using System.Collections.Generic;
 
-namespace landeto.Util {
+namespace xpulsar.Util {
     /// <summary>
     /// Process-wide cache of field metadata, keyed in three levels: object key (layout type, object
     /// type, record type id, optional action name), then mode key, then field name. Every access

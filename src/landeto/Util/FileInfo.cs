@@ -5,7 +5,7 @@ using Android.Widget;
 using Java.Lang;
 using System.IO;
 
-namespace landeto.Util
+namespace xpulsar.Util
 {
     /// <summary>
     /// One image attached to a field, carried both as base64 text and as a view image.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace landeto.Util
+namespace xpulsar.Util
 {
 	public static class IDictionaryExtension
 	{

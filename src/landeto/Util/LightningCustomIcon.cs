@@ -1,4 +1,4 @@
-namespace landeto.Util
+namespace xpulsar.Util
 {
     /// <summary>
     /// A closed set of custom icon glyphs. The constructor is private, so the static fields below

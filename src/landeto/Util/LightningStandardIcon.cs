@@ -1,4 +1,4 @@
-namespace landeto.Util
+namespace xpulsar.Util
 {
     /// <summary>
     /// A closed, sealed catalogue: the constructor is private, so the static fields below are the

@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-namespace landeto.Util
+namespace xpulsar.Util
 {
 	/// <summary>
 	/// Sealed set of utility icons. Each icon pairs one glyph character from an icon font with a

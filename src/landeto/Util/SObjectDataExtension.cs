@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Specialized;
 
-namespace landeto.Util
+namespace xpulsar.Util
 {
     public static partial class SObjectDataExtension
     {

@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Resources;
 
-namespace landeto.Util
+namespace xpulsar.Util
 {
     /**
     **  static info for object types

@@ -1,9 +1,9 @@
 using Garnovia;
 using System;
 using System.Threading.Tasks;
-using static landeto.Setting;
+using static xpulsar.Setting;
 
-namespace landeto.Util
+namespace xpulsar.Util
 {
     public class SyncAwaiter : IMessageObserver, IDisposable
     {

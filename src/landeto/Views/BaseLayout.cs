@@ -10,13 +10,11 @@ using View = Xamarin.Forms.View;
 using Xamarin.Forms.Platform.Android;
 using Android.Graphics.Drawables;
 using Xamarin.Forms.Shapes;
-using landeto.Helpers;
-using landeto.Controls;
-using landeto.Resources;
+using xpulsar.Resources;
 using Xamarin.Forms.Internals;
-using landeto.Views.Controls;
+using xpulsar.Views.Controls;
 
-namespace landeto.Views
+namespace xpulsar.Views
 {
     /// <summary>
     /// Abstract page that puts its own scroll area and a footer bar into the layout inherited from

@@ -1,9 +1,8 @@
 using System;
-using landeto.CustomRenderedControls;
-using landeto.Helpers;
+using xpulsar.CustomRenderedControls;
 using Xamarin.Forms;
 
-namespace landeto.Views
+namespace xpulsar.Views
 {
     /// <summary>
     /// Abstract page with a fixed 50-unit header, a vertical scroll area and a footer bar, stacked

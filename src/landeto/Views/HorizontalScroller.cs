@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
-using landeto.Util;
-using landeto.CustomRenderedControls;
+using xpulsar.Util;
+using xpulsar.CustomRenderedControls;
 
-namespace landeto.Views
+namespace xpulsar.Views
 {
     public class LabeledScroller : StackLayout,LUDisposable
 	{

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content.Res;
 using Android.OS;
 using PCLStorage;
-using Salesforce.SDK.Logging;
 using System;
 using System.IO;
 using System.Net;

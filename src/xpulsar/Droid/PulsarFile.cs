@@ -3,7 +3,6 @@ using System.IO;
 using PCLStorage;
 using System.Threading.Tasks;
 using Java.Net;
-using Salesforce.SDK.Logging;
 using xpulsar.Util;
 using Android.Content;
 using Android.Provider;

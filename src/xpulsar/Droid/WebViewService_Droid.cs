@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Webkit;
 using Android.Widget;
 
-using Salesforce.SDK.Auth;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Input;
 using xpulsar.Util;
-using xpulsar.Util.LiteCollectionsUtilities;
-using xpulsar.Util.LiteCollectionsUtilities.ObservableCollections;
 
 namespace xpulsar.ListViewPerformance
 {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using xpulsar.Navigation;
 using xpulsar.Util;
-using LUActivityPopup;
 
 namespace xpulsar.ListViewPerformance
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using LUActivityPopup;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using xpulsar.UIHelpers;

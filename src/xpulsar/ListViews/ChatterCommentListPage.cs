@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Garnovia.Extensions;
 using Xamarin.Forms;
 using xpulsar.Util;
 using System.Reactive.Linq;
@@ -11,7 +10,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using xpulsar.CustomRenderedControls;
 using Device = Xamarin.Forms.Device;
-using Refractored.XamForms.PullToRefresh.Style;
 using AlphaChiTech.Virtualization;
 using AlphaChiTech;
 

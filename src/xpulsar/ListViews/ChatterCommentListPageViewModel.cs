@@ -1,5 +1,4 @@
 using Garnovia;
-using Garnovia.Utility;
 using System;
 using System.Collections.Generic;
 using xpulsar.Util;

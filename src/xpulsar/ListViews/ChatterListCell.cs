@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NodaTime;
 using NodaTime.Text;
-using Salesforce.Chatter;
 using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
 using xpulsar.Util;

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Garnovia.Enums;
 using Xamarin.Forms;
 using xpulsar.Util;
 using xpulsar.Views;
 using xpulsar.CustomRenderedControls;
-using Salesforce.Chatter;
 using xpulsar.Views.Chatter;
-using xpulsar.Views.Email;
 
 namespace xpulsar.ListViews
 {

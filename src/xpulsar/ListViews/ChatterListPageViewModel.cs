@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Garnovia;
-using Garnovia.Database;
-using Garnovia.Query;
-using Garnovia.Query.Clause;
-using Garnovia.Query.Join;
-using Salesforce.Chatter;
 using Xamarin.Forms;
 using xpulsar.Util;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using xpulsar.Util;
-using Salesforce.SDK.Rest;
 using xpulsar.Views.Controls;
 using xpulsar.ViewModels;
 

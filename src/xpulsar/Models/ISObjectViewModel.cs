@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using xpulsar.XAMLControls;
-using Pulsar = xpulsar.Util;
 
 namespace xpulsar.Models
 {
+    using Pulsar = xpulsar.Util;
     public delegate void LaunchDocumentEventHandler(Pulsar.DocumentButtonAction action, Dictionary<string, string> parameters, EventArgs e);
     public delegate void ObjectLinkEventHandler(string objectId, EventArgs args);
     public delegate void RTFLabelTappedHandler(SObjectComponentView rtfComponent, EventArgs e);

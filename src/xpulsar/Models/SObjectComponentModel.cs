@@ -12,7 +12,6 @@ using System.Runtime.CompilerServices;
 using xpulsar.XAMLControls;
 
 
-using static xpulsar.Util.SResult;
 namespace xpulsar.Models
 {
     class SObjectComponentModel : BindableObject

@@ -1,9 +1,9 @@
 using System;
 using xpulsar.XAMLControls;
-using Pulsar = xpulsar.Util;
 
 namespace xpulsar.Models
 {
+    using Pulsar = xpulsar.Util;
     public delegate void SegmentedControlHandler(SObjectSegmentedControl control, EventArgs args);
     public delegate void LinkEventHandler(Pulsar.SFLayoutFieldInfo info, string linkString, EventArgs e);
 }

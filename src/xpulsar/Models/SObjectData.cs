@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Pulsar = xpulsar.Util;
 
 namespace xpulsar.Models
 {
+    using Pulsar = xpulsar.Util;
     public delegate void DeleteRelatedObjectHandler(SObjectViewModel parentModel, DeleteRelatedObjectEventArgs e);
 
     /// <summary>

@@ -12,14 +12,12 @@ using xpulsar.XAMLControls;
 using xpulsar.DependencyServices;
 using Garnovia;
 
-using Plugin.CurrentActivity;
 using Xamarin.Essentials;
 using System.Windows.Input;
 using Autofac;
 using System.IO;
 using xpulsar.UIHelpers;
 using xpulsar.Resources;
-using xpulsar.Util.WebServices;
 
 namespace xpulsar.Models
 {

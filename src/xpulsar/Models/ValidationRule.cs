@@ -1,5 +1,4 @@
 using System;
-using xpulsar.DynamicForm;
 using Xamarin.Forms;
 using xpulsar.Util;
 

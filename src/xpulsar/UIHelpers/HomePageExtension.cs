@@ -14,7 +14,6 @@ using xpulsar.OnlineStatus;
 using xpulsar.ListViewPerformance;
 using xpulsar.Models;
 using xpulsar.Navigation;
-using xpulsar.Services;
 using xpulsar.Util;
 using xpulsar.Views;
 using xpulsar.Views.Controls;

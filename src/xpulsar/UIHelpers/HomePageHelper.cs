@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using xpulsar.Models;
 using xpulsar.Util;
 using Plugin.Media;
-using ZXing.Net.Mobile.Forms;
 using Plugin.Permissions.Abstractions;
 using System.Runtime.CompilerServices;
 using Salesforce;

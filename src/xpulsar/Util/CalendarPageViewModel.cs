@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Salesforce.SDK.Auth;
 using xpulsar;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Media.Abstractions;
-using Salesforce.SDK.Adaptation;
-using Salesforce.SDK.SmartStore.Store;
 using Xamarin.Auth;
 using xpulsar.Views.Controls;
 
-using xpulsar.Service;
 using Debug = System.Diagnostics.Debug;
 
 namespace xpulsar.Util

@@ -14,7 +14,6 @@ using xpulsar.Views.Controls;
 using Garnovia;
 using Xamarin.Forms.Internals;
 using xpulsar.UIHelpers;
-using Salesforce.Forms;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using xpulsar.OnlineStatus;

@@ -4,14 +4,12 @@ using System.IO;
 using System.Threading.Tasks;
 
 using Autofac;
-using xpulsar.Extensions;
 using Garnovia;
 
 using Xamarin.Essentials;
 using xpulsar.Models;
-using Setting = xpulsar.Models.Setting;
+using Setting = xpulsar.Setting;
 using xpulsar.Resources;
-using xpulsar.Pages;
 using Xamarin.Forms;
 using System.Diagnostics.CodeAnalysis;
 using xpulsar.Navigation;

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Garnovia;
 using Microsoft.AppCenter.Crashes;
-using Plugin.CurrentActivity;
 using Resources;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using System;
 using Garnovia;
-using xpulsar.Studio;
 
 namespace xpulsar.Util
 {

@@ -2,16 +2,13 @@ using System.Threading.Tasks;
 using System.Json;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Salesforce.SFSDK;
-using Salesforce.SFSDK.Rest;
 using Garnovia;
-using Constants;
 using PCLStorage;
-using Pulsar = xpulsar.Util;
 using Autofac;
 
 namespace xpulsar.Util
 {
+    using Pulsar = xpulsar.Util;
     /// <summary>
     /// Wraps the Salesforce subsystem for schema, sync settings, quick actions and field service
     /// data.

@@ -1,8 +1,6 @@
-using SearchTeams.Util;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using xpulsar.Interfaces;
 using xpulsar.Util;
 using Xamarin.Forms;
 using Resources;

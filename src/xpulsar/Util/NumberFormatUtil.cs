@@ -1,9 +1,7 @@
 using Garnovia;
 using Resources;
-using SearchTeams.Util;
 using System;
 using System.Globalization;
-using xpulsar.Studio;
 
 namespace xpulsar.Util
 {

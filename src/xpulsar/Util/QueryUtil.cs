@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using xpulsar.Studio;
 using xpulsar.Util;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using Garnovia;
 using Xamarin.Forms;
 using Resources;
 using System.Threading.Tasks;
-using xpulsar.Studio;
 using System;
 using xpulsar.Util;
 

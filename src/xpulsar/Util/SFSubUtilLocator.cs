@@ -1,4 +1,3 @@
-using xpulsar.Studio;
 
 namespace xpulsar.Util
 {

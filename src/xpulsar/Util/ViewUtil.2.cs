@@ -13,18 +13,13 @@ using Salesforce;
 using xpulsar.Util;
 using Xamarin.Forms.Xaml;
 using xpulsar.CustomRenderedControls;
-using xpulsar.Network;
-using xpulsar.Common;
 
 using static Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Frame;
 using System.Diagnostics;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Essentials;
-using LoginView = xpulsar.Views.LoginResourcesAndIdView;
 using Resources = xpulsar.Resources;
 using System.Security.Policy;
-using AuthView = xpulsar.Views.LoginAuthenticationView;
-using xpulsar.Views.SettingsPopup;
 using xpulsar.Views;
 
 namespace xpulsar.Util

@@ -5,8 +5,7 @@ using xpulsar.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Plugin.Media.Abstractions;
-using xpulsar.Pages;
-using xpulsar.Validator;
+using static xpulsar.Validator;
 
 namespace xpulsar.Util
 {

@@ -1,5 +1,4 @@
 using Garnovia;
-using LUXPulsar.Views.Layouts;
 using Salesforce;
 using System;
 using System.Collections.Generic;

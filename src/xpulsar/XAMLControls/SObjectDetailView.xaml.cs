@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 using xpulsar.Util;
 using xpulsar.Models;
-using xpulsar.ViewControllers;
 
 namespace xpulsar.XAMLControls
 {

@@ -1,4 +1,3 @@
-using xpulsar.Extensions;
 using xpulsar.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

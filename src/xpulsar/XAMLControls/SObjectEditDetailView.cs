@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using xpulsar.Models;
-using xpulsar.Services;
 using xpulsar.Util;
 using xpulsar.UIHelpers;
 using Xamarin.Forms;

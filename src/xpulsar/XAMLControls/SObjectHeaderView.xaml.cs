@@ -1,10 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static xpulsar.Models.IdentityManager;
 using Formatting = Newtonsoft.Json.Formatting;
-using xpulsar.Extensions;
 using xpulsar.ViewModels;
-using static xpulsar.Controls.SOEditFieldControl;
 using static xpulsar.UIHelpers.PulsarStyle;
 using xpulsar.CustomRenderedControls;
 

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static xpulsar.Models.IdentityManager;
 using Formatting = Newtonsoft.Json.Formatting;
 
 namespace xpulsar.XAMLControls

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using xpulsar.Models;
-using xpulsar.Helpers.LocalNotifications;
 using xpulsar.Util;
 using System.Threading.Tasks;
 using xpulsar.CustomRenderedControls;

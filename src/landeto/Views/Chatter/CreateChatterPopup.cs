@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using landeto.CustomRenderedControls;
-using landeto.Util;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Util;
 using Xamarin.Forms;
 using Label = Xamarin.Forms.Label;
 
-namespace landeto.Views.Chatter
+namespace xpulsar.Views.Chatter
 {
     /// <summary>
     /// Pop-up for composing a feed post: a top bar with cancel, title and submit, a header, a text

@@ -1,10 +1,9 @@
 using System;
-using landeto.CustomRenderedControls;
-using landeto.Resources;
-using landeto.Views.Popups;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Resources;
 using Xamarin.Forms;
 
-namespace landeto.Views.Controls
+namespace xpulsar.Views.Controls
 {
     /// <summary>
     /// Popup frame with a grey title bar (done button, title, hidden submit button), a divider and

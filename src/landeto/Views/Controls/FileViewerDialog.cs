@@ -1,14 +1,14 @@
 using System;
 using System.IO;
-using landeto.CustomRenderedControls;
-using landeto.Views;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Environment = System.Environment;
 using File = System.IO.File;
 using Path = System.IO.Path;
 
-namespace landeto.Views.Controls
+namespace xpulsar.Views.Controls
 {
     /// <summary>
     /// Popup body that picks a viewer from the file extension: a web view for documents, pictures,

@@ -1,10 +1,10 @@
 using System;
-using landeto.CustomRenderedControls;
-using landeto.Models;
-using landeto.Views;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Models;
+using xpulsar.Views;
 using Xamarin.Forms;
 
-namespace landeto.Views.Controls
+namespace xpulsar.Views.Controls
 {
     /// <summary>
     /// Horizontal row with a folder icon and name; the name turns bold while IsSelected is true.

@@ -1,9 +1,9 @@
 using System;
-using landeto.CustomRenderedControls;
-using landeto.Util;
+using xpulsar.CustomRenderedControls;
+using xpulsar.Util;
 using Xamarin.Forms;
 
-namespace landeto.Views.Controls
+namespace xpulsar.Views.Controls
 {
     /// <summary>
     /// Horizontal icon-and-text control. A tap on any visible part raises the single Clicked event.

@@ -1,9 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using landeto.CustomRenderedControls;
+using xpulsar.CustomRenderedControls;
 
-namespace landeto.Views.Controls {
+namespace xpulsar.Views.Controls {
 	public class PopupLayout : ContentView, ILockout {
 		public enum PopupType {
 			none = 0,

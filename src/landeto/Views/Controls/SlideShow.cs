@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Xamarin.Forms;
 
-namespace landeto.Views.Controls
+namespace xpulsar.Views.Controls
 {
     /// <summary>
     /// Image carousel that fades between added images, advancing every three seconds or when the

@@ -5,16 +5,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
 using Resources;
-using xpulsar.Helpers;
 using xpulsar.Models;
 using xpulsar.UIHelpers;
 using Xamarin.Essentials;
 using xpulsar.Util;
 using xpulsar.CustomRenderedControls;
-using xpulsar.Views.SModify.CustomFields.SF_SVMX_Looking;
 using System.Linq;
 using System.IO;
-using LegacyClasses;
 using Task = System.Threading.Tasks.Task;
 using System.Runtime.CompilerServices;
 

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using xpulsar.Models;
 using xpulsar.Util;
 
-using XPlatUtils;
 using xpulsar.CustomRenderedControls;
 
 namespace xpulsar.Views.Controls

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Salesforce;
-using xpulsar.DataSources;
 using xpulsar.CustomRenderedControls;
 using xpulsar.Models;
 using Newtonsoft.Json.Linq;

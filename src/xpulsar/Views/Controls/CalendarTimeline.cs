@@ -5,11 +5,7 @@ using Salesforce;
 using System.Linq;
 using xpulsar.Util;
 using xpulsar.Models;
-using OperationResult = UIAbstractClasses.OperationResult;
-using ErrorResultType = UIAbstractClasses.ErrorResultType;
 using xpulsar.CustomRenderedControls;
-using Shiny.Notifications;
-using xpulsar.Helpers;
 
 namespace xpulsar.Views.Controls
 {

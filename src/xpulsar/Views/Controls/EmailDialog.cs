@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
 using xpulsar.Models;
-using xpulsar.Helpers;
 
 namespace xpulsar.Views.Controls
 {

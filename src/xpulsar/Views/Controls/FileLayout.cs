@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 using System.IO;
 using xpulsar.Util;
 using xpulsar.Views;
-using xpulsar.Views.Masters;
-using xpulsar.Managers;
 using xpulsar.Models;
 using xpulsar.Navigation;
 using xpulsar.CustomRenderedControls;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FreshEssentials;
-using Plugin.CurrentActivity;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;

@@ -1,15 +1,13 @@
 using Salesforce;
 using Xamarin.Forms;
 using xpulsar.Util;
-using xpulsar.SourceExtensions;
 using xpulsar.CustomRenderedControls;
 using xpulsar.UIHelpers;
 using xpulsar.Models;
-using xpulsar.AppContext;
 using Xamarin.Forms.Xaml;
 using Task = System.Threading.Tasks.Task;
 using System.Runtime.CompilerServices;
-using xpulsar.Models.RecurrenceDetails;
+using static xpulsar.Models.RecurrenceDetails;
 
 namespace xpulsar.Views.EventRecurrence
 {

@@ -23,7 +23,6 @@ using Android.App;
 using Android.Views.Animations;
 using xpulsar.Droid.Renderers;
 using AndroidX.Core.View;
-using xpulsar.Droid.Converters;
 using Android.Print;
 using Resources;
 
