@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using xpulsar.ListViewPerformance;
 
 namespace xpulsar
 {

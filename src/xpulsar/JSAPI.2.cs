@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using xpulsar.DependencyServices;
+using xpulsar.ListViewPerformance;
 using xpulsar.Models;
 using xpulsar.Navigation;
 using xpulsar.Util;

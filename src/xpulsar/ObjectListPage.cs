@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using Garnovia;
 using xpulsar.CustomRenderedControls;
 using xpulsar.Views.Controls;
+using xpulsar.Services;
 
 namespace xpulsar
 {

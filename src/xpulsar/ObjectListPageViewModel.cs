@@ -9,6 +9,7 @@ using Garnovia;
 using Xamarin.Forms;
 
 using xpulsar.ListViews.SearchStrategies;
+using xpulsar.Services;
 using xpulsar.Util;
 using Resources;
 

@@ -79,7 +79,7 @@ namespace xpulsar.ListViewPerformance
                 for (int i = 0; i < selectedHeaders.Count; i++)
                 {
                     var selHeader = selectedHeaders[i];
-                    var sortOrder = selHeader.Direction == SortDirection.ASCENDING ? "ASC" : "DESC";
+                    var sortOrder = selHeader.Direction == SortDirection.Ascending ? "ASC" : "DESC";
                     sb.AppendFormat(" {0} {1}", selHeader.Id, sortOrder);
                     if (i < selectedHeaders.Count - 1)
                     {
