@@ -356,16 +356,14 @@ namespace xpulsar
 
                 var tcs = new TaskCompletionSource<Tuple<bool, string>>();
 
+                void JSAPICreateCallBack(bool createResult, string createId) => tcs.TrySetResult(Tuple.Create(createResult, createId));
 
                 async Task clf()
                 {
-                    var oldvm = LUNavigation.PeekNavStack() as BaseViewModel;
-                    var ospvm = await ObjectSplitPageViewModel.Factory(objectType, null, SFLayoutMode.LayoutModeCreate, dataDict, JSAPICreateCallBack);
-                    var vc = ospvm.GetViewController(nameof(ObjectSplitPageViewModel.DetailPVM));
-                    await LUNavigation.PushAsync(vc, oldvm, false, false, false);
+                    await ViewUtil.PushDetailPageForObject(null, objectType, dataDict, false, SFLayoutMode.LayoutModeCreate, null, JSAPICreateCallBack);
                 }
 
-                // The JSAPICreateCallbackHandler will set the result on the tcs
+                // JSAPICreateCallBack sets the result on the tcs when the create page is dismissed
                 await Hlp.MainThreadActionAsync(clf);
 
                 var resp = await tcs.Task;

@@ -3361,7 +3361,7 @@ namespace xpulsar
 
         private async Task<bool> SaveAction(Dictionary<string, string> actionDict, Dictionary<string, string> variableDict, string blockName, string actionType)
         {
-            await ObjectModel.SaveSObject();
+            await ObjectModel.SaveSObject(false);
             return true;
         }
 

@@ -108,7 +108,7 @@ namespace xpulsar.Util
             var safe = _sfSub?.isSafeToEditObjectData() ?? false;
             if (!safe)
             {
-	            string task = odvm.LayoutMode == ObjectLayoutMode.Create ? AppResources.Create : AppResources.Edit;
+	            string task = odvm.LayoutMode == SFLayoutMode.LayoutModeCreate ? AppResources.Create : AppResources.Edit;
                 var message = String.Format(AppResources.SyncInProgressMessage, task);
                 string title = AppResources.SyncInProgress;
                 ErrorUtil.ShowAlert(title, message, AppResources.OK, "", null);
