@@ -53,7 +53,8 @@ namespace xpulsar
         /// <summary>
         /// Reads the record when an id is given, otherwise starts a new one from the default values.
         /// In create mode with no record type given, the layout waits until a record type is chosen
-        /// (RecordTypeNameSelected) whenever the user has several to choose from.
+        /// (RecordTypeNameSelected) whenever the user has several to choose from. shouldSkipSetting
+        /// belongs to the split page's product chaining and is not used here.
         /// </summary>
         public ObjectDetailPageViewModel(string objectType,
                                          IObjectSplitPageViewModel splitPVM = null,
@@ -963,7 +964,7 @@ namespace xpulsar
 
         /// <summary>
         /// Writes the record as held in memory: a create when it has no id yet, an update otherwise.
-        /// Only the object's own fields are written. No validation or trigger runs here.
+        /// No validation or trigger runs here. A created record's id also goes to the split page.
         /// </summary>
         public async Task<bool> SaveSObject(bool suppressAlerts)
         {
@@ -976,13 +977,17 @@ namespace xpulsar
                 return false;
             }
 
+            // Everything held in memory is written except the id, the "$outputJSON" companions of
+            // fields, and a record type id on an object that has no record types.
             var objectData = new SObjectData();
             foreach (var kvp in ObjectDataDict)
             {
-                if (kvp.Key != "Id" && kvp.Value != null && ObjectInfo.hasField(kvp.Key))
+                if (kvp.Key == "Id" || kvp.Key.Contains("$") || kvp.Value == null
+                    || (kvp.Key == "RecordTypeId" && !ObjectInfo.hasField(kvp.Key)))
                 {
-                    objectData.setField(kvp.Key, kvp.Value);
+                    continue;
                 }
+                objectData.setField(kvp.Key, kvp.Value);
             }
             if (_sobjectType == "Event" && EventRecurrenceDetails != null
                 && BoolUtil.ToBoolean(RawValueForFieldInMemory("IsRecurrence") ?? ""))
@@ -1020,6 +1025,10 @@ namespace xpulsar
             if (isCreate)
             {
                 _sobjectId = newId;
+                if (_splitPVM != null)
+                {
+                    _splitPVM.SObjectId = newId;
+                }
                 objectData.setField("Id", newId);
                 _objectData = objectData;
                 ObjectDataDict["Id"] = newId;
