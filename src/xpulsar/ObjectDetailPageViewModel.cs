@@ -469,24 +469,38 @@ namespace xpulsar
                 if (_relatedLists == null)
                 {
                     _relatedLists = new Dictionary<string, IRelatedListDataModel>();
-                    if (LayoutInitialized() && !string.IsNullOrEmpty(_sobjectId))
+                    var relatedListInfo = LayoutInitialized() && !string.IsNullOrEmpty(_sobjectId)
+                        ? RelatedListInfoFromLayout()
+                        : new List<IDictionary<string, object>>();
+                    foreach (var relatedList in relatedListInfo)
                     {
-                        foreach (var relatedList in _layout.getRelatedListInfo())
+                        try
                         {
-                            try
-                            {
-                                var rlpvm = new RelatedListPageViewModel(relatedList, _sobjectId, this);
-                                rlpvm.SplitPVM = _splitPVM;
-                                _relatedLists[rlpvm.Relationship] = rlpvm;
-                            }
-                            catch (Exception ex)
-                            {
-                                log.Warn("ObjectDetailPageViewModel: related list skipped: " + ex.Message);
-                            }
+                            var rlpvm = new RelatedListPageViewModel(relatedList, _sobjectId, this);
+                            rlpvm.SplitPVM = _splitPVM;
+                            _relatedLists[rlpvm.Relationship] = rlpvm;
+                        }
+                        catch (Exception ex)
+                        {
+                            log.Warn("ObjectDetailPageViewModel: related list skipped: " + ex.Message);
                         }
                     }
                 }
                 return _relatedLists;
+            }
+        }
+
+        private List<IDictionary<string, object>> RelatedListInfoFromLayout()
+        {
+            try
+            {
+                return _layout.getRelatedListInfo();
+            }
+            catch (Exception ex)
+            {
+                // A layout without related lists has none to read.
+                log.Warn("ObjectDetailPageViewModel: no related lists in layout: " + ex.Message);
+                return new List<IDictionary<string, object>>();
             }
         }
 
