@@ -37,6 +37,20 @@ namespace Garnovia {
         DB_RESULT_ROW                = 100,	/* sqlite3_step() has another row ready */
         DB_RESULT_DONE               = 101,	/* sqlite3_step() has finished executing */
 
+        /// <summary>
+        /// A server result met by a database operation that goes to the server, such as an online
+        /// save or a sync step. Each takes the value of its SfResult_t counterpart, as SyncResult_t
+        /// does for the results the two share.
+        /// </summary>
+        DB_RESULT_SYNC_INVALID_REFRESH_TOKEN = 126,	/* SF_RESULT_LOGIN_FAILED_INVALID_GRANT */
+        DB_RESULT_SYNC_FIELD_VALIDATION = 128,	/* SF_RESULT_FIELD_CUSTOM_VALIDATION_EXCEPTION */
+        DB_RESULT_SYNC_UNREACHABLE   = 130,	/* SF_RESULT_NETWORK_READ_ERROR */
+        DB_RESULT_SYNC_TIMEOUT       = 137,	/* SF_RESULT_CLIENT_TIMEOUT */
+        DB_RESULT_SYNC_ENTITY_DELETED = 143,	/* SF_RESULT_ENTITY_IS_DELETED */
+        DB_RESULT_SYNC_FIELD_DELETED = 144,	/* SF_RESULT_INVALID_FIELD */
+        DB_RESULT_SYNC_SAFE_SPACE    = 145,	/* SF_RESULT_SAFE_MODE */
+        DB_RESULT_SYNC_INVALID_SESSION_ID = 149,	/* SF_RESULT_INVALID_SESSION_ID */
+
 	    /// <summary>
 	    /// App-specific codes start at 150 and count up implicitly. Inserting a member shifts every
 	    /// later value, for example RECORD_NOT_FOUND is 151 and SYNC_REQUIRED is 167.
@@ -274,6 +288,30 @@ namespace Garnovia {
         SYNC_RESULT_SESSION_REFRESH_REQUIRED               = 250,
         SYNC_RESULT_CREATE_RETRY_NEEDED                    = 251,
         SYNC_RESULT_SKIPPED                                = 252,
+
+        /// <summary>
+        /// Results the app tells apart. Those with a server counterpart take its SfResult_t value,
+        /// like FAILED and NETWORK_READ_ERROR above; the others take free values from 206 up.
+        /// </summary>
+        SYNC_RESULT_INVALID_GRANT                          = 126,
+        SYNC_RESULT_FIELD_VALIDATION                       = 128,
+        SYNC_RESULT_SFDC_ENTITY_DELETED                    = 143,
+        SYNC_RESULT_SAFE_SPACE_FAIL                        = 145,
+        SYNC_RESULT_INVALID_JSON                           = 148,
+        SYNC_RESULT_INVALID_SESSION_ID                     = 149,
+        SYNC_RESULT_STALE_SYNC                             = 206,
+        SYNC_RESULT_SESSION_OFFLINE_TIME_LIMIT             = 207,
+        SYNC_RESULT_RESYNC_REQUIRED_REVOKED                = 208,
+        SYNC_RESULT_SFDC_REQUEST_INTERRUPTED_DEVICE_ASLEEP = 209,
+        SYNC_RESULT_UNSUPPORTED_FUNCTION                   = 210,
+        SYNC_RESULT_NETWORK_CONNECT_ERROR                  = 211,
+        SYNC_RESULT_APP_INIT_FAILURE                       = 212,
+        SYNC_RESULT_SYNC_LOW_DISK_SPACE                    = 213,
+        SYNC_RESULT_SYNC_FAILED_LOW_DISK_SPACE             = 214,
+        SYNC_RESULT_AUTH_FAILURE                           = 215,
+        SYNC_RESULT_AUTH_EXPIRED                           = 216,
+        SYNC_RESULT_FIELD_NOT_QUERIABLE                    = 217,
+        SYNC_RESULT_RECORD_DELETE_CONFLICT                 = 218,
 
         /// <summary>
         /// Sentinel. It must stay above every real sync result, currently 252.

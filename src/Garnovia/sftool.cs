@@ -19,6 +19,14 @@ public class sftool {
   /// because callers may size buffers from it.
   /// </summary>
   public const int MAX_LOG_BUFFER_SIZE = 16384;
+  /// <summary>
+  /// Log levels for setLogLevel and the level argument of LogDelegate, on the syslog scale that
+  /// xpulsar.log also uses.
+  /// </summary>
+  public const int LOG_LEVEL_ERROR = 3;
+  public const int LOG_LEVEL_WARN = 4;
+  public const int LOG_LEVEL_INFO = 6;
+  public const int LOG_LEVEL_DEBUG = 7;
 
   /// <summary>
   /// Sets up native crash dump capture, with dumps written under dumpDir. Call it early, before any

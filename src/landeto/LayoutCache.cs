@@ -30,7 +30,7 @@ namespace xpulsar
             result = Util.ErrorUtil.handleDbResult(result, errorContainer, false, null);
             // A developer name shared by several record types is ambiguous, so it yields null
             // rather than an arbitrary Id.
-            if (result != Garnovia.DbResult_t.Garnovia_DbResult_t_Ok || list.Count != 1)
+            if (result != Garnovia.DbResult_t.DB_RESULT_OK || list.Count != 1)
                 return null;
 
             var obj = list[0];
@@ -57,7 +57,7 @@ namespace xpulsar
             var sql = $"SELECT DeveloperName FROM [RecordType] WHERE ([Id]='{recordTypeId}')";
             var result = (Garnovia.DbResult_t)sfSub.readSqlList(errorContainer, sql, list);
             result = Util.ErrorUtil.handleDbResult(result, errorContainer, false, null);
-            if (result != Garnovia.DbResult_t.Garnovia_DbResult_t_Ok || list.Count != 1)
+            if (result != Garnovia.DbResult_t.DB_RESULT_OK || list.Count != 1)
                 return null;
 
             var obj = list[0];

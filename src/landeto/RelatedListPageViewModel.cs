@@ -780,7 +780,7 @@ public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPag
         string query = "SELECT * FROM Pricebook2 WHERE IsActive = 'TRUE' AND IsDeleted = 'FALSE' ORDER BY Name";
         DbResult_t result = (DbResult_t)SfSub.readSqlList(ec, query, dataList);
         result = ErrorUtil.handleDbResult(result, ec, false, null);
-        if (result != DbResult_t.ok) {
+        if (result != DbResult_t.DB_RESULT_OK) {
             log.Error($"ShouldShowPricebookActionSheet: failed to load pricebooks ({result}");
             return false;
         }
@@ -842,7 +842,7 @@ public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPag
             _objectModel.SObjectData.setField(Setting.Pricebook2IdFieldName, pricebookId);
             DbResult_t result = (DbResult_t)SfSub.updateSObjectData(ec, _parentObjectType, _parentObjectId, _objectModel.SObjectData);
             result = ErrorUtil.handleDbResult(result, ec, false, null);
-            if (result != DbResult_t.ok) {
+            if (result != DbResult_t.DB_RESULT_OK) {
                 log.Error($"SavePricebookSelection: failed to update pricebook on parent object ({result}: {_parentObjectType})");
                 return null;
             }

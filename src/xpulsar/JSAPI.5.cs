@@ -216,10 +216,10 @@ namespace xpulsar {
             log.Info("JSAPI sync interrupt requested");
             ErrorContainer errContainer = new ErrorContainer();
             var spApplication = this.SfSub;
-            // Any result other than kSyncResult_OK counts as failure. The page gets a localized
+            // Any result other than SYNC_RESULT_SUCCESS counts as failure. The page gets a localized
             // message, and the detailed error text goes only to the log.
             var retVal = spApplication.requestSyncInterrupt(errContainer);
-            if (SyncResult_t.kSyncResult_OK != retVal) {
+            if (SyncResult_t.SYNC_RESULT_SUCCESS != retVal) {
                 responseObj = this.ErrorResponse(AppResources.OnlineStatusPage_SyncButton_Clicked_Sync_was_unable_to_be_interrupted_at_this_time_);
                 string errString = errContainer.getFormattedMessages();
                 log.Error($"Sync interrupt failed with sync result code: {retVal}, and error message: {errString}");
@@ -603,7 +603,7 @@ namespace xpulsar {
             // getCompactLayoutFieldList fills compactLayoutFields in place. The list is only sent
             // when the result is kDbResult_OK.
             DbResult_t retVal = (DbResult_t)spApplication.getCompactLayoutFieldList(errCon, objectType, convertedRecordTypeId, compactLayoutFields);
-            if (DbResult_t.kDbResult_OK != retVal) {
+            if (DbResult_t.DB_RESULT_OK != retVal) {
                 string errString = "Failed to retrieve compact layout fields. See log for more details.";
                 response = this.ErrorResponse(errString);
                 callback(response);

@@ -502,7 +502,7 @@ namespace xpulsar
                 ErrorContainer error = new ErrorContainer();
                 Response sfResp = new Response();
                 SfResult_t result = App.currentSession.SfSess.doSoqlQuery(error, query, sfResp);
-                if (result != SfResult_t.SFR_Ok)
+                if (result != SfResult_t.SF_RESULT_SUCCESS)
                 {
                     log.Error("JSAPI Soql query failed- server response: " + sfResp.body);
                     response = ErrorResponse("JSAPI: Soql query failed - server response: " + sfResp.body);

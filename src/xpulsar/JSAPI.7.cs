@@ -479,7 +479,7 @@ namespace xpulsar
         });
       }
       var _response = SfSub.deleteLinkedContentDocument(new Garnovia.ErrorContainer(), documentIdList);
-      if (_response != Garnovia.DbResult_t.OK_DbResult) {
+      if (_response != (int)Garnovia.DbResult_t.DB_RESULT_OK) {
         outresponse = ErrorResponse("DeleteSFFile failed. See log for more details.");
       } else {
         outresponse = Response("deleteSFFileResponse", "Ok");

@@ -193,7 +193,7 @@ namespace xpulsar
 									response = ErrorResponse($"internal request handling error '{requestType}'!");
 								}
 							} else if (requestType.StartsWith("lwc_")) {
-								string result = xpulsar.Garnovia.PulsarLWC.lwcCall(message);
+								string result = Garnovia.PulsarLWC.lwcCall(message);
 								callback(new object[] {result}, true);
 							} else {
 								response = ErrorResponse($"invalid request type '{requestType}'!");

@@ -78,7 +78,7 @@ namespace xpulsar
                     bool niw = false;
                     Garnovia.SyncState_t sl = Garnovia.SyncState_t.SYNC_STATE_UNKNOWN;
                     var val = (Garnovia.DbResult_t)subsys.getSyncInfo(ec, syncInfo, out ss, out sspass, ref cc, ref dc, ref niw, ref sl);
-                    if (val != Garnovia.DbResult_t.DB_RESULT_SUCCESS)
+                    if (val != Garnovia.DbResult_t.DB_RESULT_OK)
                     {
                         return "";
                     }

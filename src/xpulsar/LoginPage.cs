@@ -813,7 +813,7 @@ namespace xpulsar
 
                         // Any result other than Success logs out, as the rule at the top of this
                         // method requires.
-                        if (prepSessionResult != SyncResult_t.Success)
+                        if (prepSessionResult != SyncResult_t.SYNC_RESULT_SUCCESS)
                         {
                             log.Error(context + ": failed to prepare session");
                             await logoutFunc();

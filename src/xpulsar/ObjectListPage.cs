@@ -854,7 +854,7 @@ namespace xpulsar
             {
                 var syncResult = await SingleObjectSyncService.SyncObjectWithId(objId);
 
-                if (syncResult != SyncResult_t.kSyncResult_Success)
+                if (syncResult != SyncResult_t.SYNC_RESULT_SUCCESS)
                 {
                     this.log.Error("Single object sync of record obtained from online search failed: " + objId);
                     // sync fail, this record was deleted from SF server or didn't sync down, 

@@ -505,9 +505,9 @@ namespace xpulsar
                 ISalesforceSubsystem sfSub = App.currentSession.SfSub;
                 ErrorContainer ec = new ErrorContainer();
                 SObjectDataList resultDataList = new SObjectDataList();
-                DbResult_t result = sfSub.readSqlList(ec, queryString, resultDataList);
+                DbResult_t result = (DbResult_t)sfSub.readSqlList(ec, queryString, resultDataList);
 
-                if (result != DbResult_t.DbResult_Success || resultDataList.Count != 1)
+                if (result != DbResult_t.DB_RESULT_OK || resultDataList.Count != 1)
                 {
                     log.Error($"LoadListViewIndex: failed to query list view count prior to loading list view ({SObjectType}, {result}, {resultDataList.Count})");
 

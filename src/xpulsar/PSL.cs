@@ -1874,7 +1874,7 @@ namespace xpulsar
             var sObjectDataList = new SObjectDataList();
             var dbRes = (DbResult_t)SfSub.readSqlList(ec, sql, sObjectDataList);
             dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-            if (dbRes != DbResult_t.SQL_OK)
+            if (dbRes != DbResult_t.DB_RESULT_OK)
             {
                 Log(LOG_t.ERR, string.Format("recent object query failed ({0}: {1})", dbRes, sql), blockName, actionType);
                 return false;
@@ -2159,7 +2159,7 @@ namespace xpulsar
             
             var dbRes = (DbResult_t)SfSub.readSqlList(ec, queryString, dataList);
             dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-            if (dbRes != DbResult_t.SQL_OK)
+            if (dbRes != DbResult_t.DB_RESULT_OK)
             {
                 Log(LOG_t.ERR, string.Format("failed to process sqlQuery ({0}: {1})", dbRes, queryString), blockName, actionType);
                 return false;
@@ -2248,7 +2248,7 @@ namespace xpulsar
                 var testDataList = new SObjectDataList();
                 dbRes = (DbResult_t)SfSub.readSqlList(ec, queryString, testDataList);
                 dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-                if (dbRes == DbResult_t.SQL_OK && testDataList.Count == 1)
+                if (dbRes == DbResult_t.DB_RESULT_OK && testDataList.Count == 1)
                 {
                     var testData = testDataList[0];
                     testData.getField("RESULT", out queryResult);
@@ -2731,7 +2731,7 @@ namespace xpulsar
                         var soupId = ObjectModel.SObjectId ?? string.Empty;
                         var dbRes = (DbResult_t)SfSub.readSObjectData(ec, ObjectModel.SObjectType, soupId, objectData);
                         dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-                        if (dbRes != DbResult_t.SQL_OK)
+                        if (dbRes != DbResult_t.DB_RESULT_OK)
                         {
                             Log(LOG_t.WARN, "using database - unable to load stored object data (" + ObjectModel.SObjectType + ", " + formulaString + ")", blockName, actionType);
                             fieldVal = "";
@@ -2798,7 +2798,7 @@ namespace xpulsar
             var queryRes = (DbResult_t)SfSub.readSqlList(ec, queryString, dataList);
             // A failed query is logged and returns "". Callers cannot tell this apart from a real
             // empty result.
-            if (queryRes == DbResult_t.SQL_OK && dataList.Count == 1)
+            if (queryRes == DbResult_t.DB_RESULT_OK && dataList.Count == 1)
             {
                 var data = dataList[0];
                 data.getField("RESULT", out result);
@@ -2835,7 +2835,7 @@ namespace xpulsar
                 (DbResult_t)SfSub.updateSObjectData(ec, ObjectModel.SObjectType,
                     ObjectModel.SObjectId, objectData));
             dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-            if (dbRes != DbResult_t.SQL_OK)
+            if (dbRes != DbResult_t.DB_RESULT_OK)
             {
                 Log(LOG_t.ERR, "failed to update database", blockName, actionType);
                 return false;
@@ -2873,7 +2873,7 @@ namespace xpulsar
                 (DbResult_t)SfSub.updateSObjectData(ec, ObjectModel.SObjectType,
                     ObjectModel.SObjectId, objectData));
             dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-            if (dbRes != DbResult_t.SQL_OK)
+            if (dbRes != DbResult_t.DB_RESULT_OK)
             {
                 Log(LOG_t.ERR, "failed to update database", blockName, actionType);
                 return false;
@@ -3343,7 +3343,7 @@ namespace xpulsar
             
             DbResult_t dbRes = (DbResult_t) SfSub.safeDeleteSObjectData(ec, objectType, objectId);
             dbRes = ErrorUtil.handleDbResult(dbRes, ec);
-            if (dbRes != DbResult_t.SQL_OK)
+            if (dbRes != DbResult_t.DB_RESULT_OK)
             {
                 Log(LOG_t.ERR, string.Format("delete: failed ({0})", dbRes), blockName, actionType);
                 return false;

@@ -325,7 +325,7 @@ namespace xpulsar
             var errCont = new ErrorContainer();
             var objList = new SObjectDataList();
             var rc = (DbResult_t)sfSub.readSqlList(errCont, query, objList);
-            if (rc != DbResult_t.SQL_SUCCESSFUL_WITH_DATA || objList.Count != 1)
+            if (rc != DbResult_t.DB_RESULT_OK || objList.Count != 1)
             {
                 log.Error($"LoadListViewIndex: failed to query list view count prior to loading list view ({SObjectType}, {rc}, {objList.Count})");
                 // "(())" is what an empty filter builds to, which usually means the needed fields

@@ -157,11 +157,11 @@ namespace xpulsar
                 var result = sfSession.login(error);
                 string queryResult = "";
                 var resp = new Garnovia.Response();
-                if (result == SfResult_t.SUCCESS)
+                if (result == SfResult_t.SF_RESULT_SUCCESS)
                 {
                     result = sfSession.doSoqlQuery(error, queryString, resp);
 
-                    if(result != SfResult_t.SUCCESS)
+                    if(result != SfResult_t.SF_RESULT_SUCCESS)
                     {
                         queryResult += $"doSoqlQuery returned {result}";
                         log.Error(queryResult);
@@ -176,7 +176,7 @@ namespace xpulsar
                 // On any failure, the formatted error messages come before the body. These
                 // separators are escaped, so they show as the literal characters backslash and n,
                 // not as line breaks.
-                if (result != SfResult_t.SUCCESS)
+                if (result != SfResult_t.SF_RESULT_SUCCESS)
                 {
                     queryResult += "\\n";
                     queryResult += error.getFormattedMessages();

@@ -11,6 +11,7 @@ using xpulsar.Util;
 using Xamarin.Forms;
 
 using static xpulsar.Resources.AppResources;
+using static Garnovia.sftool;
 
 namespace xpulsar
 {

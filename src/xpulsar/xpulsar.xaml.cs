@@ -1,4 +1,3 @@
-using Garnovia.Logging;
 using PCLStorage;
 using System;
 using System.Collections.Generic;

@@ -96,11 +96,11 @@ namespace xpulsar.ListViewPerformance
 
                 var val = _salesforceSubsystemAdapter.readSqlList(error, query, result);
 
-                // Any result other than DBR_SUCCESS yields null and the contents of the
+                // Any result other than DB_RESULT_OK yields null and the contents of the
                 // ErrorContainer are dropped, so callers treat null as "no data".
                 switch (val)
                 {
-                    case DbResult_t.DBR_SUCCESS:
+                    case (int)DbResult_t.DB_RESULT_OK:
                         return Task.FromResult(result);
                     default:
                         return Task.FromResult<SObjectDataList>(null);

@@ -170,7 +170,7 @@ namespace xpulsar.OnlineStatus
                 }
                 // A failed count is only logged. The page still repaints with the cached count
                 // rather than showing an error.
-                if (dbRes != DbResult_t.DB_RESULT_SUCCESS)
+                if (dbRes != DbResult_t.DB_RESULT_OK)
                 {
                     log.Warn(string.Format("calcNumUnpushedChanges failed ({0}), but ignoring...", dbRes));
                 }
@@ -199,7 +199,7 @@ namespace xpulsar.OnlineStatus
                                                       out lastSuccessSyncStart, out lastSuccessSyncEnd,
                                                       ref numSyncsFound, ref numIterations, ref hasFutureSyncTimes,
                                                       ref syncState);
-                if (dbRes == DbResult_t.DB_RESULT_SUCCESS && numSyncsFound > 0)
+                if (dbRes == DbResult_t.DB_RESULT_OK && numSyncsFound > 0)
                 {
                     // While no sync is running the end of the last successful sync is shown,
                     // otherwise its start time, so a sync in progress doesn't report a time that

@@ -29,7 +29,7 @@ namespace xpulsar.ListViewPerformance
 		private Task<SObjectDataList> MakeQuery(string query)
 		{
 			// The subsystem read blocks, so it runs on the thread pool. The result is null when
-			// the read does not return kSuccess.
+			// the read does not return DB_RESULT_OK.
 			return Task.Run(() =>
 			{
 
@@ -37,7 +37,7 @@ namespace xpulsar.ListViewPerformance
 				var retResult = new SObjectDataList();
 
 				var result = (DbResult_t)_salesforceSubsystemAdapter.readSqlList(ec, query, retResult);
-				if (result == DbResult_t.kSuccess)
+				if (result == DbResult_t.DB_RESULT_OK)
 				{
 					return Task.FromResult(retResult);
 				}
@@ -113,7 +113,7 @@ namespace xpulsar.ListViewPerformance
 				var retResult = new SObjectDataList();
 
 				var result = (DbResult_t)_salesforceSubsystemAdapter.readSqlList(ec, query, retResult);
-				if (result == DbResult_t.kSuccess)
+				if (result == DbResult_t.DB_RESULT_OK)
 				{
 					return Task.FromResult(retResult);
 				}

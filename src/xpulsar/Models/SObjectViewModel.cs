@@ -857,7 +857,7 @@ namespace xpulsar.Models
             // The compact layout needs at least two entries because entry 0 is the primary display
             // field, which GetPrimaryDisplayField shows. Up to 4 non-empty values from entry 1
             // onward are taken, and empty values do not count toward the 4.
-            if (r == DbResult_t.kSuccess && compactLayoutStrings.Count > 1)
+            if (r == (int)DbResult_t.DB_RESULT_OK && compactLayoutStrings.Count > 1)
             {
                 StringList fieldValues = new StringList();
                 var subtractFromField = 4;
@@ -911,7 +911,7 @@ namespace xpulsar.Models
             var odpvm = SuperModel.DetailPVM as ObjectDetailPageViewModel;
             var r = sfSub.getCompactLayoutFieldList(error, odpvm.SObjectType, odpvm.RecordTypeId, compactLayoutStrings);
 
-            if (r == DbResult_t.kSuccess && compactLayoutStrings.Count > 0)
+            if (r == (int)DbResult_t.DB_RESULT_OK && compactLayoutStrings.Count > 0)
             {
                 // We want the primary display field (first in the compact layout), which we already computed here.
                 var field = compactLayoutStrings[0];

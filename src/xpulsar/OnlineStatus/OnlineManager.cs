@@ -427,7 +427,7 @@ namespace xpulsar.OnlineStatus
                 ErrorUtil.MethodTraceBegin();
                 // Only a successful write that included the offline store (bit 2) triggers a
                 // status refresh; reads and failed writes do not.
-                if (!isRead && (chosenDatastores & 2) > 0 && syncResult == SyncResult_t.SYNC_RESULT_OK) {
+                if (!isRead && (chosenDatastores & 2) > 0 && syncResult == SyncResult_t.SYNC_RESULT_SUCCESS) {
                     Xamarin.Forms.MessagingCenter.Send(OnlineManager.Instance, Setting.NOTIF_ONLINE_STATUS_CHANGED); 
                 } 
                 ErrorUtil.TraceEnd();
@@ -444,9 +444,9 @@ namespace xpulsar.OnlineStatus
         public static void NotifySyncResult(Garnovia.SyncResult_t syncResult) {
             try
             {                   
-                var lastSyncVal = ((syncResult == SyncResult_t.SYNC_RESULT_OK) ? 1 : 0); 
+                var lastSyncVal = ((syncResult == SyncResult_t.SYNC_RESULT_SUCCESS) ? 1 : 0); 
 
-                OnlineManager.Instance.LastSyncResult = ((syncResult == SyncResult_t.SYNC_RESULT_OK));
+                OnlineManager.Instance.LastSyncResult = ((syncResult == SyncResult_t.SYNC_RESULT_SUCCESS));
                 if (lastSyncVal == 1) {
                     OnlineManager.Instance.OnlineTemporarilyDisabled = false;  // reset this flag B-47363  Online Status - Workaround for flickering 3g/4g spotty connection 
                 }

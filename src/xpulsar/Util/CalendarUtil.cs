@@ -38,8 +38,8 @@ namespace xpulsar.Util
             Garnovia.ErrorContainer errorContainer = new Garnovia.ErrorContainer();
             Garnovia.SObjectDataList queryResults = new Garnovia.SObjectDataList();
 
-            DbResult_t result = sub.readSqlList(errorContainer, queryStr, queryResults);
-            if (result != DbResult_t.DB_OK) {
+            DbResult_t result = (DbResult_t)sub.readSqlList(errorContainer, queryStr, queryResults);
+            if (result != DbResult_t.DB_RESULT_OK) {
                 return null;
             }
             // Assumes at least one row came back; an id with no matching record makes this indexer
@@ -90,7 +90,7 @@ namespace xpulsar.Util
             Garnovia.SObjectDataList queryResults = new Garnovia.SObjectDataList();
             // The result code is not checked; whatever rows the list holds, possibly none, become
             // events.
-            DbResult_t result = sub.readSqlList(errorContainer, queryString, queryResults);
+            DbResult_t result = (DbResult_t)sub.readSqlList(errorContainer, queryString, queryResults);
 
             foreach (SObjectData sObj in queryResults) {
                 EventModel em = eventFromSObjectData(sObj);

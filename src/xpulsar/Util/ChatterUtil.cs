@@ -124,8 +124,8 @@ namespace xpulsar.Util
                 // as comma-joined ids.
                 var dbRes = (DbResult_t)App.currentSession.SfSub.createChatterPostOrComment(errorContainer, out generatedFeedItemId, false, valueList, item.MentionsString());
                 // DB_RESULT_ERROR_OK_TO_CONTINUE counts as success here, just like
-                // DB_RESULT_SUCCESS.
-                var dbResult = (dbRes == DbResult_t.DB_RESULT_SUCCESS || dbRes == DbResult_t.DB_RESULT_ERROR_OK_TO_CONTINUE);
+                // DB_RESULT_OK.
+                var dbResult = (dbRes == DbResult_t.DB_RESULT_OK || dbRes == DbResult_t.DB_RESULT_ERROR_OK_TO_CONTINUE);
                 if (!dbResult)
                 {
                     return false;
@@ -215,7 +215,7 @@ namespace xpulsar.Util
             }
             string generatedCommentId = null;
             var dbRes = (DbResult_t)App.currentSession.SfSub.createChatterPostOrComment(errorContainer, out generatedCommentId, true, valueList, item.MentionsString());
-            var dbResult = (dbRes == DbResult_t.DB_RESULT_SUCCESS || dbRes == DbResult_t.DB_RESULT_ERROR_OK_TO_CONTINUE);
+            var dbResult = (dbRes == DbResult_t.DB_RESULT_OK || dbRes == DbResult_t.DB_RESULT_ERROR_OK_TO_CONTINUE);
             if (!dbResult) {
                 return false;
             }
@@ -302,7 +302,7 @@ namespace xpulsar.Util
             // The parent record must already exist locally, or its type, and so the feed table,
             // cannot be resolved.
             var dbRes = (DbResult_t)sfSubsystem.findSObjectforId(errorContainer, parentId, out parentSObjectType);
-            if (dbRes != DbResult_t.DB_RESULT_SUCCESS) {
+            if (dbRes != DbResult_t.DB_RESULT_OK) {
                 return false;
             }
             string generatedFeedAttachmentId;
@@ -312,7 +312,7 @@ namespace xpulsar.Util
                 return false;
             }
             dbRes = (DbResult_t)sfSubsystem.createSObjectData(errorContainer, "FeedAttachment", attachmentValueList, out generatedFeedAttachmentId, feedTableName);
-            return (dbRes == DbResult_t.DB_RESULT_SUCCESS || dbRes == DbResult_t.DB_RESULT_ERROR_OK_TO_CONTINUE);
+            return (dbRes == DbResult_t.DB_RESULT_OK || dbRes == DbResult_t.DB_RESULT_ERROR_OK_TO_CONTINUE);
         }
 
         /// <summary>
@@ -383,7 +383,7 @@ namespace xpulsar.Util
             }
             var sendConfirmed = false;
             var dbResult = (DbResult_t)App.currentSession.SfSub.sendChatterPrivateMessage(errorContainer, replyTo, toIdList, msg, ref sendConfirmed);
-            if (dbResult != DbResult_t.DB_RESULT_SUCCESS)
+            if (dbResult != DbResult_t.DB_RESULT_OK)
             {
                 log.Error($"sendPrivateMessage: failed during message response processing ({dbResult}), send confirmed ({sendConfirmed}),{"\n"}errors ({errorContainer.getFormattedMessages()})");
             }
@@ -420,7 +420,7 @@ namespace xpulsar.Util
             var resultList = new SObjectDataList();
             //get all new values since and order them
             var dbResult = (DbResult_t)App.currentSession.SfSub.getLatestConversationMessages(errorContainer, since, memberIdList, resultList, orderBy ?? "");
-            if (dbResult != DbResult_t.DB_RESULT_SUCCESS)
+            if (dbResult != DbResult_t.DB_RESULT_OK)
             {
                 log.Error($"getLatestMessagesSince: failed ({dbResult}),{"\n"}errors ({errorContainer.getFormattedMessages()})");
                 return false;
@@ -450,7 +450,7 @@ namespace xpulsar.Util
             var resultList = new SObjectDataList();
             //get all new values since and order them
             var dbResult = (DbResult_t)App.currentSession.SfSub.getLatestConversations(errorContainer, since, resultList, orderBy ?? "");
-            if (dbResult != DbResult_t.DB_RESULT_SUCCESS)
+            if (dbResult != DbResult_t.DB_RESULT_OK)
             {
                 log.Error($"getLatestConversationsSince: failed ({dbResult}),{"\n"}errors ({errorContainer.getFormattedMessages()})");
                 return false;
@@ -479,7 +479,7 @@ namespace xpulsar.Util
             var resultList = new SObjectDataList();
             //get all new values since and order them
             var dbResult = (DbResult_t)App.currentSession.SfSub.getLatestConversations(errorContainer, sinceDate, resultList, "");
-            if (dbResult != DbResult_t.DB_RESULT_SUCCESS)
+            if (dbResult != DbResult_t.DB_RESULT_OK)
             {
                 log.Error($"getLatestConversationsSince: failed ({dbResult}),{"\n"}errors ({errorContainer.getFormattedMessages()})");
                 return false;

@@ -65,7 +65,7 @@ namespace xpulsar.Util
             ErrorContainer ec = new ErrorContainer();
             // If the lookup fails, navigation stays visible rather than the open failing.
             int dbStatus = docsub.getLocalFullPathFilenameAndId(ec, idx, out var doc_filename, out var doc_id);
-            if (dbStatus != (int)DbResult_t.DB_SUCCESS)
+            if (dbStatus != (int)DbResult_t.DB_RESULT_OK)
             {
                 log.Error($"docsub->getLocalFullPathFilenameAndId failed ({dbStatus})");
                 return Tuple.Create(false, false);
@@ -152,7 +152,7 @@ namespace xpulsar.Util
             ErrorContainer ec = new ErrorContainer();
             DbResult_t dbResult = (DbResult_t)Docsub().readSqlList(ec, sqlQuery, sObjectDataList);
 
-            if (dbResult != DbResult_t.DB_SUCCESS)
+            if (dbResult != DbResult_t.DB_RESULT_OK)
             {
                 ErrorUtil.ShowAlert(AppResources.Alert_Title_Error,
                                     $"{ec.getSfError()} : {ec.getSfErrorDescription()}");
@@ -277,14 +277,14 @@ namespace xpulsar.Util
             bool needUpdate = false;
             ErrorContainer ec = new ErrorContainer();
             int dbStatus = Docsub().getDocumentState(ec, ref idx, ref needInstall, ref needUpdate);
-            return dbStatus == (int)DbResult_t.DB_SUCCESS && !(needInstall || needUpdate);
+            return dbStatus == (int)DbResult_t.DB_RESULT_OK && !(needInstall || needUpdate);
         }
 
         public static bool DocumentExists(ref string documentId, out int idx)
         {
             int dbStatus = GetDocument18IdAndIndex(ref documentId, out idx);
 
-            return dbStatus == (int)DbResult_t.DB_SUCCESS;
+            return dbStatus == (int)DbResult_t.DB_RESULT_OK;
         }
 
         /// <summary>
@@ -313,14 +313,14 @@ namespace xpulsar.Util
             IDocumentSubsystem docsub = Docsub();
             if (docsub == null)
             {
-                return (int)DbResult_t.DB_FAIL;
+                return (int)DbResult_t.DB_RESULT_ERROR;
             }
 
             documentId = SFDCUtil.convert15CharTo18CharId(documentId);
             // An empty result means the id could not be converted, so the database is not queried.
             if (documentId.Length == 0)
             {
-                return (int)DbResult_t.DB_FAIL;
+                return (int)DbResult_t.DB_RESULT_ERROR;
             }
 
             ErrorContainer ec = new ErrorContainer();
@@ -347,7 +347,7 @@ namespace xpulsar.Util
             int documentIdx = -1;
             ErrorContainer ec = new ErrorContainer();
             int returnVal = docsub.getDocumentIndexAndTitle(ec, documentId18, ref documentIdx, out string docTitle);
-            if (returnVal != (int)DbResult_t.DB_SUCCESS)
+            if (returnVal != (int)DbResult_t.DB_RESULT_OK)
             {
                 log.Error($"DocumentButtonActionForId() failed for {documentId} ({returnVal})");
                 return null;
@@ -1156,7 +1156,7 @@ namespace xpulsar.Util
                 int _idx = idx;
 
                 dbStatus = docsub.getDocumentState(ec, ref idx, ref needInstall, ref needUpdate);
-                if (dbStatus != (int)DbResult_t.DB_SUCCESS)
+                if (dbStatus != (int)DbResult_t.DB_RESULT_OK)
                 {
                     log.Error($"docsub->getdocumentstate failed ({dbStatus})");
                     return new Tuple<bool, Page>(docIsReady, viewer);
@@ -1209,7 +1209,7 @@ namespace xpulsar.Util
                 {
                     log.Info($"HandleDocAction {buttonMode} for index:{idx} needs install...");
                     dbStatus = docsub.install(ec, idx, false);
-                    if (dbStatus != (int)DbResult_t.DB_SUCCESS)
+                    if (dbStatus != (int)DbResult_t.DB_RESULT_OK)
                     {
                         log.Error($"docsub->install failed ({dbStatus})");
                         // Dropping the completion source means no wait for a download that was
@@ -1221,7 +1221,7 @@ namespace xpulsar.Util
                 {
                     log.Info($"HandleDocAction {buttonMode} for index:{idx} needs update...");
                     dbStatus = docsub.update(ec, idx, false);
-                    if (dbStatus != (int)DbResult_t.DB_SUCCESS)
+                    if (dbStatus != (int)DbResult_t.DB_RESULT_OK)
                     {
                         log.Error($"docsub->update failed ({dbStatus})");
                         tcs = null;
@@ -1245,7 +1245,7 @@ namespace xpulsar.Util
                 else if (buttonMode == docbutton_t.DS_BUTTON_OPEN || buttonMode == docbutton_t.DS_BUTTON_STAGE)
                 {
                     dbStatus = docsub.getLocalFullPathFilenameAndId(ec, idx, out string doc_filename, out string doc_id);
-                    if (dbStatus != (int)DbResult_t.DB_SUCCESS)
+                    if (dbStatus != (int)DbResult_t.DB_RESULT_OK)
                     {
                         log.Error($"docsub->getLocalFullPathfilename failed ({dbStatus})");
                         docIsReady = false;
@@ -1269,7 +1269,7 @@ namespace xpulsar.Util
                         else
                         {
                             dbStatus = docsub.touchViewed(ec, idx);
-                            if (dbStatus != (int)DbResult_t.DB_SUCCESS)
+                            if (dbStatus != (int)DbResult_t.DB_RESULT_OK)
                             {
                                 log.Warn($"docsub->touchViewed failed ({dbStatus})");
                             }

@@ -118,7 +118,7 @@ namespace xpulsar.Util
             // Success and ignored operations are handed back untouched. When suppressAlert is set,
             // any failure also returns here, before the stack is logged and before any alert, so
             // the caller must report the failure itself.
-            if (dbResult == DbResult_t.DB_RESULT_SUCCESS ||
+            if (dbResult == DbResult_t.DB_RESULT_OK ||
                 dbResult == DbResult_t.DB_RESULT_IGNORE_OPERATION ||
                 suppressAlert)
             {
@@ -523,7 +523,7 @@ namespace xpulsar.Util
                 syncStatus = SyncStatus_t.SYNC_STATUS_SUCCESS;
                 statusMessage = AppResources.SyncCompleteSuccess;
             }
-            else if (syncResult == SyncResult_t.SYNC_RESULT_INTERRUPTED || syncResult == SyncResult_t.SYNC_RESULT_SFDC_REQUEST_INTERRUPTED_BY_USER)
+            else if (syncResult == SyncResult_t.SYNC_RESULT_INTERRUPTED || syncResult == SyncResult_t.SYNC_RESULT_CANCELLED)
             {
                 syncStatus = SyncStatus_t.SYNC_STATUS_INTERRUPTED;
                 statusMessage = AppResources.Error_SyncInterrupt;

@@ -82,7 +82,7 @@ namespace xpulsar.Util
 
             SObjectDataList outSObjectDataList = new SObjectDataList();
             int intResult = _sfSub.readSqlList(ec, query, outSObjectDataList);
-            if (intResult == (int)DbResult_t.DbOK)
+            if (intResult == (int)DbResult_t.DB_RESULT_OK)
             {
                 // transform result into an SObjectData array
                 dictArray = new Dictionary<string, string>[outSObjectDataList.Count];
@@ -221,7 +221,7 @@ namespace xpulsar.Util
                // The database call runs on a worker thread so the caller's thread is not blocked.
                var daRes = await Task.Run(() => (DbResult_t)SfSub().updateSqlQuery(ec, updateObjectType, updateWhereClause, sqlQuery, ref numRowsUpdated));
                 daRes = ErrorUtil.handleDbResult(daRes, ec);
-                if (daRes != DbResult_t.DbOK)
+                if (daRes != DbResult_t.DB_RESULT_OK)
                {
                     qresult.Message = $"update query: failed ({daRes}: {sqlQuery})";
                     return qresult;

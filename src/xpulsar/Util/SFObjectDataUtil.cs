@@ -33,7 +33,7 @@ namespace xpulsar.Util
             // type.
             int intResult = _sfSub.findSObjectforId(ec, sObjectId, out namespaceStr);
 
-            if (intResult != (int)DbResult_t.DbOK)
+            if (intResult != (int)DbResult_t.DB_RESULT_OK)
             {
 				log.Warn("SFObjectDataUtil.ObjectDataForId: Unable to find SObject schema for object with ID: " + sObjectId + ".");
                 return null;
@@ -41,7 +41,7 @@ namespace xpulsar.Util
 
             var sObjectData = _sfSub.readSObjectData(ec, namespaceStr, sObjectId, ref intResult, false);
 
-            if (intResult != (int)DbResult_t.DbOK)
+            if (intResult != (int)DbResult_t.DB_RESULT_OK)
             {
                 log.Warn("SFObjectDataUtil.ObjectDataForId: Unable to find SObjectData for " + namespaceStr + " object with ID: " + sObjectId + ".");
                 return null;
@@ -68,7 +68,7 @@ namespace xpulsar.Util
 		        SObjectDataList sObjectData1 = new SObjectDataList();
 		        var intResult = (DbResult_t)_sfSub.readSqlList(ec, query, sObjectData1);
 
-		        if (intResult != DbResult_t.DbOK)
+		        if (intResult != DbResult_t.DB_RESULT_OK)
 		        {
 			        log.Warn("SFObjectDataUtil.ObjectDataForId: Error executing readSqlList with query: " + query + ". " + ec.getRootCauseMessage());
 			        return null;
@@ -142,7 +142,7 @@ namespace xpulsar.Util
 		{
 			string userSobjectType = "User";
 			string userID = App.currentSession.sessionDetails.UserId;
-			string userVarPrefix = Garnovia.PSL.VarCurrentUserPrefix;
+			string userVarPrefix = PSL.VarCurrentUserPrefix;
 			string userVarSuffix = null;
 			return ReplaceStringWithValuesFromSObject(inputString, userSobjectType, userID, userVarPrefix, userVarSuffix);
 		}
@@ -216,7 +216,7 @@ namespace xpulsar.Util
 						ErrorContainer tmpErrorContainer = new ErrorContainer();
 						DbResult_t tmpResult = (DbResult_t)salesforceSubsystem.readServerUserData(tmpErrorContainer, SFObjectDataUtil.serverUserData);
 
-						if (tmpResult == DbResult_t.DbOK)
+						if (tmpResult == DbResult_t.DB_RESULT_OK)
 						{
 							sObjectData = SFObjectDataUtil.serverUserData;
 						}
@@ -261,7 +261,7 @@ namespace xpulsar.Util
 					ErrorContainer ec = new ErrorContainer();
 					var result = (DbResult_t)salesforceSubsystem.readSObjectData(ec, sobjectType, sobjectId, sObjectData);
 					result = ErrorUtil.handleDbResult(result, ec);
-					if (result != DbResult_t.DbOK)
+					if (result != DbResult_t.DB_RESULT_OK)
 					{
 						log.Error($"ReplaceStringWithValuesFromSObject: failed to load record. sobjectType({sobjectType}), sobjectId({sobjectId}), result({result})");
 						return urlString;

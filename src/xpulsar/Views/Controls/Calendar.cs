@@ -522,7 +522,7 @@ namespace xpulsar.Views.Controls
                     ref fSyncInProgress,
                     ref syncState);
 
-            if (result == DbResult_t.DB_OK && numRecords > 1) {
+            if (result == DbResult_t.DB_RESULT_OK && numRecords > 1) {
                 LastSyncDate = syncState == SyncState_t.SYNC_STATE_NOT_IN_PROGRESS ? syncEnd : syncStart;
             }
         }

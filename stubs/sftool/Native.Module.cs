@@ -1,0 +1,29 @@
+// Stand-in: the native sftool engine, the objects behind the module functions and globals of sftool, and the crash test hooks.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace Garnovia.Native {
+
+internal class NativeCrashTests {
+}
+
+/// <summary>
+/// The engine's global variables that the sftool module class reads.
+/// </summary>
+internal static class sftoolGlobals {
+  public static int USE_OAUTH_LOGIN;
+  public static uint SYNC_WAVE_FIRST_SYNC_LIMIT;
+  public static uint SYNC_WAVE_OFFSET_SIZE;
+  public static uint SYNC_WAVE_MAX_WAVES;
+  public static uint SYNC_WAVE_MAX_WAVE_RETRIES;
+  public static uint SYNC_ACTIVITY_MAX_WAVES;
+  public static uint SYNC_ANALYZE_FREQUENCY;
+  public static uint SYNC_RECORD_REACHABILITY_FREQUENCY;
+  public static double SYNC_RECORD_REACHABILITY_INTERVAL_DAYS;
+  public static uint SYNC_RECORD_REACHABILITY_MAX_RECORDS_IN_MEMORY;
+  public static uint SYNC_MAX_SERVER_CURSORS;
+  public static string PulsarSObjectModuleName = "";
+}
+
+}

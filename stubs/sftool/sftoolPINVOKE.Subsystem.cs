@@ -1,0 +1,371 @@
+// Stand-in: the native sftool engine, entry points: the record store and sync engine (NativeSalesforceSubsystem) and its callbacks, formula results, ids, list views and filter fields.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.InteropServices;
+using Garnovia.Native;
+using H = Garnovia.Native.Handles;
+
+namespace Garnovia {
+
+/// <summary>
+/// Entry points of FilterField, ListView_t, NativeSalesforceSubsystem, SFDCFormulaResult, SalesforceSubsystemCallbacks, TranslatedId. Objects are looked up through Handles (H).
+/// </summary>
+public static partial class sftoolPINVOKE {
+  // FilterField
+  public static void delete_FilterField(HandleRef self) => H.Delete(self);
+  public static void FilterField_sourceObject_set(HandleRef self, string value) => H.Self<FilterField>(self).sourceObject = value;
+  public static string FilterField_sourceObject_get(HandleRef self) => H.Self<FilterField>(self).sourceObject;
+  public static void FilterField_sourceField_set(HandleRef self, string value) => H.Self<FilterField>(self).sourceField = value;
+  public static string FilterField_sourceField_get(HandleRef self) => H.Self<FilterField>(self).sourceField;
+  public static void FilterField_sourceLabel_set(HandleRef self, string value) => H.Self<FilterField>(self).sourceLabel = value;
+  public static string FilterField_sourceLabel_get(HandleRef self) => H.Self<FilterField>(self).sourceLabel;
+  public static void FilterField_relationshipIdField_set(HandleRef self, string value) => H.Self<FilterField>(self).relationshipIdField = value;
+  public static string FilterField_relationshipIdField_get(HandleRef self) => H.Self<FilterField>(self).relationshipIdField;
+  public static void FilterField_filterFieldValue_set(HandleRef self, string value) => H.Self<FilterField>(self).filterFieldValue = value;
+  public static string FilterField_filterFieldValue_get(HandleRef self) => H.Self<FilterField>(self).filterFieldValue;
+  public static void FilterField_referenceWhereClause_set(HandleRef self, string value) => H.Self<FilterField>(self).referenceWhereClause = value;
+  public static string FilterField_referenceWhereClause_get(HandleRef self) => H.Self<FilterField>(self).referenceWhereClause;
+  public static IntPtr new_FilterField() => H.Own(new FilterField());
+
+  // ListView_t
+  public static void delete_ListView_t(HandleRef self) => H.Delete(self);
+  public static void ListView_t_listViewId_set(HandleRef self, string value) => H.Self<ListView_t>(self).listViewId = value;
+  public static string ListView_t_listViewId_get(HandleRef self) => H.Self<ListView_t>(self).listViewId;
+  public static void ListView_t_label_set(HandleRef self, string value) => H.Self<ListView_t>(self).label = value;
+  public static string ListView_t_label_get(HandleRef self) => H.Self<ListView_t>(self).label;
+  public static void ListView_t_lastModifiedDate_set(HandleRef self, string value) => H.Self<ListView_t>(self).lastModifiedDate = value;
+  public static string ListView_t_lastModifiedDate_get(HandleRef self) => H.Self<ListView_t>(self).lastModifiedDate;
+  public static IntPtr new_ListView_t() => H.Own(new ListView_t());
+
+  // NativeSalesforceSubsystem
+  public static void delete_NativeSalesforceSubsystem(HandleRef self) => H.Delete(self);
+  public static IntPtr NativeSalesforceSubsystem_create_instance(HandleRef sess) => H.Ref(NativeSalesforceSubsystem.Instance ?? (NativeSalesforceSubsystem.Instance = new NativeSalesforceSubsystem()));
+  public static IntPtr NativeSalesforceSubsystem_get_instance() => H.Ref(NativeSalesforceSubsystem.Instance);
+  public static void NativeSalesforceSubsystem_shutdownNow(HandleRef self) { }
+  public static void NativeSalesforceSubsystem_disableEncryption(HandleRef self) { }
+  public static void NativeSalesforceSubsystem_enableEncryption(HandleRef self) { }
+  public static int NativeSalesforceSubsystem_Test(HandleRef self) => 0;
+  public static void NativeSalesforceSubsystem_bridge_ping(HandleRef self) { }
+  public static int NativeSalesforceSubsystem_init__SWIG_0(HandleRef self, HandleRef ec, string dbFileName, string wantedSObjectTypString) => 0;
+  public static int NativeSalesforceSubsystem_init__SWIG_1(HandleRef self, HandleRef ec, string dbFileName, HandleRef wantedSObjectTypes) => 0;
+  public static void NativeSalesforceSubsystem_initCallbacks(HandleRef self, HandleRef cb) => H.Self<NativeSalesforceSubsystem>(self).callbacks = H.Copy(H.Get<SalesforceSubsystemCallbacks>(cb));
+  public static IntPtr NativeSalesforceSubsystem_getCallbacks(HandleRef self) => H.Ref(H.Self<NativeSalesforceSubsystem>(self).callbacks);
+  public static int NativeSalesforceSubsystem_protect(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_fetchUpdateCount(HandleRef self, HandleRef ec, HandleRef data) => 0;
+  public static int NativeSalesforceSubsystem_sync(HandleRef self, HandleRef ec, HandleRef sa) => 0;
+  public static int NativeSalesforceSubsystem_syncChatterConversations(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_getLatestConversations(HandleRef self, HandleRef ec, string sinceDate, HandleRef messageList, string orderBy) => 0;
+  public static int NativeSalesforceSubsystem_getLatestConversationMessages(HandleRef self, HandleRef ec, string sinceDate, HandleRef userIdList, HandleRef messageList, string orderBy) => 0;
+  public static int NativeSalesforceSubsystem_getOlderConversationMessages(HandleRef self, HandleRef ec, HandleRef userIdList, HandleRef messageList, string lastMessageId) => 0;
+  public static int NativeSalesforceSubsystem_sendChatterPrivateMessage(HandleRef self, HandleRef ec, string inReplyTo, HandleRef recipientList, string messageText, ref bool sendConfirmed) => 0;
+  public static int NativeSalesforceSubsystem_getUserPermission__SWIG_0(HandleRef self, HandleRef ec, string permissionName, ref bool permission, bool useLocalProperty) => 0;
+  public static int NativeSalesforceSubsystem_getUserPermission__SWIG_1(HandleRef self, HandleRef ec, string permissionName, ref bool permission) => 0;
+  public static int NativeSalesforceSubsystem_syncBase64Documents(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_downloadBase64Version(HandleRef self, HandleRef ec, string objectType, string docId, out string filename, string preservedFilepath) { filename = ""; return 0; }
+  public static int NativeSalesforceSubsystem_downloadBase64Document(HandleRef self, HandleRef ec, string objectType, string base64Field, string docId, out string filename, string preservedFilepath) { filename = ""; return 0; }
+  public static int NativeSalesforceSubsystem_downloadAttachment(HandleRef self, HandleRef ec, string attachmentId, string url, string fileName, out string localPath) { localPath = ""; return 0; }
+  public static int NativeSalesforceSubsystem_readSqlList__SWIG_0(HandleRef self, HandleRef ec, string sqlQuery, HandleRef list) => 0;
+  public static IntPtr NativeSalesforceSubsystem_readSqlList__SWIG_1(HandleRef self, HandleRef ec, string sqlQuery, ref int result) => H.Own(new List<SObjectData>());
+  public static int NativeSalesforceSubsystem_readSqlString(HandleRef self, HandleRef ec, string sqlQuery, out string response) { response = ""; return 0; }
+  public static int NativeSalesforceSubsystem_localSchemaVersion(HandleRef self, HandleRef ec, out string version) { version = ""; return 0; }
+  public static int NativeSalesforceSubsystem_forceLayoutChangePending(HandleRef self, HandleRef ec, string sobjectType, ref bool forceLayoutChangePending) => 0;
+  public static bool NativeSalesforceSubsystem_haveRecentRecords(HandleRef self, string sobjectType) => false;
+  public static int NativeSalesforceSubsystem_setObjectViewed(HandleRef self, string sobjectType, string objectId) => 0;
+  public static int NativeSalesforceSubsystem_resolveCreate__SWIG_0(HandleRef self, HandleRef ec, string offlineId, out string createdId, HandleRef serverDataPtr) { createdId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_resolveCreate__SWIG_1(HandleRef self, HandleRef ec, string offlineId, out string createdId) { createdId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id, bool localOnly) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_safeCreateSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id, bool localOnly) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_safeCreateSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id, string feedItemObjectType, bool localOnly) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createSObjectData__SWIG_3(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id, string feedItemObjectType) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_safeCreateSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id, string feedItemObjectType, bool localOnly) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_safeCreateSObjectData__SWIG_3(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, out string Id, string feedItemObjectType) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createSObjectDataLocal(HandleRef self, HandleRef ec, string sobjectType, HandleRef value, string feedItemObjectType, out string Id) { Id = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createChatterPostOrComment(HandleRef self, HandleRef ec, out string createId, bool isComment, HandleRef postData, string mentionsString) { createId = ""; return 0; }
+  public static bool NativeSalesforceSubsystem_getFeedSObjectType(HandleRef self, string parentSObjectType, out string feedSObjectType) { feedSObjectType = ""; return false; }
+  public static int NativeSalesforceSubsystem_readSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool readFromServer, bool skipBase64Fields, HandleRef extraArgs) => 0;
+  public static int NativeSalesforceSubsystem_readSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool readFromServer, bool skipBase64Fields) => 0;
+  public static int NativeSalesforceSubsystem_readSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool readFromServer) => 0;
+  public static int NativeSalesforceSubsystem_readSObjectData__SWIG_3(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value) => 0;
+  public static IntPtr NativeSalesforceSubsystem_readSObjectData__SWIG_4(HandleRef self, HandleRef ec, string sobjectType, string Id, ref int dbresult, bool writeIntent, bool skipBase64Fields) => H.Own(new SObjectData());
+  public static IntPtr NativeSalesforceSubsystem_readSObjectData__SWIG_5(HandleRef self, HandleRef ec, string sobjectType, string Id, ref int dbresult, bool writeIntent) => H.Own(new SObjectData());
+  public static IntPtr NativeSalesforceSubsystem_readSObjectData__SWIG_6(HandleRef self, HandleRef ec, string sobjectType, string Id, ref int dbresult) => H.Own(new SObjectData());
+  public static int NativeSalesforceSubsystem_readServerUserData(HandleRef self, HandleRef ec, HandleRef value) => 0;
+  public static string NativeSalesforceSubsystem_readSObjectValueForField(HandleRef self, HandleRef ec, string sobjectType, string Id, string field, ref int dbresult) => "";
+  public static string NativeSalesforceSubsystem_formulaResultString__SWIG_0(HandleRef self, HandleRef res, bool truncateDateTimeSecs) => "";
+  public static string NativeSalesforceSubsystem_formulaResultString__SWIG_1(HandleRef self, HandleRef res) => "";
+  public static bool NativeSalesforceSubsystem_evalFormula__SWIG_0(HandleRef self, HandleRef ec, string objectId, string formulaStr, uint flags, HandleRef result) => false;
+  public static bool NativeSalesforceSubsystem_evalFormula__SWIG_1(HandleRef self, HandleRef ec, string objectType, HandleRef objectData, string formulaStr, uint flags, HandleRef result) => false;
+  public static bool NativeSalesforceSubsystem_evalFormula__SWIG_2(HandleRef self, HandleRef ec, string objectId, string formulaStr, uint flags, out string result) { result = ""; return false; }
+  public static bool NativeSalesforceSubsystem_evalFormula__SWIG_3(HandleRef self, HandleRef ec, string objectType, HandleRef objectData, string formulaStr, uint flags, out string result) { result = ""; return false; }
+  public static void NativeSalesforceSubsystem_calculateAndPersistFormulas(HandleRef self, HandleRef ec, string objectType, HandleRef objectIds, HandleRef fieldNames) { }
+  public static bool NativeSalesforceSubsystem_valueForRelationshipChain(HandleRef self, string relationshipChain, HandleRef objSchema, HandleRef objData, HandleRef fieldSchema, HandleRef fieldData) => false;
+  public static int NativeSalesforceSubsystem_updateSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool localOnly, HandleRef serverDataPtr) => 0;
+  public static int NativeSalesforceSubsystem_updateSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool localOnly) => 0;
+  public static int NativeSalesforceSubsystem_updateSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value) => 0;
+  public static int NativeSalesforceSubsystem_safeUpdateSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool localOnly, HandleRef serverDataPtr) => 0;
+  public static int NativeSalesforceSubsystem_safeUpdateSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value, bool localOnly) => 0;
+  public static int NativeSalesforceSubsystem_safeUpdateSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, string Id, HandleRef value) => 0;
+  public static int NativeSalesforceSubsystem_updateSqlQuery__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, string updateWhereClause, string updateQueryString, ref int numRecordsUpdated, bool shouldPushLocalChanges) => 0;
+  public static int NativeSalesforceSubsystem_updateSqlQuery__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, string updateWhereClause, string updateQueryString, ref int numRecordsUpdated) => 0;
+  public static int NativeSalesforceSubsystem_deleteSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, string Id) => 0;
+  public static int NativeSalesforceSubsystem_deleteSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, string Id, out string failureMessage, bool localOnly) { failureMessage = ""; return 0; }
+  public static int NativeSalesforceSubsystem_deleteSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, string Id, out string failureMessage) { failureMessage = ""; return 0; }
+  public static int NativeSalesforceSubsystem_safeDeleteSObjectData__SWIG_0(HandleRef self, HandleRef ec, string sobjectType, string Id) => 0;
+  public static int NativeSalesforceSubsystem_safeDeleteSObjectData__SWIG_1(HandleRef self, HandleRef ec, string sobjectType, string Id, out string failureMessage, bool localOnly) { failureMessage = ""; return 0; }
+  public static int NativeSalesforceSubsystem_safeDeleteSObjectData__SWIG_2(HandleRef self, HandleRef ec, string sobjectType, string Id, out string failureMessage) { failureMessage = ""; return 0; }
+  public static int NativeSalesforceSubsystem_convertLead(HandleRef self, HandleRef ec, string accountId, string contactId, string convertedStatus, bool doNotCreateOpportunity, string leadId, string opportunityName, bool overwriteLeadSource, string ownerId, bool sendNotificationEmail, out string opportunityId, HandleRef accountFieldMapping, HandleRef contactFieldMapping, HandleRef opportunityFieldMapping) { opportunityId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createQuote__SWIG_0(HandleRef self, HandleRef ec, HandleRef quoteData, out string createId, bool localOnly) { createId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_createQuote__SWIG_1(HandleRef self, HandleRef ec, HandleRef quoteData, out string createId) { createId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_deleteLocalQuote(HandleRef self, HandleRef ec, string Id) => 0;
+  public static int NativeSalesforceSubsystem_quoteStartSync(HandleRef self, HandleRef ec, HandleRef quoteData) => 0;
+  public static int NativeSalesforceSubsystem_pushLocalChanges(HandleRef self, HandleRef ec) => 0;
+  public static bool NativeSalesforceSubsystem_getForcedSyncFlag(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setForcedSyncFlag(HandleRef self, bool value) { }
+  public static void NativeSalesforceSubsystem_getSessionRefreshDate(HandleRef self, out string dateVal) { dateVal = ""; }
+  public static void NativeSalesforceSubsystem_setSessionRefreshDate(HandleRef self, string dateVal) { }
+  public static int NativeSalesforceSubsystem_dbGetReachabilityOnNextSyncSettingDate(HandleRef self, out string dateVal) { dateVal = ""; return 0; }
+  public static int NativeSalesforceSubsystem_setRelSyncMainSettingDate(HandleRef self, string dateVal, ref bool isNewerSetting) => 0;
+  public static int NativeSalesforceSubsystem_setRelSyncCDLSettingDate(HandleRef self, string dateVal, ref bool isNewerSetting) => 0;
+  public static int NativeSalesforceSubsystem_patchMissingRecordsDbState(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_getFieldServiceDefaultTemplateId(HandleRef self, HandleRef ec, out string defaultId) { defaultId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getPicklistEntries(HandleRef self, HandleRef ec, string tableName, string fieldName, HandleRef entries) => 0;
+  public static int NativeSalesforceSubsystem_getDescribeLayout(HandleRef self, HandleRef ec, string tableName, string recordTypeId, out string layoutJson) { layoutJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getDescribeLayoutRecordTypeInfo(HandleRef self, HandleRef ec, string tableName, out string layoutJson) { layoutJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getDescribeSearchLayout(HandleRef self, HandleRef ec, string tableName, out string layoutXml) { layoutXml = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getDescribe(HandleRef self, HandleRef ec, string tableName, out string schemaJson) { schemaJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getQuickActionLayout(HandleRef self, HandleRef ec, string quickActionName, out string layoutJson) { layoutJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getFieldServiceTemplate(HandleRef self, HandleRef ec, string templateId, out string templateJson) { templateJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getFieldServiceFlow(HandleRef self, HandleRef ec, string flowId, out string flowJson) { flowJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_discardDirtyObjects(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_getLWCObjectInfoTemplate(HandleRef self, HandleRef ec, string objectType, out string templateJson) { templateJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_fixDirtyObjects(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_isSafeToDeleteSalesforceDb(HandleRef self, HandleRef ec, ref bool isSafe, ref int notSafeReason, out string notSafeMessage) { notSafeMessage = ""; return 0; }
+  public static int NativeSalesforceSubsystem_deleteSalesforceDb(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_deleteAllUserDbs(HandleRef self, HandleRef ec) => 0;
+  public static bool NativeSalesforceSubsystem_dbRekey(HandleRef self, string oldKey) => false;
+  public static int NativeSalesforceSubsystem_rebuildIndexesForSObject(HandleRef self, HandleRef ec, string sobjectType) => 0;
+  public static int NativeSalesforceSubsystem_createIndexesForSObject__SWIG_0(HandleRef self, HandleRef db, HandleRef ec, string sobjectType, bool garnoviaOnly) => 0;
+  public static int NativeSalesforceSubsystem_createIndexesForSObject__SWIG_1(HandleRef self, HandleRef db, HandleRef ec, string sobjectType) => 0;
+  public static int NativeSalesforceSubsystem_createIndexesForSObject__SWIG_2(HandleRef self, HandleRef db, HandleRef ec, HandleRef objectSchema, bool garnoviaOnly) => 0;
+  public static int NativeSalesforceSubsystem_createIndexesForSObject__SWIG_3(HandleRef self, HandleRef db, HandleRef ec, HandleRef objectSchema) => 0;
+  public static IntPtr NativeSalesforceSubsystem_getWantedSObjectTypes(HandleRef self) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getAdditionalIndexedFieldsForSObject(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static void NativeSalesforceSubsystem_setAdditionalIndexedFieldsForSObject(HandleRef self, string sobjectType, HandleRef value) { }
+  public static IntPtr NativeSalesforceSubsystem_getSyncFieldsForSObject(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static void NativeSalesforceSubsystem_setSyncFieldsForSObject(HandleRef self, string sobjectType, HandleRef value) { }
+  public static IntPtr NativeSalesforceSubsystem_getFilterFieldNameList(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getAllListFields(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getListViewIdMap(HandleRef self, string sobjectType) => H.Own(new Map<string>());
+  public static IntPtr NativeSalesforceSubsystem_getListViewFieldMap(HandleRef self, string sobjectType) => H.Own(new Map<List<string>>());
+  public static IntPtr NativeSalesforceSubsystem_getListViewFieldList(HandleRef self, string sobjectType, string listviewId) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getListViewFieldLabelMap(HandleRef self, string sobjectType) => H.Own(new Map<List<string>>());
+  public static IntPtr NativeSalesforceSubsystem_getListViewFieldLabelList(HandleRef self, string sobjectType, string listviewId) => H.Own(new List<string>());
+  public static string NativeSalesforceSubsystem_getListViewWhereClause(HandleRef self, string listviewId) => "";
+  public static string NativeSalesforceSubsystem_getListViewOrderBy(HandleRef self, string listviewId) => "";
+  public static IntPtr NativeSalesforceSubsystem_getFilterFieldList(HandleRef self, string sobjectType) => H.Own(new List<FilterField>());
+  public static IntPtr NativeSalesforceSubsystem_getListLayoutDetails(HandleRef self, string sobjectType) => H.Own(new List<Map<string>>());
+  public static IntPtr NativeSalesforceSubsystem_getListLayoutFields(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getListLayoutFieldLabels(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getCustomListLayoutFields(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getCustomListLayoutFieldLabels(HandleRef self, string sobjectType) => H.Own(new List<string>());
+  public static string NativeSalesforceSubsystem_getCustomListLayoutNameField(HandleRef self, string sobjectType) => "";
+  public static IntPtr NativeSalesforceSubsystem_getQuickActionMap(HandleRef self, string quickActionName) => H.Own(new Map<string>());
+  public static IntPtr NativeSalesforceSubsystem_getFieldServiceReportMap(HandleRef self) => H.Own(new Map<string>());
+  public static IntPtr NativeSalesforceSubsystem_getFieldServiceFlowMap(HandleRef self) => H.Own(new Map<string>());
+  public static IntPtr NativeSalesforceSubsystem_getAdditionalSyncedImagesMap(HandleRef self) => H.Own(new Map<string>());
+  public static void NativeSalesforceSubsystem_setFilterFields(HandleRef self, HandleRef values) { }
+  public static void NativeSalesforceSubsystem_setCustomListLayoutFields(HandleRef self, HandleRef values) { }
+  public static void NativeSalesforceSubsystem_setCustomListLayoutFieldLabels(HandleRef self, HandleRef values) { }
+  public static void NativeSalesforceSubsystem_setCustomListLayoutNameField(HandleRef self, HandleRef value) { }
+  public static int NativeSalesforceSubsystem_initializeSearchEngine(HandleRef self, HandleRef ec) => 0;
+  public static bool NativeSalesforceSubsystem_haveSObject(HandleRef self, string sobjectType) => false;
+  public static IntPtr NativeSalesforceSubsystem_safeGetSObject__SWIG_0(HandleRef self, string sobjectType) => H.Own(new SObject());
+  public static void NativeSalesforceSubsystem_safeGetSObject__SWIG_1(HandleRef self, string sobjectType, HandleRef blank) { }
+  public static bool NativeSalesforceSubsystem_sObjectHasField(HandleRef self, string sobjectType, string fieldName) => false;
+  public static bool NativeSalesforceSubsystem_sObjectHasRelationship(HandleRef self, string sobjectType, string relationshipName) => false;
+  public static bool NativeSalesforceSubsystem_sharedActivitiesEnabled(HandleRef self) => false;
+  public static uint NativeSalesforceSubsystem_getNumSObjects(HandleRef self) => 0;
+  public static IntPtr NativeSalesforceSubsystem_getSObjectTypes(HandleRef self) => H.Own(new List<string>());
+  public static IntPtr NativeSalesforceSubsystem_getLayoutableSObjectTypes(HandleRef self) => H.Own(new List<string>());
+  public static void NativeSalesforceSubsystem_setupWantedSObjects(HandleRef self, string syncObjectList, HandleRef wantedSObjectTypeNames) { }
+  public static int NativeSalesforceSubsystem_initializeFieldService(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_initializeQuickActions(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_getSyncInfo<T1>(HandleRef self, HandleRef ec, HandleRef sa, out string syncWindowBeginDate, out string syncWindowEndDate, ref int syncGeneration, ref int syncSuccessRuns, ref bool runAnalyzeThisSuccessRun, ref T1 syncState) where T1 : struct { syncWindowBeginDate = ""; syncWindowEndDate = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getResolveInfo<T1>(HandleRef self, HandleRef ec, ref T1 resolveOp, out string sobjectType, out string Id, out string fieldName, HandleRef localValue, HandleRef serverValue) where T1 : struct { sobjectType = ""; Id = ""; fieldName = ""; return 0; }
+  public static int NativeSalesforceSubsystem_resolve__SWIG_0(HandleRef self, HandleRef ec, int resolveAction, string sobjectType, string Id, string fieldName, HandleRef newValue) => 0;
+  public static int NativeSalesforceSubsystem_resolve__SWIG_1(HandleRef self, HandleRef ec, int resolveAction, string sobjectType, string Id, string fieldName, HandleRef newValue, out string failureMessage) { failureMessage = ""; return 0; }
+  public static int NativeSalesforceSubsystem_calcNumUnpushedChanges(HandleRef self, HandleRef ec, ref uint numUnpushedChanges) => 0;
+  public static void NativeSalesforceSubsystem_setSyncActivityWaveMax(HandleRef self, int value) { }
+  public static void NativeSalesforceSubsystem_setSyncAnalyzeEnabled(HandleRef self, bool value) { }
+  public static void NativeSalesforceSubsystem_setSyncAnalyzeFrequency(HandleRef self, int value) { }
+  public static void NativeSalesforceSubsystem_setSyncObjectWaveMaxMap__SWIG_0(HandleRef self, string valueStr) { }
+  public static void NativeSalesforceSubsystem_setSyncRecordReachabilityFrequency(HandleRef self, int value) { }
+  public static void NativeSalesforceSubsystem_setSyncRecordReachabilityIntervalDays(HandleRef self, double value) { }
+  public static void NativeSalesforceSubsystem_setSyncRecordReachabilityMaxRecordsInMemory(HandleRef self, int value) { }
+  public static void NativeSalesforceSubsystem_setReachabilityObjectVector(HandleRef self, HandleRef vec) { }
+  public static void NativeSalesforceSubsystem_setReachabilityObjectSet(HandleRef self, HandleRef value) { }
+  public static void NativeSalesforceSubsystem_setCDLAllowedEntityMap(HandleRef self, HandleRef value) { }
+  public static void NativeSalesforceSubsystem_setSyncListViewDisabledObjectTypeSet(HandleRef self, HandleRef value) { }
+  public static void NativeSalesforceSubsystem_setSyncListViewDisabledObjectTypeVector(HandleRef self, HandleRef vec) { }
+  public static void NativeSalesforceSubsystem_setSyncConflictResolvePolicy(HandleRef self, int policy) { }
+  public static void NativeSalesforceSubsystem_setFieldLevelSyncPolicyMap(HandleRef self, HandleRef fieldPolicyMap) { }
+  public static void NativeSalesforceSubsystem_clearFieldLevelSyncPolicyMap(HandleRef self) { }
+  public static string NativeSalesforceSubsystem_fieldLevelSyncConflictPolicyKey(HandleRef self, string sobjectType, string fieldname) => "";
+  public static int NativeSalesforceSubsystem_setSyncObjectWaveMaxMap__SWIG_1(HandleRef self, HandleRef value) => 0;
+  public static void NativeSalesforceSubsystem_setBase64MaximumBytes(HandleRef self, long maximumBytes) { }
+  public static int NativeSalesforceSubsystem_requestSyncInterrupt(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_getGenerationNumber(HandleRef self) => 0;
+  public static bool NativeSalesforceSubsystem_getSyncThreadRunning(HandleRef self) => false;
+  public static bool NativeSalesforceSubsystem_getAnyThreadRunning(HandleRef self) => false;
+  public static bool NativeSalesforceSubsystem_isSafeToEditObjectData(HandleRef self) => false;
+  public static int NativeSalesforceSubsystem_getAppState(HandleRef self) => 0;
+  public static string NativeSalesforceSubsystem_translateIdFromCache__SWIG_0(HandleRef self, string possibleGarnoviaId) => "";
+  public static void NativeSalesforceSubsystem_translateIdFromCache__SWIG_1(HandleRef self, out string possibleGarnoviaId) { possibleGarnoviaId = ""; }
+  public static string NativeSalesforceSubsystem_translateReverseIdFromCache__SWIG_0(HandleRef self, string possibleSalesforceId) => "";
+  public static void NativeSalesforceSubsystem_translateReverseIdFromCache__SWIG_1(HandleRef self, out string possibleSalesforceId) { possibleSalesforceId = ""; }
+  public static int NativeSalesforceSubsystem_getTranslatedIds(HandleRef self, HandleRef ec, HandleRef ids) => 0;
+  public static int NativeSalesforceSubsystem_purgeTranslatedId(HandleRef self, HandleRef ec, string garnoviaId) => 0;
+  public static int NativeSalesforceSubsystem_purgeTranslatedIdTable(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_purgeConvertedLeads(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_findSObjectforId(HandleRef self, HandleRef ec, string Id, out string sobjectType) { sobjectType = ""; return 0; }
+  public static IntPtr NativeSalesforceSubsystem_getSyncStats(HandleRef self) => IntPtr.Zero;
+  public static void NativeSalesforceSubsystem_appendSfsubInfoToString(HandleRef self, out string arg1) { arg1 = ""; }
+  public static void NativeSalesforceSubsystem_appendSqlCommandToString(HandleRef self, string sql, out string arg2) { arg2 = ""; }
+  public static void NativeSalesforceSubsystem_setSoqlFilterByOwnerId(HandleRef self, bool value) { }
+  public static bool NativeSalesforceSubsystem_getSoqlFilterByOwnerId(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setListViewsEnabled(HandleRef self, bool value) { }
+  public static bool NativeSalesforceSubsystem_getListViewsEnabled(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setQuickActionsEnabled(HandleRef self, bool value) { }
+  public static bool NativeSalesforceSubsystem_getQuickActionsEnabled(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setFieldServiceEnabled(HandleRef self, bool value) { }
+  public static bool NativeSalesforceSubsystem_getFieldServiceEnabled(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setInactiveLayoutsEnabled(HandleRef self, bool value) { }
+  public static bool NativeSalesforceSubsystem_getInactiveLayoutsEnabled(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setOwnerIdList(HandleRef self, HandleRef list) { }
+  public static void NativeSalesforceSubsystem_getOwnerIdList(HandleRef self, HandleRef list) { }
+  public static void NativeSalesforceSubsystem_updateSoqlFilterLimitMap(HandleRef self, string objectType, int value) { }
+  public static int NativeSalesforceSubsystem_getSoqlFilterLimit__SWIG_0(HandleRef self) => 0;
+  public static int NativeSalesforceSubsystem_getSoqlFilterLimit__SWIG_1(HandleRef self, string objectType) => 0;
+  public static void NativeSalesforceSubsystem_setSoqlFilterFirstSyncBeginDate(HandleRef self, string value) { }
+  public static string NativeSalesforceSubsystem_getSoqlFilterFirstSyncBeginDate(HandleRef self) => "";
+  public static void NativeSalesforceSubsystem_setMaxWaves(HandleRef self, int value) { }
+  public static int NativeSalesforceSubsystem_getMaxWaves(HandleRef self) => 0;
+  public static void NativeSalesforceSubsystem_setShouldIgnoreUserIdFilterObjectMap__SWIG_0(HandleRef self, string valueStr) { }
+  public static void NativeSalesforceSubsystem_setShouldIgnoreUserIdFilterObjectMap__SWIG_1(HandleRef self, HandleRef value) { }
+  public static IntPtr NativeSalesforceSubsystem_getShouldIgnoreUserIdFilterObjectMap(HandleRef self) => IntPtr.Zero;
+  public static void NativeSalesforceSubsystem_clearSObjectSyncFieldsMap(HandleRef self) { }
+  public static void NativeSalesforceSubsystem_clearSObjectSyncFilterMap(HandleRef self) { }
+  public static void NativeSalesforceSubsystem_setSObjectSyncFilterMap(HandleRef self, string sobjectType, string syncFilter) { }
+  public static string NativeSalesforceSubsystem_getSObjectSyncFilter(HandleRef self, string sobjectType) => "";
+  public static void NativeSalesforceSubsystem_clearSObjectSyncFilterRemoveParenthesesMap(HandleRef self) { }
+  public static void NativeSalesforceSubsystem_setSObjectSyncFilterRemoveParenthesesMap__SWIG_0(HandleRef self, string sobjectType, bool removeParentheses) { }
+  public static void NativeSalesforceSubsystem_setSObjectSyncFilterRemoveParenthesesMap__SWIG_1(HandleRef self, string sobjectType) { }
+  public static bool NativeSalesforceSubsystem_getSObjectSyncFilterRemoveParentheses(HandleRef self, string sobjectType) => false;
+  public static void NativeSalesforceSubsystem_setBase64DownloadObjectMap__SWIG_0(HandleRef self, HandleRef value) { }
+  public static void NativeSalesforceSubsystem_setBase64DownloadObjectMap__SWIG_1(HandleRef self, string valueStr) { }
+  public static IntPtr NativeSalesforceSubsystem_getBase64DownloadObjectMap(HandleRef self) => IntPtr.Zero;
+  public static string NativeSalesforceSubsystem_getBase64TempDownloadDir(HandleRef self) => "";
+  public static bool NativeSalesforceSubsystem_getServerDeletesLocalCascade(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setServerDeletesLocalCascade(HandleRef self, bool serverDeletesLocalCascade) { }
+  public static bool NativeSalesforceSubsystem_getSharedActivitiesSettingEnabled(HandleRef self) => false;
+  public static void NativeSalesforceSubsystem_setSharedActivitiesSettingEnabled(HandleRef self, bool sharedActivitiesSettingEnabled) { }
+  public static void NativeSalesforceSubsystem_setRunReachabilityThisSync(HandleRef self, bool runReachabilityThisSync) { }
+  public static void NativeSalesforceSubsystem_setReachabilityOnNextSyncSettingDate(HandleRef self, string reachabilityOnNextSyncSettingDate) { }
+  public static void NativeSalesforceSubsystem_setMetadataSyncEnabled(HandleRef self, bool metadataSyncEnabled) { }
+  public static void NativeSalesforceSubsystem_setSyncExistingFilesEnabled(HandleRef self, bool syncExistingFilesEnabled) { }
+  public static void NativeSalesforceSubsystem_setCDDirectSyncEnabled(HandleRef self, bool cdDirectSyncEnabled) { }
+  public static void NativeSalesforceSubsystem_calcFilterByOwnerId(HandleRef self, string sobjectType, bool filterByOwnerIdIn, ref bool filterByOwnerIdOut, HandleRef ownerIdList) { }
+  public static void NativeSalesforceSubsystem_slideToCrashPressed(HandleRef self) { }
+  public static bool NativeSalesforceSubsystem_getAccountIdFieldForSObjectType(HandleRef self, string sobjectType, out string accountIdFieldName) { accountIdFieldName = ""; return false; }
+  public static int NativeSalesforceSubsystem_updateAttachmentBody__SWIG_0(HandleRef self, HandleRef ec, string attachmentId, string attachmentBody, bool isBase64Data, bool isCalledFromSync) => 0;
+  public static int NativeSalesforceSubsystem_updateAttachmentBody__SWIG_1(HandleRef self, HandleRef ec, string attachmentId, string attachmentBody, bool isBase64Data) => 0;
+  public static int NativeSalesforceSubsystem_updateAttachmentBody__SWIG_2(HandleRef self, HandleRef ec, string attachmentId, string attachmentBody) => 0;
+  public static void NativeSalesforceSubsystem_translateIdsFromSObjectDataIfNecessary__SWIG_0(HandleRef self, HandleRef value, HandleRef schema, bool onlyIdFields, bool clearInvalidFields) { }
+  public static void NativeSalesforceSubsystem_translateIdsFromSObjectDataIfNecessary__SWIG_1(HandleRef self, HandleRef value, HandleRef schema, bool onlyIdFields) { }
+  public static void NativeSalesforceSubsystem_translateIdsFromSObjectDataIfNecessary__SWIG_2(HandleRef self, HandleRef value, HandleRef schema) { }
+  public static void NativeSalesforceSubsystem_setObjectRichTextFieldMap(HandleRef self, HandleRef objectFieldMap) { }
+  public static IntPtr NativeSalesforceSubsystem_getObjectRichTextFieldMap(HandleRef self) => H.Own(new Map<List<string>>());
+  public static void NativeSalesforceSubsystem_setLastModifiedDateFieldOverrideMap__SWIG_0(HandleRef self, string fieldOverrideString) { }
+  public static void NativeSalesforceSubsystem_setLastModifiedDateFieldOverrideMap__SWIG_1(HandleRef self, HandleRef fieldOverrideMap) { }
+  public static int NativeSalesforceSubsystem_createlistConvertDependsOnId(HandleRef self, HandleRef ec, string Id, ref bool dependsOn) => 0;
+  public static bool NativeSalesforceSubsystem_getUserPermissionViewAllData(HandleRef self) => false;
+  public static bool NativeSalesforceSubsystem_getUserPermissionModifyAllData(HandleRef self) => false;
+  public static bool NativeSalesforceSubsystem_getUserPermissionManageUnlistedGroups(HandleRef self) => false;
+  public static int NativeSalesforceSubsystem_processEventOnSave(HandleRef self, HandleRef ec, string eventId, HandleRef eventData, HandleRef whoIdList, bool isEventCreate) => 0;
+  public static int NativeSalesforceSubsystem_findFirstDependentRecord(HandleRef self, HandleRef ec, string Id, ref bool found, out string tableName, out string tableId, out string name) { tableName = ""; tableId = ""; name = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getCompactLayoutFieldList(HandleRef self, HandleRef ec, string objectType, string recordTypeId, HandleRef fieldNameList) => 0;
+  public static int NativeSalesforceSubsystem_syncCheckInterrupted(HandleRef self) => 0;
+  public static int NativeSalesforceSubsystem_createLinkedContentDocument(HandleRef self, HandleRef ec, HandleRef cm) => 0;
+  public static int NativeSalesforceSubsystem_deleteLinkedContentDocument(HandleRef self, HandleRef ec, HandleRef documentIdList) => 0;
+  public static int NativeSalesforceSubsystem_getContentDocumentInfo(HandleRef self, HandleRef ec, string contentDocumentId, out string filePath, out string thumbPath, out string base64, out string title) { filePath = ""; thumbPath = ""; base64 = ""; title = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getContentDocumentPath(HandleRef self, HandleRef ec, string contentDocumentId, out string filePath) { filePath = ""; return 0; }
+  public static int NativeSalesforceSubsystem_addSyncedImagesFromMap(HandleRef self, HandleRef imagesToAdd) => 0;
+  public static int NativeSalesforceSubsystem_refreshContentFile__SWIG_0(HandleRef self, HandleRef ec, string contentDocumentId, bool downloadBase64) => 0;
+  public static int NativeSalesforceSubsystem_refreshContentFile__SWIG_1(HandleRef self, HandleRef ec, string contentDocumentId) => 0;
+  public static string NativeSalesforceSubsystem_relationshipSyncObjectsString(HandleRef self, string rss, string standardSyncObjects) => "";
+
+  // SFDCFormulaResult
+  public static void delete_SFDCFormulaResult(HandleRef self) => H.Delete(self);
+  public static void SFDCFormulaResult_d_set(HandleRef self, double value) => H.Self<SFDCFormulaResult>(self).d = value;
+  public static double SFDCFormulaResult_d_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).d;
+  public static void SFDCFormulaResult_i_set(HandleRef self, long value) => H.Self<SFDCFormulaResult>(self).i = value;
+  public static long SFDCFormulaResult_i_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).i;
+  public static void SFDCFormulaResult_str_set(HandleRef self, string value) => H.Self<SFDCFormulaResult>(self).str = value;
+  public static string SFDCFormulaResult_str_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).str;
+  public static void SFDCFormulaResult_type_set(HandleRef self, int value) => H.Self<SFDCFormulaResult>(self).type = value;
+  public static int SFDCFormulaResult_type_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).type;
+  public static void SFDCFormulaResult_errflags_set(HandleRef self, uint value) => H.Self<SFDCFormulaResult>(self).errflags = value;
+  public static uint SFDCFormulaResult_errflags_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).errflags;
+  public static void SFDCFormulaResult_b_set(HandleRef self, bool value) => H.Self<SFDCFormulaResult>(self).b = value;
+  public static bool SFDCFormulaResult_b_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).b;
+  public static void SFDCFormulaResult_is_percent_set(HandleRef self, bool value) => H.Self<SFDCFormulaResult>(self).is_percent = value;
+  public static bool SFDCFormulaResult_is_percent_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).is_percent;
+  public static void SFDCFormulaResult_is_id_set(HandleRef self, bool value) => H.Self<SFDCFormulaResult>(self).is_id = value;
+  public static bool SFDCFormulaResult_is_id_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).is_id;
+  public static void SFDCFormulaResult_is_null_set(HandleRef self, bool value) => H.Self<SFDCFormulaResult>(self).is_null = value;
+  public static bool SFDCFormulaResult_is_null_get(HandleRef self) => H.Self<SFDCFormulaResult>(self).is_null;
+  public static IntPtr new_SFDCFormulaResult() => H.Own(new SFDCFormulaResult());
+
+  // SalesforceSubsystemCallbacks
+  public static void delete_SalesforceSubsystemCallbacks(HandleRef self) => H.Delete(self);
+  public static IntPtr new_SalesforceSubsystemCallbacks() => H.Own(new SalesforceSubsystemCallbacks());
+  public static void SalesforceSubsystemCallbacks_crashLogFunc_set(HandleRef self, HandleRef value) => H.Self<SalesforceSubsystemCallbacks>(self).crashLogFunc = H.Get<object>(value);
+  public static IntPtr SalesforceSubsystemCallbacks_crashLogFunc_get(HandleRef self) => H.Ref(H.Self<SalesforceSubsystemCallbacks>(self).crashLogFunc);
+  public static void SalesforceSubsystemCallbacks_syncBannerEnableFunc_set(HandleRef self, HandleRef value) => H.Self<SalesforceSubsystemCallbacks>(self).syncBannerEnableFunc = H.Get<object>(value);
+  public static IntPtr SalesforceSubsystemCallbacks_syncBannerEnableFunc_get(HandleRef self) => H.Ref(H.Self<SalesforceSubsystemCallbacks>(self).syncBannerEnableFunc);
+  public static void SalesforceSubsystemCallbacks_setGetEnabledDatastoresFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).GetEnabledDatastoresFunc = func;
+  public static void SalesforceSubsystemCallbacks_setNotifyDatastoresResultFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).NotifyDatastoresResultFunc = func;
+  public static void SalesforceSubsystemCallbacks_setNotifySyncResultFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).NotifySyncResultFunc = func;
+  public static void SalesforceSubsystemCallbacks_setUseIdlePreventionFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).UseIdlePreventionFunc = func;
+  public static void SalesforceSubsystemCallbacks_setFreeIdlePreventionFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).FreeIdlePreventionFunc = func;
+  public static void SalesforceSubsystemCallbacks_setUseNetworkFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).UseNetworkFunc = func;
+  public static void SalesforceSubsystemCallbacks_setFreeNetworkFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).FreeNetworkFunc = func;
+  public static void SalesforceSubsystemCallbacks_setSyncLogFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).SyncLogFunc = func;
+  public static void SalesforceSubsystemCallbacks_setSyncPercentDoneFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).SyncPercentDoneFunc = func;
+  public static void SalesforceSubsystemCallbacks_setNotifySchemaChangeFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).NotifySchemaChangeFunc = func;
+  public static void SalesforceSubsystemCallbacks_setSchemaChangeLogFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).SchemaChangeLogFunc = func;
+  public static void SalesforceSubsystemCallbacks_setNotifyDbMigrationFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).NotifyDbMigrationFunc = func;
+  public static void SalesforceSubsystemCallbacks_setDbMigrationLogFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).DbMigrationLogFunc = func;
+  public static void SalesforceSubsystemCallbacks_setInvalidatePageLayout(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).InvalidatePageLayout = func;
+  public static void SalesforceSubsystemCallbacks_setInvalidateAllPageLayouts(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).InvalidateAllPageLayouts = func;
+  public static void SalesforceSubsystemCallbacks_setNotifySObjectsInitializedFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).NotifySObjectsInitializedFunc = func;
+  public static void SalesforceSubsystemCallbacks_setGetFormattedFieldValueFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).GetFormattedFieldValueFunc = func;
+  public static void SalesforceSubsystemCallbacks_setGetFormattedDateValueFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).GetFormattedDateValueFunc = func;
+  public static void SalesforceSubsystemCallbacks_setGetFormattedNumberValueFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).GetFormattedNumberValueFunc = func;
+  public static void SalesforceSubsystemCallbacks_setCrashLogFunc(HandleRef self, HandleRef func) { }
+  public static void SalesforceSubsystemCallbacks_setSyncBannerEnableFunc(HandleRef self, HandleRef func) { }
+  public static void SalesforceSubsystemCallbacks_setResolveUserVariablesFunc(HandleRef self, Delegate func) => H.Self<SalesforceSubsystemCallbacks>(self).ResolveUserVariablesFunc = func;
+
+  // TranslatedId
+  public static void delete_TranslatedId(HandleRef self) => H.Delete(self);
+  public static void TranslatedId_garnoviaId_set(HandleRef self, string value) => H.Self<TranslatedId>(self).garnoviaId = value;
+  public static string TranslatedId_garnoviaId_get(HandleRef self) => H.Self<TranslatedId>(self).garnoviaId;
+  public static void TranslatedId_salesforceId_set(HandleRef self, string value) => H.Self<TranslatedId>(self).salesforceId = value;
+  public static string TranslatedId_salesforceId_get(HandleRef self) => H.Self<TranslatedId>(self).salesforceId;
+  public static IntPtr new_TranslatedId() => H.Own(new TranslatedId());
+}
+
+}
