@@ -36,7 +36,7 @@ public static partial class sftoolPINVOKE {
   public static string SObject_buildSoqlTeamAccountsWaveQuery(HandleRef self, bool firstSync, int queryType, string beginDate, string endDate, HandleRef accountIdList, string ownerIdPredicate, int offset, int limit) => "";
   public static void SObject_forecastCategoriesForStageType(HandleRef self, HandleRef categoriesForStageType) { }
   public static string SObject_getSoqlFieldList(HandleRef self) => "";
-  public static string SObject_getObjectType(HandleRef self) => "";
+  public static string SObject_getObjectType(HandleRef self) => H.Self<SObject>(self).objectType;
   public static bool SObject_isChatterFeedType(HandleRef self) => false;
   public static string SObject_getTableName(HandleRef self) => "";
   public static string SObject_getKeyPrefix(HandleRef self) => "";

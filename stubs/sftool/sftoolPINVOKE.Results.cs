@@ -23,40 +23,40 @@ public static partial class sftoolPINVOKE {
   public static void NativeResultsController_restoreAndTakeFrom(HandleRef self, HandleRef rhs) { }
   public static void NativeResultsController_selectClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).selectClause = value;
   public static string NativeResultsController_selectClause_get(HandleRef self) => H.Self<NativeResultsController>(self).selectClause;
-  public static void NativeResultsController_setSelectClause(HandleRef self, string selectClause) { }
+  public static void NativeResultsController_setSelectClause(HandleRef self, string selectClause) => H.Self<NativeResultsController>(self).selectClause = selectClause;
   public static void NativeResultsController_fromClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).fromClause = value;
   public static string NativeResultsController_fromClause_get(HandleRef self) => H.Self<NativeResultsController>(self).fromClause;
-  public static void NativeResultsController_setFromClause(HandleRef self, string fromClause) { }
+  public static void NativeResultsController_setFromClause(HandleRef self, string fromClause) => H.Self<NativeResultsController>(self).fromClause = fromClause;
   public static void NativeResultsController_whereClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).whereClause = value;
   public static string NativeResultsController_whereClause_get(HandleRef self) => H.Self<NativeResultsController>(self).whereClause;
-  public static void NativeResultsController_setWhereClause(HandleRef self, string whereClause) { }
+  public static void NativeResultsController_setWhereClause(HandleRef self, string whereClause) => H.Self<NativeResultsController>(self).whereClause = whereClause;
   public static void NativeResultsController_likeClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).likeClause = value;
   public static string NativeResultsController_likeClause_get(HandleRef self) => H.Self<NativeResultsController>(self).likeClause;
-  public static void NativeResultsController_setLikeClause(HandleRef self, string likeClause) { }
+  public static void NativeResultsController_setLikeClause(HandleRef self, string likeClause) => H.Self<NativeResultsController>(self).likeClause = likeClause;
   public static void NativeResultsController_orderByClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).orderByClause = value;
   public static string NativeResultsController_orderByClause_get(HandleRef self) => H.Self<NativeResultsController>(self).orderByClause;
-  public static void NativeResultsController_setOrderByClause(HandleRef self, string value) { }
+  public static void NativeResultsController_setOrderByClause(HandleRef self, string value) => H.Self<NativeResultsController>(self).orderByClause = value;
   public static void NativeResultsController_unionSelectClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).unionSelectClause = value;
   public static string NativeResultsController_unionSelectClause_get(HandleRef self) => H.Self<NativeResultsController>(self).unionSelectClause;
-  public static void NativeResultsController_setUnionSelectClause(HandleRef self, string unionSelectClause) { }
+  public static void NativeResultsController_setUnionSelectClause(HandleRef self, string unionSelectClause) => H.Self<NativeResultsController>(self).unionSelectClause = unionSelectClause;
   public static void NativeResultsController_unionFromClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).unionFromClause = value;
   public static string NativeResultsController_unionFromClause_get(HandleRef self) => H.Self<NativeResultsController>(self).unionFromClause;
-  public static void NativeResultsController_setUnionFromClause(HandleRef self, string unionFromClause) { }
+  public static void NativeResultsController_setUnionFromClause(HandleRef self, string unionFromClause) => H.Self<NativeResultsController>(self).unionFromClause = unionFromClause;
   public static void NativeResultsController_unionWhereClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).unionWhereClause = value;
   public static string NativeResultsController_unionWhereClause_get(HandleRef self) => H.Self<NativeResultsController>(self).unionWhereClause;
-  public static void NativeResultsController_setUnionWhereClause(HandleRef self, string unionWhereClause) { }
+  public static void NativeResultsController_setUnionWhereClause(HandleRef self, string unionWhereClause) => H.Self<NativeResultsController>(self).unionWhereClause = unionWhereClause;
   public static void NativeResultsController_unionLikeClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).unionLikeClause = value;
   public static string NativeResultsController_unionLikeClause_get(HandleRef self) => H.Self<NativeResultsController>(self).unionLikeClause;
-  public static void NativeResultsController_setUnionLikeClause(HandleRef self, string unionLikeClause) { }
+  public static void NativeResultsController_setUnionLikeClause(HandleRef self, string unionLikeClause) => H.Self<NativeResultsController>(self).unionLikeClause = unionLikeClause;
   public static void NativeResultsController_unionDistinctFlag_set(HandleRef self, bool value) => H.Self<NativeResultsController>(self).unionDistinctFlag = value;
   public static bool NativeResultsController_unionDistinctFlag_get(HandleRef self) => H.Self<NativeResultsController>(self).unionDistinctFlag;
-  public static void NativeResultsController_setUnionDistinctFlag(HandleRef self, bool unionDistinctFlag) { }
+  public static void NativeResultsController_setUnionDistinctFlag(HandleRef self, bool unionDistinctFlag) => H.Self<NativeResultsController>(self).unionDistinctFlag = unionDistinctFlag;
   public static void NativeResultsController_distinctFlag_set(HandleRef self, bool value) => H.Self<NativeResultsController>(self).distinctFlag = value;
   public static bool NativeResultsController_distinctFlag_get(HandleRef self) => H.Self<NativeResultsController>(self).distinctFlag;
-  public static void NativeResultsController_setDistinctFlag(HandleRef self, bool distinctFlag) { }
+  public static void NativeResultsController_setDistinctFlag(HandleRef self, bool distinctFlag) => H.Self<NativeResultsController>(self).distinctFlag = distinctFlag;
   public static void NativeResultsController_typing_set(HandleRef self, bool value) => H.Self<NativeResultsController>(self).typing = value;
   public static bool NativeResultsController_typing_get(HandleRef self) => H.Self<NativeResultsController>(self).typing;
-  public static void NativeResultsController_setTyping(HandleRef self, bool typing) { }
+  public static void NativeResultsController_setTyping(HandleRef self, bool typing) => H.Self<NativeResultsController>(self).typing = typing;
   public static void NativeResultsController_setPreRows(HandleRef self, HandleRef rows) { }
   public static void NativeResultsController_windowSize_set(HandleRef self, uint value) => H.Self<NativeResultsController>(self).windowSize = value;
   public static uint NativeResultsController_windowSize_get(HandleRef self) => H.Self<NativeResultsController>(self).windowSize;
