@@ -9,7 +9,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Database;
-using Android.Graphics.Drawables.Shapes;
 
 namespace xpulsar
 {

@@ -5,8 +5,6 @@ using System.IO;
 using PCLStorage;
 using Xamarin.Forms;
 using xpulsar.Droid;
-using Android.Database.Sqlite;
-using Java.Net;
 
 namespace xpulsar
 {

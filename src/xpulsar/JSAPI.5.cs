@@ -250,7 +250,7 @@ namespace xpulsar {
 
             dict.TryGetValue("attach", out object attachmentTargetIds);
 
-            bool success = await Mailer.sendEmail(to as List<string>, subject, body, cc as List<string>, attachmentTargetIds: attachmentTargetIds as List<string>);
+            bool success = await xpulsar.Util.Mailer.sendEmail(to as List<string>, subject, body, cc as List<string>, attachments: attachmentTargetIds as List<string>);
             // Only success produces a response. On failure, response stays null and the callback
             // is invoked with null.
             if (success) {

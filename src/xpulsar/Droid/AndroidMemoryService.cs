@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Print;
-using AndroidRun;
 using Java.IO;
 using Xamarin.Forms;
 using xpulsar.Droid;

@@ -11,6 +11,7 @@ using ZXing.Mobile;
 
 using BarcodeFormat = ZXing.BarcodeFormat;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.BarcodeScannerControl))]
 namespace xpulsar.Droid
 {
     public class BarcodeScannerControl : IBarcodeScannerControl

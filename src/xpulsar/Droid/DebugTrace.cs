@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.DebugTrace))]
 namespace xpulsar.Droid
 {
     /// <summary>

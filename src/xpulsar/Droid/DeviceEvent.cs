@@ -10,6 +10,7 @@ using Android.Provider;
 using xpulsar.Models;
 using xpulsar.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.DeviceEvent))]
 namespace xpulsar.Droid
 {
     public class DeviceEvent : IDeviceEventService

@@ -4,6 +4,7 @@ using Java.IO;
 
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.DeviceInfo_Droid))]
 namespace xpulsar.Droid
 {
     public class DeviceInfo_Droid : IDeviceInfo

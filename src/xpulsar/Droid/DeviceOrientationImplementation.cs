@@ -4,6 +4,7 @@ using Android.Runtime;
 using Android.Views;
 using xpulsar.DependencyServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.DeviceOrientationImplementation))]
 namespace xpulsar.Droid
 {
     public class DeviceOrientationImplementation : IDeviceOrientation

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.Dialer))]
 namespace xpulsar.Droid
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.Display_Android))]
 namespace xpulsar.Droid
 {
 

@@ -7,6 +7,7 @@ using xpulsar.Util;
 using Resources;
 using Uri = Android.Net.Uri;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.ExternalUrlHandler_Android))]
 namespace xpulsar.Droid
 {
     partial class ExternalUrlHandler_Android : IExternalUrlHandler

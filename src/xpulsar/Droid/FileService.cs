@@ -13,6 +13,7 @@ using Android.Views;
 using static Salesforce.SDK.Source.MemberPickerGlobals;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.FileService))]
 namespace xpulsar.Droid
 {
     /// <summary>

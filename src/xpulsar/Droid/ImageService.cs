@@ -5,6 +5,7 @@ using Android.Graphics;
 using Xamarin.Forms;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.ImageService))]
 namespace xpulsar.Droid
 {
     class ImageService : IImageService

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.OS;
 using Android.Util;
-using AndroidX.LocalBroadcastManager.Content;
 using Android.Locations;
 using Android.Preferences;
 using Java.Lang;

@@ -8,6 +8,7 @@ using Android.Webkit;
 using AndroidX.Core.Content;
 using xpulsar.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.Mailer))]
 namespace xpulsar.Droid
 {
 	/// <summary>

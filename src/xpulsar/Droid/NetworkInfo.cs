@@ -14,6 +14,7 @@ using Android.Net;
 // Must disambiguate "Network" keyword.
 using AndroidNetwork = Android.Net.Network;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.NetworkInfo_Droid))]
 namespace xpulsar.Droid
 {
 	public class NetworkInfo_Droid : INetworkInfo

@@ -4,8 +4,6 @@ using Plugin.Permissions.Abstractions;
 using System.Threading.Tasks;
 using Android;
 using Android.App;
-using Android.Content.PM;
-using Android.Renderscripts;
 using Android.OS;
 using AndroidX.Core.App;
 
@@ -33,15 +31,15 @@ namespace xpulsar.Droid
 
         public async Task<bool> CheckStoragePermission()
         {
-            Permission perm = await PermissionsRequester.CheckPermission(Permission.Storage);
+            Android.Content.PM.Permission perm = await PermissionsRequester.CheckPermission(Permission.Storage);
             // Any status other than Granted, such as denied or unknown, yields false.
-            return perm == Permission.Granted;
+            return perm == Android.Content.PM.Permission.Granted;
         }
 
         public async Task<bool> CheckReadPhoneStatePermission()
         {
-            Permission perm = await PermissionsRequester.CheckPermission(Permission.Phone);
-            return perm == Permission.Granted;
+            Android.Content.PM.Permission perm = await PermissionsRequester.CheckPermission(Permission.Phone);
+            return perm == Android.Content.PM.Permission.Granted;
         }
     }
 

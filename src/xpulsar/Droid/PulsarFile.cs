@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using PCLStorage;
 using System.Threading.Tasks;
-using Java.Net;
 using xpulsar.Util;
 using Android.Content;
 using Android.Provider;

@@ -5,6 +5,32 @@ namespace xpulsar.Droid {
 	
 	public partial class Resource {
 		
+		public partial class Color {
+			
+			// aapt resource value: 0x7f050000
+			public const int colorPrimary = 2131034112;
+			
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f070000
+			public const int notification_icon = 2131165184;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
 		public partial class Styleable {
 			
 			static Styleable() {

@@ -4,6 +4,7 @@ using Android.Widget;
 using xpulsar.Droid;
 using xpulsar.Droid.Shared;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.Toast_Droid))]
 namespace xpulsar.Droid
 {
     class Toast_Droid : IToast

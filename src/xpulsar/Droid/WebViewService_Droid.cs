@@ -13,6 +13,7 @@ using Xamarin.Forms.Platform.Android;
 using xpulsar.Droid;
 using xpulsar.Droid.Shared;
 
+[assembly: Xamarin.Forms.Dependency(typeof(xpulsar.Droid.WebViewService_Droid))]
 namespace xpulsar.Droid
 {
 

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Acr.UserDialogs;
 using xpulsar.Droid;
 using PCLStorage;
-using Java.Util.Concurrent;
 
 
 namespace xpulsar.Util

@@ -20,9 +20,7 @@ using xpulsar.Droid.Shared;
 using Xamarin.Forms;
 using xpulsar.Droid;
 using Android.App;
-using Android.Views.Animations;
 using xpulsar.Droid.Renderers;
-using AndroidX.Core.View;
 using Android.Print;
 using Resources;
 
@@ -267,7 +265,7 @@ namespace xpulsar.Windows.Shared
 
         string GetFuncScript()
         {
-            var script = new StringBuilder();
+            var script = new System.Text.StringBuilder();
 
             // create space for callbacks
             script.Append("CallbackIdx = 0;");
@@ -302,6 +300,18 @@ namespace xpulsar.Windows.Shared
                 {
                     LoadSource();
                 }
+            }
+        }
+
+        void Unbind(HybridWebView oldElement)
+        {
+            if (oldElement != null)
+            {
+                oldElement.PrintRequested -= PrintWebContentsToSystem;
+                oldElement.PdfRequested -= PrintPdfContentsToFile;
+                oldElement.JavaScriptLoadRequested = null;
+                oldElement.LoadFromContentRequested = null;
+                oldElement.LoadContentRequested = null;
             }
         }
 
