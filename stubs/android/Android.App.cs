@@ -12,7 +12,6 @@ namespace Android
         public static class Permission
         {
             public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
         }
     }
 
@@ -96,10 +95,7 @@ namespace Android.Util
             return 0;
         }
 
-        public static int Debug(string tag, string msg) => Write("D", tag, msg);
-        public static int Info(string tag, string msg) => Write("I", tag, msg);
         public static int Warn(string tag, string msg) => Write("W", tag, msg);
-        public static int Error(string tag, string msg) => Write("E", tag, msg);
     }
 
     public enum ComplexUnitType
@@ -165,8 +161,6 @@ namespace Android.OS
         }
 
         public ICollection<string> KeySet() => _values.Keys.ToList();
-        public bool ContainsKey(string key) => _values.ContainsKey(key);
-        public bool IsEmpty => _values.Count == 0;
         public object Get(string key) => _values.TryGetValue(key, out var v) ? v : null;
         internal void Put(string key, object value) => _values[key] = value;
 
@@ -193,13 +187,10 @@ namespace Android.OS
         public const string MediaMountedReadOnly = "mounted_ro";
         public static readonly string DirectoryDcim = "DCIM";
         public static readonly string DirectoryPictures = "Pictures";
-        public static readonly string DirectoryDownloads = "Download";
 
         static string Root => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "sdcard");
 
         public static string ExternalStorageState => MediaMounted;
-
-        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Root);
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(Path.Combine(Root, type ?? ""));
     }
@@ -345,11 +336,6 @@ namespace Android.Content.Res
             return File.OpenRead(path);
         }
 
-        public string[] List(string path)
-        {
-            var dir = Path.Combine(Root, path ?? "");
-            return Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir).Select(Path.GetFileName).ToArray() : new string[0];
-        }
     }
 
     /// <summary>The system's named resources that the app looks up (only dimensions, in pixels).</summary>
@@ -481,7 +467,6 @@ namespace Android.Content
 
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => BroadcastReceiver.Unregister(receiver);
 
-        public virtual void SendBroadcast(Intent intent) => BroadcastReceiver.Broadcast(this, intent);
     }
 
     public class ContextWrapper : Context
@@ -522,7 +507,6 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionMain = "android.intent.action.MAIN";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraCc = "android.intent.extra.CC";
@@ -572,10 +556,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { Put(name, value); return this; }
         public Intent PutExtra(string name, string[] value) { Put(name, value); return this; }
         public Intent PutParcelableArrayListExtra(string name, IList<Android.OS.IParcelable> value) { Put(name, value?.ToList()); return this; }
-
-        public string GetStringExtra(string name) => _extras?.GetString(name);
-        public bool GetBooleanExtra(string name, bool defaultValue) => _extras?.GetBoolean(name, defaultValue) ?? defaultValue;
-        public bool HasExtra(string name) => _extras?.ContainsKey(name) == true;
 
         public Intent AddCategory(string category) { _categories.Add(category); return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
@@ -691,15 +671,6 @@ namespace Android.Content
         {
             lock (_registered)
                 _registered.RemoveAll(r => r.Item2 == receiver);
-        }
-
-        internal static void Broadcast(Context sender, Intent intent)
-        {
-            List<(Context, BroadcastReceiver, IntentFilter)> targets;
-            lock (_registered)
-                targets = _registered.Where(r => r.Item3 != null && r.Item3.HasAction(intent.Action)).ToList();
-            foreach (var (context, receiver, _) in targets)
-                MainLooper.Post(() => receiver.OnReceive(context, intent));
         }
     }
 
@@ -835,34 +806,12 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public ConfigChanges ConfigurationChanges { get; set; }
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
-        public ScreenOrientation ScreenOrientation { get; set; }
-        public LaunchMode LaunchMode { get; set; }
-    }
-
-    public enum LaunchMode
-    {
-        Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3,
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
         public string Name { get; set; }
-        public bool Exported { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ApplicationAttribute : Attribute
-    {
-        public string Label { get; set; }
-        public bool Debuggable { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -870,9 +819,6 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
     }
 
     /// <summary>
@@ -906,7 +852,6 @@ namespace Android.App
         public override Context ApplicationContext => this;
 
         public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
     }
 
     /// <summary>
@@ -921,7 +866,9 @@ namespace Android.App
         public Activity()
         {
             _content = new Android.Widget.FrameLayout(this) { Id = Android.Resource.Id.Content };
-            new Android.Widget.FrameLayout(this).AddView(_content);
+            var decor = new Android.Widget.FrameLayout(this);
+            decor.AddView(_content);
+            decor.Layout(0, 0, Android.Views.Display.WidthPixels, Android.Views.Display.HeightPixels);
         }
 
         public Intent Intent { get; set; }
@@ -929,7 +876,6 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
         public bool IsDestroyed { get; private set; }
         public virtual Android.Views.View CurrentFocus => null;
-        public Application Application => (Application)ApplicationContext;
 
         public virtual Android.Views.View FindViewById(int id) => _content.RootView.FindViewById(id);
 
@@ -947,7 +893,6 @@ namespace Android.App
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnSaveInstanceState(Bundle outState) { }
-        protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void OnBackPressed() => Finish();
@@ -960,7 +905,6 @@ namespace Android.App
         public void PerformPause() => OnPause();
         public void PerformStop() => OnStop();
         public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
-        public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
         public void PerformDestroy()
         {
             IsDestroyed = true;
@@ -988,20 +932,14 @@ namespace Android.App
                 permissions.Select(p => Permission.Granted).ToArray()));
         }
 
-        public void RunOnUiThread(Action action)
-        {
-            if (StandIn.MainLooper.IsMainThread)
-                action();
-            else
-                StandIn.MainLooper.Post(action);
-        }
-
         internal static void Launch(Context from, Intent intent, Activity forResult, int requestCode)
         {
             if (intent == null)
                 throw new ArgumentNullException(nameof(intent));
             var type = intent.Component?.Type;
             if (forResult != null) {
+                if (type == null && !string.IsNullOrEmpty(intent.Action))
+                    StandInConsole.WriteLine("[intent to another app] " + intent);
                 StandIn.MainLooper.Post(() => forResult.PerformActivityResult(requestCode, Result.Ok, intent));
                 return;
             }
@@ -1026,7 +964,6 @@ namespace Android.App
         public Service() { }
         protected Service(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public virtual void OnCreate() { }
         public virtual void OnDestroy() { }
         public virtual void OnTaskRemoved(Intent rootIntent) { }
         public void StopSelf() => OnDestroy();
@@ -1035,7 +972,6 @@ namespace Android.App
     public class Dialog : Java.Lang.Object
     {
         public virtual void Show() { }
-        public virtual void Dismiss() { }
     }
 
     /// <summary>An alert: prints its title, message and buttons on the console and reads the choice.</summary>
@@ -1128,7 +1064,6 @@ namespace Android.App
 
         public void Notify(int id, Notification notification) => StandInConsole.WriteLine("[notification] " + notification);
 
-        public void Cancel(int id) { }
     }
 
     [Flags]
@@ -1141,14 +1076,11 @@ namespace Android.App
 
     public class PendingIntent : Java.Lang.Object
     {
-        PendingIntent(Context context, Intent intent) { _context = context; Intent = intent; }
+        PendingIntent(Intent intent) { Intent = intent; }
 
-        readonly Context _context;
         internal Intent Intent { get; }
 
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent);
-
-        public void Send() => _context.StartActivity(Intent);
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
     }
 }
 

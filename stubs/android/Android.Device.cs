@@ -21,8 +21,6 @@ namespace Android.Net
         public abstract string Path { get; }
         public abstract string Query { get; }
         public abstract string Fragment { get; }
-        public string Host => Authority == null ? null : Authority.Substring(Authority.LastIndexOf('@') + 1).Split(':')[0];
-        public string LastPathSegment => Path?.TrimEnd('/').Split('/')[^1];
 
         public static Uri Parse(string uriString) => new StringUri(uriString ?? throw new ArgumentNullException(nameof(uriString)));
 
@@ -109,11 +107,9 @@ namespace Android.Database
     {
         int Count { get; }
         bool MoveToPosition(int position);
-        bool MoveToNext();
         int GetColumnIndex(string columnName);
         string GetString(int columnIndex);
         int GetInt(int columnIndex);
-        long GetLong(int columnIndex);
         double GetDouble(int columnIndex);
         void Close();
     }
@@ -127,11 +123,9 @@ namespace Android.Database
 
         public int Count => 0;
         public bool MoveToPosition(int position) => false;
-        public bool MoveToNext() => false;
         public int GetColumnIndex(string columnName) => Array.IndexOf(_columns, columnName);
         public string GetString(int columnIndex) => throw new IndexOutOfRangeException("the cursor has no rows");
         public int GetInt(int columnIndex) => throw new IndexOutOfRangeException("the cursor has no rows");
-        public long GetLong(int columnIndex) => throw new IndexOutOfRangeException("the cursor has no rows");
         public double GetDouble(int columnIndex) => throw new IndexOutOfRangeException("the cursor has no rows");
         public void Close() { }
     }
@@ -218,8 +212,6 @@ namespace Android.Locations
         public string Provider { get; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public float Accuracy { get; set; }
-        public long Time { get; set; }
     }
 
     public class LocationChangedEventArgs : EventArgs

@@ -28,7 +28,6 @@ namespace Android.Graphics
 
         public static Color Transparent => new Color(0);
         public static Color Black => new Color(0, 0, 0);
-        public static Color White => new Color(255, 255, 255);
         public static Color Gray => new Color(136, 136, 136);
 
         public static implicit operator int(Color color) => color.ToArgb();
@@ -82,8 +81,6 @@ namespace Android.Graphics
             internal readonly SKPaintStyle SK;
             Style(SKPaintStyle style) { SK = style; }
             public static readonly Style Fill = new Style(SKPaintStyle.Fill);
-            public static readonly Style Stroke = new Style(SKPaintStyle.Stroke);
-            public static readonly Style FillAndStroke = new Style(SKPaintStyle.StrokeAndFill);
         }
 
         protected override void Dispose(bool disposing)
@@ -104,7 +101,6 @@ namespace Android.Graphics
         {
             internal readonly SKPathDirection SK;
             Direction(SKPathDirection dir) { SK = dir; }
-            public static readonly Direction Cw = new Direction(SKPathDirection.Clockwise);
             public static readonly Direction Ccw = new Direction(SKPathDirection.CounterClockwise);
         }
 
@@ -163,7 +159,6 @@ namespace Android.Graphics
             CompressFormat(SKEncodedImageFormat format) { SK = format; }
             public static readonly CompressFormat Jpeg = new CompressFormat(SKEncodedImageFormat.Jpeg);
             public static readonly CompressFormat Png = new CompressFormat(SKEncodedImageFormat.Png);
-            public static readonly CompressFormat Webp = new CompressFormat(SKEncodedImageFormat.Webp);
         }
 
         protected override void Dispose(bool disposing)
@@ -181,7 +176,6 @@ namespace Android.Graphics
             public bool InJustDecodeBounds { get; set; }
             public int OutWidth { get; set; }
             public int OutHeight { get; set; }
-            public string OutMimeType { get; set; }
         }
 
         /// <summary>Decodes an image file; with InJustDecodeBounds it only reads the size into the options and returns null.</summary>
@@ -189,7 +183,6 @@ namespace Android.Graphics
         {
             if (opts != null) {
                 opts.OutWidth = opts.OutHeight = -1;
-                opts.OutMimeType = null;
             }
             if (string.IsNullOrEmpty(pathName) || !File.Exists(pathName))
                 return null;
@@ -199,7 +192,6 @@ namespace Android.Graphics
                 if (opts != null) {
                     opts.OutWidth = codec.Info.Width;
                     opts.OutHeight = codec.Info.Height;
-                    opts.OutMimeType = "image/" + codec.EncodedFormat.ToString().ToLowerInvariant();
                 }
                 if (opts != null && opts.InJustDecodeBounds)
                     return null;
@@ -207,8 +199,6 @@ namespace Android.Graphics
             var bitmap = SKBitmap.Decode(pathName);
             return bitmap == null ? null : new Bitmap(bitmap);
         }
-
-        public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
 
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
         {
@@ -385,8 +375,6 @@ namespace Android.Graphics.Pdf
             return new Page();
         }
 
-        public void Close() { }
-
         public class Page : Java.Lang.Object
         {
             public void Render(Bitmap destination, Rect destClip, Matrix transform, PdfRenderMode renderMode)
@@ -394,8 +382,6 @@ namespace Android.Graphics.Pdf
                 using (var canvas = new SKCanvas(destination.SK))
                     canvas.Clear(SKColors.White);
             }
-
-            public void Close() { }
         }
     }
 }

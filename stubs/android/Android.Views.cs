@@ -27,13 +27,6 @@ namespace Android.Views
         Rotation270 = 3,
     }
 
-    public enum ViewStates
-    {
-        Visible = 0,
-        Invisible = 4,
-        Gone = 8,
-    }
-
     public interface IViewParent : Android.Runtime.IJavaObject
     {
     }
@@ -78,12 +71,11 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        readonly float _x, _y;
+        readonly float _x;
 
-        public MotionEvent(float x, float y) { _x = x; _y = y; }
+        public MotionEvent(float x) { _x = x; }
 
         public float GetX() => _x;
-        public float GetY() => _y;
     }
 
     public class GestureDetector : Java.Lang.Object
@@ -91,7 +83,6 @@ namespace Android.Views
         public class SimpleOnGestureListener : Java.Lang.Object
         {
             public virtual bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY) => false;
-            public virtual bool OnDown(MotionEvent e) => false;
         }
     }
 
@@ -118,14 +109,11 @@ namespace Android.Views
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public bool Focusable { get; set; } = true;
         public bool NestedScrollingEnabled { get; set; }
-        public ViewStates Visibility { get; set; }
         public Drawable Background { get; set; }
-        public int PaddingLeft { get; private set; }
-        public int PaddingTop { get; private set; }
-        public int PaddingRight { get; private set; }
-        public int PaddingBottom { get; private set; }
-        public int Left => _left;
-        public int Top => _top;
+        public int PaddingLeft => 0;
+        public int PaddingTop => 0;
+        public int PaddingRight => 0;
+        public int PaddingBottom => 0;
         public int Width => _right - _left;
         public int Height => _bottom - _top;
         public LayerType LayerType { get; private set; }
@@ -153,11 +141,6 @@ namespace Android.Views
 
         public virtual View FindViewById(int id) => Id == id ? this : null;
 
-        public void SetPadding(int left, int top, int right, int bottom)
-        {
-            PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom;
-        }
-
         public void SetBackground(Drawable background) => Background = background;
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
@@ -178,8 +161,6 @@ namespace Android.Views
         public void RequestLayout() => ViewTreeObserver.ScheduleGlobalLayout();
 
         public void ForceLayout() { }
-
-        public void Invalidate() { }
 
         public void GetWindowVisibleDisplayFrame(Rect outRect)
         {
@@ -214,6 +195,8 @@ namespace Android.Views
             child.LayoutParameters ??= GenerateDefaultLayoutParams();
             child.Parent = this;
             _children.Add(child);
+            if (Width > 0 || Height > 0)
+                child.Layout(0, 0, Width, Height);
             RequestLayout();
         }
 
@@ -263,8 +246,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
-            public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
             {
@@ -354,7 +335,6 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
 
         public string Text { get; set; } = "";
-        public string Hint { get; set; }
         public Color CurrentTextColor { get; private set; } = Color.Black;
         public Color CurrentHintTextColor { get; private set; } = Color.Gray;
         public float TextSize => _textSizePx;
@@ -423,7 +403,6 @@ namespace Android.Widget
             readonly string _name;
             ScaleType(string name) { _name = name; }
             public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
-            public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
             public override string ToString() => _name;
         }
     }

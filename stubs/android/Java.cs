@@ -98,7 +98,6 @@ namespace Java.IO
         }
 
         public string Path => _path;
-        public string Name => System.IO.Path.GetFileName(_path);
         public string AbsolutePath => System.IO.Path.GetFullPath(_path);
         public string CanonicalPath
         {
@@ -173,7 +172,6 @@ namespace Java.IO
     {
         public virtual void Write(byte[] buffer, int offset, int count) { }
         public virtual void Flush() { }
-        public virtual void Close() { }
     }
 
     public class FileOutputStream : OutputStream
@@ -185,11 +183,6 @@ namespace Java.IO
             _stream = fdObj.Stream;
         }
 
-        public FileOutputStream(string name)
-        {
-            _stream = new FileStream(name, FileMode.Create, FileAccess.Write);
-        }
-
         public override void Write(byte[] buffer, int offset, int count)
         {
             _stream.Write(buffer, offset, count);
@@ -197,7 +190,6 @@ namespace Java.IO
         }
 
         public override void Flush() => _stream.Flush();
-        public override void Close() => _stream.Dispose();
     }
 
     /// <summary>Reads a host file line by line ("r" mode is all the app asks for).</summary>
@@ -222,8 +214,6 @@ namespace Java.IO
         }
 
         public string ReadLine() => _reader.ReadLine();
-
-        public void Close() => _reader.Dispose();
 
         protected override void Dispose(bool disposing)
         {
