@@ -199,9 +199,9 @@ namespace xpulsar
                 this,
                 _fieldLabel,
                 _cancelAction,
-                new LabelTextFamily(xpulsar.Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular),
+                new LabelTextFamily(global::Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular),
                 selectAction,
-                new LabelTextFamily(xpulsar.Resources.AppResources.Select, Setting.Instance.FontFamilyRegular),
+                new LabelTextFamily(global::Resources.AppResources.Select, Setting.Instance.FontFamilyRegular),
                 true);
         }
     }

@@ -146,7 +146,7 @@ namespace xpulsar
         private async void ShowRecordTypeActionSheet()
         {
             var availableNameList = _viewModel.GetAvailableRecordTypeNames();
-            var recordType = await DisplayActionSheet(Resources.AppResources.SelectRecordType, Resources.AppResources.Cancel, null, availableNameList.ToArray());
+            var recordType = await DisplayActionSheet(global::Resources.AppResources.SelectRecordType, global::Resources.AppResources.Cancel, null, availableNameList.ToArray());
             // A cancelled sheet still reaches the view model, and a false result leaves the page.
             var didSelect = await _viewModel.RecordTypeNameSelected(recordType);
             if (didSelect)

@@ -33,7 +33,7 @@ namespace xpulsar
             if (nextButtonText == null)
             {
                 // Normally this overload comes from the runtime, not from baked-in Field Sales app
-                nextButtonText = Resources.AppResources.Next;
+                nextButtonText = global::Resources.AppResources.Next;
             }
             ScanButtonCallback = scanCallback;
             _nextButtonText = nextButtonText;
@@ -120,7 +120,7 @@ namespace xpulsar
 
             LULabel formatDescrip = new LULabel()
             {
-                Text = Resources.AppResources.BarcodeScannerPage_DrawLayout_Format,
+                Text = global::Resources.AppResources.BarcodeScannerPage_DrawLayout_Format,
                 TextColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Setting.Instance.toolbarFontSize
             };
@@ -134,7 +134,7 @@ namespace xpulsar
 
             _formatValue = new LULabel()
             {
-                Text = Resources.AppResources.Scan_NothingYet,
+                Text = global::Resources.AppResources.Scan_NothingYet,
                 TextColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Setting.Instance.toolbarFontSize
             };
@@ -154,7 +154,7 @@ namespace xpulsar
 
             LULabel codeDescrip = new LULabel()
             {
-                Text = Resources.AppResources.Code,
+                Text = global::Resources.AppResources.Code,
                 TextColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Setting.Instance.toolbarFontSize
             };
@@ -168,7 +168,7 @@ namespace xpulsar
 
             _codeValue = new LULabel()
             {
-                Text = Resources.AppResources.Scan_NothingYet,
+                Text = global::Resources.AppResources.Scan_NothingYet,
                 TextColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Setting.Instance.toolbarFontSize
             };
@@ -221,7 +221,7 @@ namespace xpulsar
             LUButton againButton = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.ScanAgain,
+                Text = global::Resources.AppResources.ScanAgain,
                 FontSize = Setting.Instance.toolbarFontSize,
                 BackgroundColor = Setting.Instance.PulsarBlueColor
             };

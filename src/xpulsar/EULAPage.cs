@@ -15,7 +15,7 @@ namespace xpulsar
        
         public EULAPage():base(useTopToolbar: true, useScrollView: true)
         {
-            Title = Resources.AppResources.EULAPage_EULAPage_End_User_License_Agreement;
+            Title = global::Resources.AppResources.EULAPage_EULAPage_End_User_License_Agreement;
             UpdatePageTitle(Title);
             
             _eulaLabel = new LongLabel {

@@ -7,7 +7,7 @@ using AlphaChiTech.Virtualization;
 using Garnovia;
 using Xamarin.Essentials;
 using xpulsar.ListViewPerformance;
-using xpulsar.Resources;
+using Resources;
 using xpulsar.Util;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

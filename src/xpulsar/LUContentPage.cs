@@ -60,7 +60,7 @@ namespace xpulsar
         {
             NavigationPage.SetHasNavigationBar(this, false);
             this.WaitForBackButton = false;
-            this.BackButtonConfirmationMessage = Resources.AppResources.LUContentPage_LUContentPage_If_you_leave_this_page_any_unsaved_data_will_be_lost;
+            this.BackButtonConfirmationMessage = global::Resources.AppResources.LUContentPage_LUContentPage_If_you_leave_this_page_any_unsaved_data_will_be_lost;
             this.ShowHomeButton = showHomeButton;
             this.PageWidth = -1;
             this.PageHeight = -1;
@@ -242,8 +242,8 @@ namespace xpulsar
         // note: if cancelText is null, we default to "Cancel", and if acceptText is null, we default to "Ok"
         public async Task<bool> ShowPopupConfirmAction(string title, string message, string cancelText = null, string acceptText = null)
         {
-            if (cancelText == null) cancelText = Resources.AppResources.Cancel;
-            if (acceptText == null) acceptText = Resources.AppResources.OK;
+            if (cancelText == null) cancelText = global::Resources.AppResources.Cancel;
+            if (acceptText == null) acceptText = global::Resources.AppResources.OK;
 
             var titleControl = new LULabel
             {

@@ -206,7 +206,7 @@ namespace xpulsar
                     // No existing users so just show the Not Account/Login button to initiate the
                     // login flow. The Cancel button on the web server is our chance to offer the 
                     // "Community Login" and "Custom Server Login" options.
-                    var loginWithSalesforceButton = CreateButton(Resources.AppResources.SignInWithSalesforce);
+                    var loginWithSalesforceButton = CreateButton(global::Resources.AppResources.SignInWithSalesforce);
                     loginWithSalesforceButton.AutomationId = "Button_SignIn";
 
                     EventHandler loginWithSalesforceButton_Clicked = (sender, e) => OnLoginWithSalesforceButtonPressed(sender, e);
@@ -285,12 +285,12 @@ namespace xpulsar
 
             var contentLayout = new StackLayout { Orientation = StackOrientation.Vertical, Padding = new Thickness(20), VerticalOptions = LayoutOptions.StartAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand };
 
-            var prompt = new LULabel { BackgroundColor = Color.Transparent, TextColor = Setting.Instance.labelTextColor, Text = Resources.AppResources.LoginPage_ServerPrompt, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start };
+            var prompt = new LULabel { BackgroundColor = Color.Transparent, TextColor = Setting.Instance.labelTextColor, Text = global::Resources.AppResources.LoginPage_ServerPrompt, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start };
             var entryFrame = new Frame { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Fill, HasShadow = false, BorderColor = UIHelpers.PulsarStyle.CellBorderColor, BackgroundColor = UIHelpers.PulsarStyle.MainBackgroundColor };
             var urlEntry = new LUEntry { Keyboard = Keyboard.Url, HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Start, TextColor = Setting.Instance.MainTextColor, FontSize = Setting.Instance.mainFontSize, BackgroundColor = Color.White, AutomationId = "TextField_ServerHost" };
             entryFrame.Content = urlEntry;
             var sandboxLayout = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.StartAndExpand };
-            var cblabel = new LULabel { BackgroundColor = Color.Transparent, TextColor = Setting.Instance.labelTextColor, Text = Resources.AppResources.ProductionServer ?? "", HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Center };
+            var cblabel = new LULabel { BackgroundColor = Color.Transparent, TextColor = Setting.Instance.labelTextColor, Text = global::Resources.AppResources.ProductionServer ?? "", HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Center };
             var cb = new Checkbox(initialState:true) { ParentDisposable = this, CbTextColor = Setting.Instance.MainTextColor, CbBorderColor = Setting.Instance.labelTextColor, CbFontAttributes = FontAttributes.Bold, CbFontSize = 22, AutomationId = "Checkbox_ProductionServer", HorizontalOptions = LayoutOptions.StartAndExpand };
             var buttonsLayout = new StackLayout { Orientation = StackOrientation.Horizontal, VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = Color.Silver };
 
@@ -298,20 +298,20 @@ namespace xpulsar
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.Center,
-                Text = type == ServerType_t.Community ? Resources.AppResources.LoginPage_CommunityServerLogin : Resources.AppResources.LoginPage_CustomServerLogin,
+                Text = type == ServerType_t.Community ? global::Resources.AppResources.LoginPage_CommunityServerLogin : global::Resources.AppResources.LoginPage_CustomServerLogin,
                 HorizontalTextAlignment = TextAlignment.Center,
                 FontSize = Setting.Instance.titleFontSize,
                 TextColor = Color.Black,
                 BackgroundColor = Color.Transparent
             };
 
-            LUButton cancelButton = new LUButton { ParentDisposable = this, Text = Resources.AppResources.Cancel, AutomationId = "Button_Cancel", TextColor = Setting.Instance.colorForLinks, FontSize = Setting.Instance.titleFontSize, FontAttributes = FontAttributes.None, BackgroundColor = Color.Transparent, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.FillAndExpand };
+            LUButton cancelButton = new LUButton { ParentDisposable = this, Text = global::Resources.AppResources.Cancel, AutomationId = "Button_Cancel", TextColor = Setting.Instance.colorForLinks, FontSize = Setting.Instance.titleFontSize, FontAttributes = FontAttributes.None, BackgroundColor = Color.Transparent, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.FillAndExpand };
 
             EventHandler cancelButton_Clicked = (s, e) => HidePopup();
             cancelButton.Clicked += cancelButton_Clicked;
             this.AddDisposable(() => { cancelButton.Clicked -= cancelButton_Clicked; });
 
-            LUButton customServerLoginButton = new LUButton { ParentDisposable = this, Text = Resources.AppResources.Login, AutomationId = "Button_ServerPromptLogin", TextColor = Setting.Instance.colorForLinks, FontSize = Setting.Instance.titleFontSize, FontAttributes = FontAttributes.None, BackgroundColor = Color.Transparent, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.FillAndExpand };
+            LUButton customServerLoginButton = new LUButton { ParentDisposable = this, Text = global::Resources.AppResources.Login, AutomationId = "Button_ServerPromptLogin", TextColor = Setting.Instance.colorForLinks, FontSize = Setting.Instance.titleFontSize, FontAttributes = FontAttributes.None, BackgroundColor = Color.Transparent, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.FillAndExpand };
 
             EventHandler customServerLoginButton_Clicked = (s, e) =>
             {
@@ -472,7 +472,7 @@ namespace xpulsar
 
         View CreateUserPicker()
         {
-            var pickerHint = Resources.AppResources.LoginPage_SelectUser;
+            var pickerHint = global::Resources.AppResources.LoginPage_SelectUser;
             var picker = new LUPicker
             {
                 Title = pickerHint,
@@ -501,7 +501,7 @@ namespace xpulsar
             }
 
             // Add a last item to the picker to trigger a creating a login for a new user.
-            var newUserItem = Resources.AppResources.LoginPage_NewUser;
+            var newUserItem = global::Resources.AppResources.LoginPage_NewUser;
             picker.Items.Add(newUserItem);
 
             picker.SelectedIndexChanged += (sender, e) =>
@@ -605,28 +605,28 @@ namespace xpulsar
                 ParentDisposable = this,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
                 TextColor = Color.White,
-                Text = Resources.AppResources.Options,
+                Text = global::Resources.AppResources.Options,
                 AutomationId = "Button_Options",
                 CornerRadius = 10
             };
 
             var actionItems = new List<ActionSheetItem>();
 
-            actionItems.Add(new ActionSheetItem { title = Resources.AppResources.GoToAppSettings, action = GoToAppSettings });
+            actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.GoToAppSettings, action = GoToAppSettings });
 
-            actionItems.Add(new ActionSheetItem { title = Resources.AppResources.SendAppLogs, action = SendAppLogsOption });
+            actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.SendAppLogs, action = SendAppLogsOption });
 
-            actionItems.Add(new ActionSheetItem { title = Resources.AppResources.LogLevel, action = SetLogLevelOption });
+            actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.LogLevel, action = SetLogLevelOption });
 
             // The menu is built when the layout is drawn, so the delete or refresh choice depends
             // on whether a user was selected at that time.
             if (null != _pageData.CurrentUser)
             {
-                actionItems.Add(new ActionSheetItem { title = Resources.AppResources.DeleteSelectedAccount, action = DeleteSelectedAccountOption });
+                actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.DeleteSelectedAccount, action = DeleteSelectedAccountOption });
             }
             else
             {
-                actionItems.Add(new ActionSheetItem { title = Resources.AppResources.RefreshAccounts, action = RefreshAccountsOption });
+                actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.RefreshAccounts, action = RefreshAccountsOption });
             }
 
             optionsButton.Clicked += async (s, e) => await this.AcquireLockAsync(async () => await ErrorUtil.ShowActionSheet(Resources.AppResources.Options, actionItems));
@@ -740,7 +740,7 @@ namespace xpulsar
                 // is being refreshed instead of prepared.
                 var resolvedPopup = _postLoginActivityPopup != null ? _postLoginActivityPopup : ActivityPopup;
                 resolvedPopup.TitleMessage = user.Username;
-                resolvedPopup.SubtitleMessage = _postLoginActivityPopup != null ? Resources.AppResources.OnlineStatusPage_SyncButton_Clicked_Refreshing_Session___ : Resources.AppResources.LoginPage_NavigateToHomePage_Preparing_Session;
+                resolvedPopup.SubtitleMessage = _postLoginActivityPopup != null ? global::Resources.AppResources.OnlineStatusPage_SyncButton_Clicked_Refreshing_Session___ : global::Resources.AppResources.LoginPage_NavigateToHomePage_Preparing_Session;
                 await resolvedPopup.Show();
 
                 try

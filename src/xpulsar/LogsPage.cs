@@ -28,7 +28,7 @@ namespace xpulsar
         #region CONSTRUCTOR
         public LogsPage() : base(createTopBarLayout: true)
         {
-            Title = Resources.AppResources.PulsarLogs;
+            Title = global::Resources.AppResources.PulsarLogs;
             UpdatePageTitle(Title);
 
             // Create log management buttons.
@@ -48,14 +48,14 @@ namespace xpulsar
 
             // Grid cells are one per column in a single row; the fifth column is 1.2 stars wide,
             // about 23% of the width, to fit the delete label.
-            menuGrid.Children.Add(LogsPageButton(Resources.AppResources.Refresh, RefreshButton_Clicked) , 0, 0);
-            menuGrid.Children.Add(LogsPageButton(Resources.AppResources.EmailLogs, EmailButton_Clicked), 1, 0);
+            menuGrid.Children.Add(LogsPageButton(global::Resources.AppResources.Refresh, RefreshButton_Clicked) , 0, 0);
+            menuGrid.Children.Add(LogsPageButton(global::Resources.AppResources.EmailLogs, EmailButton_Clicked), 1, 0);
 
             // Set Log Level
-            menuGrid.Children.Add(LogsPageButton(Resources.AppResources.LogLevel, SetLogLevel_Clicked), 2, 0);
+            menuGrid.Children.Add(LogsPageButton(global::Resources.AppResources.LogLevel, SetLogLevel_Clicked), 2, 0);
             // The switch chooses between showing the settings file and the log file.
             menuGrid.Children.Add(SettingsLogToggle(), 3, 0);
-            menuGrid.Children.Add(LogsPageButton(Resources.AppResources.DeleteLogs, ZeroLogsButton_Clicked, isDestructive: true), 4, 0);
+            menuGrid.Children.Add(LogsPageButton(global::Resources.AppResources.DeleteLogs, ZeroLogsButton_Clicked, isDestructive: true), 4, 0);
 
             // Holds placeholder text until OnAppearing loads the real file.
             _webView = new WebView
@@ -93,7 +93,7 @@ namespace xpulsar
                      {
                         new LULabel()
                         {
-                            Text  = Resources.AppResources.Settings,
+                            Text  = global::Resources.AppResources.Settings,
                             TextColor = Color.White,
                             HorizontalOptions = LayoutOptions.Center
                         },
@@ -225,7 +225,7 @@ namespace xpulsar
         {
             // The popup must be hidden even on success only; an exception while reading leaves it
             // showing.
-            await ActivityPopup.Show(Resources.AppResources.LogsPage_RefreshLogsAsync_Refreshing____Please_Wait);
+            await ActivityPopup.Show(global::Resources.AppResources.LogsPage_RefreshLogsAsync_Refreshing____Please_Wait);
             var logs = await RefreshLogsTask();
             _webView.Source = HtmlLogs(logs);
             await ActivityPopup.Hide();

@@ -5,7 +5,7 @@ using Garnovia;
 using NodaTime;
 using Salesforce;
 using xpulsar.Models;
-using xpulsar.Resources;
+using Resources;
 using xpulsar.Util;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -15,7 +15,7 @@ namespace xpulsar
     {
         public MultiPicklistPage(IMultiPicklistPageViewModel viewModel, bool showNavigatonBar = true)
             : base (viewModel, showNavigatonBar) {
-            _topBarRightActionTitle = Resources.AppResources.Done;
+            _topBarRightActionTitle = global::Resources.AppResources.Done;
             _topBarRightAction = () =>
             {
                 viewModel.DoneButtonPressed();

@@ -33,9 +33,9 @@ namespace xpulsar
         public MultiSelectObjectListPage(IMultiSelectObjectListPageViewModel viewModel, bool showNavigationBar = false) : base(viewModel, showNavigationBar)
         {
             _viewModel = viewModel;
-            _topBarLeftActionTitle = Resources.AppResources.Cancel;
+            _topBarLeftActionTitle = global::Resources.AppResources.Cancel;
             _topBarLeftAction = ViewModel.CancelAction;
-            _topBarRightActionTitle = Resources.AppResources.Next;
+            _topBarRightActionTitle = global::Resources.AppResources.Next;
             // Cancel and Next replace the base page's top-bar actions; setting NextAction later
             // takes over what Next does.
             _topBarRightAction = NextButtonPressed;

@@ -75,7 +75,7 @@ namespace xpulsar
 
         private async void ViewModelOnOnSearchReturnedNoResults(object sender, string e)
         {
-            var didConfirm = await DisplayAlert(string.Format(Resources.AppResources.NoResultsForQuery, e), Resources.AppResources.CalendarSearch__search_Search + " " + Resources.AppResources.All + "?", Resources.AppResources.Yes, Resources.AppResources.No);
+            var didConfirm = await DisplayAlert(string.Format(global::Resources.AppResources.NoResultsForQuery, e), global::Resources.AppResources.CalendarSearch__search_Search + " " + global::Resources.AppResources.All + "?", global::Resources.AppResources.Yes, global::Resources.AppResources.No);
 
             if (didConfirm)
             {
@@ -122,7 +122,7 @@ namespace xpulsar
             if(this.ViewModel.ObjectInfo == null)
             {
                 this.log.Error("SObject is not synced!");
-                this.Content = ErrorUtil.AlertBox(this, Resources.AppResources.ObjectListPage_DrawLayout_Not_Synced, Resources.AppResources.ObjectListPage_DrawLayout_This_object_type_is_not_synced__Please_contact_your_admin_, Resources.AppResources.OK, () =>
+                this.Content = ErrorUtil.AlertBox(this, global::Resources.AppResources.ObjectListPage_DrawLayout_Not_Synced, global::Resources.AppResources.ObjectListPage_DrawLayout_This_object_type_is_not_synced__Please_contact_your_admin_, global::Resources.AppResources.OK, () =>
                 {
                     _ = LUNavigation.PopAsync();
                 });
@@ -374,13 +374,13 @@ namespace xpulsar
             // The header and footer are two OnlineSearchButton instances with their flags
             // reversed: the header reports results that are already online, and the footer offers
             // to turn online search on.
-            MainListView.Header = new OnlineSearchButton(this.ViewModel, false, true) { Title = Resources.AppResources.ShowingSalesforceResults, AutomationId = "OnlineSearch_off" };
+            MainListView.Header = new OnlineSearchButton(this.ViewModel, false, true) { Title = global::Resources.AppResources.ShowingSalesforceResults, AutomationId = "OnlineSearch_off" };
 
             Grid footerGrid = new Grid();
 
             footerGrid.RowDefinitions.Add(new RowDefinition());
             footerGrid.ColumnDefinitions.Add(new ColumnDefinition());
-            footerGrid.Children.Add(new OnlineSearchButton(this.ViewModel, true, false) { Title = Resources.AppResources.OnlineSearch_ClickToTurnOn, AutomationId = "OnlineSearch_on" });
+            footerGrid.Children.Add(new OnlineSearchButton(this.ViewModel, true, false) { Title = global::Resources.AppResources.OnlineSearch_ClickToTurnOn, AutomationId = "OnlineSearch_on" });
 
             var onlineSearchErrorLabel = new LULabel()
             {
@@ -654,8 +654,8 @@ namespace xpulsar
 
                             // A null message falls back to "0 Records", for example "0 Records" in
                             // the English resources.
-                            var messageText = optionalMessage ?? $"0 {Resources.AppResources.Records}";
-                            await this.DisplayAlert(picker.SelectedItem as string, messageText, Resources.AppResources.OK);
+                            var messageText = optionalMessage ?? $"0 {global::Resources.AppResources.Records}";
+                            await this.DisplayAlert(picker.SelectedItem as string, messageText, global::Resources.AppResources.OK);
                         }
                     }
                 });
@@ -845,7 +845,7 @@ namespace xpulsar
             // branch below returns before hiding it, leaving that to the caller.
             if (showLoadingIndicator)
             {
-                await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_DrawLayout_Opening___);
+                await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_DrawLayout_Opening___);
             }
 
             // Only records tagged as coming from online search and having an Id are synced.

@@ -124,7 +124,7 @@ namespace xpulsar
             // Picklists are short fixed lists, so the page has no search bar and only a Cancel
             // action on the left.
             _hasSearchBar = false;
-            _topBarLeftActionTitle = Resources.AppResources.Cancel;
+            _topBarLeftActionTitle = global::Resources.AppResources.Cancel;
             _topBarLeftAction = viewModel.cancelAction;
         }
 

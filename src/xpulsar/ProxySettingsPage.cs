@@ -16,7 +16,7 @@ namespace xpulsar
 		// <ctor>
         public ProxySettingsPage(bool showTopToolbar = true, bool showHomeButton = true) : base(showTopToolbar, showHomeButton)
         {
-			Title = Resources.AppResources.HTTPProxySettings;
+			Title = global::Resources.AppResources.HTTPProxySettings;
 			UpdatePageTitle(Title);
         }
 		// </ctor>
@@ -60,7 +60,7 @@ namespace xpulsar
 
 			LULabel autoConfLabel = new LULabel();
 			autoConfLabel.VerticalOptions = LayoutOptions.Center;
-			autoConfLabel.Text = Resources.AppResources.HTTPProxyUseAutoConfLabel;
+			autoConfLabel.Text = global::Resources.AppResources.HTTPProxyUseAutoConfLabel;
 			tableGrid.Children.Add(autoConfLabel, 1, 0);
 
 			MainLayout.Children.Add(tableGrid);

@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 using xpulsar.Models;
 using xpulsar.Navigation;
-using xpulsar.Resources;
+using Resources;
 using xpulsar.UIHelpers;
 using xpulsar.Util;
 

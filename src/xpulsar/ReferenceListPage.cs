@@ -45,7 +45,7 @@ namespace xpulsar
             // being edited.
             _overrideToEditStyle = true;
             _viewModel = viewModel;
-            _topBarLeftActionTitle = Resources.AppResources.Cancel;
+            _topBarLeftActionTitle = global::Resources.AppResources.Cancel;
             _topBarLeftAction = viewModel.cancelAction;
             // These subscriptions are never removed here, so the view model keeps a reference to
             // this page for as long as it lives.
@@ -53,7 +53,7 @@ namespace xpulsar
             ViewModel.BarcodeFilterFailure += ShowBarcodeFailureAlert;
             if (viewModel.ShowScanBarcode)
             {
-                _topBarRightActionTitle = Resources.AppResources.LayoutUtil_showReferenceList_Scan_Barcode;
+                _topBarRightActionTitle = global::Resources.AppResources.LayoutUtil_showReferenceList_Scan_Barcode;
                 // The scan button appears only when the caller asked for it at construction;
                 // changing ShowScanBarcode later does not add it.
                 _topBarRightAction = async () => await ViewModel.UseBarcodeScannerToSearch();
@@ -73,8 +73,8 @@ namespace xpulsar
         public async void ShowBarcodeFailureAlert(object sender, string message)
         {
             // Reports a barcode filter that produced a query the count check rejected.
-            await this.DisplayAlert(Resources.AppResources.ObjectDetailPageViewModel_GetBarcodeScannerPage_Barcode_Scan_Action,
-                                    message, Resources.AppResources.OK);
+            await this.DisplayAlert(global::Resources.AppResources.ObjectDetailPageViewModel_GetBarcodeScannerPage_Barcode_Scan_Action,
+                                    message, global::Resources.AppResources.OK);
         }
 
         /// <summary>

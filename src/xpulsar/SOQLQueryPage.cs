@@ -31,7 +31,7 @@ namespace xpulsar
 
         public SOQLQueryPage() : base(true, true)
         {
-            base.Title = Resources.AppResources.SOQLQueryPage_SOQLQuery;
+            base.Title = global::Resources.AppResources.SOQLQueryPage_SOQLQuery;
 			UpdatePageTitle(Title);
 
             _queryResultLabel = new LayoutEditor
@@ -53,7 +53,7 @@ namespace xpulsar
 
             LUButton queryButton = new LUButton
             {
-                Text = Resources.AppResources.SqliteQueryPage_SqliteQueryPage_QUERY,
+                Text = global::Resources.AppResources.SqliteQueryPage_SqliteQueryPage_QUERY,
                 HorizontalOptions = Xamarin.Forms.LayoutOptions.End,
                 VerticalOptions = Xamarin.Forms.LayoutOptions.Start,
                 TextColor = Setting.Instance.colorForLinks,
@@ -74,7 +74,7 @@ namespace xpulsar
 
             LUButton clearButton = new LUButton
             {
-                Text = Resources.AppResources.SqliteQueryPage_CLEAR,
+                Text = global::Resources.AppResources.SqliteQueryPage_CLEAR,
                 HorizontalOptions = Xamarin.Forms.LayoutOptions.End,
                 VerticalOptions = Xamarin.Forms.LayoutOptions.Start,
                 TextColor = Xamarin.Forms.Color.Red,

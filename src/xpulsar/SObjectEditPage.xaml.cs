@@ -104,10 +104,10 @@ namespace xpulsar
                 }
                 else
                 {
-                    var confirm = await DisplayActionSheet(Resources.AppResources.DeleteObject, Resources.AppResources.Cancel, Resources.AppResources.Delete);
-                    if (confirm == Resources.AppResources.Delete)
+                    var confirm = await DisplayActionSheet(global::Resources.AppResources.DeleteObject, global::Resources.AppResources.Cancel, global::Resources.AppResources.Delete);
+                    if (confirm == global::Resources.AppResources.Delete)
                     {
-                        await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_DeleteButton_Clicked_Deleting___);
+                        await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_DeleteButton_Clicked_Deleting___);
                         var success = await _viewModel.DeleteButtonPressedAsync();
                         if (success)
                         {
@@ -302,8 +302,8 @@ namespace xpulsar
         {
             Task.Run(async () =>
             {
-                var confirmation = Resources.AppResources.LUContentPage_LUContentPage_If_you_leave_this_page_any_unsaved_data_will_be_lost;
-                var shouldBack = await ErrorUtil.ShowConfirmAsync(Resources.AppResources.Continue + "?", confirmation, Resources.AppResources.Yes + " - " + Resources.AppResources.Continue, Resources.AppResources.No + " - " + Resources.AppResources.Cancel);
+                var confirmation = global::Resources.AppResources.LUContentPage_LUContentPage_If_you_leave_this_page_any_unsaved_data_will_be_lost;
+                var shouldBack = await ErrorUtil.ShowConfirmAsync(global::Resources.AppResources.Continue + "?", confirmation, global::Resources.AppResources.Yes + " - " + global::Resources.AppResources.Continue, global::Resources.AppResources.No + " - " + global::Resources.AppResources.Cancel);
                 if (shouldBack)
                 {
                     base.OnBackButtonPressed();

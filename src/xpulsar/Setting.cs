@@ -10,7 +10,7 @@ using xpulsar.Navigation;
 using xpulsar.Util;
 using Xamarin.Forms;
 
-using static xpulsar.Resources.AppResources;
+using static Resources.AppResources;
 
 namespace xpulsar
 {

@@ -92,7 +92,7 @@ namespace xpulsar
                 }
             }
             
-            objectName = objectName ?? Resources.AppResources.SignatureCapturePage_GetCustomFileName_Signature;
+            objectName = objectName ?? global::Resources.AppResources.SignatureCapturePage_GetCustomFileName_Signature;
  
             var timestamp = xpulsar.Util.DateUtil.GetTimeStamp();
             var ext = ImageOutput ? "png" : "pdf";
@@ -149,7 +149,7 @@ namespace xpulsar
             {
                 try
                 {
-                    var agreementTextResult = await new PSL((xpulsar.Models.IObjectDataModel)ViewModel).Execute(AgreementPSL, Resources.AppResources.SignatureCapturePage_DrawLayout_Signature_Capture_Page);
+                    var agreementTextResult = await new PSL((xpulsar.Models.IObjectDataModel)ViewModel).Execute(AgreementPSL, global::Resources.AppResources.SignatureCapturePage_DrawLayout_Signature_Capture_Page);
                     AgreementText = agreementTextResult.ResultString;
                 }
                 catch (Exception e)
@@ -192,7 +192,7 @@ namespace xpulsar
                 {
                     if (SignatureView.IsBlank)
                     {
-                        await xpulsar.Util.ErrorUtil.ShowAlert(Resources.AppResources.SignatureCapturePage_GetSignatureTopToolbar_Blank_Signature, Resources.AppResources.SignatureCapturePage_GetSignatureTopToolbar_Please_provide_a_signature);
+                        await xpulsar.Util.ErrorUtil.ShowAlert(global::Resources.AppResources.SignatureCapturePage_GetSignatureTopToolbar_Blank_Signature, global::Resources.AppResources.SignatureCapturePage_GetSignatureTopToolbar_Please_provide_a_signature);
                         return;
                     }
 
@@ -277,7 +277,7 @@ namespace xpulsar
                 });
             });
 
-            var topToolbar = new TopToolbar(this,  Resources.AppResources.SignDocument, leftAction, new xpulsar.Util.LabelTextFamily(Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular), rightAction, new xpulsar.Util.LabelTextFamily(Resources.AppResources.Save, Setting.Instance.FontFamilyRegular));
+            var topToolbar = new TopToolbar(this,  global::Resources.AppResources.SignDocument, leftAction, new xpulsar.Util.LabelTextFamily(global::Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular), rightAction, new xpulsar.Util.LabelTextFamily(global::Resources.AppResources.Save, Setting.Instance.FontFamilyRegular));
 
             return topToolbar;
         }
@@ -315,8 +315,8 @@ namespace xpulsar
                         if (String.IsNullOrEmpty(filePath))
                         {
                             var type = isFileOutput
-                                ? Resources.AppResources.SignatureCapturePage_GetUploadTopToolbar_File_creation_failed
-                                : Resources.AppResources.SignatureCapturePage_GetUploadTopToolbar_Attachment_creation_failed;
+                                ? global::Resources.AppResources.SignatureCapturePage_GetUploadTopToolbar_File_creation_failed
+                                : global::Resources.AppResources.SignatureCapturePage_GetUploadTopToolbar_Attachment_creation_failed;
                             toast.MakeText(type, null).Show();
                             leftAction.Invoke();
                             return;
@@ -371,10 +371,10 @@ namespace xpulsar
                 SaveDocumentFrame.GeneratePDF(CustomFileName, attachmentCallback);
             });
 
-            var label = isFileOutput ? Resources.AppResources.SaveSignature : Resources.AppResources.AttachSignature;
-            var rightAction2 = isFileOutput ? Resources.AppResources.Save : Resources.AppResources.Attach;
+            var label = isFileOutput ? global::Resources.AppResources.SaveSignature : global::Resources.AppResources.AttachSignature;
+            var rightAction2 = isFileOutput ? global::Resources.AppResources.Save : global::Resources.AppResources.Attach;
 
-            var topToolbar = new TopToolbar(this, label, leftAction, new xpulsar.Util.LabelTextFamily(Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular), rightAction, new xpulsar.Util.LabelTextFamily(rightAction2, Setting.Instance.FontFamilyRegular));
+            var topToolbar = new TopToolbar(this, label, leftAction, new xpulsar.Util.LabelTextFamily(global::Resources.AppResources.Cancel, Setting.Instance.FontFamilyRegular), rightAction, new xpulsar.Util.LabelTextFamily(rightAction2, Setting.Instance.FontFamilyRegular));
 
             return topToolbar;
         }

@@ -27,7 +27,7 @@ namespace xpulsar
 
         public SqliteQueryPage() : base(true, true)
         {
-            base.Title = Resources.AppResources.SqliteQueryPage_SqliteQueryPage_SQLite_Query;
+            base.Title = global::Resources.AppResources.SqliteQueryPage_SqliteQueryPage_SQLite_Query;
 			UpdatePageTitle(Title);
 
             _queryResultLabel = new LayoutEditor(true)
@@ -43,7 +43,7 @@ namespace xpulsar
             // that warning text as SQL.
             _queryEntry = new CustomRenderedControls.LUEditor(true)
             {
-                Text = Resources.AppResources.SqliteQueryPage_SqliteQueryPage_Query_at_your_own_risk_,
+                Text = global::Resources.AppResources.SqliteQueryPage_SqliteQueryPage_Query_at_your_own_risk_,
                 HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
                 VerticalOptions = Xamarin.Forms.LayoutOptions.Fill,
                 BackgroundColor = Xamarin.Forms.Color.White,
@@ -53,7 +53,7 @@ namespace xpulsar
             LUButton queryButton = new LUButton
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.SqliteQueryPage_SqliteQueryPage_QUERY,
+                Text = global::Resources.AppResources.SqliteQueryPage_SqliteQueryPage_QUERY,
                 HorizontalOptions = Xamarin.Forms.LayoutOptions.End,
                 VerticalOptions = Xamarin.Forms.LayoutOptions.Start,
                 TextColor = Setting.Instance.colorForLinks,
@@ -74,7 +74,7 @@ namespace xpulsar
 
             LUButton clearButton = new LUButton
             {
-                Text = Resources.AppResources.SqliteQueryPage_CLEAR,
+                Text = global::Resources.AppResources.SqliteQueryPage_CLEAR,
                 HorizontalOptions = Xamarin.Forms.LayoutOptions.End,
                 VerticalOptions = Xamarin.Forms.LayoutOptions.Start,
                 TextColor = Xamarin.Forms.Color.Red,
@@ -170,7 +170,7 @@ namespace xpulsar
                 int MAXCHAR = 300000;
                 if (queryResult.Length > MAXCHAR)
                 {
-                    var sweetMsg = Resources.AppResources.SqliteQueryPage_query_This_query_returned_too_many_results_to_display_here__Please_refine_future_queries_to_get_full_results_;
+                    var sweetMsg = global::Resources.AppResources.SqliteQueryPage_query_This_query_returned_too_many_results_to_display_here__Please_refine_future_queries_to_get_full_results_;
                     queryResult = "\n" + sweetMsg + "\n\n" + queryResult;
                     queryResult = queryResult.Substring(0, MAXCHAR);
                 }

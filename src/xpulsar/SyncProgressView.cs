@@ -82,7 +82,7 @@ namespace xpulsar
                 return;
             }
 
-            _passLabel.Text = string.Format(Resources.AppResources.SyncProgressView_UpdatePassLabel_Pass__0_, passNumber);
+            _passLabel.Text = string.Format(global::Resources.AppResources.SyncProgressView_UpdatePassLabel_Pass__0_, passNumber);
             _passLabel.TextColor = Color.White;
         }
 

@@ -18,7 +18,7 @@ namespace xpulsar
 
         public ThirdPartyLicensesPage() : base(true, true)
         {
-            Title = Resources.AppResources.ThirdPartyLicensesPage_ThirdPartyLicensesPage__3rd_Party_Licenses;
+            Title = global::Resources.AppResources.ThirdPartyLicensesPage_ThirdPartyLicensesPage__3rd_Party_Licenses;
             UpdatePageTitle(Title);
             _licensesLabel = new LongLabel
             {

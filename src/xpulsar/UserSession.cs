@@ -18,9 +18,9 @@ using xpulsar.OnlineStatus;
 using xpulsar.UIHelpers;
 using xpulsar.Util;
 using xpulsar.Views.Controls;
-using Resources = Resources.AppResources;
 
 namespace xpulsar {
+    using Resources = global::Resources.AppResources;
     /// <summary>
     /// Holds the signed-in user's session: the native Salesforce session and its configuration,
     /// document, Salesforce and image subsystems, plus sync, conflict handling, logout, refresh and

@@ -224,7 +224,7 @@ namespace xpulsar
             }
             else
             {
-                MainLayout.Children.Add(ErrorUtil.AlertBox(this, Resources.AppResources.WebPage_DrawLayout_Invalid_Url, Resources.AppResources.WebPage_DrawLayout_Unfortunately__this_page_cannot_be_loaded));
+                MainLayout.Children.Add(ErrorUtil.AlertBox(this, global::Resources.AppResources.WebPage_DrawLayout_Invalid_Url, global::Resources.AppResources.WebPage_DrawLayout_Unfortunately__this_page_cannot_be_loaded));
             }
         }
     }

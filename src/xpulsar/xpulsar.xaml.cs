@@ -90,8 +90,8 @@ namespace xpulsar
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         await ErrorUtil.ShowAlert(
-                          Resources.AppResources.App_PendingDeepLink_Login_Required,
-                    Resources.AppResources.App_PendingDeepLink_You_must_login_to_open_the_linked_content,
+                          global::Resources.AppResources.App_PendingDeepLink_Login_Required,
+                    global::Resources.AppResources.App_PendingDeepLink_You_must_login_to_open_the_linked_content,
                     null, ""
                         );
                     });
@@ -245,7 +245,7 @@ namespace xpulsar
 #if __ANDROID__
             Xamarin.Auth.WebUtilities.AppUserAgent = AppUserAgent;
 #endif
-            var res = new ListViewPerformance.ResxTextProvider(Resources.AppResources.ResourceManager);
+            var res = new ListViewPerformance.ResxTextProvider(global::Resources.AppResources.ResourceManager);
             var binder = new ListViewPerformance.LanguageBinder(res);
             ListViewPerformance.LanguageBinderLocator.SetImplementation(binder);
             

@@ -10,7 +10,7 @@ using View = Xamarin.Forms.View;
 using Xamarin.Forms.Platform.Android;
 using Android.Graphics.Drawables;
 using Xamarin.Forms.Shapes;
-using xpulsar.Resources;
+using Resources;
 using Xamarin.Forms.Internals;
 using xpulsar.Views.Controls;
 

@@ -22,14 +22,14 @@ namespace xpulsar.ListViews
     {
         public ChatterCommentListPage(IObjectListPageViewModel viewModel, bool showNavigationBar = true) : base(viewModel, showNavigationBar)
         {
-            popUpTitle = Resources.AppResources.Comment;
+            popUpTitle = global::Resources.AppResources.Comment;
             // The cast throws InvalidCastException unless the page is given a
             // ChatterCommentListPageViewModel.
             ChatterCommentListPageViewModel vm = (ChatterCommentListPageViewModel)viewModel;
             string parentName = SFObjectDataUtil.GetStringFromObject(vm.ParentId, "Name");
             // A null name still gives a title such as " - Comments", because concatenation treats
             // null as empty.
-            viewModel.NavTitle = parentName + " - " + Resources.AppResources.Comments;
+            viewModel.NavTitle = parentName + " - " + global::Resources.AppResources.Comments;
         }
         protected override async Task DrawLayout()
         {
@@ -128,7 +128,7 @@ namespace xpulsar.ListViews
             // Both null and empty names fall back to Unknown.
             string userName = SFObjectDataUtil.GetStringFromObject(itemData["CreatedById"], "Name");
             if (userName == null || userName.Length == 0)
-                userName = Resources.AppResources.Unknown;
+                userName = global::Resources.AppResources.Unknown;
 
             LULabel titleLabel = new LULabel
             {
@@ -195,7 +195,7 @@ namespace xpulsar.ListViews
             LUButton likeButton = new LUButton
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.ChatterCommentCell_createActionItemRow_Like,
+                Text = global::Resources.AppResources.ChatterCommentCell_createActionItemRow_Like,
                 TextColor = Setting.Instance.PulsarBlueColor,
                 HeightRequest = 60,
                 WidthRequest = 150,
@@ -211,7 +211,7 @@ namespace xpulsar.ListViews
 
             LULabel likeLabel = new LULabel
             {
-                Text = itemData["LikeCount"] + " " + Resources.AppResources.Likes,
+                Text = itemData["LikeCount"] + " " + global::Resources.AppResources.Likes,
                 TextColor = Setting.Instance.MainTextColor,
                 HeightRequest = 60,
                 WidthRequest = 150,

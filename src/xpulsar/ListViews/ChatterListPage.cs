@@ -22,12 +22,12 @@ namespace xpulsar.ListViews
         /// </summary>
         public ChatterListPage(IObjectListPageViewModel viewModel, bool showNavigationBar = true) : base(viewModel, showNavigationBar)
         {
-            popUpTitle = Resources.AppResources.Post;
+            popUpTitle = global::Resources.AppResources.Post;
             _hasSearchBar = false;
             _shouldShowFilterList = false;
             var parentName = SFObjectDataUtil.GetStringFromObject(((ChatterListPageViewModel)viewModel).ParentId, "Name");
             // A null parent name still concatenates, giving " - Feed" with an empty prefix.
-            _viewModel.NavTitle = parentName + " - " + Resources.AppResources.Feed;
+            _viewModel.NavTitle = parentName + " - " + global::Resources.AppResources.Feed;
         }
 
         protected override ListView CreateMainListView()

@@ -17,7 +17,7 @@ using System.Windows.Input;
 using Autofac;
 using System.IO;
 using xpulsar.UIHelpers;
-using xpulsar.Resources;
+using Resources;
 
 namespace xpulsar.Models
 {

@@ -163,16 +163,16 @@ namespace xpulsar.OnlineStatus
             string labelText;
             switch(onlineStatus) {
                 case ONLINE_STATUS.ONLINE:                     
-                	labelText = Resources.AppResources.WorkingOnline;
+                	labelText = global::Resources.AppResources.WorkingOnline;
                 	break;
                 case ONLINE_STATUS.OFFLINE:
-                    labelText = Resources.AppResources.WorkingOffline;
+                    labelText = global::Resources.AppResources.WorkingOffline;
                     break; 
                 case ONLINE_STATUS.LAST_SYNC_UNSUCCESSFUL: 
-                    labelText = Resources.AppResources.LastSyncIncomplete; 
+                    labelText = global::Resources.AppResources.LastSyncIncomplete; 
                     break;                
                 default:
-                    labelText = Resources.AppResources.Unknown;
+                    labelText = global::Resources.AppResources.Unknown;
                     break;
             }
             return labelText;

@@ -37,9 +37,9 @@ namespace xpulsar.Util
         public static readonly string CONTENT_SOURCE_PHOTO_LIBRARY = "Content: Photo Library";
         public static readonly string CONTENT_SOURCE_OTHER_FILE = "Content: Other File";
 
-        public static readonly string ATTACHMENT_SOURCE_CAMERA_LABEL = xpulsar.Resources.AppResources.Camera;
-        public static readonly string ATTACHMENT_SOURCE_PHOTO_LIBRARY_LABEL = xpulsar.Resources.AppResources.PhotoLibrary;
-        public static readonly string ATTACHMENT_SOURCE_OTHER_FILE_LABEL = xpulsar.Resources.AppResources.ChooseFilesFromDevice;
+        public static readonly string ATTACHMENT_SOURCE_CAMERA_LABEL = global::Resources.AppResources.Camera;
+        public static readonly string ATTACHMENT_SOURCE_PHOTO_LIBRARY_LABEL = global::Resources.AppResources.PhotoLibrary;
+        public static readonly string ATTACHMENT_SOURCE_OTHER_FILE_LABEL = global::Resources.AppResources.ChooseFilesFromDevice;
 
         public static readonly string ATTACH_OPTION_CAMERA = "camera";
         public static readonly string ATTACH_OPTION_PHOTOLIBRARY = "photo_library";

@@ -9,7 +9,7 @@ using Garnovia;
 using Xamarin.Essentials;
 using xpulsar.Models;
 using Setting = xpulsar.Setting;
-using xpulsar.Resources;
+using Resources;
 using Xamarin.Forms;
 using System.Diagnostics.CodeAnalysis;
 using xpulsar.Navigation;
@@ -20,8 +20,8 @@ namespace xpulsar.Util
     {
         private const String HTML_RESOURCES_DIRNAME = "resources";
 
-        public static String AllFilesPseudoFolder    { get { return "[" + xpulsar.Resources.AppResources.AllFiles + "]"; } }
-        public static String UpdatesPseudoFolder     { get { return "[" + xpulsar.Resources.AppResources.Updates  + "]"; } }
+        public static String AllFilesPseudoFolder    { get { return "[" + global::Resources.AppResources.AllFiles + "]"; } }
+        public static String UpdatesPseudoFolder     { get { return "[" + global::Resources.AppResources.Updates  + "]"; } }
 
         private static IDocumentSubsystem Docsub()
         {
@@ -308,7 +308,7 @@ namespace xpulsar.Util
         public static int GetDocument18IdAndIndexAndTitle(ref string documentId, out int idx, out string docTitle)
         {
             idx = -1;
-            docTitle = xpulsar.Resources.AppResources.SyncNeeded;
+            docTitle = global::Resources.AppResources.SyncNeeded;
 
             IDocumentSubsystem docsub = Docsub();
             if (docsub == null)

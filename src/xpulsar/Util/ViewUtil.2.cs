@@ -18,7 +18,7 @@ using static Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Frame;
 using System.Diagnostics;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Essentials;
-using Resources = xpulsar.Resources;
+using Resources;
 using System.Security.Policy;
 using xpulsar.Views;
 

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using xpulsar.Models;
 using xpulsar.Navigation;
-using xpulsar.Resources;
+using Resources;
 using xpulsar.Util;
 using xpulsar.Views.Controls;
 

@@ -109,7 +109,7 @@ namespace xpulsar.XAMLControls
             // instead.
             if (rlsm.GetNameField() == null)
             {
-                await ErrorUtil.ShowAlert(Resources.AppResources.Error, AppResources.RelatedListSearchButton_PushSearchPage_NoNameField);
+                await ErrorUtil.ShowAlert(global::Resources.AppResources.Error, AppResources.RelatedListSearchButton_PushSearchPage_NoNameField);
                 return;
             }
             var whereANDOrderBy = rlsm.GetListViewDictList();

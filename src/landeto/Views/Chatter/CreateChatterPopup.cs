@@ -162,7 +162,7 @@ namespace xpulsar.Views.Chatter
             LUButton cancelButton = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.Cancel,
+                Text = global::Resources.AppResources.Cancel,
                 TextColor = Color.White,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label))
@@ -182,7 +182,7 @@ namespace xpulsar.Views.Chatter
             LUButton submitButton = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.Create,
+                Text = global::Resources.AppResources.Create,
                 TextColor = Color.White,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label))
@@ -234,7 +234,7 @@ namespace xpulsar.Views.Chatter
         {
             LULabel headerLabel = new LULabel()
             {
-                Text = Resources.AppResources.Chatter_WhatSayYou,
+                Text = global::Resources.AppResources.Chatter_WhatSayYou,
                 TextColor = Setting.Instance.labelTextColor,
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label))
             };
@@ -256,7 +256,7 @@ namespace xpulsar.Views.Chatter
         private LabeledScroller createMentionRow()
         {
             // The row registers with this popup as its disposable parent.
-            LabeledScroller mentionRow = new LabeledScroller(this, Resources.AppResources.Mentions + ":");
+            LabeledScroller mentionRow = new LabeledScroller(this, global::Resources.AppResources.Mentions + ":");
             mentionRow.IsEditable = true;
             mentionRow.AddItemClicked = new Command(async () =>
             {
@@ -270,7 +270,7 @@ namespace xpulsar.Views.Chatter
             LUButton addPerson = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.CreateChatterPopup_createAddPersonButton_Add_a_Person,
+                Text = global::Resources.AppResources.CreateChatterPopup_createAddPersonButton_Add_a_Person,
                 TextColor = Color.White,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
@@ -291,7 +291,7 @@ namespace xpulsar.Views.Chatter
             LUButton attachItem = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.CreateChatterPopup_createAttachItemButton_Attach_an_Item,
+                Text = global::Resources.AppResources.CreateChatterPopup_createAttachItemButton_Attach_an_Item,
                 TextColor = Color.White,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
                 WidthRequest = 150,

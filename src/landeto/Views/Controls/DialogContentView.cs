@@ -1,6 +1,6 @@
 using System;
 using xpulsar.CustomRenderedControls;
-using xpulsar.Resources;
+using Resources;
 using Xamarin.Forms;
 
 namespace xpulsar.Views.Controls
@@ -75,14 +75,14 @@ namespace xpulsar.Views.Controls
             };
             LeftButton = new cLabelButton
             {
-                Text = Resources.AppResources.Done,
+                Text = global::Resources.AppResources.Done,
                 HorizontalOptions = LayoutOptions.Start
             };
             // Hidden by default; subclasses that need a submit action must show it and attach
             // their own command.
             RightButton = new cLabelButton
             {
-                Text = Resources.AppResources.Submit,
+                Text = global::Resources.AppResources.Submit,
                 HorizontalOptions = LayoutOptions.End,
                 IsVisible = false
             };

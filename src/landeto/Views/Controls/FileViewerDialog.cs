@@ -23,7 +23,7 @@ namespace xpulsar.Views.Controls
             // in the base class's ScrollView.
             UseScrollView = false;
 
-            LeftButton.Text = Resources.AppResources.Done;
+            LeftButton.Text = global::Resources.AppResources.Done;
             TitleLabel.Text = filename;
 
             Padding = new Thickness(0, 0, 0, 0);

@@ -75,7 +75,7 @@ namespace xpulsar.Views.Controls
             _cal.AddDisposable(() => { btnPrev.Clicked -= btnPrev_Clicked; });
             Children.Add(btnPrev);
 
-            LUButton btnToday = new LUButton() { ParentDisposable = _cal, Text = Resources.AppResources.Today, TextColor = Cst.COLOR_CALENDAR_HIGHLIGHT, BackgroundColor = Color.Transparent, VerticalOptions = LayoutOptions.Center, AutomationId="Button_Today" };
+            LUButton btnToday = new LUButton() { ParentDisposable = _cal, Text = global::Resources.AppResources.Today, TextColor = Cst.COLOR_CALENDAR_HIGHLIGHT, BackgroundColor = Color.Transparent, VerticalOptions = LayoutOptions.Center, AutomationId="Button_Today" };
             // Jumps to today while keeping the current mode.
             EventHandler btnToday_Clicked = async (sender, e) => await Calendar.Instance.SelectView(_cal.Mode, DateTime.Today);
             btnToday.Clicked -= btnToday_Clicked;
@@ -114,7 +114,7 @@ namespace xpulsar.Views.Controls
             {
                 BackgroundColor = Color.Transparent,
                 TextColor = Setting.Instance.labelTextColor,
-                Text = Resources.AppResources.ShowLocal,
+                Text = global::Resources.AppResources.ShowLocal,
                 FontSize = Setting.Instance.labelFontSize,
                 VerticalOptions = LayoutOptions.Center
             };

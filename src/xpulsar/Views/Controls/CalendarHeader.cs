@@ -80,7 +80,7 @@ namespace xpulsar.Views.Controls
                     {
 
                         DependencyService.Get<IToast>(DependencyFetchTarget.GlobalInstance).ShortFormat()
-                            .MakeText(Resources.AppResources.RotateYourDeviceToLandscapeToSeeWeekView)
+                            .MakeText(global::Resources.AppResources.RotateYourDeviceToLandscapeToSeeWeekView)
                             .Show();
 
                     }
@@ -175,7 +175,7 @@ namespace xpulsar.Views.Controls
         {
             // Shows the ISO 8601 week number, so a date such as 1 January can read week 52 or 53
             // of the year before.
-            _lblWeek.Text = "(" + Resources.AppResources.Week + " #" + _cal.Date.GetIso8601WeekOfYear() + ")";
+            _lblWeek.Text = "(" + global::Resources.AppResources.Week + " #" + _cal.Date.GetIso8601WeekOfYear() + ")";
             _lblYear.Text = _cal.Date.Year.ToString();
             // Month is 1 to 12, so it is shifted to a zero-based index into MonthNames.
             string s = Calendar.MonthNames[_cal.Date.Month - 1];

@@ -39,7 +39,7 @@ namespace xpulsar.Views.Controls
             {
                 Children =
                 {
-                    new LULabel {Text = Resources.AppResources.EmailDialog_EmailDialog_To_, WidthRequest = 65, TextColor = Cst.COLOR_TEXT_FG, VerticalTextAlignment = TextAlignment.Center},
+                    new LULabel {Text = global::Resources.AppResources.EmailDialog_EmailDialog_To_, WidthRequest = 65, TextColor = Cst.COLOR_TEXT_FG, VerticalTextAlignment = TextAlignment.Center},
                     new cEntry()
                 },
                 Orientation = StackOrientation.Horizontal
@@ -51,7 +51,7 @@ namespace xpulsar.Views.Controls
             {
                 Children =
                 {
-                    new LULabel {Text = Resources.AppResources.EmailDialog_EmailDialog_Cc_Bcc_, WidthRequest = 65, TextColor = Cst.COLOR_TEXT_FG, VerticalTextAlignment = TextAlignment.Center},
+                    new LULabel {Text = global::Resources.AppResources.EmailDialog_EmailDialog_Cc_Bcc_, WidthRequest = 65, TextColor = Cst.COLOR_TEXT_FG, VerticalTextAlignment = TextAlignment.Center},
                     new cEntry()
                 },
                 Orientation = StackOrientation.Horizontal
@@ -63,7 +63,7 @@ namespace xpulsar.Views.Controls
             {
                 Children =
                 {
-                    new LULabel {Text = Resources.AppResources.EmailDialog_EmailDialog_Subject_, WidthRequest = 65, TextColor = Cst.COLOR_TEXT_FG, VerticalTextAlignment = TextAlignment.Center},
+                    new LULabel {Text = global::Resources.AppResources.EmailDialog_EmailDialog_Subject_, WidthRequest = 65, TextColor = Cst.COLOR_TEXT_FG, VerticalTextAlignment = TextAlignment.Center},
                     new cEntry()
                 },
                 Orientation = StackOrientation.Horizontal
@@ -75,7 +75,7 @@ namespace xpulsar.Views.Controls
             string emailFooter = "Pulsar for Salesforce";
             // Three blank lines come before the signature, leaving room for the message above it.
             string senderEmailWithNewLine = "\n\n\n";
-            senderEmailWithNewLine += string.Format(Resources.AppResources.EmailDialog_EmailDialog_Sent_by__0__, emailFooter);
+            senderEmailWithNewLine += string.Format(global::Resources.AppResources.EmailDialog_EmailDialog_Sent_by__0__, emailFooter);
             senderEmailWithNewLine += "\n";
             senderEmailWithNewLine += "https://www.vendor.example";
             #endregion

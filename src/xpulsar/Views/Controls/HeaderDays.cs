@@ -189,7 +189,7 @@ namespace xpulsar.Views.Controls
             if (!Hlp.IsTablet && !_cal.IsPortrait)
             {
                 // Toast
-                DependencyService.Get<IToast>().ShortFormat().MakeText(Resources.AppResources.RotateYourDeviceToPortraitToSeeDayView).Show();
+                DependencyService.Get<IToast>().ShortFormat().MakeText(global::Resources.AppResources.RotateYourDeviceToPortraitToSeeDayView).Show();
                 await _cal.SelectView(CalendarMode.week, label.Date);
                 return;
             }

@@ -19,10 +19,10 @@ namespace xpulsar.Views.Controls
 
         public ModeSwitcher()
         {
-            _lblDayView = getLabel(Resources.AppResources.Calendar_Day);
-            _lblWeekView = getLabel(Resources.AppResources.Calendar_Week);
-            _lblMonthView = getLabel(Resources.AppResources.Calendar_Month);
-            _lblYearView = getLabel(Resources.AppResources.Calendar_Year);
+            _lblDayView = getLabel(global::Resources.AppResources.Calendar_Day);
+            _lblWeekView = getLabel(global::Resources.AppResources.Calendar_Week);
+            _lblMonthView = getLabel(global::Resources.AppResources.Calendar_Month);
+            _lblYearView = getLabel(global::Resources.AppResources.Calendar_Year);
 
             Children.Add(_lblDayView);
             Children.Add(_lblWeekView);

@@ -132,7 +132,7 @@ namespace xpulsar.Views.EventRecurrence
             // one-selected rule.
             everyWeekdayCheckbox = createCheckbox(true, true);
             everyWeekdayCheckbox.AutomationId = "Checkbox_EveryWeekday";
-            var header = createLabel(Resources.AppResources.EveryWeekday);
+            var header = createLabel(global::Resources.AppResources.EveryWeekday);
 
             everyWeekdayContent = new StackLayout { Orientation = StackOrientation.Horizontal };
             everyWeekdayContent.Children.Add(header);
@@ -163,10 +163,10 @@ namespace xpulsar.Views.EventRecurrence
             // Starts unselected so that only the weekday row is on at first.
             everyXDaysCheckbox = createCheckbox(false, true);
             everyXDaysCheckbox.AutomationId = "Checkbox_EveryXDays";
-            var everyLabel = createLabel(Resources.AppResources.Every);
+            var everyLabel = createLabel(global::Resources.AppResources.Every);
             dayEntry = createEntry("#");
             dayEntry.AutomationId = "Entry_XDays";
-            var daysLabel = createLabel(Resources.AppResources.Day_s);
+            var daysLabel = createLabel(global::Resources.AppResources.Day_s);
 
             everyXDaysContent = new StackLayout { Orientation = StackOrientation.Horizontal };
             everyXDaysContent.Children.Add(everyLabel);

@@ -272,7 +272,7 @@ namespace xpulsar.Views.EventRecurrence
             var cancelButton = new LUButton
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.Cancel,
+                Text = global::Resources.AppResources.Cancel,
                 TextColor = Color.White,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
                 FontSize = Xamarin.Forms.Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
@@ -294,7 +294,7 @@ namespace xpulsar.Views.EventRecurrence
             var submitButton = new LUButton
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.Update,
+                Text = global::Resources.AppResources.Update,
                 AutomationId = "Button_UpdateRecur",
                 TextColor = Color.White,
                 BackgroundColor = Setting.Instance.PulsarBlueColor,
@@ -352,7 +352,7 @@ namespace xpulsar.Views.EventRecurrence
 
             var label = new LULabel
             {
-                Text = Resources.AppResources.IsThisRecurring,
+                Text = global::Resources.AppResources.IsThisRecurring,
                 TextColor = Setting.Instance.labelTextColor,
                 FontSize = Xamarin.Forms.Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                 VerticalTextAlignment = TextAlignment.Center,
@@ -387,7 +387,7 @@ namespace xpulsar.Views.EventRecurrence
                 var tapG = new TapGestureRecognizer();
                 EventHandler tapG_Tapped = async (s, e) =>
                 {
-                    await ErrorUtil.ShowAlertAsync(Resources.AppResources.EventRecurrence, Resources.AppResources.EventRecurrenceCannotEdit);
+                    await ErrorUtil.ShowAlertAsync(global::Resources.AppResources.EventRecurrence, global::Resources.AppResources.EventRecurrenceCannotEdit);
                 };
 
                 tapG.Tapped += tapG_Tapped;
@@ -411,10 +411,10 @@ namespace xpulsar.Views.EventRecurrence
 
             // The order of the segments must match the indexes used by indexForRecurrenceType and
             // detailViewForIndex.
-            selector.SegmentedButtons.Add(new SegmentedButton() { Title = Resources.AppResources.Daily, AutomationId = "Button_Daily" });
-            selector.SegmentedButtons.Add(new SegmentedButton() { Title = Resources.AppResources.Weekly, AutomationId = "Button_Weekly" });
-            selector.SegmentedButtons.Add(new SegmentedButton() { Title = Resources.AppResources.Monthly, AutomationId = "Button_Monthly" });
-            selector.SegmentedButtons.Add(new SegmentedButton() { Title = Resources.AppResources.Yearly, AutomationId = "Button_Yearly" });
+            selector.SegmentedButtons.Add(new SegmentedButton() { Title = global::Resources.AppResources.Daily, AutomationId = "Button_Daily" });
+            selector.SegmentedButtons.Add(new SegmentedButton() { Title = global::Resources.AppResources.Weekly, AutomationId = "Button_Weekly" });
+            selector.SegmentedButtons.Add(new SegmentedButton() { Title = global::Resources.AppResources.Monthly, AutomationId = "Button_Monthly" });
+            selector.SegmentedButtons.Add(new SegmentedButton() { Title = global::Resources.AppResources.Yearly, AutomationId = "Button_Yearly" });
 
             selector.PropertyChanged += Selector_PropertyChanged;
             this.AddDisposable(() =>
@@ -446,7 +446,7 @@ namespace xpulsar.Views.EventRecurrence
             var todayButton = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.Today,
+                Text = global::Resources.AppResources.Today,
                 TextColor = Setting.Instance.colorForLinks,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.Center
@@ -483,7 +483,7 @@ namespace xpulsar.Views.EventRecurrence
             var latestPossibleButton = new LUButton()
             {
                 ParentDisposable = this,
-                Text = Resources.AppResources.LatestPossible,
+                Text = global::Resources.AppResources.LatestPossible,
                 TextColor = Setting.Instance.colorForLinks,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.Center

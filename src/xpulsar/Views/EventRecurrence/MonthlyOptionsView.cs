@@ -207,13 +207,13 @@ namespace xpulsar.Views.EventRecurrence
             xDayOfEveryMonthCheckbox = createCheckbox(true, true);
             xDayOfEveryMonthCheckbox.AutomationId = "Checkbox_EveryMonthX";
 
-            LULabel onDayLabel = createLabel(Resources.AppResources.OnDay);
+            LULabel onDayLabel = createLabel(global::Resources.AppResources.OnDay);
             dayOfMonthEntry = createEntry("#");
             dayOfMonthEntry.AutomationId = "Entry_DayOfMonthX";
-            LULabel ofEveryLabel = createLabel(Resources.AppResources.OfEvery);
+            LULabel ofEveryLabel = createLabel(global::Resources.AppResources.OfEvery);
             numberOfMonthsEntry = createEntry("#");
             numberOfMonthsEntry.AutomationId = "Entry_NumMonthsX";
-            LULabel monthsLabel = createLabel(Resources.AppResources.Month_s);
+            LULabel monthsLabel = createLabel(global::Resources.AppResources.Month_s);
             xDayOfEveryMonthContent = new StackLayout { Orientation = StackOrientation.Horizontal };
             xDayOfEveryMonthContent.Children.Add(onDayLabel);
             xDayOfEveryMonthContent.Children.Add(dayOfMonthEntry);
@@ -248,7 +248,7 @@ namespace xpulsar.Views.EventRecurrence
             nthDayOfEveryMonthCheckbox = createCheckbox(false, true);
             nthDayOfEveryMonthCheckbox.AutomationId = "Checkbox_EveryNthMonth";
 
-            LULabel onTheLabel = createLabel(Resources.AppResources.OnThe);
+            LULabel onTheLabel = createLabel(global::Resources.AppResources.OnThe);
 
             weekOfMonthPicker = createPicker(Calendar.WeekOfMonthOrdinals);
             weekOfMonthPicker.AutomationId = "Picker_WeekOrdinal";
@@ -260,10 +260,10 @@ namespace xpulsar.Views.EventRecurrence
             xOfMonthRow.Children.Add(weekOfMonthPicker);
             xOfMonthRow.Children.Add(dayOfWeekPicker);
 
-            LULabel ofEveryLabel = createLabel(Resources.AppResources.OfEvery);
+            LULabel ofEveryLabel = createLabel(global::Resources.AppResources.OfEvery);
             numberOfMonthsNthEntry = createEntry("#");
             numberOfMonthsNthEntry.AutomationId = "Entry_NumMonthsNth";
-            LULabel monthsLabel = createLabel(Resources.AppResources.Month_s);
+            LULabel monthsLabel = createLabel(global::Resources.AppResources.Month_s);
 
             StackLayout everyNthMonthsRow = new StackLayout { Orientation = StackOrientation.Horizontal };
             everyNthMonthsRow.Children.Add(ofEveryLabel);

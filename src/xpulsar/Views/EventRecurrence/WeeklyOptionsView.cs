@@ -100,10 +100,10 @@ namespace xpulsar.Views.EventRecurrence
 
         private View createRecurrenceRow()
         {
-            var repeatEvery = createLabel(Resources.AppResources.RecursEvery);
+            var repeatEvery = createLabel(global::Resources.AppResources.RecursEvery);
             recurrenceEntry = createEntry("#");
             recurrenceEntry.AutomationId = "Entry_XWeeks";
-            var week = createLabel(Resources.AppResources.Week_s);
+            var week = createLabel(global::Resources.AppResources.Week_s);
 
             var stackView = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.Center };
             stackView.Children.Add(repeatEvery);

@@ -188,7 +188,7 @@ namespace xpulsar.Views.EventRecurrence
             onEveryDayOfMonthCheckbox = createCheckbox(true, true);
             onEveryDayOfMonthCheckbox.AutomationId = "Checkbox_EveryMonth";
 
-            LULabel onEveryLabel = createLabel(Resources.AppResources.OnEvery);
+            LULabel onEveryLabel = createLabel(global::Resources.AppResources.OnEvery);
 
             monthPicker = createPicker(Calendar.MonthNames);
             monthPicker.AutomationId = "Picker_MonthOfYear";
@@ -222,7 +222,7 @@ namespace xpulsar.Views.EventRecurrence
             complexCheckbox = createCheckbox(false, true);
             complexCheckbox.AutomationId = "Checkbox_EveryMonthNth";
 
-            LULabel onTheLabel = createLabel(Resources.AppResources.OnThe);
+            LULabel onTheLabel = createLabel(global::Resources.AppResources.OnThe);
 
             weekOfMonthPicker = createPicker(Calendar.WeekOfMonthOrdinals);
             weekOfMonthPicker.AutomationId = "Picker_WeekOrdinalNth";
@@ -234,7 +234,7 @@ namespace xpulsar.Views.EventRecurrence
             xOfMonthRow.Children.Add(weekOfMonthPicker);
             xOfMonthRow.Children.Add(dayOfWeekPicker);
 
-            LULabel ofLabel = createLabel(Resources.AppResources.Of);
+            LULabel ofLabel = createLabel(global::Resources.AppResources.Of);
             monthNthPicker = createPicker(Calendar.MonthNames);
             monthNthPicker.AutomationId = "Picker_MonthOfYearNth";
 
