@@ -85,7 +85,7 @@ public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPag
              SFObjectInfo.haveSObject("Contact") ) {
 
             string isPersonAccount = objModel.RawValueForFieldInMemoryExceptNumeric("IsPersonAccount");
-            bool isPerson = isPersonAccount.ToBoolean();
+            bool isPerson = BoolUtil.ToBoolean(isPersonAccount);
             if (isPerson) {
                 string referenceField = (string)relatedList["field"];
                 if ( relatedInfo.hasField(referenceField) ) {

@@ -427,7 +427,7 @@ namespace xpulsar
         /// <summary> Opens a MMF containing decoded base 64 as an octet-stream, generates a PDF and stores it locally. </summary>
         protected async Task JSAPI_saveas(RequestObject request, Dictionary<string, object> dict, JSAPICallback callback) {
             string displayRaw = null;
-            bool shouldDisplay = dict.TryGetStringValue("displayresult", out displayRaw) ? displayRaw.ToBoolean() : false;
+            bool shouldDisplay = dict.TryGetStringValue("displayresult", out displayRaw) ? BoolUtil.ToBoolean(displayRaw) : false;
 
             var hasFilename = dict.TryGetStringValue("filename", out string filename)
                 || dict.TryGetStringValue("fileName", out filename);

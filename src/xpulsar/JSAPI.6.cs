@@ -421,7 +421,7 @@ namespace xpulsar
                 bool exists = Setting.Instance.GetLocalProperty(key, ref value);
                 
                 var callbackDict = new Dictionary<string, string>();
-                callbackDict.Add("exists", exists.fromBoolean());
+                callbackDict.Add("exists", BoolUtil.fromBoolean(exists));
 
                 callbackDict.Add(key, value ?? "");
                     
@@ -455,7 +455,7 @@ namespace xpulsar
             if (dict.TryGetStringValue("notificationId", out notifId)){
                 bool success = PushMessaging.RemoveLocalNotification(notifId);
                 var responseDict = new Dictionary<string, string>();
-                responseDict.Add("success", success.fromBoolean());
+                responseDict.Add("success", BoolUtil.fromBoolean(success));
                 
                 response = Response("removeNotificationResponse", responseDict);
             }
@@ -479,7 +479,7 @@ namespace xpulsar
                 bool success = PushMessaging.MarkLocalNotifications(notifIdList);
                 
                 var responseDict = new Dictionary<string, string>();
-                responseDict.Add("success", success.fromBoolean());
+                responseDict.Add("success", BoolUtil.fromBoolean(success));
                 
                 response = Response("markNotificationsResponse", responseDict);
             }

@@ -239,7 +239,7 @@ namespace xpulsar
       }
 
       var data = new System.Collections.Generic.Dictionary<string, string>();
-      data.Add("registered", enabled.fromBoolean());
+      data.Add("registered", BoolUtil.fromBoolean(enabled));
 
       var result = Response(supportingOlderVersion ? "registerobjectnavigationResponse" : "registerdispatchtohomeappResponse", data);
 

@@ -301,8 +301,8 @@ namespace xpulsar
 				if (!String.IsNullOrEmpty(query)) {
 					
 					// Validate this is a select query, not something like insert/update
-					if (query.isSelectQuery()) {
-						var results = query.executeQuery();
+					if (QueryUtil.isSelectQuery(query)) {
+						var results = QueryUtil.executeQuery(query);
 						// convert this into javascript objects!
 						if (results != null) {
 							response = Response("selectResponse", results, request.ObjectType);
@@ -322,9 +322,9 @@ namespace xpulsar
 			if (objectType != null) {
 				Dictionary<string, string> strings = dict.ToDictionary(pair => pair.Key, pair => (pair.Value as string));
 
-				var query = strings.selectStatementFromDictionary(objectType);
+				var query = QueryUtil.selectStatementFromDictionary(strings, objectType);
 				log.Info("JSAPI read: " + query);
-				var results = query.executeQuery();
+				var results = QueryUtil.executeQuery(query);
 				// convert this into javascript objects!
 				if (results != null) {
 					response = Response("readResponse", results, objectType);
@@ -355,9 +355,9 @@ namespace xpulsar
 				} else {
 					Dictionary<string, string> strings = dict.ToDictionary(pair => pair.Key, pair => (pair.Value as string));
 
-					var query = strings.selectStatementFromDictionary("Attachment");
+					var query = QueryUtil.selectStatementFromDictionary(strings, "Attachment");
 					log.Info("JSAPI read: " + query);
-					var results = query.executeQuery();
+					var results = QueryUtil.executeQuery(query);
 					if (results != null) {
 						response = Response("readAttachmentResponse", results, "Attachment");
 
@@ -470,7 +470,7 @@ namespace xpulsar
 				} else {
 					var query = "SELECT * FROM ContentVersion WHERE Id = '" + downloadResult.ContentVersionId?.Replace("'", "''") + "'";
 					log.Info("JSAPI readsffile: " + query);
-					var results = query.executeQuery();
+					var results = QueryUtil.executeQuery(query);
 					if (results != null) {
 						response = Response("readSFFileResponse", results, "ContentVersion");
 

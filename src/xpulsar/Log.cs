@@ -6,6 +6,14 @@ namespace xpulsar
 {
 
     /// <summary>
+    /// Severity for log.Log, valued as the syslog levels of the log class.
+    /// </summary>
+    public enum LogSev
+    {
+        Debug = log.LOG_DEBUG,
+    }
+
+    /// <summary>
     /// Logging front end; lines reach Garnovia.sftool only when that type exists in this assembly,
     /// otherwise every call is a no-op.
     /// </summary>
@@ -189,6 +197,11 @@ namespace xpulsar
                     Error(message);
                     break;
             }
+        }
+
+        public static void Log(LogSev severity, string message)
+        {
+            Log((int)severity, message);
         }
 
         public static void Info(string format)

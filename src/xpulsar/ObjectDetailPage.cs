@@ -883,10 +883,10 @@ namespace xpulsar
             {
                 var isRecurrenceStr = _viewModel.RawValueForFieldInMemoryExceptNumeric("IsRecurrence");
                 // An empty raw value counts as false.
-                var isRecurrence = isRecurrenceStr.Length > 0 ? isRecurrenceStr.ToBoolean() : false;
+                var isRecurrence = isRecurrenceStr.Length > 0 ? BoolUtil.ToBoolean(isRecurrenceStr) : false;
 
                 var isRecurrence2Str = _viewModel.RawValueForFieldInMemoryExceptNumeric("IsRecurrence2");
-                var isRecurrence2 = isRecurrence2Str.Length > 0 ? isRecurrence2Str.ToBoolean() : false;
+                var isRecurrence2 = isRecurrence2Str.Length > 0 ? BoolUtil.ToBoolean(isRecurrence2Str) : false;
 
                 var isAnyRecurrence = isRecurrence || isRecurrence2;
                 // This cannot be edited directly, so disable editing it
@@ -905,10 +905,10 @@ namespace xpulsar
             else if (_viewModel.SObjectType == "Event" && fieldInfo.Name == "RecurrenceActivityId")
             {
                 var isRecurrenceStr = _viewModel.RawValueForFieldInMemoryExceptNumeric("IsRecurrence");
-                var isRecurrence = isRecurrenceStr.Length > 0 ? isRecurrenceStr.ToBoolean() : false;
+                var isRecurrence = isRecurrenceStr.Length > 0 ? BoolUtil.ToBoolean(isRecurrenceStr) : false;
 
                 var isRecurrence2Str = _viewModel.RawValueForFieldInMemoryExceptNumeric("IsRecurrence2");
-                var isRecurrence2 = isRecurrence2Str.Length > 0 ? isRecurrence2Str.ToBoolean() : false;
+                var isRecurrence2 = isRecurrence2Str.Length > 0 ? BoolUtil.ToBoolean(isRecurrence2Str) : false;
 
                 var isAnyRecurrence = isRecurrence || isRecurrence2;
                 // RecurrenceActivityId is shown only on a saved, non-recurring event that has a

@@ -520,7 +520,7 @@ namespace xpulsar
                 // version.
                 if (!this.ViewModel.ApiCreateButtonHidden)
                 {
-                    var addNewButton = new LightningIconButton(this, LightningUtilityIcon.UtilityAdd, null, createButton: true)
+                    var addNewButton = new LightningIconButton(this, LightningUtilityIcon.UtilityAdd, null, iconFirst: true)
                     {
                         TextColor = Setting.Instance.colorForLinks,
                         BackgroundColor = Color.Transparent,

@@ -693,7 +693,7 @@ Layout Mode:  " + layoutModeString + @"
                     {
                         // A boolean controller maps to index 0 for false and 1 for true, so bit 0
                         // or bit 1 of validFor decides visibility.
-                        bool bCVal = controllerFieldValue.ToBoolean();
+                        bool bCVal = BoolUtil.ToBoolean(controllerFieldValue);
                         controllerIndex = Convert.ToInt32(bCVal);
                     }
 

@@ -140,10 +140,10 @@ namespace xpulsar
             {
                 // The "IsRecurrence2" flag is converted into "IsRecurrence" before validation, so
                 // validation and the save see only the standard field.
-                if (_viewModel.ObjectDataDict.TryGetValue("IsRecurrence2", out var IsRecurrence) && IsRecurrence.ToBoolean())
+                if (_viewModel.ObjectDataDict.TryGetValue("IsRecurrence2", out var IsRecurrence) && BoolUtil.ToBoolean(IsRecurrence))
                 {
                     _viewModel.ObjectDataDict.Remove("IsRecurrence2");
-                    _viewModel.ObjectDataDict["IsRecurrence"] = true.fromBoolean();
+                    _viewModel.ObjectDataDict["IsRecurrence"] = BoolUtil.fromBoolean(true);
                 }
 
                 // Validation failure returns before the activity popup is shown, so there is no

@@ -2640,7 +2640,7 @@ namespace xpulsar
             if (fslSettings != null &&
                 fslSettings.TryGetValue("IsShowEditFullRecord", out fslFullEditSetting))
             {
-                var fslFullEditVal = fslFullEditSetting.ToBoolean();
+                var fslFullEditVal = BoolUtil.ToBoolean(fslFullEditSetting);
                 return fslFullEditVal;
             }
 

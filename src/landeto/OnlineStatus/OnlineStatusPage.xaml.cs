@@ -749,7 +749,7 @@ namespace xpulsar.OnlineStatus
                         this,
                         LightningUtilityIcon.UtilitySync,
                         AppResources.SyncNow ?? "",
-                        inverted: true)
+                        iconFirst: true)
                 {
                     TextColor = Setting.Instance.colorForLinks,
                     IconColor = Setting.Instance.pulsarOrange,

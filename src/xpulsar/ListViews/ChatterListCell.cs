@@ -30,7 +30,7 @@ namespace xpulsar.ListViews
         public ChatterListCell(LUDisposable parentDisposable) : base(parentDisposable)
         {
             // Picks this cell's shade, then flips the static flag for the next cell.
-            BackgroundColor = hasDarkerBackground ? Setting.Instance.MainBackgroundColor.JustAShadeDarker() : Setting.Instance.MainBackgroundColor;
+            BackgroundColor = hasDarkerBackground ? ViewUtil.JustAShadeDarker(Setting.Instance.MainBackgroundColor) : Setting.Instance.MainBackgroundColor;
             hasDarkerBackground = !hasDarkerBackground;
         }
 
@@ -253,7 +253,7 @@ namespace xpulsar.ListViews
             var div = new BoxView()
             {
                 HeightRequest = 1,
-                BackgroundColor = BackgroundColor.JustAShadeDarker()
+                BackgroundColor = ViewUtil.JustAShadeDarker(BackgroundColor)
             };
             return div;
         }

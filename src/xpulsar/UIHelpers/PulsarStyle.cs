@@ -209,6 +209,13 @@ namespace xpulsar.UIHelpers
         /// </summary>
         public static double SObjectBottomToolbarHeight => 44;
         public static double HomePageBottomToolbarHeight => 44;
+        /// <summary>
+        /// The record page's context menu button: its glyph at the toolbar icon size, in a square as
+        /// high as the toolbars.
+        /// </summary>
+        public static double ToolbarContextMenuButtonFontSize => Setting.Instance.toolbarIconSize;
+        public static double ToolbarContextMenuButtonWidth => 44;
+        public static double ToolbarContextMenuButtonHeight => 44;
 
         /// <summary>
         /// True for every idiom other than Phone, so desktop, TV and watch idioms all count as

@@ -25,7 +25,7 @@ namespace xpulsar.Views.Controls
 		public TimeSlotCell(int dayOff, int hour, double height, double width)
 		{
 			this.Orientation = StackOrientation.Horizontal;
-			this.BackgroundColor = Setting.Instance.MainBackgroundColor.JustAShadeDarker();
+			this.BackgroundColor = ViewUtil.JustAShadeDarker(Setting.Instance.MainBackgroundColor);
             this.Padding = new Thickness(0.5);
 
 			// The box is drawn smaller than the slot, so the darker parent shows through as grid

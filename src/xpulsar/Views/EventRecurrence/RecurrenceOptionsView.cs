@@ -39,7 +39,7 @@ namespace xpulsar.Views.EventRecurrence
             HorizontalOptions = LayoutOptions.CenterAndExpand;
             // The panel is one shade darker than the edit background, so it stands out inside the
             // popup.
-            BackgroundColor = PulsarStyle.SObjectEditBackgroundColor.JustAShadeDarker();
+            BackgroundColor = ViewUtil.JustAShadeDarker(PulsarStyle.SObjectEditBackgroundColor);
             Padding = new Thickness(10.0);
             this.setupSubviews();
             updateViewState();
@@ -120,7 +120,7 @@ namespace xpulsar.Views.EventRecurrence
         {
             Entry field = new Entry();
             field.Placeholder = placeholder;
-            field.PlaceholderColor = Setting.Instance.MainTextColor.LighterColor();
+            field.PlaceholderColor = ViewUtil.LighterColor(Setting.Instance.MainTextColor);
             field.TextColor = Setting.Instance.MainTextColor;
             field.FontSize = Setting.Instance.mainFontSize;
             field.VerticalOptions = LayoutOptions.CenterAndExpand;
