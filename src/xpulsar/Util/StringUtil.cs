@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garnovia;
 using Xamarin.Forms;
 
 namespace xpulsar.Util
@@ -10,7 +9,7 @@ namespace xpulsar.Util
     /// Parsing of setting strings into lists, sets and dictionaries, SQL quoting, colours,
     /// versions and URL parameters.
     /// </summary>
-    public static class StringUtil
+    public static partial class StringUtil
     {
         /// <summary>
         /// What IndexOf returns when nothing is found.
@@ -120,23 +119,6 @@ namespace xpulsar.Util
                 }
                 dict[key] = val;
                 previousKey = key;
-            }
-        }
-
-        /// <summary>
-        /// "Object:field1,field2;Object2:field3" into a map of object to field list.
-        /// </summary>
-        public static void ParseStringToStringStringListDict(string value, out StringStringListDict dict)
-        {
-            dict = new StringStringListDict();
-            ParseStringToDict2(value, out var entries, true, true, null, ':', true, true, false);
-            foreach (var entry in entries)
-            {
-                ParseStringToList(entry.Value, out var fields, true, true, ",");
-                var list = new StringList();
-                foreach (var field in fields)
-                    list.Add(field);
-                dict[entry.Key] = list;
             }
         }
 
