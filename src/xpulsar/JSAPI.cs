@@ -272,7 +272,7 @@ namespace xpulsar
 
 		protected Task JSAPI_getonlinestatus(RequestObject request, Dictionary<string, Object> dict, JSAPICallback callback) {
 			var OM = OnlineStatus.OnlineManager.Instance;
-			string result = xpulsar.Util.BoolUtil.fromBoolean((OM.OnlineEnabled && xpulsar.Util.NetworkUtil.HasConnectivity()));
+			string result = xpulsar.BoolUtil.fromBoolean((OM.OnlineEnabled && xpulsar.Util.NetworkUtil.HasConnectivity()));
 			log.Info("JSAPI requested online status. Result: " + result);
 			RequestObject res = Response("getOnlineStatusResponse", result);
 			callback(res);
@@ -284,7 +284,7 @@ namespace xpulsar
 			var val = request.Data as string;
 			var OM = OnlineStatus.OnlineManager.Instance;
 			OM.OnlineEnabled = BoolUtil.ToBoolean(val);
-			string result = xpulsar.Util.BoolUtil.fromBoolean((OM.OnlineEnabled && xpulsar.Util.NetworkUtil.HasConnectivity()));
+			string result = xpulsar.BoolUtil.fromBoolean((OM.OnlineEnabled && xpulsar.Util.NetworkUtil.HasConnectivity()));
 			log.Info("JSAPI requested to set online status. Result: " + result);
 			RequestObject res = Response("setOnlineStatusResponse", result);
 			callback(res);

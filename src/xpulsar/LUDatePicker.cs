@@ -9,7 +9,7 @@ namespace xpulsar
 		/// <summary>
 		/// Used as the Format while no date is set, so the quoted text shows in place of a date.
 		/// </summary>
-		private string placeholderText = $"'[{global::Resources.AppResources.SelectDate}]'";
+		private string placeholderText = $"'[{(global::Resources.AppResources.SelectDate)}]'";
 		string _format;
 
 		public static readonly BindableProperty NullableDateProperty =

@@ -654,7 +654,7 @@ namespace xpulsar
 
                             // A null message falls back to "0 Records", for example "0 Records" in
                             // the English resources.
-                            var messageText = optionalMessage ?? $"0 {global::Resources.AppResources.Records}";
+                            var messageText = optionalMessage ?? $"0 {(global::Resources.AppResources.Records)}";
                             await this.DisplayAlert(picker.SelectedItem as string, messageText, global::Resources.AppResources.OK);
                         }
                     }

@@ -29,7 +29,7 @@ namespace xpulsar.Views {
 
             // With three rows and truncated results the header reads the plural label, then "(3 "
             // plus the lower-cased truncation text and ")"; untruncated it is just "(3)".
-            string headerText = noResult ? resultsMessage : resultsTruncated ? $"{ovm.ObjectInfo.LabelPlural()} ({data.Count} {global::Resources.AppResources.ResultsTruncated.ToLower()})" : $"{ovm.ObjectInfo.LabelPlural()} ({data.Count})";
+            string headerText = noResult ? resultsMessage : resultsTruncated ? $"{ovm.ObjectInfo.LabelPlural()} ({data.Count} {(global::Resources.AppResources.ResultsTruncated.ToLower())})" : $"{ovm.ObjectInfo.LabelPlural()} ({data.Count})";
             var lblHeader = new xpulsar.CustomRenderedControls.LULabel
 			{
 				Text = headerText,
