@@ -104,10 +104,10 @@ namespace xpulsar
                 }
                 else
                 {
-                    var confirm = await DisplayActionSheet(Resources.AppResources.DeleteObject, Resources.AppResources.Cancel, Resources.AppResources.Delete);
-                    if (confirm == Resources.AppResources.Delete)
+                    var confirm = await DisplayActionSheet(global::Resources.AppResources.DeleteObject, global::Resources.AppResources.Cancel, global::Resources.AppResources.Delete);
+                    if (confirm == global::Resources.AppResources.Delete)
                     {
-                        await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_DeleteButton_Clicked_Deleting___);
+                        await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_DeleteButton_Clicked_Deleting___);
                         var success = await _viewModel.DeleteButtonPressedAsync();
                         if (success)
                         {
@@ -140,10 +140,10 @@ namespace xpulsar
             {
                 // The "IsRecurrence2" flag is converted into "IsRecurrence" before validation, so
                 // validation and the save see only the standard field.
-                if (_viewModel.ObjectDataDict.TryGetValue("IsRecurrence2", out var IsRecurrence) && IsRecurrence.ToBoolean())
+                if (_viewModel.ObjectDataDict.TryGetValue("IsRecurrence2", out var IsRecurrence) && BoolUtil.ToBoolean(IsRecurrence))
                 {
                     _viewModel.ObjectDataDict.Remove("IsRecurrence2");
-                    _viewModel.ObjectDataDict["IsRecurrence"] = true.fromBoolean();
+                    _viewModel.ObjectDataDict["IsRecurrence"] = BoolUtil.fromBoolean(true);
                 }
 
                 // Validation failure returns before the activity popup is shown, so there is no
@@ -302,8 +302,8 @@ namespace xpulsar
         {
             Task.Run(async () =>
             {
-                var confirmation = Resources.AppResources.LUContentPage_LUContentPage_If_you_leave_this_page_any_unsaved_data_will_be_lost;
-                var shouldBack = await ErrorUtil.ShowConfirmAsync(Resources.AppResources.Continue + "?", confirmation, Resources.AppResources.Yes + " - " + Resources.AppResources.Continue, Resources.AppResources.No + " - " + Resources.AppResources.Cancel);
+                var confirmation = global::Resources.AppResources.LUContentPage_LUContentPage_If_you_leave_this_page_any_unsaved_data_will_be_lost;
+                var shouldBack = await ErrorUtil.ShowConfirmAsync(global::Resources.AppResources.Continue + "?", confirmation, global::Resources.AppResources.Yes + " - " + global::Resources.AppResources.Continue, global::Resources.AppResources.No + " - " + global::Resources.AppResources.Cancel);
                 if (shouldBack)
                 {
                     base.OnBackButtonPressed();

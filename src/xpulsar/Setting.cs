@@ -10,7 +10,7 @@ using xpulsar.Navigation;
 using xpulsar.Util;
 using Xamarin.Forms;
 
-using static xpulsar.Resources.AppResources;
+using static Resources.AppResources;
 using static Garnovia.sftool;
 
 namespace xpulsar
@@ -2641,7 +2641,7 @@ namespace xpulsar
             if (fslSettings != null &&
                 fslSettings.TryGetValue("IsShowEditFullRecord", out fslFullEditSetting))
             {
-                var fslFullEditVal = fslFullEditSetting.ToBoolean();
+                var fslFullEditVal = BoolUtil.ToBoolean(fslFullEditSetting);
                 return fslFullEditVal;
             }
 
