@@ -26,7 +26,7 @@ namespace xpulsar
             {
                 // Reports an unknown server type and not production, so server-specific paths are
                 // not taken.
-                return ServerType_t.SERVER_TYPE_UNKNOWN;
+                return ServerType_t.Unknown;
             }
             set { }
         }

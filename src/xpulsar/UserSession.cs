@@ -829,8 +829,8 @@ namespace xpulsar {
 
             // Community logins are passed to the native session as custom server logins. Both
             // types then use BaseServerUrlString as the login URL.
-            ServerType_t serverType = sessUser.ServerType == ServerType_t.SERVER_TYPE_COMMUNITY
-                ? ServerType_t.SERVER_TYPE_CUSTOM
+            ServerType_t serverType = sessUser.ServerType == ServerType_t.Community
+                ? ServerType_t.Custom
                 : sessUser.ServerType;
 
             ISalesforceSession sess = externalSess ?? NativeSalesforceSession.create_instance(refreshToken, client_id, 1, (int)serverType);
@@ -839,7 +839,7 @@ namespace xpulsar {
                 return SyncResult_t.SYNC_RESULT_ERROR;
             }
 
-            if (sessUser.ServerType == ServerType_t.SERVER_TYPE_CUSTOM || sessUser.ServerType == ServerType_t.SERVER_TYPE_COMMUNITY) {
+            if (sessUser.ServerType == ServerType_t.Custom || sessUser.ServerType == ServerType_t.Community) {
                 if (string.IsNullOrEmpty(sessUser.BaseServerUrlString)) {
                     log.Error("PrepareSession: custom or community login server is set, but base server url is empty");
                     return SyncResult_t.SYNC_RESULT_ERROR;

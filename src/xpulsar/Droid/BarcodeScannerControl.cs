@@ -183,7 +183,7 @@ namespace xpulsar.Droid
             // time of the scan.
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                var scanModel = new ScanModel { Format = scanResult.BarcodeFormat, Text = scanResult.Text };
+                var scanModel = new ScanModel { Format = (xpulsar.Models.BarcodeFormat)scanResult.BarcodeFormat, Text = scanResult.Text };
                 OnScanResult.Invoke(this, scanModel);
             });
         }

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using xpulsar.Droid;
 using xpulsar.Util;
 using Android.Views;
-using static Salesforce.SDK.Source.MemberPickerGlobals;
 using Android.Content;
 
 namespace xpulsar.Droid

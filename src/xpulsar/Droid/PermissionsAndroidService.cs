@@ -4,7 +4,6 @@ using Plugin.Permissions.Abstractions;
 using System.Threading.Tasks;
 using Android;
 using Android.App;
-using Android.Content.PM;
 using Android.Renderscripts;
 using Android.OS;
 using AndroidX.Core.App;
@@ -33,15 +32,15 @@ namespace xpulsar.Droid
 
         public async Task<bool> CheckStoragePermission()
         {
-            Permission perm = await PermissionsRequester.CheckPermission(Permission.Storage);
+            PermissionStatus perm = await PermissionsRequester.CheckPermission(Permission.Storage);
             // Any status other than Granted, such as denied or unknown, yields false.
-            return perm == Permission.Granted;
+            return perm == PermissionStatus.Granted;
         }
 
         public async Task<bool> CheckReadPhoneStatePermission()
         {
-            Permission perm = await PermissionsRequester.CheckPermission(Permission.Phone);
-            return perm == Permission.Granted;
+            PermissionStatus perm = await PermissionsRequester.CheckPermission(Permission.Phone);
+            return perm == PermissionStatus.Granted;
         }
     }
 

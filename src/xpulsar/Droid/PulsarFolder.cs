@@ -174,7 +174,7 @@ namespace xpulsar.Droid
             {
                 // How an existing file is handled depends on option. The result is not checked
                 // here.
-                file = await folder.CreateFileAsync(filename, option);
+                file = await folder.CreateFileAsync(filename, (CreationCollisionOption)option);
             }
             catch (Exception e)
             {
@@ -278,7 +278,7 @@ namespace xpulsar.Droid
 
             try
             {
-                fol = await folder.CreateFolderAsync(foldername, option);
+                fol = await folder.CreateFolderAsync(foldername, (CreationCollisionOption)option);
             }
             catch (Exception e)
             {
