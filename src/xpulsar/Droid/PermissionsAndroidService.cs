@@ -4,6 +4,7 @@ using Plugin.Permissions.Abstractions;
 using System.Threading.Tasks;
 using Android;
 using Android.App;
+using Android.Content.PM;
 using Android.Renderscripts;
 using Android.OS;
 using AndroidX.Core.App;
@@ -32,15 +33,15 @@ namespace xpulsar.Droid
 
         public async Task<bool> CheckStoragePermission()
         {
-            PermissionStatus perm = await PermissionsRequester.CheckPermission(Permission.Storage);
+            Permission perm = await PermissionsRequester.CheckPermission(Permission.Storage);
             // Any status other than Granted, such as denied or unknown, yields false.
-            return perm == PermissionStatus.Granted;
+            return perm == Permission.Granted;
         }
 
         public async Task<bool> CheckReadPhoneStatePermission()
         {
-            PermissionStatus perm = await PermissionsRequester.CheckPermission(Permission.Phone);
-            return perm == PermissionStatus.Granted;
+            Permission perm = await PermissionsRequester.CheckPermission(Permission.Phone);
+            return perm == Permission.Granted;
         }
     }
 
