@@ -51,8 +51,8 @@ namespace PCLStorage
     }
 
     /// <summary>
-    /// The app's storage. LocalStorage is the folder for application data
-    /// (Environment.SpecialFolder.LocalApplicationData; on Linux $XDG_DATA_HOME or ~/.local/share).
+    /// The app's storage. LocalStorage is the app's files folder: Environment.SpecialFolder.Personal,
+    /// as for the Android part (on Linux $HOME/Documents, or $XDG_DOCUMENTS_DIR).
     /// </summary>
     public sealed class FileSystem
     {
@@ -62,7 +62,7 @@ namespace PCLStorage
         {
         }
 
-        public IFolder LocalStorage => new FileSystemFolder(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create));
+        public IFolder LocalStorage => new FileSystemFolder(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create));
 
         /// <summary>The file at that path, or null when there is none.</summary>
         public Task<IFile> GetFileFromPathAsync(string path, CancellationToken cancellationToken = default)

@@ -51,7 +51,7 @@ namespace Plugin.Media
     /// <summary>
     /// The stand-in phone has a camera and a photo library: what they would give is a file that
     /// already exists, named on the console. An empty answer is a cancel. A photo that is taken is
-    /// stored as the options name it, in the application data folder's Pictures folder.
+    /// copied to where the options name it, under Pictures in the app's files folder (SpecialFolder.Personal).
     /// </summary>
     public class MediaImplementation
     {
@@ -73,7 +73,7 @@ namespace Plugin.Media
             if (source == null)
                 return Task.FromResult<MediaFile>(null);
 
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Pictures", options?.Directory ?? "");
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), "Pictures", options?.Directory ?? "");
             Directory.CreateDirectory(folder);
             var name = string.IsNullOrEmpty(options?.Name) ? Path.GetFileName(source) : options.Name;
             var target = Path.Combine(folder, name);
