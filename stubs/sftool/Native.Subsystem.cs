@@ -2,13 +2,887 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
 
 namespace Garnovia.Native {
 
+/// <summary>
+/// The user's record store: one SQLite file (&lt;username&gt;.db in the data folder) with a table
+/// per object type and a column per field, the schemas and layouts from the describe file, and the
+/// sync. A record the app writes is marked as a local change (column GarnoviaDirty: 1 created, 2
+/// updated; deletes go to GarnoviaDeleted) until a sync sends it. There is no server: a sync has
+/// nothing to fetch and nowhere to send, so it marks the local changes as sent, counts a
+/// generation and reports through the app's callbacks.
+/// </summary>
 internal class NativeSalesforceSubsystem {
   internal static NativeSalesforceSubsystem Instance;
 
   public SalesforceSubsystemCallbacks callbacks;
+  public readonly NativeSalesforceSession session;
+  Store db;
+  readonly Map<SObject> schemas = new Map<SObject>();
+  readonly List<string> wanted = new List<string>();
+  volatile bool syncRunning;
+  volatile bool interruptRequested;
+  public int appState = Codes.APP_STATE_STARTUP;
+
+  public bool listViewsEnabled;
+  public bool quickActionsEnabled;
+  public bool fieldServiceEnabled;
+  public bool inactiveLayoutsEnabled;
+  public bool soqlFilterByOwnerId;
+  public bool forcedSyncFlag;
+  public int maxWaves;
+  public string sessionRefreshDate = "";
+  public Map<List<FilterField>> filterFields = new Map<List<FilterField>>();
+  public Map<List<string>> customListLayoutFields = new Map<List<string>>();
+  public Map<List<string>> customListLayoutFieldLabels = new Map<List<string>>();
+  public Map<string> customListLayoutNameField = new Map<string>();
+  public Map<List<string>> objectRichTextFieldMap = new Map<List<string>>();
+  public Map<List<string>> syncFieldsMap = new Map<List<string>>();
+  public Map<string> sobjectSyncFilterMap = new Map<string>();
+
+  NativeSalesforceSubsystem(NativeSalesforceSession session) {
+    this.session = session;
+  }
+
+  internal static NativeSalesforceSubsystem Create(NativeSalesforceSession session) {
+    Instance?.ShutdownNow();
+    Instance = new NativeSalesforceSubsystem(session);
+    return Instance;
+  }
+
+  internal void ShutdownNow() {
+    interruptRequested = true;
+    Store old = db;
+    db = null;
+    old?.Dispose();
+    appState = Codes.APP_STATE_STARTUP;
+  }
+
+  internal bool Ready => db != null;
+
+  string UserId => session?.user.userId ?? "";
+
+  #region Opening the store
+
+  /// <summary>
+  /// Opens the user's store and makes a table for each wanted type the describe file knows (all of
+  /// them when none is named), with its search index; then the signed-in user's User row.
+  /// </summary>
+  internal int Init(ErrorContainer ec, string dbFileName, List<string> wantedTypes) {
+    try {
+      db = new Store(Engine.DataPath(dbFileName));
+      db.Exec("CREATE TABLE IF NOT EXISTS GarnoviaProperties (Key TEXT PRIMARY KEY, Value TEXT)");
+      db.Exec("CREATE TABLE IF NOT EXISTS GarnoviaDeleted (Id TEXT PRIMARY KEY, Type TEXT, DeletedDate TEXT)");
+      DescribeFile describe = Engine.Describe;
+      wanted.Clear();
+      foreach (string type in wantedTypes != null && wantedTypes.Count > 0 ? wantedTypes : describe.ObjectNames.ToList()) {
+        if (describe.Has(type) && !wanted.Contains(type))
+          wanted.Add(type);
+      }
+      if (!wanted.Contains("User") && describe.Has("User"))
+        wanted.Add("User");
+      schemas.Clear();
+      foreach (string type in wanted) {
+        SObject schema = new SObject();
+        schema.Parse(describe.ObjectDescribe(type).ToJsonString());
+        CreateTable(schema);
+        schemas[type] = schema;
+      }
+      WriteUserRow();
+      appState = Codes.APP_STATE_NORMAL;
+      Logger.Write(Logger.LOG_INFO, "sfsub: opened " + db.FilePath + " with " + string.Join(",", wanted));
+    } catch (Exception e) {
+      ec?.Push(Logger.LOG_ERR, "init: " + e.Message);
+      appState = Codes.APP_STATE_STARTUP + 1;
+      return Store.ResultOf(e);
+    }
+    Engine.Call(callbacks?.NotifySObjectsInitializedFunc);
+    return 0;
+  }
+
+  void CreateTable(SObject schema) {
+    db.Exec(schema.CreateSql(""));
+    HashSet<string> columns = db.Columns(schema.objectType);
+    foreach (SObjectFieldSchemaListEntry f in schema.fields) {
+      if (!columns.Contains(f.name))
+        db.Exec("ALTER TABLE " + Store.Quote(schema.objectType) + " ADD COLUMN " + f.ColumnSql().Replace(" PRIMARY KEY", ""));
+    }
+    List<string> searchFields = SearchFields(schema);
+    if (searchFields.Count > 0) {
+      string fts = Store.Quote(schema.objectType + "_FTS");
+      db.Exec("CREATE VIRTUAL TABLE IF NOT EXISTS " + fts + " USING fts4(" + string.Join(", ", searchFields.Select(Store.Quote)) + ")");
+    }
+  }
+
+  /// <summary>The text fields of the search layout, which the list search looks in.</summary>
+  List<string> SearchFields(SObject schema) {
+    List<string> fields = Engine.Describe.Strings(schema.objectType, "searchLayout");
+    if (fields.Count == 0 && schema.nameField.Length > 0)
+      fields.Add(schema.nameField);
+    return fields.Where(n => { SObjectFieldSchemaListEntry f = schema.Field(n); return f != null && f.type != "id" && f.type != "reference" && !f.IsNumeric(); }).ToList();
+  }
+
+  /// <summary>The signed-in user's row in [User], from what the session knows of the user.</summary>
+  void WriteUserRow() {
+    if (!schemas.ContainsKey("User") || UserId.Length == 0)
+      return;
+    SalesforceUserInfo u = session.user;
+    string full = u.userFullName.Length > 0 ? u.userFullName : u.username;
+    int space = full.LastIndexOf(' ');
+    string first = space > 0 ? full.Substring(0, space) : "";
+    string last = space > 0 ? full.Substring(space + 1) : full;
+    string now = Engine.Now();
+    db.Exec("INSERT INTO [User] (Id, Username, FirstName, LastName, Name, Email, Alias, IsActive, LocaleSidKey, LanguageLocaleKey, TimeZoneSidKey, CreatedDate, LastModifiedDate, SystemModstamp) "
+      + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, 'TRUE', @p7, @p8, 'GMT', @p9, @p9, @p9) "
+      + "ON CONFLICT(Id) DO UPDATE SET Username = @p1, Email = @p5, LocaleSidKey = @p7, LanguageLocaleKey = @p8",
+      u.userId, u.username, first.Length > 0 ? first : null, last, full, u.username,
+      last.Length > 8 ? last.Substring(0, 8) : last, u.userLocale.Length > 0 ? u.userLocale : "en_US",
+      u.userLanguage.Length > 0 ? u.userLanguage : "en_US", now);
+  }
+
+  #endregion
+
+  #region Schemas
+
+  internal bool Have(string type) => type != null && schemas.ContainsKey(type);
+
+  internal SObject Schema(string type) => Containers.Find(schemas, type);
+
+  internal List<string> Types => new List<string>(wanted.Where(schemas.ContainsKey));
+
+  internal List<string> LayoutableTypes => Types.Where(t => schemas[t].layoutable).ToList();
+
+  internal List<string> WantedTypes => new List<string>(wanted);
+
+  internal SObject SchemaForId(string id) {
+    if (id == null || id.Length < 3)
+      return null;
+    string prefix = id.Substring(0, 3);
+    return schemas.Values.FirstOrDefault(s => s.keyPrefix == prefix);
+  }
+
+  #endregion
+
+  #region Properties
+
+  internal string Property(string key) {
+    return db?.Scalar("SELECT Value FROM GarnoviaProperties WHERE Key = @p0", key) as string;
+  }
+
+  internal void SetProperty(string key, string value) {
+    db?.Exec("INSERT INTO GarnoviaProperties (Key, Value) VALUES (@p0, @p1) ON CONFLICT(Key) DO UPDATE SET Value = @p1", key, value);
+  }
+
+  int IntProperty(string key) {
+    int n;
+    return int.TryParse(Property(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? n : 0;
+  }
+
+  #endregion
+
+  #region Reading
+
+  static SObjectData DataOf(KeyValuePair<string, string>[] row, SObject onlySchema) {
+    SObjectData data = new SObjectData();
+    foreach (KeyValuePair<string, string> column in row) {
+      if (onlySchema != null && !onlySchema.HasField(column.Key))
+        continue;
+      data.fields[column.Key] = new SObjectFieldData { value = column.Value ?? "", isNull = column.Value == null };
+    }
+    return data;
+  }
+
+  /// <summary>Runs the app's SQL as it is; each row becomes a record of its columns.</summary>
+  internal int ReadSqlList(ErrorContainer ec, string sql, List<SObjectData> list) {
+    if (db == null) {
+      ec?.Push(Logger.LOG_ERR, "readSqlList: the store is not open");
+      return Codes.DB_APP_UNAVAILABLE;
+    }
+    try {
+      foreach (KeyValuePair<string, string>[] row in db.Rows(sql))
+        list.Add(DataOf(row, null));
+      return 0;
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "readSqlList: " + e.Message + " (" + sql + ")");
+      return Store.ResultOf(e);
+    }
+  }
+
+  /// <summary>The rows of a query as column-to-text maps (NULL as ""), for the list cursors.</summary>
+  internal List<Map<string>> Dicts(string sql) {
+    List<Map<string>> rows = new List<Map<string>>();
+    if (db == null)
+      return rows;
+    foreach (KeyValuePair<string, string>[] row in db.Rows(sql)) {
+      Map<string> m = new Map<string>();
+      foreach (KeyValuePair<string, string> column in row)
+        m[column.Key] = column.Value ?? "";
+      rows.Add(m);
+    }
+    return rows;
+  }
+
+  internal int Read(ErrorContainer ec, string type, string id, SObjectData value) {
+    SObject schema = Schema(type);
+    if (schema == null || db == null) {
+      ec?.Push(Logger.LOG_ERR, "readSObjectData: no table for " + type);
+      return Codes.DB_NO_SCHEMA;
+    }
+    try {
+      List<KeyValuePair<string, string>[]> rows = db.Rows("SELECT * FROM " + Store.Quote(type) + " WHERE Id = @p0", id);
+      if (rows.Count == 0) {
+        ec?.Push(Logger.LOG_INFO, "readSObjectData: no " + type + " " + id);
+        return Codes.DB_RECORD_NOT_FOUND;
+      }
+      value.fields = DataOf(rows[0], schema).fields;
+      return 0;
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "readSObjectData: " + e.Message);
+      return Store.ResultOf(e);
+    }
+  }
+
+  internal string ReadValue(ErrorContainer ec, string type, string id, string field, ref int result) {
+    SObjectData data = new SObjectData();
+    result = Read(ec, type, id, data);
+    string value = "";
+    if (result == 0 && !data.GetField(field, out value)) {
+      ec?.Push(Logger.LOG_ERR, "readSObjectValueForField: " + type + " has no field " + field);
+      result = Codes.DB_ERROR;
+    }
+    return value;
+  }
+
+  internal int FindSObjectForId(ErrorContainer ec, string id, out string type) {
+    type = "";
+    SObject schema = SchemaForId(id);
+    if (schema != null) {
+      type = schema.objectType;
+      return 0;
+    }
+    ec?.Push(Logger.LOG_INFO, "findSObjectforId: no object type for " + id);
+    return Codes.DB_RECORD_NOT_FOUND;
+  }
+
+  /// <summary>An id this engine gave a record created here that no sync has sent yet.</summary>
+  internal bool IsLocalId(string id) {
+    SObject schema = SchemaForId(id);
+    return schema != null && db != null
+      && Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM " + Store.Quote(schema.objectType) + " WHERE Id = @p0 AND GarnoviaDirty = 1", id), CultureInfo.InvariantCulture) > 0;
+  }
+
+  internal void SetViewed(string type, string id) {
+    if (Have(type))
+      db?.Exec("UPDATE " + Store.Quote(type) + " SET GarnoviaViewed = @p0 WHERE Id = @p1", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), id);
+  }
+
+  #endregion
+
+  #region Writing
+
+  static string BoolText(string value) {
+    string v = (value ?? "").Trim().ToLowerInvariant();
+    return v == "true" || v == "1" || v == "yes" ? "TRUE" : "FALSE";
+  }
+
+  /// <summary>A value as the column keeps it: booleans TRUE/FALSE, empty text as NULL.</summary>
+  static object ColumnValue(SObjectFieldSchemaListEntry f, SObjectFieldData data) {
+    if (data.isNull)
+      return null;
+    if (f.type == "boolean")
+      return BoolText(data.value);
+    if (data.value.Length == 0)
+      return null;
+    if (f.IsNumeric()) {
+      double d;
+      if (double.TryParse(data.value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+        return f.type == "int" ? (object)(long)Math.Round(d) : d;
+    }
+    return data.value;
+  }
+
+  /// <summary>Reports a write to the app: which stores it allows, and that the local one took it.</summary>
+  void ReportWrite(int result) {
+    object enabled = Engine.Call(callbacks?.GetEnabledDatastoresFunc);
+    Engine.Call(callbacks?.NotifyDatastoresResultFunc, enabled is int e ? e : Codes.SFDS_LOCAL, Codes.SFDS_LOCAL, false, result);
+  }
+
+  int WriteDenied(ErrorContainer ec, string what) {
+    if (db == null) {
+      ec?.Push(Logger.LOG_ERR, what + ": the store is not open");
+      return Codes.DB_APP_UNAVAILABLE;
+    }
+    return 0;
+  }
+
+  /// <summary>
+  /// Creates a record with a new id of the type's key prefix. Fields the type does not have or
+  /// that are not createable are left out; the engine sets the system fields, the owner, defaults
+  /// of picklists and checkboxes and a compound name. A required field left empty refuses the
+  /// create.
+  /// </summary>
+  internal int Create(ErrorContainer ec, string type, SObjectData value, out string id) {
+    id = "";
+    int denied = WriteDenied(ec, "createSObjectData");
+    if (denied != 0)
+      return denied;
+    SObject schema = Schema(type);
+    if (schema == null) {
+      ec?.Push(Logger.LOG_ERR, "createSObjectData: no table for " + type);
+      return Codes.DB_NO_SCHEMA;
+    }
+    Dictionary<string, object> row = new Dictionary<string, object>();
+    foreach (SObjectFieldSchemaListEntry f in schema.fields) {
+      SObjectFieldData data = Containers.Find(value.fields, f.name);
+      if (data != null && f.createable)
+        row[f.name] = ColumnValue(f, data);
+    }
+    string now = Engine.Now();
+    foreach (SObjectFieldSchemaListEntry f in schema.fields) {
+      object v;
+      if (row.TryGetValue(f.name, out v) && v != null)
+        continue;
+      if (f.name == "CreatedDate" || f.name == "LastModifiedDate" || f.name == "SystemModstamp")
+        row[f.name] = now;
+      else if (f.name == "CreatedById" || f.name == "LastModifiedById" || f.name == "OwnerId")
+        row[f.name] = UserId;
+      else if (f.type == "boolean")
+        row[f.name] = "FALSE";
+      else if (f.type == "picklist" && f.picklistEntries.Any(p => p.defaultValue && p.active))
+        row[f.name] = f.picklistEntries.First(p => p.defaultValue && p.active).value;
+    }
+    SetCompoundNames(schema, row);
+    List<string> missing = schema.fields.Where(f => f.createable && !f.nillable && !f.defaultedOnCreate && f.type != "boolean"
+      && (!row.ContainsKey(f.name) || row[f.name] == null)).Select(f => f.label).ToList();
+    if (missing.Count > 0) {
+      string message = "Required fields are missing: [" + string.Join(", ", missing) + "]";
+      if (ec != null) {
+        ec.sfError = "REQUIRED_FIELD_MISSING";
+        ec.sfErrorDescription = message;
+        ec.Push(Logger.LOG_ERR, "createSObjectData (" + type + "): " + message);
+      }
+      ReportWrite(Codes.SYNC_ERROR);
+      return Codes.DB_CONSTRAINT;
+    }
+    id = Engine.NewId(schema.keyPrefix);
+    row["Id"] = id;
+    try {
+      lock (db.Gate) {
+        List<string> names = row.Keys.ToList();
+        db.Exec("INSERT INTO " + Store.Quote(type) + " (" + string.Join(", ", names.Select(Store.Quote)) + ", GarnoviaDirty) VALUES ("
+          + string.Join(", ", names.Select((n, i) => "@p" + i)) + ", 1)", names.Select(n => row[n]).ToArray());
+        Reindex(schema, id);
+      }
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "createSObjectData: " + e.Message);
+      id = "";
+      ReportWrite(Codes.SYNC_ERROR);
+      return Store.ResultOf(e);
+    }
+    Logger.Write(Logger.LOG_INFO, "sfsub: created " + type + " " + id);
+    ReportWrite(0);
+    return 0;
+  }
+
+  /// <summary>
+  /// Changes the fields the app gives (those the type has and allows to update) and the system
+  /// fields; the record then counts as a local change.
+  /// </summary>
+  internal int Update(ErrorContainer ec, string type, string id, SObjectData value) {
+    int denied = WriteDenied(ec, "updateSObjectData");
+    if (denied != 0)
+      return denied;
+    SObject schema = Schema(type);
+    if (schema == null) {
+      ec?.Push(Logger.LOG_ERR, "updateSObjectData: no table for " + type);
+      return Codes.DB_NO_SCHEMA;
+    }
+    SObjectData current = new SObjectData();
+    int read = Read(ec, type, id, current);
+    if (read != 0)
+      return read;
+    Dictionary<string, object> row = new Dictionary<string, object>();
+    foreach (SObjectFieldSchemaListEntry f in schema.fields) {
+      SObjectFieldData data = Containers.Find(value.fields, f.name);
+      if (data != null && f.updateable)
+        row[f.name] = ColumnValue(f, data);
+    }
+    foreach (SObjectFieldSchemaListEntry f in schema.fields) {
+      if (!row.ContainsKey(f.name) && f.name != "Id") {
+        SObjectFieldData data = Containers.Find(current.fields, f.name);
+        if (data != null)
+          row[f.name] = ColumnValue(f, data);
+      }
+    }
+    string now = Engine.Now();
+    if (schema.HasField("LastModifiedDate"))
+      row["LastModifiedDate"] = now;
+    if (schema.HasField("SystemModstamp"))
+      row["SystemModstamp"] = now;
+    if (schema.HasField("LastModifiedById"))
+      row["LastModifiedById"] = UserId;
+    SetCompoundNames(schema, row);
+    List<string> missing = schema.fields.Where(f => f.updateable && !f.nillable && f.type != "boolean"
+      && (!row.ContainsKey(f.name) || row[f.name] == null)).Select(f => f.label).ToList();
+    if (missing.Count > 0) {
+      string message = "Required fields are missing: [" + string.Join(", ", missing) + "]";
+      if (ec != null) {
+        ec.sfError = "REQUIRED_FIELD_MISSING";
+        ec.sfErrorDescription = message;
+        ec.Push(Logger.LOG_ERR, "updateSObjectData (" + type + " " + id + "): " + message);
+      }
+      ReportWrite(Codes.SYNC_ERROR);
+      return Codes.DB_CONSTRAINT;
+    }
+    try {
+      lock (db.Gate) {
+        List<string> names = row.Keys.ToList();
+        List<object> args = names.Select(n => row[n]).ToList();
+        args.Add(id);
+        db.Exec("UPDATE " + Store.Quote(type) + " SET " + string.Join(", ", names.Select((n, i) => Store.Quote(n) + " = @p" + i))
+          + ", GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END WHERE Id = @p" + names.Count, args.ToArray());
+        Reindex(schema, id);
+      }
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "updateSObjectData: " + e.Message);
+      ReportWrite(Codes.SYNC_ERROR);
+      return Store.ResultOf(e);
+    }
+    Logger.Write(Logger.LOG_INFO, "sfsub: updated " + type + " " + id);
+    ReportWrite(0);
+    return 0;
+  }
+
+  /// <summary>
+  /// Deletes a record, and the children its type deletes with it (cascading relationships). A
+  /// record that was sent before is remembered as a delete to send.
+  /// </summary>
+  internal int Delete(ErrorContainer ec, string type, string id, out string failureMessage) {
+    failureMessage = "";
+    int denied = WriteDenied(ec, "deleteSObjectData");
+    if (denied != 0)
+      return denied;
+    SObject schema = Schema(type);
+    if (schema == null) {
+      failureMessage = "no table for " + type;
+      ec?.Push(Logger.LOG_ERR, "deleteSObjectData: " + failureMessage);
+      return Codes.DB_NO_SCHEMA;
+    }
+    try {
+      lock (db.Gate) {
+        object dirty = db.Scalar("SELECT GarnoviaDirty FROM " + Store.Quote(type) + " WHERE Id = @p0", id);
+        if (dirty == null) {
+          failureMessage = "no " + type + " " + id;
+          ec?.Push(Logger.LOG_ERR, "deleteSObjectData: " + failureMessage);
+          return Codes.DB_RECORD_NOT_FOUND;
+        }
+        foreach (SObjectRelationship r in schema.childRelationships.Where(r => r.cascadeDelete && Have(r.childSObject))) {
+          foreach (KeyValuePair<string, string>[] child in db.Rows("SELECT Id FROM " + Store.Quote(r.childSObject) + " WHERE " + Store.Quote(r.field) + " = @p0", id)) {
+            string ignored;
+            Delete(ec, r.childSObject, child[0].Value, out ignored);
+          }
+        }
+        Unindex(schema, id);
+        db.Exec("DELETE FROM " + Store.Quote(type) + " WHERE Id = @p0", id);
+        if (Convert.ToInt64(dirty, CultureInfo.InvariantCulture) != 1)
+          db.Exec("INSERT OR REPLACE INTO GarnoviaDeleted (Id, Type, DeletedDate) VALUES (@p0, @p1, @p2)", id, type, Engine.Now());
+      }
+    } catch (SqliteException e) {
+      failureMessage = e.Message;
+      ec?.Push(Logger.LOG_ERR, "deleteSObjectData: " + e.Message);
+      ReportWrite(Codes.SYNC_ERROR);
+      return Store.ResultOf(e);
+    }
+    Logger.Write(Logger.LOG_INFO, "sfsub: deleted " + type + " " + id);
+    ReportWrite(0);
+    return 0;
+  }
+
+  /// <summary>An UPDATE of the type's table with the app's SET and WHERE text, as local changes.</summary>
+  internal int UpdateSql(ErrorContainer ec, string type, string whereClause, string setClause, ref int numUpdated) {
+    int denied = WriteDenied(ec, "updateSqlQuery");
+    if (denied != 0)
+      return denied;
+    if (!Have(type)) {
+      ec?.Push(Logger.LOG_ERR, "updateSqlQuery: no table for " + type);
+      return Codes.DB_NO_SCHEMA;
+    }
+    try {
+      string sql = "UPDATE " + Store.Quote(type) + " SET " + setClause + ", GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END"
+        + (string.IsNullOrWhiteSpace(whereClause) ? "" : " WHERE " + whereClause);
+      numUpdated = db.Exec(sql);
+      return 0;
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "updateSqlQuery: " + e.Message);
+      return Store.ResultOf(e);
+    }
+  }
+
+  void SetCompoundNames(SObject schema, Dictionary<string, object> row) {
+    foreach (SObjectFieldSchemaListEntry f in schema.fields) {
+      List<string> parts = Engine.Describe.CompoundOf(schema.objectType, f.name);
+      if (parts == null)
+        continue;
+      row[f.name] = string.Join(" ", parts.Select(p => row.TryGetValue(p, out object v) ? Convert.ToString(v, CultureInfo.InvariantCulture) : null)
+        .Where(v => !string.IsNullOrEmpty(v)));
+    }
+  }
+
+  void Reindex(SObject schema, string id) {
+    List<string> fields = SearchFields(schema);
+    if (fields.Count == 0)
+      return;
+    Unindex(schema, id);
+    db.Exec("INSERT INTO " + Store.Quote(schema.objectType + "_FTS") + " (docid, " + string.Join(", ", fields.Select(Store.Quote)) + ") SELECT rowid, "
+      + string.Join(", ", fields.Select(Store.Quote)) + " FROM " + Store.Quote(schema.objectType) + " WHERE Id = @p0", id);
+  }
+
+  void Unindex(SObject schema, string id) {
+    if (SearchFields(schema).Count == 0)
+      return;
+    db.Exec("DELETE FROM " + Store.Quote(schema.objectType + "_FTS") + " WHERE docid IN (SELECT rowid FROM " + Store.Quote(schema.objectType) + " WHERE Id = @p0)", id);
+  }
+
+  /// <summary>Builds the search indexes anew from the tables.</summary>
+  internal int InitializeSearchEngine(ErrorContainer ec) {
+    if (db == null)
+      return Codes.DB_APP_UNAVAILABLE;
+    try {
+      lock (db.Gate) {
+        foreach (SObject schema in schemas.Values) {
+          List<string> fields = SearchFields(schema);
+          if (fields.Count == 0)
+            continue;
+          string fts = Store.Quote(schema.objectType + "_FTS");
+          db.Exec("DELETE FROM " + fts);
+          db.Exec("INSERT INTO " + fts + " (docid, " + string.Join(", ", fields.Select(Store.Quote)) + ") SELECT rowid, "
+            + string.Join(", ", fields.Select(Store.Quote)) + " FROM " + Store.Quote(schema.objectType));
+        }
+      }
+      return 0;
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "initializeSearchEngine: " + e.Message);
+      return Store.ResultOf(e);
+    }
+  }
+
+  #endregion
+
+  #region Local changes and sync
+
+  internal int CalcNumUnpushedChanges(ErrorContainer ec, ref uint count) {
+    if (db == null)
+      return Codes.DB_APP_UNAVAILABLE;
+    long n = Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM GarnoviaDeleted"), CultureInfo.InvariantCulture);
+    foreach (string type in schemas.Keys)
+      n += Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM " + Store.Quote(type) + " WHERE GarnoviaDirty <> 0"), CultureInfo.InvariantCulture);
+    count = (uint)n;
+    return 0;
+  }
+
+  internal bool SyncRunning => syncRunning;
+
+  internal int GetSyncInfo(out string beginDate, out string endDate, ref int generation, ref int successRuns, ref bool runAnalyze, ref int state) {
+    beginDate = Property("syncWindowBeginDate") ?? "";
+    endDate = Property("syncWindowEndDate") ?? "";
+    if (db == null)
+      return Codes.DB_APP_UNAVAILABLE;
+    generation = IntProperty("syncGeneration");
+    successRuns = IntProperty("syncSuccessRuns");
+    runAnalyze = false;
+    state = syncRunning ? Codes.SYNC_STATE_QUERYING_MODIFIED : Codes.SYNC_STATE_NOT_IN_PROGRESS;
+    return 0;
+  }
+
+  /// <summary>
+  /// A sync: no server to fetch from or send to, so the local changes are marked as sent and a
+  /// generation is counted (a normal sync) or the record is just refreshed (a mini or single
+  /// object sync). Progress, log lines and the result reach the app through its callbacks.
+  /// </summary>
+  internal int Sync(ErrorContainer ec, SyncArgs sa) {
+    if (db == null) {
+      ec?.Push(Logger.LOG_ERR, "sync: the store is not open");
+      return Codes.SYNC_ERROR;
+    }
+    lock (this) {
+      if (syncRunning)
+        return Codes.SYNC_IN_PROGRESS;
+      syncRunning = true;
+      interruptRequested = false;
+    }
+    int result = 0;
+    try {
+      string begin = Engine.Now();
+      Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync started (" + (sa?.Description() ?? "normal") + ")");
+      Engine.Call(callbacks?.SyncPercentDoneFunc, 1, 0.0);
+      List<string> types = schemas.Keys.ToList();
+      uint unpushed = 0;
+      CalcNumUnpushedChanges(ec, ref unpushed);
+      for (int i = 0; i < types.Count; i++) {
+        if (interruptRequested) {
+          result = Codes.SYNC_INTERRUPTED;
+          break;
+        }
+        int sent = db.Exec("UPDATE " + Store.Quote(types[i]) + " SET GarnoviaDirty = 0 WHERE GarnoviaDirty <> 0");
+        if (sent > 0)
+          Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, types[i] + ": " + sent + " local change(s) marked as sent");
+        Engine.Call(callbacks?.SyncPercentDoneFunc, 1, (i + 1) / (double)types.Count);
+      }
+      if (result == 0) {
+        db.Exec("DELETE FROM GarnoviaDeleted");
+        if (sa == null || sa.kind == SyncArgs.Normal) {
+          SetProperty("syncGeneration", (IntProperty("syncGeneration") + 1).ToString(CultureInfo.InvariantCulture));
+          SetProperty("syncSuccessRuns", (IntProperty("syncSuccessRuns") + 1).ToString(CultureInfo.InvariantCulture));
+          SetProperty("syncWindowBeginDate", Property("syncWindowBeginDate") ?? begin);
+          SetProperty("syncWindowEndDate", Engine.Now());
+        }
+        Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync completed: " + unpushed + " local change(s) sent, nothing to receive");
+      } else {
+        Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync interrupted");
+      }
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "sync: " + e.Message);
+      result = Codes.SYNC_ERROR;
+    } finally {
+      syncRunning = false;
+    }
+    Engine.Call(callbacks?.NotifySyncResultFunc, result);
+    return result;
+  }
+
+  internal int RequestSyncInterrupt() {
+    if (syncRunning)
+      interruptRequested = true;
+    return 0;
+  }
+
+  /// <summary>Deletes the store's file; the next init makes a new one.</summary>
+  internal int DeleteDb(ErrorContainer ec) {
+    if (db == null)
+      return Codes.DB_APP_UNAVAILABLE;
+    string path = db.FilePath;
+    ShutdownNow();
+    SqliteConnection.ClearAllPools();
+    try {
+      System.IO.File.Delete(path);
+      return 0;
+    } catch (System.IO.IOException e) {
+      ec?.Push(Logger.LOG_ERR, "deleteSalesforceDb: " + e.Message);
+      return Codes.DB_ERROR;
+    }
+  }
+
+  #endregion
+
+  #region Layouts and list views
+
+  internal int DescribeLayout(ErrorContainer ec, string type, out string json) {
+    json = "";
+    JsonObject layout = Have(type) ? Engine.Describe.Layout(type) : null;
+    if (layout == null) {
+      ec?.Push(Logger.LOG_INFO, "getDescribeLayout: no layout for " + type);
+      return Codes.DB_RECORD_NOT_FOUND;
+    }
+    json = layout.ToJsonString();
+    return 0;
+  }
+
+  internal int Describe(ErrorContainer ec, string type, out string json) {
+    SObject schema = Schema(type);
+    json = schema?.describeJson ?? "";
+    if (schema == null) {
+      ec?.Push(Logger.LOG_INFO, "getDescribe: no schema for " + type);
+      return Codes.DB_NO_SCHEMA;
+    }
+    return 0;
+  }
+
+  internal int RecordTypeInfo(ErrorContainer ec, string type, out string json) {
+    json = Have(type) ? Engine.Describe.RecordTypeMappings(type).ToJsonString() : "";
+    return Have(type) ? 0 : Codes.DB_NO_SCHEMA;
+  }
+
+  internal int CompactLayoutFields(string type, List<string> names) {
+    if (!Have(type))
+      return Codes.DB_NO_SCHEMA;
+    names.AddRange(Engine.Describe.Strings(type, "compactLayout").Where(n => schemas[type].HasField(n)));
+    return 0;
+  }
+
+  /// <summary>The list columns of a type: the app's own columns for it when it set any, else the search layout.</summary>
+  internal List<string> ListFields(string type) {
+    List<string> custom = Containers.Find(customListLayoutFields, type);
+    if (custom != null && custom.Count > 0)
+      return new List<string>(custom);
+    SObject schema = Schema(type);
+    return schema == null ? new List<string>() : Engine.Describe.Strings(type, "searchLayout").Where(schema.HasField).ToList();
+  }
+
+  internal List<string> ListFieldLabels(string type) {
+    SObject schema = Schema(type);
+    List<string> fields = ListFields(type);
+    List<string> custom = Containers.Find(customListLayoutFields, type);
+    List<string> customLabels = custom != null && custom.Count > 0 ? Containers.Find(customListLayoutFieldLabels, type) : null;
+    List<string> labels = new List<string>();
+    for (int i = 0; i < fields.Count; i++) {
+      string label = customLabels != null && i < customLabels.Count ? customLabels[i] : "-";
+      if (label == "-")
+        label = schema?.Field(fields[i])?.label ?? fields[i];
+      labels.Add(label);
+    }
+    return labels;
+  }
+
+  internal List<Map<string>> ListLayoutDetails(string type) {
+    List<Map<string>> details = new List<Map<string>>();
+    List<string> fields = ListFields(type);
+    List<string> labels = ListFieldLabels(type);
+    SObject schema = Schema(type);
+    for (int i = 0; i < fields.Count; i++) {
+      Map<string> m = new Map<string>();
+      m["field"] = type + "." + fields[i];
+      m["name"] = fields[i];
+      m["label"] = labels[i];
+      m["type"] = schema?.Field(fields[i])?.type ?? "";
+      details.Add(m);
+    }
+    return details;
+  }
+
+  internal Map<string> ListViewIdMap(string type) {
+    Map<string> m = new Map<string>();
+    if (listViewsEnabled && Have(type)) {
+      foreach (JsonObject lv in Engine.Describe.ListViews(type))
+        m[(string)lv["id"]] = (string)lv["label"];
+    }
+    return m;
+  }
+
+  JsonObject ListView(string listViewId, out string type) {
+    type = null;
+    JsonObject lv = listViewId != null ? Engine.Describe.ListView(listViewId, out type) : null;
+    if (lv == null || !Have(type)) {
+      type = null;
+      return null;
+    }
+    return lv;
+  }
+
+  /// <summary>The columns of a list view; for the app's local list views, the type's list columns.</summary>
+  internal List<string> ListViewFields(string type, string listViewId) {
+    string lvType;
+    JsonObject lv = ListView(listViewId, out lvType);
+    if (lv == null)
+      return ListFields(type);
+    SObject schema = Schema(lvType);
+    return lv["fields"].AsArray().Select(n => (string)n).Where(schema.HasField).ToList();
+  }
+
+  internal List<string> ListViewFieldLabels(string type, string listViewId) {
+    string lvType;
+    JsonObject lv = ListView(listViewId, out lvType);
+    if (lv == null)
+      return ListFieldLabels(type);
+    SObject schema = Schema(lvType);
+    return ListViewFields(type, listViewId).Select(n => schema.Field(n).label).ToList();
+  }
+
+  internal string ListViewWhere(string listViewId) {
+    string type;
+    return (string)ListView(listViewId, out type)?["where"] ?? "";
+  }
+
+  internal string ListViewOrderBy(string listViewId) {
+    string type;
+    return (string)ListView(listViewId, out type)?["orderBy"] ?? "";
+  }
+
+  internal List<FilterField> FilterFields(string type) {
+    return Handles.Copy(Containers.Find(filterFields, type) ?? new List<FilterField>());
+  }
+
+  #endregion
+
+  #region SOQL
+
+  static readonly Regex SoqlForm = new Regex(@"^\s*SELECT\s+(?<fields>.+?)\s+FROM\s+(?<type>\w+)(?:\s+WHERE\s+(?<where>.+?))?(?:\s+ORDER\s+BY\s+(?<order>.+?))?(?:\s+LIMIT\s+(?<limit>\d+))?\s*$",
+    RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+  /// <summary>
+  /// Answers a SOQL query from the store in the server's JSON shape ({totalSize, done, records
+  /// with attributes.type and url}); null with the server's error code and message when the query
+  /// has another form or names an unknown type or field.
+  /// </summary>
+  internal string Soql(string query, out string errorCode, out string message) {
+    errorCode = "";
+    message = "";
+    Match m = SoqlForm.Match(query ?? "");
+    if (!m.Success) {
+      errorCode = "MALFORMED_QUERY";
+      message = "only SELECT fields FROM Type [WHERE ...] [ORDER BY ...] [LIMIT n] is answered here";
+      return null;
+    }
+    string type = m.Groups["type"].Value;
+    SObject schema = schemas.Values.FirstOrDefault(s => string.Equals(s.objectType, type, StringComparison.OrdinalIgnoreCase));
+    if (schema == null) {
+      errorCode = "INVALID_TYPE";
+      message = "sObject type '" + type + "' is not supported.";
+      return null;
+    }
+    List<string> fields = new List<string>();
+    foreach (string raw in m.Groups["fields"].Value.Split(',')) {
+      string name = raw.Trim();
+      SObjectFieldSchemaListEntry f = schema.fields.FirstOrDefault(x => string.Equals(x.name, name, StringComparison.OrdinalIgnoreCase));
+      if (f == null) {
+        errorCode = "INVALID_FIELD";
+        message = "No such column '" + name + "' on entity '" + schema.objectType + "'.";
+        return null;
+      }
+      fields.Add(f.name);
+    }
+    string sql = "SELECT " + string.Join(", ", fields.Select(Store.Quote)) + " FROM " + Store.Quote(schema.objectType);
+    if (m.Groups["where"].Success)
+      sql += " WHERE " + Regex.Replace(m.Groups["where"].Value, @"\b(true|false)\b(?=(?:[^']*'[^']*')*[^']*$)", x => "'" + x.Value.ToUpperInvariant() + "'", RegexOptions.IgnoreCase);
+    if (m.Groups["order"].Success)
+      sql += " ORDER BY " + m.Groups["order"].Value;
+    if (m.Groups["limit"].Success)
+      sql += " LIMIT " + m.Groups["limit"].Value;
+    List<KeyValuePair<string, string>[]> rows;
+    try {
+      rows = db.Rows(sql);
+    } catch (SqliteException e) {
+      errorCode = "MALFORMED_QUERY";
+      message = e.Message;
+      return null;
+    }
+    JsonArray records = new JsonArray();
+    foreach (KeyValuePair<string, string>[] row in rows) {
+      JsonObject r = new JsonObject();
+      string id = row.FirstOrDefault(c => c.Key == "Id").Value;
+      r["attributes"] = new JsonObject { ["type"] = schema.objectType, ["url"] = "/services/data/v58.0/sobjects/" + schema.objectType + (id != null ? "/" + id : "") };
+      foreach (KeyValuePair<string, string> c in row) {
+        SObjectFieldSchemaListEntry f = schema.Field(c.Key);
+        if (c.Value == null)
+          r[c.Key] = null;
+        else if (f != null && f.type == "boolean")
+          r[c.Key] = c.Value == "TRUE";
+        else if (f != null && f.IsNumeric() && double.TryParse(c.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
+          r[c.Key] = d;
+        else
+          r[c.Key] = c.Value;
+      }
+      records.Add(r);
+    }
+    return new JsonObject { ["totalSize"] = records.Count, ["done"] = true, ["records"] = records }.ToJsonString();
+  }
+
+  #endregion
 }
 
 internal class SalesforceSubsystemCallbacks : NativeStruct {

@@ -5,7 +5,15 @@ using System.Globalization;
 
 namespace Garnovia.Native {
 
+/// <summary>What a sync is asked to do: a normal sync, a mini sync or a single object sync.</summary>
 internal class SyncArgs : NativeStruct {
+  internal const int Normal = 1;
+  internal const int Mini = 2;
+  internal const int SingleObject = 3;
+
+  public int kind;
+  public bool miniSyncEnabled;
+  public bool relationshipSync;
   public uint syncedRows;
   public List<string> miniSyncObjectTypeList = new List<string>();
   public string reachabilityStartDate = "";
@@ -22,6 +30,24 @@ internal class SyncArgs : NativeStruct {
   public bool showNativeSyncBanner;
   public bool relSyncInitial;
   public bool relSyncCatchup;
+
+  internal void Clear() {
+    SyncArgs blank = new SyncArgs();
+    foreach (System.Reflection.FieldInfo f in typeof(SyncArgs).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+      f.SetValue(this, f.GetValue(blank));
+  }
+
+  internal void Initialize(int kind) {
+    Clear();
+    this.kind = kind;
+  }
+
+  internal string Description() {
+    string what = kind == Mini ? "mini sync" : kind == SingleObject ? "single object sync" : kind == Normal ? "normal sync" : "sync";
+    if (kind == SingleObject && rootObjectId.Length > 0)
+      what += " of " + rootObjectType + " " + rootObjectId;
+    return what;
+  }
 }
 
 internal class SyncData : NativeStruct {

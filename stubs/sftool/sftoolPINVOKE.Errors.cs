@@ -14,20 +14,20 @@ namespace Garnovia {
 public static partial class sftoolPINVOKE {
   // ErrorContainer
   public static void delete_ErrorContainer(HandleRef self) => H.Delete(self);
-  public static void ErrorContainer_pushMessage__SWIG_0(HandleRef self, string fileName, int line, string function, int level, string format) { }
-  public static void ErrorContainer_pushMessage__SWIG_1(HandleRef self, string tag, int line, int column, int level, string format) { }
-  public static void ErrorContainer_concatMessages(HandleRef self, HandleRef ec) { }
-  public static string ErrorContainer_getFormattedMessages(HandleRef self) => "";
-  public static string ErrorContainer_getAlertMessage__SWIG_0(HandleRef self, string sfAlertTitle, string otherTitle, out string alertTitle) { alertTitle = ""; return ""; }
-  public static string ErrorContainer_getAlertMessage__SWIG_1(HandleRef self) => "";
-  public static string ErrorContainer_getRootCauseMessage(HandleRef self) => "";
-  public static void ErrorContainer_setSfError(HandleRef self, string arg1) { }
-  public static void ErrorContainer_setSfErrorDescription(HandleRef self, string arg1) { }
-  public static string ErrorContainer_getSfError(HandleRef self) => "";
-  public static string ErrorContainer_getSfErrorDescription(HandleRef self) => "";
-  public static void ErrorContainer_clear(HandleRef self) { }
-  public static void ErrorContainer_print(HandleRef self) { }
-  public static void ErrorContainer_loadMessages(HandleRef self, HandleRef list) { }
+  public static void ErrorContainer_pushMessage__SWIG_0(HandleRef self, string fileName, int line, string function, int level, string format) => H.Self<ErrorContainer>(self).Push(fileName, line, function, level, format);
+  public static void ErrorContainer_pushMessage__SWIG_1(HandleRef self, string tag, int line, int column, int level, string format) => H.Self<ErrorContainer>(self).Push(tag, line, "", level, format);
+  public static void ErrorContainer_concatMessages(HandleRef self, HandleRef ec) => H.Self<ErrorContainer>(self).messages.AddRange(H.Copy(H.Self<ErrorContainer>(ec).messages));
+  public static string ErrorContainer_getFormattedMessages(HandleRef self) => H.Self<ErrorContainer>(self).Formatted();
+  public static string ErrorContainer_getAlertMessage__SWIG_0(HandleRef self, string sfAlertTitle, string otherTitle, out string alertTitle) { ErrorContainer ec = H.Self<ErrorContainer>(self); alertTitle = ec.sfError.Length > 0 ? sfAlertTitle : otherTitle; return ec.AlertMessage(); }
+  public static string ErrorContainer_getAlertMessage__SWIG_1(HandleRef self) => H.Self<ErrorContainer>(self).AlertMessage();
+  public static string ErrorContainer_getRootCauseMessage(HandleRef self) { List<ErrorMessage> m = H.Self<ErrorContainer>(self).messages; return m.Count > 0 ? m[0].message : ""; }
+  public static void ErrorContainer_setSfError(HandleRef self, string arg1) => H.Self<ErrorContainer>(self).sfError = arg1 ?? "";
+  public static void ErrorContainer_setSfErrorDescription(HandleRef self, string arg1) => H.Self<ErrorContainer>(self).sfErrorDescription = arg1 ?? "";
+  public static string ErrorContainer_getSfError(HandleRef self) => H.Self<ErrorContainer>(self).sfError;
+  public static string ErrorContainer_getSfErrorDescription(HandleRef self) => H.Self<ErrorContainer>(self).sfErrorDescription;
+  public static void ErrorContainer_clear(HandleRef self) => H.Self<ErrorContainer>(self).Clear();
+  public static void ErrorContainer_print(HandleRef self) => Logger.Write(Logger.LOG_INFO, H.Self<ErrorContainer>(self).Formatted());
+  public static void ErrorContainer_loadMessages(HandleRef self, HandleRef list) { foreach (ErrorMessage m in H.Self<ErrorContainer>(self).messages) H.Self<List<string>>(list).Add(m.message); }
   public static IntPtr new_ErrorContainer() => H.Own(new ErrorContainer());
 
   // ErrorMessage

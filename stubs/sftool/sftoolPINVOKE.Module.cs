@@ -32,38 +32,38 @@ public static partial class sftoolPINVOKE {
   public static void log4cplusInit() { }
   public static void log4cplusInit2(string reasonText) { }
   public static void log4cplusShutDown() { }
-  public static void resetLogger() { }
-  public static string getLogFileName() => "";
-  public static string getSettingsFileName() => "";
-  public static void setLogLevel(int value) { }
-  public static int getLogLevel() => 0;
-  public static void logDebug(string format) { }
-  public static void logInfo(string format) { }
-  public static void logWarn(string format) { }
-  public static void logError(string format) { }
-  public static void logCrash(string format) { }
-  public static void logPerror(string format) { }
+  public static void resetLogger() => Logger.Reset();
+  public static string getLogFileName() => Logger.FileName;
+  public static string getSettingsFileName() => Logger.SettingsFileName;
+  public static void setLogLevel(int value) => Logger.Level = value;
+  public static int getLogLevel() => Logger.Level;
+  public static void logDebug(string format) => Logger.Write(Logger.LOG_DEBUG, format);
+  public static void logInfo(string format) => Logger.Write(Logger.LOG_INFO, format);
+  public static void logWarn(string format) => Logger.Write(Logger.LOG_WARNING, format);
+  public static void logError(string format) => Logger.Write(Logger.LOG_ERR, format);
+  public static void logCrash(string format) => Logger.Write(Logger.LOG_CRIT, format);
+  public static void logPerror(string format) => Logger.Write(Logger.LOG_ERR, format);
   public static void myprintf(string format) { }
   public static bool determineIfMustDeleteOAuthInfo(int sfResult) => false;
   public static bool shouldRetrySalesforceRequestOnce(int sfResult) => false;
   public static bool isResultTooManyCustomFields(int syncResult) => false;
-  public static void pushStandardSObjectTypeNames(HandleRef w) { }
-  public static bool sobjectHasPageLayout(string objectType) => false;
-  public static bool sobjectHasCompactLayout(string objectType) => false;
-  public static bool sobjectHasSearchLayout(string objectType) => false;
-  public static bool sobjectHasListViews(string objectType) => false;
+  public static void pushStandardSObjectTypeNames(HandleRef w) => H.Self<List<string>>(w).AddRange(Engine.Describe.ObjectNames);
+  public static bool sobjectHasPageLayout(string objectType) => Engine.Describe.Layout(objectType) != null;
+  public static bool sobjectHasCompactLayout(string objectType) => Engine.Describe.Strings(objectType, "compactLayout").Count > 0;
+  public static bool sobjectHasSearchLayout(string objectType) => Engine.Describe.Strings(objectType, "searchLayout").Count > 0;
+  public static bool sobjectHasListViews(string objectType) => Engine.Describe.ListViews(objectType).Count > 0;
   public static bool sobjectIsMetadataType(string objectType) => false;
   public static string getCreateIndexSql(string tableName, string fieldName) => "";
-  public static bool isNumericFieldType(string fieldType) => false;
+  public static bool isNumericFieldType(string fieldType) => fieldType == "int" || fieldType == "double" || fieldType == "currency" || fieldType == "percent";
   public static string createIndexSql(string tableName, string fieldName) => "";
   public static bool sobjectDataIsEarlier(HandleRef firstData, HandleRef secondData) => false;
   public static void formatString(out string arg0, string format) { arg0 = ""; }
-  public static bool isGarnoviaId(string id) => false;
-  public static string convert15CharTo18CharId(string sfId) => "";
-  public static string convert18CharTo15CharId(string sfId) => "";
-  public static int compareSfdcIds(string sfId1, string sfId2) => 0;
+  public static bool isGarnoviaId(string id) => NativeSalesforceSubsystem.Instance != null && NativeSalesforceSubsystem.Instance.IsLocalId(id);
+  public static string convert15CharTo18CharId(string sfId) => sfId != null && sfId.Length == 15 ? Engine.To18(sfId) : sfId ?? "";
+  public static string convert18CharTo15CharId(string sfId) => sfId != null && sfId.Length == 18 ? sfId.Substring(0, 15) : sfId ?? "";
+  public static int compareSfdcIds(string sfId1, string sfId2) => string.CompareOrdinal(sfId1 != null && sfId1.Length > 15 ? sfId1.Substring(0, 15) : sfId1, sfId2 != null && sfId2.Length > 15 ? sfId2.Substring(0, 15) : sfId2);
   public static int USE_OAUTH_LOGIN_get() => sftoolGlobals.USE_OAUTH_LOGIN;
-  public static string CS_PROPERTY_CUSTOM_LABEL(string labelName, string lang_locale) => "";
+  public static string CS_PROPERTY_CUSTOM_LABEL(string labelName, string lang_locale) => "pulsar.customlabel." + lang_locale + "." + labelName;
   public static string TABLE_ORIG(string tablename) => "";
   public static string TABLE_SYNCED(string tablename) => "";
   public static string TABLE_SYNCED_PARTIAL(string syncItem) => "";
@@ -71,8 +71,8 @@ public static partial class sftoolPINVOKE {
   public static string TABLE_REACHABILITY(string tablename) => "";
   public static string TABLE_BACKFILL(string tablename) => "";
   public static string TABLE_TOSYNC(string tablename) => "";
-  public static string syncConflictResolvePolicyString(int policy) => "";
-  public static int syncConflictResolvePolicy(string policyString) => 0;
+  public static string syncConflictResolvePolicyString(int policy) => policy == 1 ? "SERVER_WINS" : policy == 2 ? "CLIENT_WINS" : "USER_DECIDES";
+  public static int syncConflictResolvePolicy(string policyString) => string.Equals(policyString, "SERVER_WINS", StringComparison.OrdinalIgnoreCase) ? 1 : string.Equals(policyString, "CLIENT_WINS", StringComparison.OrdinalIgnoreCase) ? 2 : 0;
   public static string PROPERTY_SYNC_SOBJECT_WINDOW_BEGIN_DATE_OVERRIDE(string tablename) => "";
   public static string PROPERTY_SYNC_SOBJECT_WINDOW_BEGIN_DATE_OVERRIDE_DELETE_OLDER(string tablename) => "";
   public static string PROPERTY_MINI_SYNC_SOBJECT_WINDOW_BEGIN_DATE(string tablename) => "";
@@ -152,9 +152,9 @@ public static partial class sftoolPINVOKE {
   public static string settingsourceToString(int v) => "";
   public static string appStateString(int appState) => "";
   public static string dbStateString(int dbState) => "";
-  public static void EncodeToBase64(string plainString, out string codedString) { codedString = ""; }
-  public static void DecodeFromBase64(string codedString, out string plainString) { plainString = ""; }
-  public static bool IsBase64String(string unknownString) => false;
+  public static void EncodeToBase64(string plainString, out string codedString) { codedString = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(plainString ?? "")); }
+  public static void DecodeFromBase64(string codedString, out string plainString) { try { plainString = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(codedString ?? "")); } catch (FormatException) { plainString = ""; } }
+  public static bool IsBase64String(string unknownString) { Span<byte> buffer = new byte[((unknownString ?? "").Length * 3 + 3) / 4]; return !string.IsNullOrEmpty(unknownString) && Convert.TryFromBase64String(unknownString, buffer, out int written); }
   public static string PulsarSObjectModuleName_get() => sftoolGlobals.PulsarSObjectModuleName;
   public static string replaceAppExtensionVariablesInString(string varString, HandleRef objectData) => "";
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Garnovia.Native;
 using H = Garnovia.Native.Handles;
@@ -17,14 +18,14 @@ public static partial class sftoolPINVOKE {
   public static IntPtr new_SObject__SWIG_0() => H.Own(new SObject());
   public static IntPtr new_SObject__SWIG_1(string objectType) => H.Own(new SObject(objectType));
   public static IntPtr new_SObject__SWIG_2(HandleRef arg0) => H.Own(H.Copy(H.Self<SObject>(arg0)));
-  public static bool SObject_parseDescribeResponseJSON__SWIG_0(HandleRef self, string response, bool customFieldsMapValid, HandleRef customFieldsMap, bool ignoreCustomFields, bool onlyFilterCustomFields) => false;
-  public static bool SObject_parseDescribeResponseJSON__SWIG_1(HandleRef self, string response, bool customFieldsMapValid, HandleRef customFieldsMap, bool ignoreCustomFields) => false;
+  public static bool SObject_parseDescribeResponseJSON__SWIG_0(HandleRef self, string response, bool customFieldsMapValid, HandleRef customFieldsMap, bool ignoreCustomFields, bool onlyFilterCustomFields) => H.Self<SObject>(self).Parse(response);
+  public static bool SObject_parseDescribeResponseJSON__SWIG_1(HandleRef self, string response, bool customFieldsMapValid, HandleRef customFieldsMap, bool ignoreCustomFields) => H.Self<SObject>(self).Parse(response);
   public static bool SObject_parseCreateResponseJSON(HandleRef self, string response, out string Id) { Id = ""; return false; }
   public static bool SObject_parseObjectResponseJSON__SWIG_0(HandleRef self, string response, HandleRef entries, out string lastModifiedDate) { lastModifiedDate = ""; return false; }
   public static bool SObject_parseObjectResponseJSON__SWIG_1(HandleRef self, string response, HandleRef value) => false;
   public static bool SObject_appendCreateRequestJSON(HandleRef self, HandleRef value, out string responseBody) { responseBody = ""; return false; }
   public static bool SObject_appendUpdateRequestJSON(HandleRef self, HandleRef value, out string responseBody) { responseBody = ""; return false; }
-  public static void SObject_appendSchemaCreateSql__SWIG_0(HandleRef self, string suffix, out string sql) { sql = ""; }
+  public static void SObject_appendSchemaCreateSql__SWIG_0(HandleRef self, string suffix, out string sql) { sql = H.Self<SObject>(self).CreateSql(suffix ?? ""); }
   public static void SObject_appendSchemaCreateSql__SWIG_1(HandleRef self, string suffix, HandleRef fieldList, bool dropTable, out string sql) { sql = ""; }
   public static void SObject_appendSchemaCreateIndexesSql__SWIG_0(HandleRef self, string suffix, out string sql, bool garnoviaOnly) { sql = ""; }
   public static void SObject_appendSchemaCreateIndexesSql__SWIG_1(HandleRef self, string suffix, out string sql) { sql = ""; }
@@ -35,40 +36,40 @@ public static partial class sftoolPINVOKE {
   public static string SObject_calculateOwnerIdFilter(HandleRef self, bool useOrClause, string sobjectType, HandleRef shouldIgnoreUserIdFilterObjectMap, bool filterByUserId, HandleRef ownerIdList) => "";
   public static string SObject_buildSoqlTeamAccountsWaveQuery(HandleRef self, bool firstSync, int queryType, string beginDate, string endDate, HandleRef accountIdList, string ownerIdPredicate, int offset, int limit) => "";
   public static void SObject_forecastCategoriesForStageType(HandleRef self, HandleRef categoriesForStageType) { }
-  public static string SObject_getSoqlFieldList(HandleRef self) => "";
+  public static string SObject_getSoqlFieldList(HandleRef self) => H.Self<SObject>(self).FieldsCsv(true);
   public static string SObject_getObjectType(HandleRef self) => H.Self<SObject>(self).objectType;
   public static bool SObject_isChatterFeedType(HandleRef self) => false;
-  public static string SObject_getTableName(HandleRef self) => "";
-  public static string SObject_getKeyPrefix(HandleRef self) => "";
-  public static string SObject_getLabel(HandleRef self) => "";
-  public static string SObject_getLabelPlural(HandleRef self) => "";
-  public static string SObject_getLastModifiedDateFieldName(HandleRef self) => "";
-  public static void SObject_setLastModifiedDateFieldName(HandleRef self, string lastModifiedDateFieldName) { }
+  public static string SObject_getTableName(HandleRef self) => H.Self<SObject>(self).objectType;
+  public static string SObject_getKeyPrefix(HandleRef self) => H.Self<SObject>(self).keyPrefix;
+  public static string SObject_getLabel(HandleRef self) => H.Self<SObject>(self).label;
+  public static string SObject_getLabelPlural(HandleRef self) => H.Self<SObject>(self).labelPlural;
+  public static string SObject_getLastModifiedDateFieldName(HandleRef self) => H.Self<SObject>(self).lastModifiedDateFieldName;
+  public static void SObject_setLastModifiedDateFieldName(HandleRef self, string lastModifiedDateFieldName) => H.Self<SObject>(self).lastModifiedDateFieldName = lastModifiedDateFieldName ?? "";
   public static IntPtr SObject_getFields(HandleRef self) => H.Ref(H.Self<SObject>(self).fields);
   public static IntPtr SObject_getFieldsMap(HandleRef self) => H.Ref(H.Self<SObject>(self).fieldsMap);
-  public static string SObject_getFieldsCsv(HandleRef self) => "";
-  public static string SObject_getFieldsMinusBase64Csv(HandleRef self) => "";
-  public static string SObject_getLocalFieldsCsv(HandleRef self) => "";
-  public static string SObject_getLocalFieldsMinusBase64Csv(HandleRef self) => "";
-  public static bool SObject_hasField(HandleRef self, string fieldName) => false;
-  public static bool SObject_hasChildRelationship(HandleRef self, string relationshipName) => false;
-  public static bool SObject_hasRelationship(HandleRef self, string relationshipName) => false;
+  public static string SObject_getFieldsCsv(HandleRef self) => H.Self<SObject>(self).FieldsCsv(true);
+  public static string SObject_getFieldsMinusBase64Csv(HandleRef self) => H.Self<SObject>(self).FieldsCsv(false);
+  public static string SObject_getLocalFieldsCsv(HandleRef self) => H.Self<SObject>(self).FieldsCsv(true);
+  public static string SObject_getLocalFieldsMinusBase64Csv(HandleRef self) => H.Self<SObject>(self).FieldsCsv(false);
+  public static bool SObject_hasField(HandleRef self, string fieldName) => H.Self<SObject>(self).HasField(fieldName);
+  public static bool SObject_hasChildRelationship(HandleRef self, string relationshipName) => H.Self<SObject>(self).childRelationshipMap.ContainsKey(relationshipName ?? "");
+  public static bool SObject_hasRelationship(HandleRef self, string relationshipName) => H.Self<SObject>(self).FieldForRelationship(relationshipName) != null;
   public static IntPtr SObject_getBoolFieldsMap(HandleRef self) => IntPtr.Zero;
   public static IntPtr SObject_getBase64FieldsMap(HandleRef self) => IntPtr.Zero;
   public static IntPtr SObject_getFieldSchema(HandleRef self, string fieldName) => H.Ref(Containers.Find(H.Self<SObject>(self).fieldsMap, fieldName));
   public static IntPtr SObject_getChildRelationshipSchema(HandleRef self, string relationshipName) => H.Ref(Containers.Find(H.Self<SObject>(self).childRelationshipMap, relationshipName));
-  public static IntPtr SObject_getFieldSchemaForRelationship(HandleRef self, string relationshipName) => IntPtr.Zero;
-  public static void SObject_getNameField(HandleRef self, out string fieldName) { fieldName = ""; }
-  public static bool SObject_isCreateable(HandleRef self) => false;
-  public static bool SObject_isUpdateable(HandleRef self) => false;
-  public static bool SObject_isDeleteable(HandleRef self) => false;
-  public static bool SObject_isLayoutable(HandleRef self) => false;
-  public static bool SObject_isFeedEnabled(HandleRef self) => false;
-  public static bool SObject_isReplicable(HandleRef self) => false;
-  public static bool SObject_isCompactLayoutable(HandleRef self) => false;
+  public static IntPtr SObject_getFieldSchemaForRelationship(HandleRef self, string relationshipName) => H.Ref(H.Self<SObject>(self).FieldForRelationship(relationshipName));
+  public static void SObject_getNameField(HandleRef self, out string fieldName) { fieldName = H.Self<SObject>(self).nameField; }
+  public static bool SObject_isCreateable(HandleRef self) => H.Self<SObject>(self).createable;
+  public static bool SObject_isUpdateable(HandleRef self) => H.Self<SObject>(self).updateable;
+  public static bool SObject_isDeleteable(HandleRef self) => H.Self<SObject>(self).deletable;
+  public static bool SObject_isLayoutable(HandleRef self) => H.Self<SObject>(self).layoutable;
+  public static bool SObject_isFeedEnabled(HandleRef self) => H.Self<SObject>(self).feedEnabled;
+  public static bool SObject_isReplicable(HandleRef self) => H.Self<SObject>(self).replicateable;
+  public static bool SObject_isCompactLayoutable(HandleRef self) => H.Self<SObject>(self).compactLayoutable;
   public static IntPtr SObject_getChildRelationships(HandleRef self) => H.Ref(H.Self<SObject>(self).childRelationships);
   public static IntPtr SObject_getChildRelationshipMap(HandleRef self) => H.Ref(H.Self<SObject>(self).childRelationshipMap);
-  public static bool SObject_hasBase64Field(HandleRef self) => false;
+  public static bool SObject_hasBase64Field(HandleRef self) => H.Self<SObject>(self).fields.Any(f => f.type == "base64");
 
   // SObjectContentModel
   public static void delete_SObjectContentModel(HandleRef self) => H.Delete(self);
@@ -123,8 +124,8 @@ public static partial class sftoolPINVOKE {
   // SObjectFieldSchemaListEntry
   public static void delete_SObjectFieldSchemaListEntry(HandleRef self) => H.Delete(self);
   public static IntPtr new_SObjectFieldSchemaListEntry() => H.Own(new SObjectFieldSchemaListEntry());
-  public static void SObjectFieldSchemaListEntry_appendSchemaCreateSql(HandleRef self, out string sql) { sql = ""; }
-  public static bool SObjectFieldSchemaListEntry_isNumeric(HandleRef self) => false;
+  public static void SObjectFieldSchemaListEntry_appendSchemaCreateSql(HandleRef self, out string sql) { sql = H.Self<SObjectFieldSchemaListEntry>(self).ColumnSql(); }
+  public static bool SObjectFieldSchemaListEntry_isNumeric(HandleRef self) => H.Self<SObjectFieldSchemaListEntry>(self).IsNumeric();
   public static void SObjectFieldSchemaListEntry_autoNumber_set(HandleRef self, bool value) => H.Self<SObjectFieldSchemaListEntry>(self).autoNumber = value;
   public static bool SObjectFieldSchemaListEntry_autoNumber_get(HandleRef self) => H.Self<SObjectFieldSchemaListEntry>(self).autoNumber;
   public static void SObjectFieldSchemaListEntry_calculated_set(HandleRef self, bool value) => H.Self<SObjectFieldSchemaListEntry>(self).calculated = value;

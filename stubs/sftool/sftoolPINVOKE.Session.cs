@@ -14,19 +14,19 @@ namespace Garnovia {
 public static partial class sftoolPINVOKE {
   // NativeSalesforceSession
   public static void delete_NativeSalesforceSession(HandleRef self) => H.Delete(self);
-  public static IntPtr NativeSalesforceSession_create_instance__SWIG_0(string username, string password, string clientId, string clientSecret, int serverType) => H.Ref(NativeSalesforceSession.Instance ?? (NativeSalesforceSession.Instance = new NativeSalesforceSession()));
-  public static IntPtr NativeSalesforceSession_create_instance__SWIG_1(string username, string password, string securityToken, int serverType) => H.Ref(NativeSalesforceSession.Instance ?? (NativeSalesforceSession.Instance = new NativeSalesforceSession()));
-  public static IntPtr NativeSalesforceSession_create_instance__SWIG_2(string refreshToken, string clientId, int oauth, int serverType) => H.Ref(NativeSalesforceSession.Instance ?? (NativeSalesforceSession.Instance = new NativeSalesforceSession()));
+  public static IntPtr NativeSalesforceSession_create_instance__SWIG_0(string username, string password, string clientId, string clientSecret, int serverType) => H.Ref(NativeSalesforceSession.Create("", clientId, serverType));
+  public static IntPtr NativeSalesforceSession_create_instance__SWIG_1(string username, string password, string securityToken, int serverType) => H.Ref(NativeSalesforceSession.Create("", "", serverType));
+  public static IntPtr NativeSalesforceSession_create_instance__SWIG_2(string refreshToken, string clientId, int oauth, int serverType) => H.Ref(NativeSalesforceSession.Create(refreshToken, clientId, serverType));
   public static IntPtr NativeSalesforceSession_get_instance() => H.Ref(NativeSalesforceSession.Instance);
-  public static void NativeSalesforceSession_shutdownNow(HandleRef self) { }
-  public static int NativeSalesforceSession_loginIfSessionOld(HandleRef self, HandleRef ec) => 0;
-  public static int NativeSalesforceSession_login(HandleRef self, HandleRef ec) => 0;
-  public static int NativeSalesforceSession_offlineLogin(HandleRef self, HandleRef ec, HandleRef userInfo) => 0;
+  public static void NativeSalesforceSession_shutdownNow(HandleRef self) => H.Self<NativeSalesforceSession>(self).ShutdownNow();
+  public static int NativeSalesforceSession_loginIfSessionOld(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSession>(self).LoginIfSessionOld(H.Get<ErrorContainer>(ec));
+  public static int NativeSalesforceSession_login(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSession>(self).Login(H.Get<ErrorContainer>(ec));
+  public static int NativeSalesforceSession_offlineLogin(HandleRef self, HandleRef ec, HandleRef userInfo) => H.Self<NativeSalesforceSession>(self).OfflineLogin(H.Get<ErrorContainer>(ec), H.Get<SalesforceUserInfo>(userInfo));
   public static int NativeSalesforceSession_doRestLicenseCheck(HandleRef self, HandleRef ec, HandleRef response) => 0;
   public static IntPtr NativeSalesforceSession_buildGenericGETOperation(HandleRef self, out string url) { url = ""; return IntPtr.Zero; }
   public static string NativeSalesforceSession_getDataAPIUrl(HandleRef self) => "";
   public static string NativeSalesforceSession_getToolingAPIUrl(HandleRef self) => "";
-  public static int NativeSalesforceSession_doSoqlQuery(HandleRef self, HandleRef ec, string query, HandleRef response) => 0;
+  public static int NativeSalesforceSession_doSoqlQuery(HandleRef self, HandleRef ec, string query, HandleRef response) => H.Self<NativeSalesforceSession>(self).DoSoqlQuery(H.Get<ErrorContainer>(ec), query, H.Self<Response>(response));
   public static string NativeSalesforceSession_buildSoqlQueryUrl__SWIG_0(HandleRef self, string query, bool isToolingAPI) => "";
   public static string NativeSalesforceSession_buildSoqlQueryUrl__SWIG_1(HandleRef self, string query) => "";
   public static IntPtr NativeSalesforceSession_buildSoqlQueryOperation__SWIG_0(HandleRef self, string query, bool isToolingAPI) => IntPtr.Zero;
@@ -145,54 +145,54 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSession_parseSoqlGetConvertedStatusValuesResponse(HandleRef ec, int sfResult, string responseBody, HandleRef values) => 0;
   public static void NativeSalesforceSession_setHTTPProxy(string proxy) { }
   public static string NativeSalesforceSession_getHTTPProxy() => "";
-  public static string NativeSalesforceSession_getUserAgentString() => "";
-  public static void NativeSalesforceSession_setUserAgentString(string appUserAgentString) { }
-  public static string NativeSalesforceSession_getUsername(HandleRef self) => "";
-  public static bool NativeSalesforceSession_isUsernameFromSalesforce(HandleRef self) => false;
+  public static string NativeSalesforceSession_getUserAgentString() => NativeSalesforceSession.UserAgent;
+  public static void NativeSalesforceSession_setUserAgentString(string appUserAgentString) => NativeSalesforceSession.UserAgent = appUserAgentString ?? "";
+  public static string NativeSalesforceSession_getUsername(HandleRef self) => H.Self<NativeSalesforceSession>(self).Username;
+  public static bool NativeSalesforceSession_isUsernameFromSalesforce(HandleRef self) => H.Self<NativeSalesforceSession>(self).loggedIn;
   public static string NativeSalesforceSession_getPassword(HandleRef self) => "";
   public static string NativeSalesforceSession_getSecurityToken(HandleRef self) => "";
-  public static string NativeSalesforceSession_getRefreshToken(HandleRef self) => "";
-  public static string NativeSalesforceSession_getClientId(HandleRef self) => "";
+  public static string NativeSalesforceSession_getRefreshToken(HandleRef self) => H.Self<NativeSalesforceSession>(self).refreshToken;
+  public static string NativeSalesforceSession_getClientId(HandleRef self) => H.Self<NativeSalesforceSession>(self).clientId;
   public static string NativeSalesforceSession_getClientSecret(HandleRef self) => "";
-  public static string NativeSalesforceSession_getSessionId(HandleRef self) => "";
-  public static string NativeSalesforceSession_getServerName(HandleRef self) => "";
-  public static string NativeSalesforceSession_getServerUrl(HandleRef self) => "";
-  public static long NativeSalesforceSession_getSessionIdAcquiredAtMillis(HandleRef self) => 0;
-  public static void NativeSalesforceSession_setSessionIdAcquiredAtMillis(HandleRef self, long sessionAcquiredMillis) { }
-  public static void NativeSalesforceSession_setSessionValidSeconds(HandleRef self, long seconds) { }
-  public static long NativeSalesforceSession_getSessionSecondsValid(HandleRef self) => 0;
-  public static string NativeSalesforceSession_getUserFullName(HandleRef self) => "";
+  public static string NativeSalesforceSession_getSessionId(HandleRef self) => H.Self<NativeSalesforceSession>(self).accessToken;
+  public static string NativeSalesforceSession_getServerName(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.serverName;
+  public static string NativeSalesforceSession_getServerUrl(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.serverUrl;
+  public static long NativeSalesforceSession_getSessionIdAcquiredAtMillis(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.sessionIdAcquiredAtMillis;
+  public static void NativeSalesforceSession_setSessionIdAcquiredAtMillis(HandleRef self, long sessionAcquiredMillis) => H.Self<NativeSalesforceSession>(self).user.sessionIdAcquiredAtMillis = sessionAcquiredMillis;
+  public static void NativeSalesforceSession_setSessionValidSeconds(HandleRef self, long seconds) => H.Self<NativeSalesforceSession>(self).user.sessionValidSeconds = seconds;
+  public static long NativeSalesforceSession_getSessionSecondsValid(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.sessionValidSeconds;
+  public static string NativeSalesforceSession_getUserFullName(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.userFullName;
   public static bool NativeSalesforceSession_getUserFieldData(HandleRef self, string fieldName, HandleRef fieldData, HandleRef fieldSchema) => false;
-  public static string NativeSalesforceSession_getUserLocale(HandleRef self) => "";
-  public static string NativeSalesforceSession_getUserLanguage(HandleRef self) => "";
+  public static string NativeSalesforceSession_getUserLocale(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.userLocale;
+  public static string NativeSalesforceSession_getUserLanguage(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.userLanguage;
   public static string NativeSalesforceSession_getUserType(HandleRef self) => "";
   public static int NativeSalesforceSession_getUserFiscalYearStart(HandleRef self) => 0;
-  public static string NativeSalesforceSession_getUserId(HandleRef self) => "";
-  public static string NativeSalesforceSession_getUserProfileId(HandleRef self) => "";
-  public static string NativeSalesforceSession_getUserRoleId(HandleRef self) => "";
-  public static string NativeSalesforceSession_getUserProfileName(HandleRef self) => "";
-  public static string NativeSalesforceSession_getUserRoleName(HandleRef self) => "";
-  public static string NativeSalesforceSession_getUserOrganizationId(HandleRef self) => "";
-  public static bool NativeSalesforceSession_getIsMultiCurrencyOrg(HandleRef self) => false;
-  public static string NativeSalesforceSession_getSingleCurrencyOrgIsoCode(HandleRef self) => "";
-  public static string NativeSalesforceSession_getSingleCurrencyOrgSymbol(HandleRef self) => "";
-  public static bool NativeSalesforceSession_getSafeMode(HandleRef self) => false;
-  public static string NativeSalesforceSession_getDbkey(HandleRef self) => "";
-  public static string NativeSalesforceSession_getDbkeyPrevious(HandleRef self) => "";
-  public static void NativeSalesforceSession_setDbkey(HandleRef self, string key) { }
-  public static void NativeSalesforceSession_setDbkeyPrevious(HandleRef self, string key) { }
-  public static void NativeSalesforceSession_setSafeMode(HandleRef self, bool value) { }
-  public static void NativeSalesforceSession_setSessionTokens(HandleRef self, string accessToken, string refreshToken) { }
-  public static void NativeSalesforceSession_setSessionInvalid(HandleRef self) { }
-  public static void NativeSalesforceSession_setCustomLoginServerURL(HandleRef self, string customLoginURL) { }
-  public static string NativeSalesforceSession_getCustomLoginServerURL(HandleRef self) => "";
+  public static string NativeSalesforceSession_getUserId(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.userId;
+  public static string NativeSalesforceSession_getUserProfileId(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.profileId;
+  public static string NativeSalesforceSession_getUserRoleId(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.roleId;
+  public static string NativeSalesforceSession_getUserProfileName(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.profileName;
+  public static string NativeSalesforceSession_getUserRoleName(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.roleName;
+  public static string NativeSalesforceSession_getUserOrganizationId(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.organizationId;
+  public static bool NativeSalesforceSession_getIsMultiCurrencyOrg(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.isMultiCurrencyOrg;
+  public static string NativeSalesforceSession_getSingleCurrencyOrgIsoCode(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.singleCurrencyOrgIsoCode;
+  public static string NativeSalesforceSession_getSingleCurrencyOrgSymbol(HandleRef self) => H.Self<NativeSalesforceSession>(self).user.singleCurrencyOrgSymbol;
+  public static bool NativeSalesforceSession_getSafeMode(HandleRef self) => H.Self<NativeSalesforceSession>(self).safeMode;
+  public static string NativeSalesforceSession_getDbkey(HandleRef self) => H.Self<NativeSalesforceSession>(self).dbkey;
+  public static string NativeSalesforceSession_getDbkeyPrevious(HandleRef self) => H.Self<NativeSalesforceSession>(self).dbkeyPrevious;
+  public static void NativeSalesforceSession_setDbkey(HandleRef self, string key) => H.Self<NativeSalesforceSession>(self).dbkey = key ?? "";
+  public static void NativeSalesforceSession_setDbkeyPrevious(HandleRef self, string key) => H.Self<NativeSalesforceSession>(self).dbkeyPrevious = key ?? "";
+  public static void NativeSalesforceSession_setSafeMode(HandleRef self, bool value) => H.Self<NativeSalesforceSession>(self).safeMode = value;
+  public static void NativeSalesforceSession_setSessionTokens(HandleRef self, string accessToken, string refreshToken) { NativeSalesforceSession s = H.Self<NativeSalesforceSession>(self); s.accessToken = accessToken ?? ""; s.refreshToken = refreshToken ?? ""; }
+  public static void NativeSalesforceSession_setSessionInvalid(HandleRef self) => H.Self<NativeSalesforceSession>(self).loggedIn = false;
+  public static void NativeSalesforceSession_setCustomLoginServerURL(HandleRef self, string customLoginURL) => H.Self<NativeSalesforceSession>(self).customLoginUrl = customLoginURL ?? "";
+  public static string NativeSalesforceSession_getCustomLoginServerURL(HandleRef self) => H.Self<NativeSalesforceSession>(self).customLoginUrl;
   public static string NativeSalesforceSession_buildRichTextImageUrl(HandleRef self, string imageId, string sobjectType, string objId, string fieldName) => "";
   public static string NativeSalesforceSession_buildImageUrl(HandleRef self, string imageUrl) => "";
   public static IntPtr NativeSalesforceSession_buildImageDownloadOperation(HandleRef self, string imageUrl) => IntPtr.Zero;
   public static bool NativeSalesforceSession_isSalesforceUrl(string url) => false;
-  public static void NativeSalesforceSession_setCookie(HandleRef self, string domain, string cookie) { }
-  public static string NativeSalesforceSession_rawCookies(HandleRef self, string domain) => "";
-  public static void NativeSalesforceSession_setProfileJson(HandleRef self, string jsonString) { }
+  public static void NativeSalesforceSession_setCookie(HandleRef self, string domain, string cookie) => H.Self<NativeSalesforceSession>(self).cookies[domain ?? ""] = cookie ?? "";
+  public static string NativeSalesforceSession_rawCookies(HandleRef self, string domain) => Containers.Find(H.Self<NativeSalesforceSession>(self).cookies, domain) ?? "";
+  public static void NativeSalesforceSession_setProfileJson(HandleRef self, string jsonString) => H.Self<NativeSalesforceSession>(self).profileJson = jsonString ?? "";
   public static void NativeSalesforceSession_setSession__SWIG_0(HandleRef self, string sessionId, string serverName, string serverUrl, long sessionSecondsValid, string refreshToken) { }
   public static void NativeSalesforceSession_setSession__SWIG_1(HandleRef self, string sessionId, string serverName, string serverUrl, long sessionSecondsValid) { }
   public static void NativeSalesforceSession_setSession__SWIG_2(HandleRef self, string sessionId, string serverName, string serverUrl) { }
@@ -200,7 +200,7 @@ public static partial class sftoolPINVOKE {
   // Response
   public static void delete_Response(HandleRef self) => H.Delete(self);
   public static IntPtr new_Response() => H.Own(new Response());
-  public static void Response_clear(HandleRef self) { }
+  public static void Response_clear(HandleRef self) => H.Self<Response>(self).Clear();
   public static void Response_sfResult_set(HandleRef self, int value) => H.Self<Response>(self).sfResult = value;
   public static int Response_sfResult_get(HandleRef self) => H.Self<Response>(self).sfResult;
   public static void Response_httpCode_set(HandleRef self, int value) => H.Self<Response>(self).httpCode = value;

@@ -122,18 +122,18 @@ public static partial class sftoolPINVOKE {
 
   // SyncArgs
   public static void delete_SyncArgs(HandleRef self) => H.Delete(self);
-  public static void SyncArgs_initializeForNormalSync(HandleRef self) { }
-  public static void SyncArgs_initializeForMiniSync(HandleRef self) { }
-  public static void SyncArgs_initializeForSingleObjectSync(HandleRef self) { }
-  public static void SyncArgs_clearAll(HandleRef self) { }
-  public static bool SyncArgs_isNormalSync(HandleRef self) => false;
-  public static bool SyncArgs_isMiniSync(HandleRef self) => false;
-  public static bool SyncArgs_isSingleObjectSync(HandleRef self) => false;
-  public static bool SyncArgs_isSingleObjectOnlySync(HandleRef self) => false;
-  public static bool SyncArgs_isMiniAndSingleObjectSync(HandleRef self) => false;
-  public static void SyncArgs_setMiniSyncEnabled(HandleRef self, bool isEnabled) { }
-  public static void SyncArgs_setRelationshipSync(HandleRef self, bool isRelSync) { }
-  public static string SyncArgs_getDescription(HandleRef self) => "";
+  public static void SyncArgs_initializeForNormalSync(HandleRef self) => H.Self<SyncArgs>(self).Initialize(SyncArgs.Normal);
+  public static void SyncArgs_initializeForMiniSync(HandleRef self) => H.Self<SyncArgs>(self).Initialize(SyncArgs.Mini);
+  public static void SyncArgs_initializeForSingleObjectSync(HandleRef self) => H.Self<SyncArgs>(self).Initialize(SyncArgs.SingleObject);
+  public static void SyncArgs_clearAll(HandleRef self) => H.Self<SyncArgs>(self).Clear();
+  public static bool SyncArgs_isNormalSync(HandleRef self) => H.Self<SyncArgs>(self).kind == SyncArgs.Normal;
+  public static bool SyncArgs_isMiniSync(HandleRef self) => H.Self<SyncArgs>(self).kind == SyncArgs.Mini;
+  public static bool SyncArgs_isSingleObjectSync(HandleRef self) => H.Self<SyncArgs>(self).kind == SyncArgs.SingleObject;
+  public static bool SyncArgs_isSingleObjectOnlySync(HandleRef self) => H.Self<SyncArgs>(self).kind == SyncArgs.SingleObject && !H.Self<SyncArgs>(self).miniSyncEnabled;
+  public static bool SyncArgs_isMiniAndSingleObjectSync(HandleRef self) => H.Self<SyncArgs>(self).kind == SyncArgs.SingleObject && H.Self<SyncArgs>(self).miniSyncEnabled;
+  public static void SyncArgs_setMiniSyncEnabled(HandleRef self, bool isEnabled) => H.Self<SyncArgs>(self).miniSyncEnabled = isEnabled;
+  public static void SyncArgs_setRelationshipSync(HandleRef self, bool isRelSync) => H.Self<SyncArgs>(self).relationshipSync = isRelSync;
+  public static string SyncArgs_getDescription(HandleRef self) => H.Self<SyncArgs>(self).Description();
   public static void SyncArgs_syncedRows_set(HandleRef self, uint value) => H.Self<SyncArgs>(self).syncedRows = value;
   public static uint SyncArgs_syncedRows_get(HandleRef self) => H.Self<SyncArgs>(self).syncedRows;
   public static void SyncArgs_miniSyncObjectTypeList_set(HandleRef self, HandleRef value) => H.Self<SyncArgs>(self).miniSyncObjectTypeList = H.Copy(H.Get<List<string>>(value));
