@@ -5,10 +5,49 @@ using System.Globalization;
 
 namespace Garnovia.Native {
 
+/// <summary>
+/// The image cache: the image-&lt;username&gt; folder in the data folder. Nothing is downloaded (there
+/// is no server), so a sync finds no images to fetch and reports so through the app's callbacks.
+/// </summary>
 internal class NativeImageSubsystem {
   internal static NativeImageSubsystem Instance;
 
   public ImageSubsystemCallbacks callbacks;
+  public Map<List<string>> objectFieldMap = new Map<List<string>>();
+  public Map<string> imageUrlMap = new Map<string>();
+  public string folder = "";
+
+  internal static NativeImageSubsystem Create() {
+    Instance = new NativeImageSubsystem();
+    return Instance;
+  }
+
+  internal int Init(string username) {
+    folder = Engine.DataPath("image-" + username);
+    System.IO.Directory.CreateDirectory(folder);
+    return 0;
+  }
+
+  internal int Sync(ImageSyncStats stats) {
+    long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+    if (stats != null) {
+      stats.startTimeMillis = now;
+      stats.endTimeMillis = now;
+      stats.didCompleteSync = true;
+    }
+    Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Image sync: no images to download");
+    Engine.Call(callbacks?.SyncPercentDoneFunc, 1, 1.0);
+    return 0;
+  }
+
+  /// <summary>An image already in the cache folder, by its file name.</summary>
+  internal bool LocalPath(string imageName, out string path) {
+    path = string.IsNullOrEmpty(imageName) || folder.Length == 0 ? "" : System.IO.Path.Combine(folder, System.IO.Path.GetFileName(imageName));
+    bool found = path.Length > 0 && System.IO.File.Exists(path);
+    if (!found)
+      path = "";
+    return found;
+  }
 }
 
 internal class ImageSubsystemCallbacks : NativeStruct {

@@ -94,31 +94,31 @@ public static partial class sftoolPINVOKE {
 
   // NativeImageSubsystem
   public static void delete_NativeImageSubsystem(HandleRef self) => H.Delete(self);
-  public static IntPtr NativeImageSubsystem_create_instance(HandleRef sess) => H.Ref(NativeImageSubsystem.Instance ?? (NativeImageSubsystem.Instance = new NativeImageSubsystem()));
+  public static IntPtr NativeImageSubsystem_create_instance(HandleRef sess) => H.Ref(NativeImageSubsystem.Create());
   public static IntPtr NativeImageSubsystem_get_instance() => H.Ref(NativeImageSubsystem.Instance);
   public static void NativeImageSubsystem_shutdownNow(HandleRef self) { }
-  public static int NativeImageSubsystem_init(HandleRef self, string username) => 0;
+  public static int NativeImageSubsystem_init(HandleRef self, string username) => H.Self<NativeImageSubsystem>(self).Init(username);
   public static void NativeImageSubsystem_initCallbacks(HandleRef self, HandleRef cb) => H.Self<NativeImageSubsystem>(self).callbacks = H.Copy(H.Get<ImageSubsystemCallbacks>(cb));
   public static void NativeImageSubsystem_loadAllImageUrls(HandleRef self) { }
   public static void NativeImageSubsystem_bridge_ping(HandleRef self) { }
-  public static int NativeImageSubsystem_sync(HandleRef self, HandleRef ec, HandleRef ss) => 0;
-  public static int NativeImageSubsystem_downloadImages(HandleRef self, HandleRef ec, HandleRef downloadMap, ref int downloadCount) => 0;
+  public static int NativeImageSubsystem_sync(HandleRef self, HandleRef ec, HandleRef ss) => H.Self<NativeImageSubsystem>(self).Sync(H.Get<ImageSyncStats>(ss));
+  public static int NativeImageSubsystem_downloadImages(HandleRef self, HandleRef ec, HandleRef downloadMap, ref int downloadCount) { downloadCount = 0; return 0; }
   public static int NativeImageSubsystem_requestSyncInterrupt(HandleRef self, HandleRef ec) => 0;
-  public static bool NativeImageSubsystem_downloadSingleImageIfNecessary(HandleRef self, string url, string fileName, out string resultPath) { resultPath = ""; return false; }
+  public static bool NativeImageSubsystem_downloadSingleImageIfNecessary(HandleRef self, string url, string fileName, out string resultPath) => H.Self<NativeImageSubsystem>(self).LocalPath(fileName, out resultPath);
   public static bool NativeImageSubsystem_getSyncThreadRunning(HandleRef self) => false;
-  public static void NativeImageSubsystem_setObjectFieldMap(HandleRef self, HandleRef objectFieldMap) { }
-  public static IntPtr NativeImageSubsystem_getObjectFieldMap(HandleRef self) => H.Own(new Map<List<string>>());
-  public static void NativeImageSubsystem_setImageURLMap(HandleRef self, HandleRef urlMap) { }
-  public static IntPtr NativeImageSubsystem_getImageURLMap(HandleRef self) => H.Own(new Map<string>());
-  public static bool NativeImageSubsystem_getImageLocalPathFromImageName(HandleRef self, string imageName, out string imagePath) { imagePath = ""; return false; }
+  public static void NativeImageSubsystem_setObjectFieldMap(HandleRef self, HandleRef objectFieldMap) => H.Self<NativeImageSubsystem>(self).objectFieldMap = H.Copy(H.Self<Map<List<string>>>(objectFieldMap));
+  public static IntPtr NativeImageSubsystem_getObjectFieldMap(HandleRef self) => H.Own(H.Copy(H.Self<NativeImageSubsystem>(self).objectFieldMap));
+  public static void NativeImageSubsystem_setImageURLMap(HandleRef self, HandleRef urlMap) => H.Self<NativeImageSubsystem>(self).imageUrlMap = H.Copy(H.Self<Map<string>>(urlMap));
+  public static IntPtr NativeImageSubsystem_getImageURLMap(HandleRef self) => H.Own(H.Copy(H.Self<NativeImageSubsystem>(self).imageUrlMap));
+  public static bool NativeImageSubsystem_getImageLocalPathFromImageName(HandleRef self, string imageName, out string imagePath) => H.Self<NativeImageSubsystem>(self).LocalPath(imageName, out imagePath);
   public static bool NativeImageSubsystem_getImageIdFromImageLinkString(HandleRef self, string imageLinkString, string urlParameter, out string imageUrl, out string imageId) { imageUrl = ""; imageId = ""; return false; }
   public static bool NativeImageSubsystem_getNextImageIdFromImageLinkString(HandleRef self, string imageLinkString, string urlParameter, out string imageUrl, out string imageId, out string remainder, HandleRef ss) { imageUrl = ""; imageId = ""; remainder = ""; return false; }
   public static bool NativeImageSubsystem_getImageLocalPathFromImageLinkString__SWIG_0(HandleRef self, string imageLinkString, string urlParameter, out string imagePath, bool isRichText) { imagePath = ""; return false; }
   public static bool NativeImageSubsystem_getImageLocalPathFromImageLinkString__SWIG_1(HandleRef self, string imageLinkString, string urlParameter, out string imagePath) { imagePath = ""; return false; }
   public static bool NativeImageSubsystem_getImageLocalPathFromImageId(HandleRef self, string imageId, out string imagePath) { imagePath = ""; return false; }
-  public static bool NativeImageSubsystem_replaceRichTextServerLinksWithLocalLinks(HandleRef self, string inputString, string urlParameter, out string resolvedString) { resolvedString = ""; return false; }
+  public static bool NativeImageSubsystem_replaceRichTextServerLinksWithLocalLinks(HandleRef self, string inputString, string urlParameter, out string resolvedString) { resolvedString = inputString ?? ""; return false; }
   public static bool NativeImageSubsystem_getImageTempLocalPathFromField(HandleRef self, string imageSubdirectory, string objectId, string fieldName, out string directory, out string fileName) { directory = ""; fileName = ""; return false; }
-  public static string NativeImageSubsystem_getImageDirectory(HandleRef self) => "";
+  public static string NativeImageSubsystem_getImageDirectory(HandleRef self) => H.Self<NativeImageSubsystem>(self).folder;
   public static bool NativeImageSubsystem_richTextStringIsSingleImageLink(HandleRef self, string imageLinkString) => false;
   public static void NativeImageSubsystem_deleteAllImages(HandleRef self) { }
 }

@@ -15,12 +15,12 @@ public static partial class sftoolPINVOKE {
   // NativeResultsController
   public static void delete_NativeResultsController(HandleRef self) => H.Delete(self);
   public static IntPtr new_NativeResultsController(HandleRef sfsub) => H.Own(new NativeResultsController(H.Get<NativeSalesforceSubsystem>(sfsub)));
-  public static void NativeResultsController_reset(HandleRef self) { }
-  public static void NativeResultsController_memoryWarning(HandleRef self) { }
-  public static void NativeResultsController_clearCache(HandleRef self) { }
-  public static bool NativeResultsController_isReady(HandleRef self) => false;
-  public static void NativeResultsController_shallowBackupTo(HandleRef self, HandleRef rhs) { }
-  public static void NativeResultsController_restoreAndTakeFrom(HandleRef self, HandleRef rhs) { }
+  public static void NativeResultsController_reset(HandleRef self) { NativeResultsController rc = H.Self<NativeResultsController>(self); NativeResultsController blank = new NativeResultsController(rc.sfsub); blank.CopyClausesTo(rc); rc.ClearCache(); }
+  public static void NativeResultsController_memoryWarning(HandleRef self) => H.Self<NativeResultsController>(self).ClearCache();
+  public static void NativeResultsController_clearCache(HandleRef self) => H.Self<NativeResultsController>(self).ClearCache();
+  public static bool NativeResultsController_isReady(HandleRef self) => H.Self<NativeResultsController>(self).IsReady;
+  public static void NativeResultsController_shallowBackupTo(HandleRef self, HandleRef rhs) => H.Self<NativeResultsController>(self).CopyClausesTo(H.Self<NativeResultsController>(rhs));
+  public static void NativeResultsController_restoreAndTakeFrom(HandleRef self, HandleRef rhs) => H.Self<NativeResultsController>(self).TakeFrom(H.Self<NativeResultsController>(rhs));
   public static void NativeResultsController_selectClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).selectClause = value;
   public static string NativeResultsController_selectClause_get(HandleRef self) => H.Self<NativeResultsController>(self).selectClause;
   public static void NativeResultsController_setSelectClause(HandleRef self, string selectClause) => H.Self<NativeResultsController>(self).selectClause = selectClause;
@@ -57,14 +57,14 @@ public static partial class sftoolPINVOKE {
   public static void NativeResultsController_typing_set(HandleRef self, bool value) => H.Self<NativeResultsController>(self).typing = value;
   public static bool NativeResultsController_typing_get(HandleRef self) => H.Self<NativeResultsController>(self).typing;
   public static void NativeResultsController_setTyping(HandleRef self, bool typing) => H.Self<NativeResultsController>(self).typing = typing;
-  public static void NativeResultsController_setPreRows(HandleRef self, HandleRef rows) { }
+  public static void NativeResultsController_setPreRows(HandleRef self, HandleRef rows) => H.Self<NativeResultsController>(self).preRows = H.Copy(H.Get<List<Map<string>>>(rows) ?? new List<Map<string>>());
   public static void NativeResultsController_windowSize_set(HandleRef self, uint value) => H.Self<NativeResultsController>(self).windowSize = value;
   public static uint NativeResultsController_windowSize_get(HandleRef self) => H.Self<NativeResultsController>(self).windowSize;
-  public static uint NativeResultsController_cacheCount(HandleRef self) => 0;
-  public static uint NativeResultsController_numberOfRows(HandleRef self) => 0;
-  public static void NativeResultsController_updateData(HandleRef self, int currentRow) { }
-  public static IntPtr NativeResultsController_getItemsAt(HandleRef self, int currentRow, int windowsize) => H.Own(new List<Map<string>>());
-  public static IntPtr NativeResultsController_cache(HandleRef self) => H.Ref(H.Self<NativeResultsController>(self).cache);
+  public static uint NativeResultsController_cacheCount(HandleRef self) => H.Self<NativeResultsController>(self).CacheCount();
+  public static uint NativeResultsController_numberOfRows(HandleRef self) => H.Self<NativeResultsController>(self).CacheCount();
+  public static void NativeResultsController_updateData(HandleRef self, int currentRow) => H.Self<NativeResultsController>(self).Refresh(true);
+  public static IntPtr NativeResultsController_getItemsAt(HandleRef self, int currentRow, int windowsize) => H.Own(H.Self<NativeResultsController>(self).ItemsAt(currentRow, windowsize));
+  public static IntPtr NativeResultsController_cache(HandleRef self) { NativeResultsController rc = H.Self<NativeResultsController>(self); rc.Refresh(false); return H.Ref(rc.cache); }
 }
 
 }
