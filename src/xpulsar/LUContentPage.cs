@@ -442,7 +442,7 @@ namespace xpulsar
                     {
                         if (this.WaitForBackButton && this.BackButtonConfirmationMessage != null)
                         {
-                            var performAction = await ShowConfirmAsync(Resources.AppResources.Continue + "?", BackButtonConfirmationMessage, Resources.AppResources.Yes + " - " + Resources.AppResources.Continue, Resources.AppResources.No + " - " + Resources.AppResources.Cancel);
+                            var performAction = await ShowConfirmAsync(global::Resources.AppResources.Continue + "?", BackButtonConfirmationMessage, global::Resources.AppResources.Yes + " - " + global::Resources.AppResources.Continue, global::Resources.AppResources.No + " - " + global::Resources.AppResources.Cancel);
                             if(performAction)await BackButtonActionNoLockout();
                         }
                         else
@@ -485,7 +485,7 @@ namespace xpulsar
                 bool performAction = true;
                 if(WaitForBackButton)
                 {
-                    var userResponse = await ShowConfirmAsync(Resources.AppResources.Continue + "?", BackButtonConfirmationMessage, Resources.AppResources.Yes + " - " + Resources.AppResources.Continue, Resources.AppResources.No + " - " + Resources.AppResources.Cancel);
+                    var userResponse = await ShowConfirmAsync(global::Resources.AppResources.Continue + "?", BackButtonConfirmationMessage, global::Resources.AppResources.Yes + " - " + global::Resources.AppResources.Continue, global::Resources.AppResources.No + " - " + global::Resources.AppResources.Cancel);
                     performAction = userResponse;
                 }
                 if(performAction)

@@ -629,7 +629,7 @@ namespace xpulsar
                 actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.RefreshAccounts, action = RefreshAccountsOption });
             }
 
-            optionsButton.Clicked += async (s, e) => await this.AcquireLockAsync(async () => await ErrorUtil.ShowActionSheet(Resources.AppResources.Options, actionItems));
+            optionsButton.Clicked += async (s, e) => await this.AcquireLockAsync(async () => await ErrorUtil.ShowActionSheet(global::Resources.AppResources.Options, actionItems));
 
             return optionsButton;
         }
@@ -640,9 +640,9 @@ namespace xpulsar
             {
                 // Let user pick selection from choices
                 var choices = _pageData.GetLoginServerTypes();
-                string selection = await DisplayActionSheet(Resources.AppResources.LoginPage_SelectServerType, Resources.AppResources.Cancel, null, choices);
+                string selection = await DisplayActionSheet(global::Resources.AppResources.LoginPage_SelectServerType, global::Resources.AppResources.Cancel, null, choices);
 
-                if (selection != null && selection != Resources.AppResources.Cancel)
+                if (selection != null && selection != global::Resources.AppResources.Cancel)
                 {
                     _pageData.SetLoginServerTypeString(selection);
                     // Only Production and Sandbox set IsProduction here; custom and community

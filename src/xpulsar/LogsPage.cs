@@ -199,7 +199,7 @@ namespace xpulsar
             await this.AcquireLockAsync(async () =>
             {
                 // Deletion runs only after the user confirms.
-                var doDelete = await ErrorUtil.ShowConfirmAsync(Resources.AppResources.DeleteLogs, Resources.AppResources.LogsPage_ZeroLogsButton_Clicked_This_action_will_delete_the_current_log_history);
+                var doDelete = await ErrorUtil.ShowConfirmAsync(global::Resources.AppResources.DeleteLogs, global::Resources.AppResources.LogsPage_ZeroLogsButton_Clicked_This_action_will_delete_the_current_log_history);
                 if (doDelete)
                 {
                     await Task.Run(() =>

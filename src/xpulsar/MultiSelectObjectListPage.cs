@@ -110,7 +110,7 @@ namespace xpulsar
                     // A null page means nothing was selected, so nothing opens.
                     if (mep != null)
                     {
-                        await ActivityPopup.Show(Resources.AppResources
+                        await ActivityPopup.Show(global::Resources.AppResources
                             .MultiSelectObjectListPage_NextButtonPressed_Opening_Multi_Create_Screen___);
                         await LUNavigation.PushAsync(mep);
                         await ActivityPopup.Hide();

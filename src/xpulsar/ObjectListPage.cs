@@ -544,7 +544,7 @@ namespace xpulsar
         {
             await this.AcquireLockAsync(async () =>
             {
-                await ActivityPopup.Show(Resources.AppResources.ObjectListPage_SaveDataButton_Clicked_Preparing_Export___);
+                await ActivityPopup.Show(global::Resources.AppResources.ObjectListPage_SaveDataButton_Clicked_Preparing_Export___);
 
                 // The file launch starts only when CSV generation returns a path. Otherwise a
                 // completed false task stands in. The popup is hidden before the launch is
@@ -763,7 +763,7 @@ namespace xpulsar
             {
                 if (e.SelectedItem is IDictionary<string, string> item)
                 {
-                    await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_DrawLayout_Opening___);
+                    await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_DrawLayout_Opening___);
 
                     // Rows without an Id are ignored, but the opening popup is still hidden
                     // afterwards.
@@ -778,7 +778,7 @@ namespace xpulsar
                         var docId = Setting.Instance.HTMLDocumentIdForObjectType(this._viewModel.ObjectInfo.ObjectType);
                         if (!string.IsNullOrEmpty(docId))
                         {
-                            var hud = await ViewUtil.ShowHudIfPossible(Resources.AppResources.Open + "…", null);
+                            var hud = await ViewUtil.ShowHudIfPossible(global::Resources.AppResources.Open + "…", null);
 
                             Action<double> progress = pct =>
                             {
@@ -805,7 +805,7 @@ namespace xpulsar
 
                                 if (!success2)
                                 {
-                                    await this.DisplayAlert(Resources.AppResources.Error, Resources.AppResources.ErrorDocSyncFailure, Resources.AppResources.OK);
+                                    await this.DisplayAlert(global::Resources.AppResources.Error, global::Resources.AppResources.ErrorDocSyncFailure, global::Resources.AppResources.OK);
                                 }
                             });
                         }

@@ -254,9 +254,9 @@ namespace xpulsar
                 var handled = await this.NonDocumentTabSelected(ti);
                 if (!handled)
                 {
-                    var title = Resources.AppResources.HomePage_tabButton_Clicked_Tab_Action_Unrecognized;
-                    var message = Resources.AppResources.HomePage_tabButton_Clicked_This_tab_cannot_be_accessed_within_Pulsar_at_this_time;
-                    await this.DisplayAlert(title,message , Resources.AppResources.OK);
+                    var title = global::Resources.AppResources.HomePage_tabButton_Clicked_Tab_Action_Unrecognized;
+                    var message = global::Resources.AppResources.HomePage_tabButton_Clicked_This_tab_cannot_be_accessed_within_Pulsar_at_this_time;
+                    await this.DisplayAlert(title,message , global::Resources.AppResources.OK);
                 }
             });
         }

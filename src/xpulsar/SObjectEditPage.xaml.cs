@@ -66,7 +66,7 @@ namespace xpulsar
                 Action cancelAction = async () =>
                 {
                     log.Info($"DetailPage: Cancelling Edit/Create {viewModel.SObjectType}");
-                    await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_CancelButton_Clicked_Cancelling___);
+                    await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_CancelButton_Clicked_Cancelling___);
                     await xpulsar.Navigation.LUNavigation.PopAsync();
                     await ActivityPopup.Hide();
                 };
@@ -75,7 +75,7 @@ namespace xpulsar
                 // page open.
                 if (viewModel.UserMadeAChange)
                 {
-                    var confirm = await DisplayAlert(null, Resources.AppResources.DiscardUnsavedChanges, Resources.AppResources.DiscardChanges, Resources.AppResources.Cancel);
+                    var confirm = await DisplayAlert(null, global::Resources.AppResources.DiscardUnsavedChanges, global::Resources.AppResources.DiscardChanges, global::Resources.AppResources.Cancel);
                     if (confirm)
                     {
                         cancelAction();
@@ -150,13 +150,13 @@ namespace xpulsar
                 // popup left to hide.
                 if (!_viewModel.ObjectDidPassValidation(out var errorTitle, out var errorMessage))
                 {
-                    await DisplayAlert(errorTitle, errorMessage, Resources.AppResources.OK);
+                    await DisplayAlert(errorTitle, errorMessage, global::Resources.AppResources.OK);
                     return;
                 }
 
                 var autoProductChainingFailed = false;
 
-                await ActivityPopup.Show(Resources.AppResources.AttachmentDialog_Save_Saving___);
+                await ActivityPopup.Show(global::Resources.AppResources.AttachmentDialog_Save_Saving___);
                 var success = await _viewModel.SaveButtonPressedAsync();
 
                 var deletedObject = false;
@@ -245,7 +245,7 @@ namespace xpulsar
                 await ActivityPopup.Hide();
                 if (autoProductChainingFailed)
                 {
-                    await ErrorUtil.ShowAlertWithEmailLogs(Resources.AppResources.ObjectDetailPage_SaveButton_Clicked_Auto_Product_Chaining_Error_Title, Resources.AppResources.ObjectDetailPage_SaveButton_Clicked_Auto_Product_Chaining_Error_Message);
+                    await ErrorUtil.ShowAlertWithEmailLogs(global::Resources.AppResources.ObjectDetailPage_SaveButton_Clicked_Auto_Product_Chaining_Error_Title, global::Resources.AppResources.ObjectDetailPage_SaveButton_Clicked_Auto_Product_Chaining_Error_Message);
                 }
             });
         }
