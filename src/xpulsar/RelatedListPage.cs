@@ -22,7 +22,7 @@ namespace xpulsar
         {
             // The lock stops a back press from overlapping other locked actions such as adding a
             // record.
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 // If the split view handled the back step itself, the page must stay, so normal
                 // back handling is skipped.
@@ -223,7 +223,7 @@ namespace xpulsar
 
         protected override async void AddNewButton_Clicked(object sender, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var optionList = await CreateableObjectLabelToTypeList();
 

@@ -163,7 +163,7 @@ namespace xpulsar
         /// </summary>
         private async void ShowEditModeHandler(object sender, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 await ShowActivityPopUp();
 
@@ -284,7 +284,7 @@ namespace xpulsar
             SelectedItemChangedEventArgs e)
         {
             // The lock stops several quick taps from pushing duplicate detail pages.
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var relatedObjectViewModel = e.SelectedItem as RelatedObjectViewModel;
                 if (relatedObjectViewModel == null) { return; }
@@ -321,7 +321,7 @@ namespace xpulsar
 
         private async void RTF_LabelTapped(SObjectComponentView rtfComponent, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var model = rtfComponent.BindingContext as SObjectComponentModel;
 
@@ -387,7 +387,7 @@ namespace xpulsar
         /// </summary>
         protected async void BackButtonAction(object sender, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 await LUNavigation.PopAsync(false);
                 AfterDismissAction?.Invoke(false, null);
@@ -402,7 +402,7 @@ namespace xpulsar
         /// </summary>
         protected void HomeButton_Tapped(object sender, EventArgs e)
         {
-            AcquireLock(() =>
+            this.AcquireLock(() =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
@@ -583,7 +583,7 @@ namespace xpulsar
             var _viewModel = viewModel.SuperModel.DetailPVM as ObjectDetailPageViewModel;
             var documentButtonLabelList = _viewModel.DocumentButtonLabelList();
             
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var arrayLabels = documentButtonLabelList.ToArray();
                 int index;
@@ -663,7 +663,7 @@ namespace xpulsar
             var viewModel = model as SObjectViewModel;            
             var _viewModel = viewModel.SuperModel.DetailPVM as ObjectDetailPageViewModel;
             
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var barcodeScannerPage = _viewModel.GetBarcodeScannerPage();
 
@@ -676,7 +676,7 @@ namespace xpulsar
             var viewModel = model as SObjectViewModel;
             var _viewModel = viewModel.SuperModel.DetailPVM as ObjectDetailPageViewModel;
             
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var okToShow = true;
 
@@ -708,7 +708,7 @@ namespace xpulsar
             var viewModel = model as SObjectViewModel;            
             var _viewModel = viewModel.SuperModel.DetailPVM as ObjectDetailPageViewModel;
 
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var hud = await ViewUtil.ShowHudIfPossible(AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
 
@@ -807,7 +807,7 @@ namespace xpulsar
         {
             if (BindingContext == null) { return; }
 
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 // With no createable types, nothing opens. With one, it is used directly. With
                 // more, the user picks from a menu. Either way the page is marked for reload on
@@ -837,7 +837,7 @@ namespace xpulsar
 
         protected async void NavigateToObject(string objectId, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 await ActivityPopup.Show(AppResources.ObjectDetailPage_DrawLayout_Opening___);
 
@@ -852,7 +852,7 @@ namespace xpulsar
 
         protected async void LinkHandler(SFLayoutFieldInfo info, string linkString, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 var viewModel = BindingContext as SObjectViewModel;
 

@@ -816,7 +816,7 @@ namespace xpulsar.OnlineStatus
         private async void SyncButton_Clicked(object sender, EventArgs e)
         {
             // The lock keeps repeated taps from starting overlapping syncs or interrupts.
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 string actionId = _syncOrInterruptButton.StyleId;
 
@@ -908,7 +908,7 @@ namespace xpulsar.OnlineStatus
         // handles the "i" info buttons
         private async void SyncButtonInfo_Clicked(object sender, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 string styleId;
                 // Most info buttons are LUButtons; any other sender is cast to ContentView, and

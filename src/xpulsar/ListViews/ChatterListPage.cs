@@ -78,7 +78,7 @@ namespace xpulsar.ListViews
         /// </summary>
         public async void ItemTapped(IDisplayableItem item)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 await ActivityPopup.Show(Resources.AppResources.ChatterListPage_ItemTapped_Preparing_attachment___);
                 var docSub = App.currentSession.DocSub;
@@ -116,7 +116,7 @@ namespace xpulsar.ListViews
             }
             else //get feed comments
             {
-                await AcquireLockAsync(async () =>
+                await this.AcquireLockAsync(async () =>
                 {
                     await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
                     var commentlistViewModel = new ChatterCommentListPageViewModel("FeedComment");
@@ -157,7 +157,7 @@ namespace xpulsar.ListViews
 
         protected async override void AddNewButton_Clicked(object sender, EventArgs e)
         {
-            await AcquireLockAsync(async () =>
+            await this.AcquireLockAsync(async () =>
             {
                 await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
                 var popupToCreateChatter = new CreateChatterPopup(this, popUpTitle);
