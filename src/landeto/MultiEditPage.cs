@@ -157,7 +157,7 @@ namespace xpulsar
                 await DrawLayout();
             } else
             {
-                await Navigation.LUNavigation.PopAsync(false);
+                await xpulsar.Navigation.LUNavigation.PopAsync(false);
             }
         }
 
@@ -234,7 +234,7 @@ namespace xpulsar
             else
             {
                 log.Error("Multi Edit Layout is not initialized!");
-                var view = Util.ErrorUtil.AlertBox(this, AppResources.MultiEditPage_DrawLayout_Layout_Issue, AppResources.MultiEditPage_DrawLayout_There_was_an_issue_displaying_the_layout_for_this_object__Please_send_logs_, AppResources.OK, () => { _ = Navigation.LUNavigation.PopAsync(false); });
+                var view = Util.ErrorUtil.AlertBox(this, AppResources.MultiEditPage_DrawLayout_Layout_Issue, AppResources.MultiEditPage_DrawLayout_There_was_an_issue_displaying_the_layout_for_this_object__Please_send_logs_, AppResources.OK, () => { _ = xpulsar.Navigation.LUNavigation.PopAsync(false); });
                 // Replaces the page content with the alert and returns before anything is added to
                 // MainLayout.
                 Content = view;

@@ -13,7 +13,7 @@ namespace xpulsar
         private ScrollView _scrollView;
         private LongLabel _eulaLabel;
        
-        public EULAPage():base(useTopToolbar: true, useScrollView: true)
+        public EULAPage():base(showTopToolbar: true)
         {
             Title = global::Resources.AppResources.EULAPage_EULAPage_End_User_License_Agreement;
             UpdatePageTitle(Title);

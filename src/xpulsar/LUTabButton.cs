@@ -3,6 +3,7 @@ using Microsoft.AppCenter.Analytics;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using xpulsar.Util;
 
 namespace xpulsar
 {

@@ -57,7 +57,7 @@ namespace xpulsar
         }
 
         public LoginPage(ILoginPageData pageData, bool autoLoggingInUser = false) 
-            : base(createAbsoluteLayout: false, unhideUserInterface: true)
+            : base()
         {
             _pageData = pageData;
             _usersLoaded = false;

@@ -26,7 +26,7 @@ namespace xpulsar
 
         //---------- CONSTRUCTOR ----------//
         #region CONSTRUCTOR
-        public LogsPage() : base(createTopBarLayout: true)
+        public LogsPage() : base(showTopToolbar: true)
         {
             Title = global::Resources.AppResources.PulsarLogs;
             UpdatePageTitle(Title);

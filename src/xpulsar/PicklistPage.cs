@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
+using xpulsar.Util;
 using System.Collections.Generic;
 
 namespace xpulsar

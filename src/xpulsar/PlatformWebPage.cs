@@ -68,7 +68,7 @@ namespace xpulsar
         /// The view model is required; the page disposes it and unsubscribes from its close event
         /// when it is disposed.
         /// </summary>
-        public PlatformWebPage(IPlatformWebViewModel viewModel): base(useScrollView: true, useTopToolbar: false)
+        public PlatformWebPage(IPlatformWebViewModel viewModel): base(showTopToolbar: false)
         {
             this._viewModel = viewModel;
             ErrorUtil.LUAssert(this._viewModel != null, "Assertion failure");

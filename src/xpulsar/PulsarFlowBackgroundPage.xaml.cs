@@ -207,7 +207,7 @@ namespace xpulsar
                             // is popped at once.
                             if (SkipCompletionScreen)
                             {
-                                await LUNavigation.PopAsync(animated: false);
+                                await LUNavigation.PopAsync();
                             }
                         }
                         else
@@ -322,7 +322,7 @@ namespace xpulsar
                 TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await LUNavigation.PopAsync(animated: false);
+                    await LUNavigation.PopAsync();
                     tcs.SetResult(true);
                 });
 
@@ -377,7 +377,7 @@ namespace xpulsar
                                 log.Debug($"**** Flow Dismissal **** NavigationStack:: [ " + this.Navigation.NavigationStack.Count + " ]");
                                 log.Debug($"**** Flow Dismissal **** CurrentPage:: [ " + pg + " ]");
 
-                                await LUNavigation.PopAsync(animated: false);
+                                await LUNavigation.PopAsync();
                                 pg = App.CurrentApp.GetTopPage();
                             }
 
@@ -385,7 +385,7 @@ namespace xpulsar
                             if (pg is PulsarFlowBackgroundPage)
                             {
                                 log.Info("FlowPage: PulsarFlowBackgroundPage Popping (#2)...");
-                                await LUNavigation.PopAsync(animated: false);
+                                await LUNavigation.PopAsync();
                                 // The cancel action runs only after this page itself has been
                                 // popped, and it runs outside the lock so that it can call back
                                 // into the locked methods without waiting on itself.
@@ -535,7 +535,7 @@ namespace xpulsar
                 TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await LUNavigation.PopAsync(animated: false);
+                    await LUNavigation.PopAsync();
                     tcs.SetResult(true);
                 });
 
@@ -554,7 +554,7 @@ namespace xpulsar
 
         private async void Flow_PreviousScreen(object sender, EventArgs e)
         {
-            await LUNavigation.PopAsync(animated: false);
+            await LUNavigation.PopAsync();
 
             BackAction?.Invoke();
         }

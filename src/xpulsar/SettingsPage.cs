@@ -30,7 +30,7 @@ namespace xpulsar
         private ISettingsPageViewModel _viewModel;
 
         public SettingsPage(ISettingsPageViewModel vm)
-            : base(includeContainingStackLayout:true, includeActivityPopup:true)
+            : base()
         {
             _viewModel = vm;
 

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using SignaturePad.Forms;
 using Xamarin.Forms;
+using xpulsar.CustomRenderedControls;
 
 namespace xpulsar
 {

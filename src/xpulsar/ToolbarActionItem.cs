@@ -3,6 +3,7 @@ using System;
 using Xamarin.Forms;
 
 using xpulsar.Util;
+using xpulsar.CustomRenderedControls;
 
 namespace xpulsar
 {

@@ -24,7 +24,7 @@ namespace xpulsar.Views
     public abstract class BaseLayout : LUContentPage,ILockout
     {
         public PopupLayout Popup { get; set; }
-        public StackLayout headerStack { get; set; }
+        public TopToolbar headerStack { get; set; }
         public RelativeLayout footerRelative { get; set; }
 
         ScrollView _scroll { get; set; }

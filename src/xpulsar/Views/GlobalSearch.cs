@@ -116,7 +116,7 @@ namespace xpulsar.Views {
 
         string SavedSearchText { get; set; }
 
-        public GlobalSearchBarPage(GlobalSearchBar globalSearchBar) : base(showToolbar: false, hamburgerBeforeBackButton: false) {
+        public GlobalSearchBarPage(GlobalSearchBar globalSearchBar) : base(showTopToolbar: false) {
             this.GlobalSearchBar = globalSearchBar;
 
             SearchPageBar = new LUSearchBarLayout(this) {
@@ -146,7 +146,7 @@ namespace xpulsar.Views {
                 backButton.Padding = Setting.Instance.toolbarButtonPaddingPhone;
             }
             EventHandler backButton_Clicked = async (s, e) => {
-                await xpulsar.Navigation.LUNavigation.PopAsync(animated: false);
+                await xpulsar.Navigation.LUNavigation.PopAsync();
             };
 
             backButton.Clicked -= backButton_Clicked;
