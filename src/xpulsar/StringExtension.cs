@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using xpulsar.Util;
 
 namespace xpulsar
@@ -57,6 +58,16 @@ namespace xpulsar
         public static string SafenSQLStringForMatchQuery(this string value)
         {
             return StringUtil.SafenSQLStringForMatchQuery(value);
+        }
+
+        /// <summary>
+        /// The text of an HTML fragment for a plain alert: tags dropped, entities decoded.
+        /// </summary>
+        public static string RemoveHTMLMarkup(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            return System.Net.WebUtility.HtmlDecode(Regex.Replace(value, "<[^>]+>", ""));
         }
 
         public static bool IsBase64String(this string value)
