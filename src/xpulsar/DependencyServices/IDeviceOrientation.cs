@@ -8,7 +8,7 @@ namespace xpulsar.DependencyServices
     /// <summary>
     /// Landscape is first, so a default value limits the app to landscape.
     /// </summary>
-    public enum SupportedOrientation_t { Landscape, Portrait, LandscapeAndPortrait};
+    public enum SupportedOrientation_t { Landscape, Portrait, LandscapeAndPortrait, Undefined};
 
     public interface IDeviceOrientation
     {
