@@ -1,3 +1,4 @@
+using Garnovia.Logging;
 using PCLStorage;
 using System;
 using System.Collections.Generic;
