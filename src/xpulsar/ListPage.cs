@@ -228,9 +228,9 @@ namespace xpulsar
             // ListLabels.
             for (var i = 0; i < _viewModel.ListLabels.Count; i++)
             {
-                labelDataRow.Add(new LabelData(_viewModel.ListFields[i], this._viewModel.ListLabels[i], isLink: false));
+                labelDataRow.Add(new LabelData(_viewModel.ListFields[i], this._viewModel.ListLabels[i], isReferenceLink: false));
             }
-            var headerLayout = ViewUtil.EvenlySpacedLabelGridRow(this, null, labelDataRow, pageWidth: this.PageWidth, needsCheckbox: true, IsHeaderRow: true);
+            var headerLayout = ViewUtil.EvenlySpacedLabelGridRow(this, null, labelDataRow, width: this.PageWidth, hasBorders: true, isHeader: true);
             headerLayout.Padding = new Thickness(8, 20, 8, 5);
             return headerLayout;
         }
@@ -354,7 +354,7 @@ namespace xpulsar
             // returned and the caller treats that as a failed deletion.
             if (SFObjectInfo.GetSFObjectInfoForId(objId, out SFObjectInfo info))
             {
-                ObjectSplitPageViewModel pageModel = await ObjectSplitPageViewModel.Factory(sObjectType: info.ObjectType, initialRecordId: objId, layoutMode: SFLayoutMode.LayoutModeDisplay, filterInfo: null, history: null, editOnLoad: false);
+                ObjectSplitPageViewModel pageModel = await ObjectSplitPageViewModel.Factory(objectType: info.ObjectType, objectId: objId, layoutMode: SFLayoutMode.LayoutModeDisplay);
                 return pageModel.DetailPVM;
             }
             return null;

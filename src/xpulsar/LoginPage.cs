@@ -291,7 +291,7 @@ namespace xpulsar
             entryFrame.Content = urlEntry;
             var sandboxLayout = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.StartAndExpand };
             var cblabel = new LULabel { BackgroundColor = Color.Transparent, TextColor = Setting.Instance.labelTextColor, Text = global::Resources.AppResources.ProductionServer ?? "", HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Center };
-            var cb = new Checkbox(initialState:true) { ParentDisposable = this, CbTextColor = Setting.Instance.MainTextColor, CbBorderColor = Setting.Instance.labelTextColor, CbFontAttributes = FontAttributes.Bold, CbFontSize = 22, AutomationId = "Checkbox_ProductionServer", HorizontalOptions = LayoutOptions.StartAndExpand };
+            var cb = new Checkbox(isSelected: true, isEditable: true) { ParentDisposable = this, CbTextColor = Setting.Instance.MainTextColor, CbBorderColor = Setting.Instance.labelTextColor, CbFontAttributes = FontAttributes.Bold, CbFontSize = 22, AutomationId = "Checkbox_ProductionServer", HorizontalOptions = LayoutOptions.StartAndExpand };
             var buttonsLayout = new StackLayout { Orientation = StackOrientation.Horizontal, VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = Color.Silver };
 
             var pageTitle = new LULabel
@@ -341,7 +341,7 @@ namespace xpulsar
             layout.Children.Add(buttonsLayout);
             layout.Children.Add(contentLayout);
 
-            ShowModalPopup(layout, autohide: false, animatePopup: false);
+            ShowModalPopup(layout, allowTapAwayToDismiss: false);
         }
 
         // Called by the Web Authenticator when the login is complete.
@@ -447,7 +447,7 @@ namespace xpulsar
 
             if (ServerType_t.Sandbox == user.ServerType)
             {
-                var typeString = LoginPageData.ServerTypeString(user.ServerType, includeEmptyAndUnknown: false);
+                var typeString = LoginPageData.ServerTypeString(user.ServerType);
                 buttonText = $"{buttonText} ({typeString})";
             }
 
@@ -493,7 +493,7 @@ namespace xpulsar
                 {
                     // The username is for display purposes only, it is not real identifier of a user.
                     var buttonText = user.Username;
-                    var typeString = LoginPageData.ServerTypeString(user.ServerType, includeEmptyAndUnknown: false);
+                    var typeString = LoginPageData.ServerTypeString(user.ServerType);
                     buttonText = $"{buttonText} ({typeString})";
 
                     picker.Items.Add(buttonText);
@@ -595,7 +595,7 @@ namespace xpulsar
 
         private async void ProxySettingsOption()
         {
-            await ShowPopup(new ProxySettingsPage(), animatePopup: false); ;
+            await ShowPopup(new ProxySettingsPage()); ;
         }
 
         View CreateOptionsButton()
@@ -809,7 +809,7 @@ namespace xpulsar
 
                         // The result is cast to DbResult_t for the shared handler and back; this
                         // works only while the two enums share underlying values.
-                        prepSessionResult = (SyncResult_t)ErrorUtil.handleDbResult((DbResult_t)prepSessionResult, errContainer, okayToSave: false, retryAction: retryLogin);
+                        prepSessionResult = (SyncResult_t)ErrorUtil.handleDbResult((DbResult_t)prepSessionResult, errContainer, reloginAction: retryLogin);
 
                         // Any result other than Success logs out, as the rule at the top of this
                         // method requires.

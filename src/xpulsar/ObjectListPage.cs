@@ -71,7 +71,7 @@ namespace xpulsar
             viewModel.NoNetworkConnectivityHandler += TryingToUseOnlineSearchWhenOffline;
             viewModel.DataSourceChangeHandler += ViewModelChangedDataSource;
             
-            OnOrientationChanged += (s, e) => viewModel.IsInPortrait = e.CurrentOrientation == DisplayOrientation.Portrait;
+            OnOrientationChanged += (s, e) => viewModel.IsInPortrait = e.CurrentOrientation == OrientationEnum.Portrait;
         }
 
         private async void ViewModelOnOnSearchReturnedNoResults(object sender, string e)
@@ -122,7 +122,7 @@ namespace xpulsar
             MainLayout.Spacing = 0;
             if(this.ViewModel.ObjectInfo == null)
             {
-                this.log.Error("SObject is not synced!");
+                log.Error("SObject is not synced!");
                 this.Content = ErrorUtil.AlertBox(this, global::Resources.AppResources.ObjectListPage_DrawLayout_Not_Synced, global::Resources.AppResources.ObjectListPage_DrawLayout_This_object_type_is_not_synced__Please_contact_your_admin_, global::Resources.AppResources.OK, () =>
                 {
                     _ = LUNavigation.PopAsync();
@@ -236,20 +236,20 @@ namespace xpulsar
                     // Without list view names, the view model loads directly. An explicit
                     // DefaultIndex of 0 or more takes precedence over the stored selection.
                     if (DefaultIndex >= 0)
-                        await this.ViewModel.LoadListViewIndex(DefaultIndex);
+                        await this.ViewModel.LoadListViewIndex(DefaultIndex, null);
                     else
                     {
-                        await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex);
+                        await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex, null);
                     }
                 }
             }
             else
             {
                 if (DefaultIndex >= 0)
-                    await this.ViewModel.LoadListViewIndex(DefaultIndex);
+                    await this.ViewModel.LoadListViewIndex(DefaultIndex, null);
                 else
                 {
-                    await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex);
+                    await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex, null);
                 }
             }
 
@@ -857,7 +857,7 @@ namespace xpulsar
 
                 if (syncResult != SyncResult_t.SYNC_RESULT_SUCCESS)
                 {
-                    this.log.Error("Single object sync of record obtained from online search failed: " + objId);
+                    log.Error("Single object sync of record obtained from online search failed: " + objId);
                     // sync fail, this record was deleted from SF server or didn't sync down, 
                     //  should not show this record
                     return false;

@@ -1023,7 +1023,7 @@ namespace xpulsar
             var ViewModel = parentModel.CurrentRelatedlistViewModel?.SuperModel;
             if (ViewModel == null)
             {
-                ViewModel = parentModel.SuperModel.RelatedPVM;
+                ViewModel = parentModel.SuperModel.RelatedPVM as RelatedListPageViewModel;
             }
 
             string id;
@@ -1050,7 +1050,7 @@ namespace xpulsar
             var ViewModel = parentModel.CurrentRelatedlistViewModel?.SuperModel;
             if (ViewModel == null)
             {
-                ViewModel = parentModel.SuperModel.RelatedPVM;
+                ViewModel = parentModel.SuperModel.RelatedPVM as RelatedListPageViewModel;
             }
 
             var pricebookLabels = ViewModel.GetAvailablePricebooks();

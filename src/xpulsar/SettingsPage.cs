@@ -479,13 +479,13 @@ namespace xpulsar
 
         private async void SwitchOrAddUserButton_Clicked(Object sender, EventArgs e)
         {
-            // Logging out with SSO allowed lets the user pick or add another account on the login
-            // screen.
+            // Logging out with the login page recreated lets the user pick or add another account
+            // on the login screen.
             await this.AcquireLockAsync(async delegate
             {
                 await ActivityPopup.Show(AppResources.SettingsPage_SwitchOrAddUserButton_Clicked_Logging_out_of_session___);
 
-                await App.currentSession.LogoutSession(allowSSO: true);
+                await App.currentSession.LogoutSession(recreateLoginPage: true);
 
                 await ActivityPopup.Hide();
             });
@@ -522,7 +522,7 @@ namespace xpulsar
                     log.Warn($"{x}");
                 }
 
-                await App.currentSession.LogoutSession(allowSSO: true);
+                await App.currentSession.LogoutSession(recreateLoginPage: true);
 
                 await ActivityPopup.Hide();
             });
