@@ -827,7 +827,7 @@ namespace xpulsar.OnlineStatus
 
                     // The page is popped before the sync starts, so the HUD and result handling
                     // below run after this page is gone.
-                    await LUNavigation.PopAsync(animated: false);
+                    await LUNavigation.PopAsync();
 
                     OnlineStatusSyncAwaiter syncAwaiter = new OnlineStatusSyncAwaiter();
 

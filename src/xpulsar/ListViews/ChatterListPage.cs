@@ -80,7 +80,7 @@ namespace xpulsar.ListViews
         {
             await this.AcquireLockAsync(async () =>
             {
-                await ActivityPopup.Show(Resources.AppResources.ChatterListPage_ItemTapped_Preparing_attachment___);
+                await ActivityPopup.Show(global::Resources.AppResources.ChatterListPage_ItemTapped_Preparing_attachment___);
                 var docSub = App.currentSession.DocSub;
                 var attachment = (AttachmentItem)item;
                 var ec = new Garnovia.ErrorContainer();
@@ -95,7 +95,7 @@ namespace xpulsar.ListViews
                 await Task.Run(async () => {
                     string filePathTaken;
                     var downloadResult = (Garnovia.SfResult_t)App.currentSession.SfSub.downloadAttachment(ec, attachment.RecordId, linkStr, attachment.Name + "." + ext, out filePathTaken);
-                    var viewer = await DocumentUtil.fileViewer(filePathTaken);
+                    var viewer = await DocumentUtil.fileViewer(filePathTaken, null);
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         await xpulsar.Navigation.LUNavigation.PushAsync(viewer);
@@ -118,7 +118,7 @@ namespace xpulsar.ListViews
             {
                 await this.AcquireLockAsync(async () =>
                 {
-                    await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
+                    await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
                     var commentlistViewModel = new ChatterCommentListPageViewModel("FeedComment");
                     commentlistViewModel.ParentId = ((ChatterListPageViewModel)_viewModel).ParentId;
                     commentlistViewModel.parentData = cell.BindingContext as IDictionary<string, string>;
@@ -159,7 +159,7 @@ namespace xpulsar.ListViews
         {
             await this.AcquireLockAsync(async () =>
             {
-                await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
+                await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_GetChatterButton_Preparing_Layout___);
                 var popupToCreateChatter = new CreateChatterPopup(this, popUpTitle);
                 // Both handlers are removed when the popup is disposed, so the popup keeps no hold
                 // on this page.
@@ -173,7 +173,7 @@ namespace xpulsar.ListViews
                 EventHandler<EventArgs> popupSubmit = async (object popupSender, EventArgs eventArgs) =>
                 {
                     HidePopup();
-                    await ActivityPopup.Show(Resources.AppResources.AttachmentDialog_Save_Saving___);
+                    await ActivityPopup.Show(global::Resources.AppResources.AttachmentDialog_Save_Saving___);
                     var popup = (CreateChatterPopup)popupSender;
                     var item = new ChatterItem();
                     item.Text = popup.TextBody();
@@ -181,7 +181,7 @@ namespace xpulsar.ListViews
                     string subjectId;
                     // The popup's mode comes from comparing the title against the localized "Post"
                     // string. Subclasses set popUpTitle to something else to post comments.
-                    if(popUpTitle == Resources.AppResources.Post)
+                    if(popUpTitle == global::Resources.AppResources.Post)
                     {
                         var viewModel = (ChatterListPageViewModel)_viewModel;
                         subjectId = viewModel.ParentId;
