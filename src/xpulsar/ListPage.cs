@@ -105,7 +105,7 @@ namespace xpulsar
         public bool IsAltActionEnabled { get; set; }
 
         public ListPage(IListPageViewModel viewModel, bool showNavigationBar = true)
-             : base()
+             : base(showTopToolbar: false)
         {
             _viewModel = viewModel;
             ((LUDisposable)this).AddDisposable(this._viewModel);

@@ -57,7 +57,7 @@ namespace xpulsar
         }
 
         public LoginPage(ILoginPageData pageData, bool autoLoggingInUser = false) 
-            : base()
+            : base(showTopToolbar: false)
         {
             _pageData = pageData;
             _usersLoaded = false;

@@ -47,7 +47,7 @@ namespace xpulsar {
 		/// Views are built once here and only attached in DrawLayout, so the same instances are
 		/// reused each time the page is laid out.
 		/// </summary>
-		SchemaChangePage() : base() {
+		SchemaChangePage() : base(showTopToolbar: false) {
 			BackgroundColor = Xamarin.Forms.Color.Gray;
 
 			var titleLabel = new LULabel() {
