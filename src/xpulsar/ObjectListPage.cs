@@ -71,7 +71,7 @@ namespace xpulsar
             viewModel.NoNetworkConnectivityHandler += TryingToUseOnlineSearchWhenOffline;
             viewModel.DataSourceChangeHandler += ViewModelChangedDataSource;
             
-            OnOrientationChanged += (s, e) => viewModel.IsInPortrait = e.CurrentOrientation == DisplayOrientation.Portrait;
+            OnOrientationChanged += (s, e) => viewModel.IsInPortrait = e.CurrentOrientation == OrientationEnum.Portrait;
         }
 
         private async void ViewModelOnOnSearchReturnedNoResults(object sender, string e)
@@ -122,7 +122,7 @@ namespace xpulsar
             MainLayout.Spacing = 0;
             if(this.ViewModel.ObjectInfo == null)
             {
-                this.log.Error("SObject is not synced!");
+                log.Error("SObject is not synced!");
                 this.Content = ErrorUtil.AlertBox(this, global::Resources.AppResources.ObjectListPage_DrawLayout_Not_Synced, global::Resources.AppResources.ObjectListPage_DrawLayout_This_object_type_is_not_synced__Please_contact_your_admin_, global::Resources.AppResources.OK, () =>
                 {
                     _ = LUNavigation.PopAsync();
@@ -236,20 +236,20 @@ namespace xpulsar
                     // Without list view names, the view model loads directly. An explicit
                     // DefaultIndex of 0 or more takes precedence over the stored selection.
                     if (DefaultIndex >= 0)
-                        await this.ViewModel.LoadListViewIndex(DefaultIndex);
+                        await this.ViewModel.LoadListViewIndex(DefaultIndex, null);
                     else
                     {
-                        await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex);
+                        await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex, null);
                     }
                 }
             }
             else
             {
                 if (DefaultIndex >= 0)
-                    await this.ViewModel.LoadListViewIndex(DefaultIndex);
+                    await this.ViewModel.LoadListViewIndex(DefaultIndex, null);
                 else
                 {
-                    await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex);
+                    await this.ViewModel.LoadListViewIndex(this.ViewModel.SelectedListViewIndex, null);
                 }
             }
 
@@ -544,7 +544,7 @@ namespace xpulsar
         {
             await this.AcquireLockAsync(async () =>
             {
-                await ActivityPopup.Show(Resources.AppResources.ObjectListPage_SaveDataButton_Clicked_Preparing_Export___);
+                await ActivityPopup.Show(global::Resources.AppResources.ObjectListPage_SaveDataButton_Clicked_Preparing_Export___);
 
                 // The file launch starts only when CSV generation returns a path. Otherwise a
                 // completed false task stands in. The popup is hidden before the launch is
@@ -763,7 +763,7 @@ namespace xpulsar
             {
                 if (e.SelectedItem is IDictionary<string, string> item)
                 {
-                    await ActivityPopup.Show(Resources.AppResources.ObjectDetailPage_DrawLayout_Opening___);
+                    await ActivityPopup.Show(global::Resources.AppResources.ObjectDetailPage_DrawLayout_Opening___);
 
                     // Rows without an Id are ignored, but the opening popup is still hidden
                     // afterwards.
@@ -778,7 +778,7 @@ namespace xpulsar
                         var docId = Setting.Instance.HTMLDocumentIdForObjectType(this._viewModel.ObjectInfo.ObjectType);
                         if (!string.IsNullOrEmpty(docId))
                         {
-                            var hud = await ViewUtil.ShowHudIfPossible(Resources.AppResources.Open + "…", null);
+                            var hud = await ViewUtil.ShowHudIfPossible(global::Resources.AppResources.Open + "…", null);
 
                             Action<double> progress = pct =>
                             {
@@ -805,7 +805,7 @@ namespace xpulsar
 
                                 if (!success2)
                                 {
-                                    await this.DisplayAlert(Resources.AppResources.Error, Resources.AppResources.ErrorDocSyncFailure, Resources.AppResources.OK);
+                                    await this.DisplayAlert(global::Resources.AppResources.Error, global::Resources.AppResources.ErrorDocSyncFailure, global::Resources.AppResources.OK);
                                 }
                             });
                         }
@@ -857,7 +857,7 @@ namespace xpulsar
 
                 if (syncResult != SyncResult_t.SYNC_RESULT_SUCCESS)
                 {
-                    this.log.Error("Single object sync of record obtained from online search failed: " + objId);
+                    log.Error("Single object sync of record obtained from online search failed: " + objId);
                     // sync fail, this record was deleted from SF server or didn't sync down, 
                     //  should not show this record
                     return false;
