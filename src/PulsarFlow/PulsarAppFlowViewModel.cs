@@ -120,10 +120,24 @@ namespace PulsarFlow
             remove { }
         }
 
+        // ObjectLinkEvent and RTFLabelTappedEvent keep no handlers, and a flow screen has no link
+        // handler, so these taps have nothing to raise.
+        public virtual void OnObjectLinkEvent(string objectId, EventArgs args)
+        {
+        }
+
+        public virtual void OnLinkEvent(SFLayoutFieldInfo info, string linkString, EventArgs e)
+        {
+        }
+
         public event RTFLabelTappedHandler RTFLabelTappedEvent
         {
             add { }
             remove { }
+        }
+
+        public virtual void OnRTFLabelTapped(SObjectComponentView sender, EventArgs args)
+        {
         }
 
          
@@ -297,7 +311,7 @@ namespace PulsarFlow
             log.Info("attempting to parse json string");
 
             // why did I make this a property of the page view model? Seems silly
-            IJsonSerializer _jsonSerializer = new JsonSerializer() { Settings = new JsonSerializerSettings{DateParseHandling = DateParseHandling.None, NullValueHandling = NullValueHandling.Ignore}};
+            IJsonSerializer _jsonSerializer = new xpulsar.JsonSerializer() { Settings = new JsonSerializerSettings{DateParseHandling = DateParseHandling.None, NullValueHandling = NullValueHandling.Ignore}};
             var layoutObject = _jsonSerializer.Deserialize<LayoutObject>(_layoutJSON);
             if (layoutObject == null)
             {

@@ -64,6 +64,10 @@ namespace xpulsar {
             .ToList();
         }
 
+        public string GetUserFullName() {
+            return App.currentSession.CurrentUserFullName;
+        }
+
         public string GetCurrentAppName() {
             return _currentAppName;
         }
@@ -972,7 +976,7 @@ namespace xpulsar {
                 ObjectListPageViewModel olpvm = new ObjectListPageViewModel(sobjectType);
                 TaskCompletionSource<ObjectListPage> tcs = new TaskCompletionSource<ObjectListPage>();
                 Device.BeginInvokeOnMainThread(() => {
-                    var retval = new ObjectListPage(olpvm, conversionMode: true);
+                    var retval = new ObjectListPage(olpvm, showNavigationBar: true);
                     tcs.SetResult(retval);
                 });
                 return tcs.Task;

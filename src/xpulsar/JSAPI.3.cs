@@ -175,12 +175,12 @@ namespace xpulsar
             var tcs = new TaskCompletionSource<string>();
             await Hlp.MainThreadActionAsync ( async delegate {
                 Page page;
-                page = await ObjectSplitPageViewModel.Factory(objectType, objId, mode);
+                page = new ObjectSplitPage(await ObjectSplitPageViewModel.Factory(objectType, objId, mode));
                 page.Disappearing += (sender, e) => {
                     tcs.TrySetResult(null);
                 };
 
-                App.Push(page);
+                await PushAsync(page);
             });
             var resultId = await tcs.Task;
 
@@ -213,14 +213,14 @@ namespace xpulsar
                     return;
                 }
 
-                var page = await ObjectSplitPageViewModel.Factory(objectType, objId, mode: SFLayoutMode.LayoutModeDisplay);
+                var page = new ObjectSplitPage(await ObjectSplitPageViewModel.Factory(objectType, objId, layoutMode: SFLayoutMode.LayoutModeDisplay));
                 var tcs = new TaskCompletionSource<bool>();
                 await Hlp.MainThreadActionAsync ( async delegate {
                     page.Disappearing += (sender, e) => {
                         tcs.SetResult(true);
                     };
 
-                    App.Push(page);
+                    await PushAsync(page);
                 });
                 await tcs.Task;
 

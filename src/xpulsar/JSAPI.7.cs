@@ -445,12 +445,12 @@ namespace xpulsar
       var tcs = new TaskCompletionSource<string>();
       var objId = dict["id"] as string;
       var objectType = dict["object"] as string;
-      var mode = SFLayoutMode.Full;
+      var mode = SFLayoutMode.LayoutModeDisplay;
 
       if(dict.ContainsKey("mode")) {
         var modeStr = dict["mode"] as string;
         if(modeStr != null && modeStr.Equals("objectHome", StringComparison.OrdinalIgnoreCase))
-          mode = SFLayoutMode.Hybrid;
+          mode = SFLayoutMode.LayoutModeDisplay;
       }
 
       await Device.InvokeOnMainThreadAsync(async () => {

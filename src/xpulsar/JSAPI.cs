@@ -116,7 +116,7 @@ namespace xpulsar
 		public JsonSerializer Serializer {
 			get {
 				if (_serializer == null) {
-					_serializer = JsonSerializer.Create(
+					_serializer = new JsonSerializer(
 						new JsonSerializerSettings {
 							DateParseHandling = DateParseHandling.None
 						}

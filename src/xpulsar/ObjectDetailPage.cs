@@ -102,7 +102,7 @@ namespace xpulsar
                 // never appears, scrolling is skipped but focus is still attempted.
                 for (int i = 0; i < 10; i++)
                 {
-                    control = _scrollView.Content.FindViewWithinParentView(_fieldTapped, true);
+                    control = ViewUtil.FindViewWithinParentView(_scrollView.Content, _fieldTapped, true);
                     if (control != null)
                     {
                         break;
@@ -166,7 +166,7 @@ namespace xpulsar
                 var sectionIndex = _viewModel.GetIndexOfSelectedSection();
                 // _scrollView is null until the first DrawLayout, so a SelectedSection change
                 // before that throws here.
-                var control = _scrollView.Content.FindViewWithinParentView($"s:{sectionIndex}", true);
+                var control = ViewUtil.FindViewWithinParentView(_scrollView.Content, $"s:{sectionIndex}", true);
                 if (control != null)
                 {
                     _scrollView.ScrollToAsync(0.0, control.Y, true);
@@ -188,7 +188,7 @@ namespace xpulsar
             }
 
             BindingContext = _viewModel;
-            SetBinding(RefreshFieldsProperty, nameof(RefreshFields));
+            this.SetBinding(RefreshFieldsProperty, nameof(RefreshFields));
             // Set by OnDisappearing only for an initialized display layout, so changes made on
             // another page are picked up once, on return.
             if (_shouldAutoRefresh)

@@ -59,8 +59,8 @@ namespace xpulsar {
             var layout = GetPageLayout(dict);
             var labelDatas = LabelData.GetAllLabelDatas(fieldNames, dict, objectInfo, layout);
             var retLayout = ViewUtil.EvenlySpacedLabelGridRow(this, 
-                this, labelDatas, _listViewWidth, labelTextIsDifferentColor: false,
-                shouldShowFieldLabels: false);
+                this, labelDatas, _listViewWidth, hasBorders: false,
+                isHeader: false);
             ErrorUtil.TraceEnd();
             return retLayout;
         }

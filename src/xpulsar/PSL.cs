@@ -2908,7 +2908,7 @@ namespace xpulsar
                 var tcs = new TaskCompletionSource<bool>();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await contentPage.UpdateBackingFields();
+                    await contentPage.ForceDrawLayout();
                     tcs.SetResult(true);
                 });
                 await tcs.Task;

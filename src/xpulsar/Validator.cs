@@ -243,6 +243,17 @@ namespace xpulsar
             return result;
         }
 
+        async Task<PSLResult> beforeConvert()
+        {
+            string settingName = "pulsar.beforeConvert." + DetailPVM.SObjectType;
+
+            PSLResult result;
+
+            result = await _psl.ExecuteSetting(settingName, "", App.CurrentApp.GetTopPage(), null, false);
+
+            return result;
+        }
+
         async Task<PSLResult> beforeSave()
         {
             // Starts as passed, so a type with neither a beforeSave setting nor CRM rules saves

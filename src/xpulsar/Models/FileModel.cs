@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Garnovia;
+using xpulsar.Util;
 
 namespace xpulsar.Models
 {

@@ -107,7 +107,7 @@ namespace xpulsar.Models
         public void LoadRelatedObjects()
         {
             var model = this.SuperModel;
-            var listViewDictionary = model.GetListViewDictList();
+            var listViewDictionary = model.GetListViewDictList(model.SelectedListViewIndex);
             var selectClause = listViewDictionary["Select"][0];
             ResultsCXR.setSelectClause(selectClause);
             if (listViewDictionary["Select"].Count > 1)
@@ -233,13 +233,13 @@ namespace xpulsar.Models
 
         #endregion
 
-        protected PulsarBase.IResultsController _resultsCXR;
+        protected IResultsController _resultsCXR;
 
         /// <summary>
         /// Fetched lazily from the current session and cached; if the session returns null, an
         /// error is logged and null is returned, so each later access tries again.
         /// </summary>
-        protected PulsarBase.IResultsController ResultsCXR
+        protected IResultsController ResultsCXR
         {
             get
             {

@@ -1083,7 +1083,7 @@ namespace xpulsar.Models
         /// <param name="index">The selected index</param>
         public async Task ExecuteLightningMenuAction(int index)
         {
-            string platform = DeviceUtil.Platform();
+            string platform = DeviceUtil.Platform(false);
 
             var menuItems = await LightningMenuItems();
 

@@ -318,10 +318,13 @@ namespace xpulsar.UIHelpers
                         selectionAction = selectionAction
                     };
 
+                // The options are shown by their "label" and handed, when chosen, to their
+                // selection action. The page shows one title line, so the detail text has no place.
                 PicklistPageViewModel vm = new PicklistPageViewModel {
-                    OptionsArray = appList.ToList(),
-                    PageTitle = AppResources.SelectApp,
-                    PageDetail = AppResources.SelectAppForTabs
+                    ItemName = "label",
+                    Items = appList.Select(option => option.fields).ToList(),
+                    selectedPicklistItem = selectionAction,
+                    NavTitle = AppResources.SelectApp
                 };
 
                 return vm;

@@ -224,7 +224,7 @@ namespace xpulsar.Util
                     IFileService fileService = DependencyService.Get<IFileService>();
                     IPulsarFile attachmentFile = await fileService.GetFileFromPathAsync(a.File.Path);
 
-                    FileInfo fi = new FileInfo(a.File.Path);
+                    System.IO.FileInfo fi = new System.IO.FileInfo(a.File.Path);
                     long fileSize = fi.Length;
 
                     if (fileSize == 0)
@@ -310,7 +310,7 @@ namespace xpulsar.Util
                 {
                     return;
                 }
-                await PopupList.ShowDialog(new AttachmentLibraryDialog(a, parentObjectId));
+                await PopupList.ShowDialog(new AttachmentLibraryDialog(a, parentObjectId), false);
             });
         }
 
@@ -327,7 +327,7 @@ namespace xpulsar.Util
                 {
                     return;
                 }
-                await PopupList.ShowDialog(new AttachmentLibraryDialog(a, parentObjectId));
+                await PopupList.ShowDialog(new AttachmentLibraryDialog(a, parentObjectId), false);
             });
         }
 
@@ -349,7 +349,7 @@ namespace xpulsar.Util
                     return;
                 }
 
-                await PopupList.ShowDialog(new AttachmentCameraDialog(am, parentObjectId));
+                await PopupList.ShowDialog(new AttachmentCameraDialog(am, parentObjectId), false);
             });
         }
 
@@ -362,7 +362,7 @@ namespace xpulsar.Util
                 IList<AttachmentModel> a = await CreateAttachment(AttachSource_t.FileSystem, p, null, null, isContentDocument);
                 if (a.Count > 0)
                 {
-                    await PopupList.ShowDialog(new AttachmentFileSystemDialog(a, parentObjectId));
+                    await PopupList.ShowDialog(new AttachmentFileSystemDialog(a, parentObjectId), false);
                 }
             });
         }

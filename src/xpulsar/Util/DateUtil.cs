@@ -436,5 +436,18 @@ namespace xpulsar.Util
         }
 
         #endregion
+
+        #region Weeks
+
+        /// <summary>
+        /// The ISO 8601 week number (1 to 53): weeks start on Monday and week 1 holds the year's
+        /// first Thursday, so 1 January can fall in week 52 or 53 of the year before.
+        /// </summary>
+        public static int GetIso8601WeekOfYear(this DateTime date)
+        {
+            return ISOWeek.GetWeekOfYear(date);
+        }
+
+        #endregion
     }
 }

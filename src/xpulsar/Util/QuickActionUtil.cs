@@ -243,7 +243,7 @@ namespace xpulsar.Util
                 // scheduled. The outcome comes later through completion.
                 Action pushit = async () => {
                     await ViewUtil.PushDetailPageForObject(recordId, targetObjectType, additionalDefaults,
-                        pushModal: false, layoutMode: mode, editLayout: layout, completionBlock: completion);
+                        shouldSkipSetting: false, mode: mode, layout: layout, completionHandler: completion);
                 };
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(pushit);
                 return true;

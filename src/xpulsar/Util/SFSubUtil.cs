@@ -810,7 +810,7 @@ namespace xpulsar.Util
                 var results = await psl.Execute(
                     customItemList,
                     Resources.AppResources.SFSubUtil_GetLightningActionList_Loading_custom_actions___,
-                    pslLookupName: "pulsar.fsl.layout." + sobjectType + ".lightningbolt.listitems");
+                    settingTag: "pulsar.fsl.layout." + sobjectType + ".lightningbolt.listitems");
 
                 var sourceId = sobjectType + "," + recordTypeId;
                 var resultString = results.ResultString;

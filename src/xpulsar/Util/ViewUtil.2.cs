@@ -14,13 +14,13 @@ using xpulsar.Util;
 using Xamarin.Forms.Xaml;
 using xpulsar.CustomRenderedControls;
 
-using static Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Frame;
 using System.Diagnostics;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Essentials;
 using Resources;
 using System.Security.Policy;
 using xpulsar.Views;
+using xpulsar.ViewModels;
 
 namespace xpulsar.Util
 {
@@ -606,7 +606,7 @@ namespace xpulsar.Util
                 Page viewer = null;
                 if (result.WasSuccessful)
                 {
-                    viewer = await DocumentUtil.fileViewer(result.FilePath);
+                    viewer = await DocumentUtil.fileViewer(result.FilePath, null);
 
                     if (!string.IsNullOrEmpty(result.Message))
                     {

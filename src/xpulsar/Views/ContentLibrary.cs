@@ -11,6 +11,7 @@ using xpulsar.Navigation;
 using Resources;
 using xpulsar.Util;
 using xpulsar.Views.Controls;
+using xpulsar.ViewModels;
 
 namespace xpulsar.Views
 {
@@ -84,7 +85,7 @@ namespace xpulsar.Views
             Setting.Instance.GetBoolSetting("pulsar.docs.shouldEmailLink", ref emailAsLink);
             ShouldEmailLink = emailAsLink;
 
-            Layout multiApplyRow = null;
+            Layout<View> multiApplyRow = null;
             {
                 Checkbox multiApplyToggle = new Checkbox(false, true) {
                     ParentDisposable = this,

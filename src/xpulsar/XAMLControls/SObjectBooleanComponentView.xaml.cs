@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using xpulsar.Util;
 
 namespace xpulsar.XAMLControls
 {
@@ -89,7 +90,7 @@ namespace xpulsar.XAMLControls
 
                         if(objectModel.SObjectType == "Event" && isRecurrence)
                         {
-                            if (model.ParentViewModel.LayoutMode == SFLayoutMode.LayoutModeNew)
+                            if (model.ParentViewModel.LayoutMode == SFLayoutMode.LayoutModeCreate)
                             {
                                 await objectModel.SaveFieldInMemory(model.SuperModel.Name, fvalue, true);
                             }else

@@ -242,7 +242,7 @@ namespace xpulsar.XAMLControls
             var detailPVM = splitPageVM.DetailPVM;
 
             // If the related list is for Attachments, we allow the Add button as long as the parent object can be updated
-            string[] objTypes = relatedPVM.ObjectInfo.ObjectTypes;
+            string[] objTypes = relatedPVM.ObjectInfo.ObjectTypes.ToArray();
 
             bool isAttachment = false;
             foreach(string objType in objTypes)

@@ -7,6 +7,7 @@ using Xamarin.Essentials;
 using xpulsar.Models;
 using xpulsar.Util;
 using System.Threading.Tasks;
+using System.Text.RegularExpressions;
 using xpulsar.CustomRenderedControls;
 
 namespace xpulsar.XAMLControls
@@ -77,6 +78,26 @@ namespace xpulsar.XAMLControls
 
             return webView;
 
+        }
+
+        /// <summary>
+        /// A first guess at the height the HTML needs, used until the web view has measured its
+        /// content and called FitContainerAction: one line per block (split at line breaks,
+        /// paragraphs, divs, list items and headings) plus the lines its text wraps onto at this
+        /// view's width, with the same 25 units of padding the renderer adds to its measure.
+        /// </summary>
+        double HeightForHTML(string htmlString)
+        {
+            double fontSize = Setting.Instance.mainFontSize;
+            double width = Width > 0 ? Width : App.ScreenWidth;
+            int charsPerLine = Math.Max(1, (int)(width / (fontSize * 0.6)));
+            int lines = 0;
+            foreach (var block in Regex.Split(htmlString, @"<br\s*/?>|</p>|</div>|</li>|</h\d>|\n", RegexOptions.IgnoreCase))
+            {
+                var text = System.Net.WebUtility.HtmlDecode(Regex.Replace(block, "<[^>]*>", "")).Trim();
+                lines += Math.Max(1, (text.Length + charsPerLine - 1) / charsPerLine);
+            }
+            return lines * fontSize * 1.5 + 25;
         }
 
       

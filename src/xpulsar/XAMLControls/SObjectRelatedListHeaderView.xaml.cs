@@ -112,7 +112,7 @@ namespace xpulsar.XAMLControls
                 await ErrorUtil.ShowAlert(global::Resources.AppResources.Error, AppResources.RelatedListSearchButton_PushSearchPage_NoNameField);
                 return;
             }
-            var whereANDOrderBy = rlsm.GetListViewDictList();
+            var whereANDOrderBy = rlsm.GetListViewDictList(rlsm.SelectedListViewIndex);
             var where = whereANDOrderBy["Where"][0];
 
             var rlpvm = new RelatedListPageVM(ot);

@@ -36,7 +36,7 @@ namespace xpulsar.Views.Controls
 
                     // A photo is kept only when exactly one item comes back and it has a File.
                     // Otherwise nothing changes.
-                    var list = await AttachmentUtil.CreateAttachment(AttachSource_t.Camera, canTakePhoto: true);
+                    var list = await AttachmentUtil.CreateAttachment(AttachSource_t.Camera);
                     if (list.Count == 1)
                     {
                         model = list[0];

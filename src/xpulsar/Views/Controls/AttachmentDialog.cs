@@ -186,7 +186,7 @@ namespace xpulsar.Views.Controls
             Popup.Hide(PopupLayout.PopupType.none, true);
         }
 
-        private async Task<AttachmentResult> SaveModel(AttachmentModel a)
+        private async System.Threading.Tasks.Task<AttachmentResult> SaveModel(AttachmentModel a)
         {
             // The uploaded name is Filename followed by Extension. For example, "site" and ".jpg"
             // give "site.jpg".

@@ -119,7 +119,7 @@ namespace xpulsar.Views.Controls
                 VerticalOptions = LayoutOptions.Center
             };
             
-            Checkbox appointmentsCheckbox = new Checkbox(appointmentsChecked, showIcon: true)
+            Checkbox appointmentsCheckbox = new Checkbox(appointmentsChecked, isEditable: true)
             {
                 ParentDisposable = _cal,
                 CbTextColor = Setting.Instance.MainTextColor,
@@ -135,7 +135,7 @@ namespace xpulsar.Views.Controls
                 bool val = appCheckbox.IsSelected;
 
                 Setting.Instance.SetLocalBoolProperty(Setting.kPulsarLocalPropertyShowDeviceEvents, val);
-                await Calendar.Instance.SelectView(_cal.Mode, _cal.Date, refreshOnly: true);
+                await Calendar.Instance.SelectView(_cal.Mode, _cal.Date, forceRefresh: true);
             };
 
             Children.Add(new StackLayout()

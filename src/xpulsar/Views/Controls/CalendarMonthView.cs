@@ -36,7 +36,7 @@ namespace xpulsar.Views.Controls
 
         public CalendarMonthView()
         {
-            _cal = xpulsar.Calendar.Instance;
+            _cal = Calendar.Instance;
             _grid = new Grid
             {
                 Padding = 0,

@@ -78,7 +78,7 @@ namespace xpulsar.Views.Controls
 		DocProgressCallback = (double pctdone) =>{ Hlp.MainThreadActionAsync(async ()=> { progBar.IsVisible = pctdone > 0 && pctdone < 1; await progBar.ProgressTo(pctdone, 250, Easing.Linear); }); };
 
 		// Checkbox
-		DocApplyCheckbox = new Checkbox(toggled: false, visible: true) { ParentDisposable = this, TextColor = Setting.Instance.colorForLinks, BorderColor = Setting.Instance.colorForLinks, BorderWidth = 1f, VerticalOptions = LayoutOptions.Center };
+		DocApplyCheckbox = new Checkbox(isSelected: false, isEditable: true) { ParentDisposable = this, TextColor = Setting.Instance.colorForLinks, BorderColor = Setting.Instance.colorForLinks, BorderWidth = 1f, VerticalOptions = LayoutOptions.Center };
 		// Links are tagged by ServerTitle and files by ServerClientFileName, so UI tests can find
 		// a row's box by its visible name.
 		if (FileModel.FileType.ToUpper() == "LINK"){
@@ -110,8 +110,8 @@ namespace xpulsar.Views.Controls
 			});
 
 		// Set Values/Bindings
-		SetBinding(FileIdProperty, "Id");
-		SetBinding(FilenameProperty, "Filename");
+		this.SetBinding(FileIdProperty, "Id");
+		this.SetBinding(FilenameProperty, "Filename");
 		titleLabel.SetBinding(Label.TextProperty, "Title");
 		dateLabel.SetBinding(Label.TextProperty, "Date");
 		// This is evaluated once, so a later change to FileType or ServerContentUrl does not

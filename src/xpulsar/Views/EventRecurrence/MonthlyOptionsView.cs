@@ -232,13 +232,13 @@ namespace xpulsar.Views.EventRecurrence
             xDayOfEveryMonthContent.PropertyChanged += xDayOfEveryMonthContent_PropertyChanged;
             // The unsubscribe is registered with the base class so the handler can be detached
             // when the view is disposed.
-            AddDisposable(() => xDayOfEveryMonthContent.PropertyChanged -= xDayOfEveryMonthContent_PropertyChanged);
+            this.AddDisposable(() => xDayOfEveryMonthContent.PropertyChanged -= xDayOfEveryMonthContent_PropertyChanged);
 
             StackLayout content = new StackLayout { Orientation = StackOrientation.Horizontal };
             content.Children.Add(xDayOfEveryMonthCheckbox);
             content.Children.Add(xDayOfEveryMonthContent);
             xDayOfEveryMonthCheckbox.CheckboxToggled += Toggle_CheckboxToggled;
-            AddDisposable(() => xDayOfEveryMonthCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
+            this.AddDisposable(() => xDayOfEveryMonthCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
             return content;
         }
 
@@ -282,13 +282,13 @@ namespace xpulsar.Views.EventRecurrence
                 monthsLabel.IsEnabled = nthDayOfEveryMonthContent.IsEnabled;
             };
             nthDayOfEveryMonthContent.PropertyChanged += nthDayOfEveryMonthContent_PropertyChanged;
-            AddDisposable(() => nthDayOfEveryMonthContent.PropertyChanged -= nthDayOfEveryMonthContent_PropertyChanged);
+            this.AddDisposable(() => nthDayOfEveryMonthContent.PropertyChanged -= nthDayOfEveryMonthContent_PropertyChanged);
 
             StackLayout content = new StackLayout { Orientation = StackOrientation.Horizontal };
             content.Children.Add(nthDayOfEveryMonthCheckbox);
             content.Children.Add(nthDayOfEveryMonthContent);
             nthDayOfEveryMonthCheckbox.CheckboxToggled += Toggle_CheckboxToggled;
-            AddDisposable(() => nthDayOfEveryMonthCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
+            this.AddDisposable(() => nthDayOfEveryMonthCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
             return content;
         }
     }

@@ -207,13 +207,13 @@ namespace xpulsar.Views.EventRecurrence
             onEveryDayOfMonthContent.PropertyChanged += onEveryDayOfMonthContent_PropertyChanged;
             // Registered with the base class so the handler can be detached on dispose, together
             // with the toggle handler below.
-            AddDisposable(() => onEveryDayOfMonthContent.PropertyChanged -= onEveryDayOfMonthContent_PropertyChanged);
+            this.AddDisposable(() => onEveryDayOfMonthContent.PropertyChanged -= onEveryDayOfMonthContent_PropertyChanged);
 
             StackLayout content = new StackLayout { Orientation = StackOrientation.Horizontal };
             content.Children.Add(onEveryDayOfMonthCheckbox);
             content.Children.Add(onEveryDayOfMonthContent);
             onEveryDayOfMonthCheckbox.CheckboxToggled += Toggle_CheckboxToggled;
-            AddDisposable(() => onEveryDayOfMonthCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
+            this.AddDisposable(() => onEveryDayOfMonthCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
             return content;
         }
 
@@ -254,13 +254,13 @@ namespace xpulsar.Views.EventRecurrence
                 monthNthPicker.IsEnabled = complexContent.IsEnabled;
             };
             complexContent.PropertyChanged += complexContent_PropertyChanged;
-            AddDisposable(() => complexContent.PropertyChanged -= complexContent_PropertyChanged);
+            this.AddDisposable(() => complexContent.PropertyChanged -= complexContent_PropertyChanged);
 
             StackLayout content = new StackLayout { Orientation = StackOrientation.Horizontal };
             content.Children.Add(complexCheckbox);
             content.Children.Add(complexContent);
             complexCheckbox.CheckboxToggled += Toggle_CheckboxToggled;
-            AddDisposable(() => complexCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
+            this.AddDisposable(() => complexCheckbox.CheckboxToggled -= Toggle_CheckboxToggled);
             return content;
         }
     }
