@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
 using System.Collections.Generic;
+using xpulsar.Util;
 
 namespace xpulsar
 {
