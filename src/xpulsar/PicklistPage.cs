@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
 using xpulsar.Util;
 using System.Collections.Generic;
+using xpulsar.Util;
 
 namespace xpulsar
 {
