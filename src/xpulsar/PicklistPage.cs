@@ -1,7 +1,9 @@
 using System;
 using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
+using xpulsar.Util;
 using System.Collections.Generic;
+using xpulsar.Util;
 
 namespace xpulsar
 {
