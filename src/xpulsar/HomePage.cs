@@ -512,9 +512,9 @@ namespace xpulsar
 			// parallel download or navigation.
 			await this.AcquireLockAsync(async () =>
 			{
-				var loginSuccessful = await HomePageExtension.CheckAccessAndMaybeLogout(this);
+				var loggedOut = await HomePageExtension.CheckAccessAndMaybeLogout(this);
 
-				if (!loginSuccessful)
+				if (loggedOut)
 				{
 					return;
 				}
