@@ -7,7 +7,7 @@ namespace Garnovia.Native {
 
 /// <summary>
 /// The engine's log file, sftool.txt in the app's Application Support folder (where the logs page
-/// and the "send logs" action look for it). Levels are syslog numbers as the app uses them: 3
+/// and the "send logs" action look for it); past 2 MB it moves to sftool.1.txt, keeping three. Levels are syslog numbers as the app uses them: 3
 /// error, 4 warning, 6 info, 7 debug; a message is written when its level is at or below the set
 /// level. Messages arrive as format strings, so "%%" stands for "%".
 /// </summary>
@@ -38,10 +38,34 @@ internal static class Logger {
       DateTime.UtcNow, Name(messageLevel), Environment.CurrentManagedThreadId, text, Environment.NewLine);
     lock (gate) {
       try {
-        File.AppendAllText(FileName, line);
+        string file = FileName;
+        if (size < 0)
+          size = File.Exists(file) ? new FileInfo(file).Length : 0;
+        if (size + line.Length > MaxFileSize) {
+          Rotate(file);
+          size = 0;
+        }
+        File.AppendAllText(file, line);
+        size += line.Length;
       } catch (IOException) {
       } catch (UnauthorizedAccessException) {
       }
+    }
+  }
+
+  const long MaxFileSize = 2 * 1024 * 1024;
+  const int Backups = 3;
+  static long size = -1;
+
+  /// <summary>A full log moves to sftool.1.txt (the one before to sftool.2.txt ...); the oldest is dropped.</summary>
+  static void Rotate(string file) {
+    string dir = Path.GetDirectoryName(file);
+    string name = Path.GetFileNameWithoutExtension(file);
+    for (int i = Backups; i >= 1; i--) {
+      string from = i == 1 ? file : Path.Combine(dir, name + "." + (i - 1) + ".txt");
+      string to = Path.Combine(dir, name + "." + i + ".txt");
+      if (File.Exists(from))
+        File.Move(from, to, true);
     }
   }
 
@@ -49,6 +73,7 @@ internal static class Logger {
   internal static void Reset() {
     lock (gate) {
       File.WriteAllText(FileName, "");
+      size = 0;
     }
   }
 
