@@ -167,9 +167,11 @@ namespace Android.OS
         public void PutBoolean(string key, bool value) => _values[key] = value;
         public void PutInt(string key, int value) => _values[key] = value;
         public void PutString(string key, string value) => _values[key] = value;
+        public void PutFloat(string key, float value) => _values[key] = value;
 
         public bool GetBoolean(string key, bool defaultValue = false) => _values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
         public int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public float GetFloat(string key, float defaultValue = 0) => _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public string GetString(string key) => _values.TryGetValue(key, out var v) ? v as string : null;
         public string GetString(string key, string defaultValue) => GetString(key) ?? defaultValue;
     }
@@ -467,6 +469,14 @@ namespace Android.Content
 
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => BroadcastReceiver.Unregister(receiver);
 
+        public virtual ComponentName StartService(Intent service) => Android.App.Service.Start(service);
+
+        public virtual bool StopService(Intent name) => Android.App.Service.Stop(name);
+
+        public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => Android.App.Service.BindTo(service, conn, flags);
+
+        public virtual void UnbindService(IServiceConnection conn) => Android.App.Service.Unbind(conn);
+
     }
 
     public class ContextWrapper : Context
@@ -491,6 +501,7 @@ namespace Android.Content
                         Context.PrintService => new Android.Print.PrintManager(),
                         Context.TelephonyService => new Android.Telephony.TelephonyManager(),
                         Context.WindowService => new Android.Views.WindowManager(),
+                        Context.LocationService => new Android.Locations.LocationManager(),
                         _ => null,
                     };
                     if (service != null)
@@ -553,6 +564,7 @@ namespace Android.Content
 
         public Intent PutExtra(string name, bool value) { Put(name, value); return this; }
         public Intent PutExtra(string name, int value) { Put(name, value); return this; }
+        public Intent PutExtra(string name, float value) { Put(name, value); return this; }
         public Intent PutExtra(string name, string value) { Put(name, value); return this; }
         public Intent PutExtra(string name, string[] value) { Put(name, value); return this; }
         public Intent PutParcelableArrayListExtra(string name, IList<Android.OS.IParcelable> value) { Put(name, value?.ToList()); return this; }
@@ -672,6 +684,18 @@ namespace Android.Content
             lock (_registered)
                 _registered.RemoveAll(r => r.Item2 == receiver);
         }
+    }
+
+    public interface IServiceConnection : Android.Runtime.IJavaObject
+    {
+        void OnServiceConnected(ComponentName name, IBinder service);
+        void OnServiceDisconnected(ComponentName name);
+    }
+
+    [Flags]
+    public enum Bind
+    {
+        AutoCreate = 1,
     }
 
     public class ContentValues : Java.Lang.Object
@@ -806,6 +830,13 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public ConfigChanges ConfigurationChanges { get; set; }
+        public bool MainLauncher { get; set; }
+    }
+
+    /// <summary>Names the app's Application class (the manifest's application element).</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ApplicationAttribute : Attribute
+    {
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -894,6 +925,7 @@ namespace Android.App
         protected virtual void OnDestroy() { }
         protected virtual void OnSaveInstanceState(Bundle outState) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        protected virtual void OnNewIntent(Intent intent) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void OnBackPressed() => Finish();
 
@@ -959,14 +991,132 @@ namespace Android.App
         }
     }
 
+    public enum StartCommandResult
+    {
+        NotSticky = 2,
+        Sticky = 1,
+    }
+
+    [Flags]
+    public enum StartCommandFlags
+    {
+        Redelivery = 1,
+        Retry = 2,
+    }
+
+    /// <summary>
+    /// A service of the app, run in-process: StartService and BindService make it (OnCreate) on
+    /// the main thread, a start calls OnStartCommand, a bind hands OnBind's binder to the
+    /// connection; when it is neither started nor bound any more it is destroyed.
+    /// </summary>
     public class Service : ContextWrapper
     {
+        static readonly Dictionary<Type, Service> _running = new Dictionary<Type, Service>();
+        static readonly Dictionary<IServiceConnection, Service> _bindings = new Dictionary<IServiceConnection, Service>();
+        bool _started;
+        int _startId;
+        IBinder _binder;
+
         public Service() { }
         protected Service(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
+        public virtual void OnCreate() { }
+        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
+        public virtual IBinder OnBind(Intent intent) => null;
         public virtual void OnDestroy() { }
         public virtual void OnTaskRemoved(Intent rootIntent) { }
-        public void StopSelf() => OnDestroy();
+
+        public void StopSelf()
+        {
+            MainLooper.Post(() => {
+                _started = false;
+                DestroyIfUnused();
+            });
+        }
+
+        static Type ServiceType(Intent intent)
+        {
+            var type = intent?.Component?.Type;
+            if (type == null || !typeof(Service).IsAssignableFrom(type))
+                throw new ArgumentException("Service Intent must be explicit: " + intent);
+            return type;
+        }
+
+        static Service Running(Type type, bool create)
+        {
+            Service service;
+            lock (_running) {
+                if (_running.TryGetValue(type, out service) || !create)
+                    return service;
+                service = (Service)Activator.CreateInstance(type);
+                _running[type] = service;
+            }
+            service.OnCreate();
+            return service;
+        }
+
+        void DestroyIfUnused()
+        {
+            lock (_running) {
+                if (_started || _bindings.ContainsValue(this) || !_running.Remove(GetType()))
+                    return;
+            }
+            OnDestroy();
+        }
+
+        internal static ComponentName Start(Intent intent)
+        {
+            var type = ServiceType(intent);
+            MainLooper.Post(() => {
+                var service = Running(type, true);
+                service._started = true;
+                service.OnStartCommand(intent, 0, ++service._startId);
+            });
+            return intent.Component;
+        }
+
+        internal static bool Stop(Intent intent)
+        {
+            var type = ServiceType(intent);
+            bool running;
+            lock (_running)
+                running = _running.ContainsKey(type);
+            MainLooper.Post(() => {
+                var service = Running(type, false);
+                if (service == null)
+                    return;
+                service._started = false;
+                service.DestroyIfUnused();
+            });
+            return running;
+        }
+
+        internal static bool BindTo(Intent intent, IServiceConnection conn, Bind flags)
+        {
+            var type = ServiceType(intent);
+            MainLooper.Post(() => {
+                var service = Running(type, (flags & Bind.AutoCreate) != 0);
+                if (service == null)
+                    return;
+                service._binder ??= service.OnBind(intent);
+                lock (_running)
+                    _bindings[conn] = service;
+                conn.OnServiceConnected(intent.Component, service._binder);
+            });
+            return true;
+        }
+
+        internal static void Unbind(IServiceConnection conn)
+        {
+            MainLooper.Post(() => {
+                Service service;
+                lock (_running) {
+                    if (!_bindings.Remove(conn, out service))
+                        return;
+                }
+                service.DestroyIfUnused();
+            });
+        }
     }
 
     public class Dialog : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's device data: Android.Net, Android.Provider, Android.Database, Android.Telephony, Android.Locations, Android.Media and Android.Text.Format (the phone is on Wi-Fi and holds no calendars).
+// Stand-in for Mono.Android's device data: Android.Net, Android.Provider, Android.Database, Android.Telephony, Android.Locations, Android.Media and Android.Text.Format (the phone is on Wi-Fi, holds no calendars and is told its position on the console).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -219,6 +219,83 @@ namespace Android.Locations
         public LocationChangedEventArgs(Location location) { Location = location; }
 
         public Location Location { get; }
+    }
+
+    public interface ILocationListener : Android.Runtime.IJavaObject
+    {
+        void OnLocationChanged(Location location);
+    }
+
+    /// <summary>
+    /// The phone's position: asked on the console as "latitude,longitude" when updates are
+    /// requested and then once per interval; an empty answer means no fix this time. A listener is
+    /// told of a fix that is at least the minimum distance from the last one it was told of.
+    /// </summary>
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+
+        readonly Dictionary<ILocationListener, object> _requests = new Dictionary<ILocationListener, object>();
+        Location _last;
+
+        public Location GetLastKnownLocation(string provider) => _last;
+
+        public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)
+        {
+            var request = new object();
+            lock (_requests)
+                _requests[listener] = request;
+            Location told = null;
+            void Fix()
+            {
+                lock (_requests) {
+                    if (!_requests.TryGetValue(listener, out var current) || current != request)
+                        return;
+                }
+                var location = Ask(provider);
+                if (location != null) {
+                    _last = location;
+                    if (told == null || Metres(told, location) >= minDistanceM) {
+                        told = location;
+                        listener.OnLocationChanged(location);
+                    }
+                }
+                StandIn.MainLooper.PostDelayed(Fix, TimeSpan.FromMilliseconds(Math.Max(1000, minTimeMs)));
+            }
+            StandIn.MainLooper.Post(Fix);
+        }
+
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            lock (_requests)
+                _requests.Remove(listener);
+        }
+
+        static Location Ask(string provider)
+        {
+            while (true) {
+                var answer = StandIn.StandInConsole.Ask("Location: latitude,longitude (empty: none):")?.Trim();
+                if (string.IsNullOrEmpty(answer))
+                    return null;
+                var parts = answer.Split(',');
+                if (parts.Length == 2
+                    && double.TryParse(parts[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double latitude)
+                    && double.TryParse(parts[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double longitude)
+                    && Math.Abs(latitude) <= 90 && Math.Abs(longitude) <= 180)
+                    return new Location(provider) { Latitude = latitude, Longitude = longitude };
+                StandIn.StandInConsole.WriteLine("Not a position: " + answer);
+            }
+        }
+
+        /// <summary>The great-circle distance between two fixes.</summary>
+        static double Metres(Location a, Location b)
+        {
+            const double radius = 6371000, rad = Math.PI / 180;
+            double dLat = (b.Latitude - a.Latitude) * rad, dLon = (b.Longitude - a.Longitude) * rad;
+            double h = Math.Sin(dLat / 2) * Math.Sin(dLat / 2)
+                + Math.Cos(a.Latitude * rad) * Math.Cos(b.Latitude * rad) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+            return 2 * radius * Math.Asin(Math.Min(1, Math.Sqrt(h)));
+        }
     }
 }
 

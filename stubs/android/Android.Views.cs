@@ -584,10 +584,36 @@ namespace Android.Webkit
             MainLooper.Post(() => client.OnPageFinished(this, url));
         }
 
+        /// <summary>The scripts the app has run in the page, in order (the stand-in screen shows them).</summary>
+        internal List<string> Scripts { get; } = new List<string>();
+
         public void EvaluateJavascript(string script, IValueCallback resultCallback)
         {
+            lock (Scripts)
+                Scripts.Add(script);
             if (resultCallback != null)
                 MainLooper.Post(() => resultCallback.OnReceiveValue(null));
+        }
+
+        /// <summary>
+        /// A message from the page's script: it goes to the registered native function that the
+        /// page's bridge calls (the "name.function(JSON.stringify(" in the scripts the app ran).
+        /// False when the page has no such bridge.
+        /// </summary>
+        internal bool SendScriptMessage(string message)
+        {
+            Match call;
+            lock (Scripts)
+                call = Scripts.Select(s => Regex.Match(s, @"(\w+)\.(\w+)\(\s*JSON\.stringify\(")).LastOrDefault(m => m.Success);
+            if (call == null || !_interfaces.TryGetValue(call.Groups[1].Value, out var target))
+                return false;
+            var method = target.GetType().GetMethods().FirstOrDefault(m =>
+                m.GetCustomAttributes(typeof(JavascriptInterfaceAttribute), true).Length > 0
+                && ((m.GetCustomAttributes(typeof(Java.Interop.ExportAttribute), true).FirstOrDefault() as Java.Interop.ExportAttribute)?.Name ?? m.Name) == call.Groups[2].Value);
+            if (method == null)
+                return false;
+            method.Invoke(target, new object[] { message });
+            return true;
         }
 
         public Android.Print.PrintDocumentAdapter CreatePrintDocumentAdapter(string documentName) =>

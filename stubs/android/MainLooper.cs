@@ -114,6 +114,29 @@ namespace StandIn
             }
         }
 
+        /// <summary>
+        /// Waits on the main thread, up to the timeout, until work is due, work is posted or Wake()
+        /// is called. For a host that runs the loop in steps.
+        /// </summary>
+        public static void WaitForWork(TimeSpan timeout)
+        {
+            CheckMainThread();
+            lock (_lock) {
+                long wait = timeout < TimeSpan.Zero ? long.MaxValue : (long)timeout.TotalMilliseconds;
+                if (_queue.Count > 0)
+                    wait = Math.Min(wait, Math.Max(0, _queue[0].Due - _clock.ElapsedMilliseconds));
+                if (wait > 0)
+                    Monitor.Wait(_lock, wait == long.MaxValue ? Timeout.Infinite : (int)Math.Min(int.MaxValue, wait));
+            }
+        }
+
+        /// <summary>Ends a WaitForWork (input has come, say).</summary>
+        public static void Wake()
+        {
+            lock (_lock)
+                Monitor.PulseAll(_lock);
+        }
+
         /// <summary>Makes Run() return after the action it is running.</summary>
         public static void Quit()
         {

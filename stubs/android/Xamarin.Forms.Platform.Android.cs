@@ -374,8 +374,15 @@ namespace Xamarin.Forms.Platform.Android
             _application?.SendSleep();
         }
 
+        /// <summary>The back button goes to the top modal page (which is popped if it does not handle it), else to the main page.</summary>
         public override void OnBackPressed()
         {
+            var modal = _application?.MainPage?.Navigation.ModalStack.LastOrDefault();
+            if (modal != null) {
+                if (!modal.SendBackButtonPressed())
+                    _application.MainPage.Navigation.PopModalAsync();
+                return;
+            }
             if (_application?.MainPage?.SendBackButtonPressed() == true)
                 return;
             base.OnBackPressed();
