@@ -305,6 +305,11 @@ namespace Android.Content.PM
         internal ComponentName Component { get; }
     }
 
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string VersionName { get; internal set; }
+    }
+
     /// <summary>
     /// Knows the app's own activities (by type) and one other app, the stand-in phone's system app,
     /// which takes every implicit intent (view, send, dial ...) and prints it.
@@ -312,6 +317,13 @@ namespace Android.Content.PM
     public class PackageManager : Java.Lang.Object
     {
         internal static readonly PackageManager Instance = new PackageManager();
+
+        /// <summary>The app's package: its version is that of the assembly holding the app's Application class.</summary>
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+        {
+            var version = Android.App.Application.Context.GetType().Assembly.GetName().Version ?? new Version(1, 0, 0);
+            return new PackageInfo { VersionName = $"{version.Major}.{version.Minor}.{Math.Max(0, version.Build)}" };
+        }
 
         public ResolveInfo ResolveActivity(Intent intent, PackageInfoFlags flags)
         {

@@ -306,10 +306,14 @@ namespace StandIn
 
         static string OneLine(string text) => string.Join(" ", (text ?? "").Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim())).Trim();
 
+        /// <summary>A control's text; an icon-font glyph (a private-use character) shows as [icon], beside the control's id.</summary>
         static string Name(string text, ImageSource image, string automationId)
         {
-            if (!string.IsNullOrWhiteSpace(text))
+            bool icon = !string.IsNullOrWhiteSpace(text) && text.All(c => char.IsWhiteSpace(c) || (c >= '\uE000' && c <= '\uF8FF'));
+            if (!string.IsNullOrWhiteSpace(text) && !icon)
                 return OneLine(text);
+            if (icon)
+                return "(" + (automationId ?? "icon") + ") [icon]";
             if (image is FileImageSource file && !string.IsNullOrEmpty(file.File))
                 return "(" + file.File + ")";
             return "(" + (automationId ?? "no text") + ")";
@@ -321,9 +325,19 @@ namespace StandIn
         static bool Visible(VisualElement element) =>
             element.IsVisible && element.Opacity > 0 && element.Width != 0 && element.Height != 0;
 
+        /// <summary>
+        /// The children as seen: a child that covers the whole element and takes touches hides the
+        /// children under it; in layouts that place children freely, top to bottom, left to right.
+        /// </summary>
         static IEnumerable<Element> Children(Element element)
         {
             var children = ((IElementController)element).LogicalChildren.ToList();
+            if (element is VisualElement parent && parent.Width > 0 && parent.Height > 0) {
+                int top = children.FindLastIndex(c => c is VisualElement v && Visible(v) && !v.InputTransparent
+                    && v.X <= 0 && v.Y <= 0 && v.X + v.Width >= parent.Width && v.Y + v.Height >= parent.Height);
+                if (top > 0)
+                    children = children.Skip(top).ToList();
+            }
             if (element is AbsoluteLayout || element is Grid || element is RelativeLayout)
                 return children.Select((c, i) => (c, i)).OrderBy(p => (p.c as VisualElement)?.Y ?? 0).ThenBy(p => (p.c as VisualElement)?.X ?? 0).ThenBy(p => p.i).Select(p => p.c);
             return children;
@@ -410,7 +424,7 @@ namespace StandIn
         static string Field(string value, string placeholder, bool password)
         {
             if (string.IsNullOrEmpty(value))
-                return "(" + OneLine(placeholder ?? "") + ")";
+                return "(" + (string.IsNullOrWhiteSpace(placeholder) ? "empty" : OneLine(placeholder)) + ")";
             return password ? new string('*', value.Length) : OneLine(value);
         }
 

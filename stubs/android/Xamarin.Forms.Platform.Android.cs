@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android: Forms.Init with the platform services Xamarin.Forms needs headless (main thread, timers, sizes), FormsAppCompatActivity, ExportRenderer and the renderer base classes.
+// Stand-in for Xamarin.Forms.Platform.Android: Forms.Init with the platform services Xamarin.Forms needs headless (main thread, timers, sizes, expression search, the store of Application.Properties), FormsAppCompatActivity, ExportRenderer and the renderer base classes.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -50,6 +51,8 @@ namespace Xamarin.Forms
             Device.SetIdiom(TargetIdiom.Phone);
             Device.SetFlowDirection(FlowDirection.LeftToRight);
             DependencyService.Register<ISystemResourcesProvider, Platform.Android.ResourcesProvider>();
+            DependencyService.Register<IDeserializer, Platform.Android.Deserializer>();
+            ExpressionSearch.Default = new Platform.Android.ExpressionSearch();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             IsInitialized = true;
         }
@@ -71,6 +74,66 @@ namespace Xamarin.Forms.Platform.Android
         public override Size PixelScreenSize => new Size(1080, 1920);
         public override Size ScaledScreenSize => new Size(Width, Height);
         public override double ScalingFactor => Scaling;
+    }
+
+    /// <summary>Application.Properties, kept in a file in the app's folder.</summary>
+    public sealed class Deserializer : IDeserializer
+    {
+        static readonly object _lock = new object();
+
+        static string FilePath => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create), "PropertyStore.forms");
+
+        public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+        {
+            lock (_lock) {
+                if (!File.Exists(FilePath))
+                    return Task.FromResult<IDictionary<string, object>>(null);
+                try {
+                    using (var stream = File.OpenRead(FilePath))
+                        return Task.FromResult<IDictionary<string, object>>((Dictionary<string, object>)new DataContractSerializer(typeof(Dictionary<string, object>)).ReadObject(stream));
+                } catch (Exception e) when (e is SerializationException || e is System.Xml.XmlException) {
+                    return Task.FromResult<IDictionary<string, object>>(null);
+                }
+            }
+        }
+
+        public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+        {
+            lock (_lock) {
+                var temp = FilePath + ".tmp";
+                using (var stream = File.Create(temp))
+                    new DataContractSerializer(typeof(Dictionary<string, object>)).WriteObject(stream, new Dictionary<string, object>(properties));
+                File.Move(temp, FilePath, true);
+            }
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>Finds the objects of a type that an expression reads from its closure (RelativeLayout's constraints name the views they depend on this way).</summary>
+    public sealed class ExpressionSearch : System.Linq.Expressions.ExpressionVisitor, IExpressionSearch
+    {
+        readonly List<object> _found = new List<object>();
+        Type _type;
+
+        public List<T> FindObjects<T>(System.Linq.Expressions.Expression expression) where T : class
+        {
+            lock (_found) {
+                _found.Clear();
+                _type = typeof(T);
+                Visit(expression);
+                return _found.Cast<T>().ToList();
+            }
+        }
+
+        protected override System.Linq.Expressions.Expression VisitMember(System.Linq.Expressions.MemberExpression node)
+        {
+            if (node.Expression is System.Linq.Expressions.ConstantExpression constant && node.Member is FieldInfo field) {
+                var value = field.GetValue(constant.Value);
+                if (_type.IsInstanceOfType(value))
+                    _found.Add(value);
+            }
+            return base.VisitMember(node);
+        }
     }
 
     /// <summary>The system's styles (Device.Styles) for the application's resources.</summary>

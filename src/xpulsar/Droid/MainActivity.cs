@@ -48,6 +48,8 @@ namespace xpulsar.Droid
 
             base.OnCreate(bundle);
 
+            GeneratedInfo.GENERATED_BUNDLE_VERSION = PackageManager.GetPackageInfo(PackageName, 0).VersionName;
+
             Forms.Init(this, bundle);
             Xamarin.Essentials.Platform.Init(this, bundle);
 
