@@ -1,7 +1,6 @@
 // Stand-in for the phone's screen and touch: a plain text renderer of the loaded Xamarin.Forms application, read and tapped on the console.
 using System;
 using System.Collections.Generic;
-using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -10,6 +9,7 @@ using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
+using Stopwatch = System.Diagnostics.Stopwatch;
 
 namespace StandIn
 {
