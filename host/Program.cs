@@ -6,9 +6,9 @@ using Android.Runtime;
 using StandIn;
 using xpulsar.Droid;
 
-static class Program
+public static class Program
 {
-    static void Main()
+    public static void Main()
     {
         // The app's files folder exists before the app runs, as the install makes it.
         Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace xpulsar.Tests
+{
+    /// <summary>
+    /// The program as a user meets it: started once per test run the way host/ starts it, on a
+    /// phone whose home folder is a fresh temporary one, and driven by typing at the stand-in screen.
+    /// </summary>
+    public static class Phone
+    {
+        static readonly LineFeed _input = new LineFeed();
+        static readonly Transcript _output = new Transcript();
+        static readonly Thread _main;
+        static int _mark;
+
+        public static readonly string Home = Path.Combine(Path.GetTempPath(), "xpulsar-tests-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>What the program printed from its start to its first wait for input.</summary>
+        public static readonly string Startup;
+
+        /// <summary>What the program printed since the last line typed.</summary>
+        public static string Screen => _output.Since(_mark);
+
+        [ModuleInitializer]
+        internal static void UseFreshHome()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, ".local", "share"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
+            Environment.SetEnvironmentVariable("STANDIN_ACCOUNTS_DIR", Path.Combine(Home, "accounts"));
+        }
+
+        static Phone()
+        {
+            StandInConsole.In = _input;
+            StandInConsole.Out = _output;
+            StandInConsole.Echo = false;
+            _main = new Thread(() => Program.Main()) { IsBackground = true, Name = "main" };
+            _main.Start();
+            Startup = WaitForInput(0);
+        }
+
+        /// <summary>Types a line and returns what the program printed until it waits for input again.</summary>
+        public static string Type(string line)
+        {
+            _mark = _output.Length;
+            _input.Add(line);
+            return WaitForInput(_mark);
+        }
+
+        /// <summary>Taps the numbered item whose text starts with label (after its kind, "button: ").</summary>
+        public static string Tap(string label) => Type(Number(label));
+
+        /// <summary>Types text into the numbered item whose text starts with label.</summary>
+        public static string Fill(string label, string text) => Type(Number(label) + "=" + text);
+
+        /// <summary>The number of the item on the screen whose text starts with label.</summary>
+        public static string Number(string label)
+        {
+            var screen = Screen;
+            var match = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)")
+                .Cast<Match>()
+                .LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
+            Assert.True(match != null, $"no item \"{label}\" on the screen:\n{screen}");
+            return match.Groups[1].Value;
+        }
+
+        /// <summary>Runs the function on the app's main thread and returns its result.</summary>
+        public static T OnMain<T>(Func<T> function)
+        {
+            var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            MainLooper.Post(() => {
+                try { done.SetResult(function()); } catch (Exception e) { done.SetException(e); }
+            });
+            return done.Task.Result;
+        }
+
+        // The program waits for input once it has printed a prompt ("> ", or a question ending in
+        // a space) and printed nothing more for a while.
+        static string WaitForInput(int mark)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(60);
+            while (DateTime.UtcNow < deadline) {
+                _output.WaitQuiet(TimeSpan.FromMilliseconds(700));
+                var text = _output.Since(mark);
+                if (text.EndsWith(" ") && _input.Waiting)
+                    return text;
+                if (!_main.IsAlive)
+                    return text;
+            }
+            throw new TimeoutException("the program did not wait for input:\n" + _output.Since(mark));
+        }
+
+        sealed class LineFeed : TextReader
+        {
+            readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+            volatile bool _waiting;
+            public bool Waiting => _waiting && _lines.Count == 0;
+            public void Add(string line) => _lines.Add(line);
+            public override string ReadLine()
+            {
+                _waiting = true;
+                try { return _lines.Take(); } finally { _waiting = false; }
+            }
+        }
+
+        sealed class Transcript : TextWriter
+        {
+            readonly StringBuilder _text = new StringBuilder();
+            DateTime _last = DateTime.UtcNow;
+            public override Encoding Encoding => Encoding.UTF8;
+            public int Length { get { lock (_text) return _text.Length; } }
+            public string Since(int mark) { lock (_text) return _text.ToString(mark, _text.Length - mark); }
+            public override void Write(char value) { lock (_text) { _text.Append(value); _last = DateTime.UtcNow; } }
+            public override void Write(string value) { lock (_text) { _text.Append(value); _last = DateTime.UtcNow; } }
+            public void WaitQuiet(TimeSpan quiet)
+            {
+                while (true) {
+                    DateTime last;
+                    lock (_text) last = _last;
+                    var left = last + quiet - DateTime.UtcNow;
+                    if (left <= TimeSpan.Zero)
+                        return;
+                    Thread.Sleep(left);
+                }
+            }
+        }
+    }
+}
