@@ -292,20 +292,18 @@ internal sealed class DescribeFile {
     };
   }
 
-  /// <summary>Which layout each record type uses: only the master record type here.</summary>
+  /// <summary>
+  /// The record types a user may choose from when creating (names, ids and availability side by
+  /// side): the describe file gives each object only its master record type, so there is nothing
+  /// to choose.
+  /// </summary>
   internal JsonObject RecordTypeMappings(string type) {
-    JsonObject layout = Raw(type)?["layout"]?.AsObject();
     return new JsonObject {
-      ["recordTypeMappings"] = new JsonArray(new JsonObject {
-        ["recordTypeId"] = MasterRecordTypeId,
-        ["name"] = "Master",
-        ["developerName"] = "Master",
-        ["available"] = true,
-        ["defaultRecordTypeMapping"] = true,
-        ["master"] = true,
-        ["layoutId"] = (string)layout?["id"],
-      }),
-      ["recordTypeSelectorRequired"] = new JsonArray(false),
+      ["recordTypeNames"] = new JsonArray("Master"),
+      ["recordTypeIds"] = new JsonArray(MasterRecordTypeId),
+      ["recordTypeAvailable"] = new JsonArray(true),
+      ["defaultRecordTypeId"] = MasterRecordTypeId,
+      ["recordTypeSelectorRequired"] = false,
     };
   }
 }
