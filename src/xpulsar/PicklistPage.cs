@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using xpulsar.CustomRenderedControls;
 using xpulsar.Util;
 using System.Collections.Generic;
-using xpulsar.Util;
 
 namespace xpulsar
 {

@@ -92,19 +92,26 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Runs, on the main thread, the work that is due now (and whatever that work posts for now),
+        /// Runs, on the main thread, the work that was due when it was called (not what that work posts),
         /// then returns the number of actions run. For a host that runs the loop in steps.
         /// </summary>
         public static int RunPending()
         {
             CheckMainThread();
             int count = 0;
+            long before;
+            lock (_lock)
+                before = _seq;
             while (true) {
                 Action next = null;
                 lock (_lock) {
-                    if (_queue.Count > 0 && _queue[0].Due <= _clock.ElapsedMilliseconds) {
-                        next = _queue[0].Action;
-                        _queue.RemoveAt(0);
+                    // Work posted while this runs waits for the next call, so that the screen can
+                    // lay pages out between the two, as a device does between messages.
+                    long now = _clock.ElapsedMilliseconds;
+                    int i = _queue.FindIndex(e => e.Due <= now && e.Seq < before);
+                    if (i >= 0) {
+                        next = _queue[i].Action;
+                        _queue.RemoveAt(i);
                     }
                 }
                 if (next == null)
