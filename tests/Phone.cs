@@ -25,7 +25,7 @@ namespace xpulsar.Tests
         static readonly Thread _main;
         static int _mark;
 
-        public static readonly string Home = Path.Combine(Path.GetTempPath(), "xpulsar-tests-" + Guid.NewGuid().ToString("N"));
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "xpulsar-tests-" + Guid.NewGuid().ToString("N"));
 
         /// <summary>What the program printed from its start to its first wait for input.</summary>
         public static readonly string Startup;
@@ -36,11 +36,11 @@ namespace xpulsar.Tests
         [ModuleInitializer]
         internal static void UseFreshHome()
         {
-            Directory.CreateDirectory(Home);
-            Environment.SetEnvironmentVariable("HOME", Home);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, ".local", "share"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
-            Environment.SetEnvironmentVariable("STANDIN_ACCOUNTS_DIR", Path.Combine(Home, "accounts"));
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("HOME", Folder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, ".local", "share"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, ".config"));
+            Environment.SetEnvironmentVariable("STANDIN_ACCOUNTS_DIR", Path.Combine(Folder, "accounts"));
         }
 
         static Phone()
@@ -76,6 +76,29 @@ namespace xpulsar.Tests
                 .LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
             Assert.True(match != null, $"no item \"{label}\" on the screen:\n{screen}");
             return match.Groups[1].Value;
+        }
+
+        /// <summary>The title line of the page or dialog on the screen ("--- Title ---").</summary>
+        public static string Title => Regex.Matches(Screen.Length > 0 ? Screen : Startup, @"^--- (.*) ---\r?$", RegexOptions.Multiline)
+            .Cast<Match>().Select(m => m.Groups[1].Value).LastOrDefault();
+
+        /// <summary>
+        /// Goes back to the home page, signing in as a new user of that name on the production
+        /// server if the login page shows.
+        /// </summary>
+        public static string Home(string username = "tester@example.com")
+        {
+            for (int i = 0; i < 10 && Title != "(HomePage)"; i++) {
+                if (Title == "(LoginPage)") {
+                    Tap("Sign in with Salesforce");
+                    Tap("Production");
+                    Type(username);
+                } else {
+                    Type("back");
+                }
+            }
+            Assert.True(Title == "(HomePage)", "not on the home page:\n" + Screen);
+            return Screen;
         }
 
         /// <summary>Runs the function on the app's main thread and returns its result.</summary>
