@@ -146,6 +146,32 @@ namespace Android.OS
         }
     }
 
+    /// <summary>The main thread's looper (the stand-in has only that one).</summary>
+    public class Looper : Java.Lang.Object
+    {
+        Looper() { }
+
+        public static Looper MainLooper { get; } = new Looper();
+    }
+
+    /// <summary>Runs actions on its looper's thread, now or after a delay.</summary>
+    public class Handler : Java.Lang.Object
+    {
+        public Handler(Looper looper) { }
+
+        public bool Post(Action action)
+        {
+            StandIn.MainLooper.Post(action);
+            return true;
+        }
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            StandIn.MainLooper.PostDelayed(action, TimeSpan.FromMilliseconds(Math.Max(0, delayMillis)));
+            return true;
+        }
+    }
+
     /// <summary>A map of values by key.</summary>
     public class Bundle : Java.Lang.Object
     {
@@ -986,6 +1012,8 @@ namespace Android.App
             if (forResult != null) {
                 if (type == null && !string.IsNullOrEmpty(intent.Action))
                     StandInConsole.WriteLine("[intent to another app] " + intent);
+                if (type == null && intent.Action == Intent.ActionDial)
+                    Android.Telephony.TelephonyManager.Dial(intent.Data?.ToString());
                 StandIn.MainLooper.Post(() => forResult.PerformActivityResult(requestCode, Result.Ok, intent));
                 return;
             }

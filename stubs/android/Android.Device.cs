@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's device data: Android.Net, Android.Provider, Android.Database, Android.Telephony, Android.Locations, Android.Media and Android.Text.Format (the phone is on Wi-Fi, holds no calendars and is told its position on the console).
+// Stand-in for Mono.Android's device data: Android.Net, Android.Provider, Android.Database, Android.Telephony, Android.Locations, Android.Media and Android.Text.Format (the phone is on Wi-Fi, holds no calendars, is told its position on the console, and is told there whether a dialled call is made).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -192,12 +192,39 @@ namespace Android.Telephony
         public virtual void OnCallStateChanged(CallState state, string phoneNumber) { }
     }
 
-    /// <summary>The phone makes no calls: listening for the call state tells the listener it is idle.</summary>
+    /// <summary>
+    /// The phone's calls: listening for the call state tells the listener it is idle; a number
+    /// dialled (the system dialer) asks on the console whether the call is made, and a call made
+    /// goes off-hook and back to idle for every listener.
+    /// </summary>
     public class TelephonyManager : Java.Lang.Object
     {
+        static readonly List<PhoneStateListener> _listeners = new List<PhoneStateListener>();
+
         public void Listen(PhoneStateListener listener, PhoneStateListenerFlags events)
         {
+            lock (_listeners) {
+                _listeners.Remove(listener);
+                if ((events & PhoneStateListenerFlags.CallStateChanged) != 0)
+                    _listeners.Add(listener);
+            }
             if ((events & PhoneStateListenerFlags.CallStateChanged) != 0)
+                listener.OnCallStateChanged(CallState.Idle, null);
+        }
+
+        /// <summary>The dialer shows the number; the user calls it (any answer) or leaves (empty).</summary>
+        internal static void Dial(string number)
+        {
+            var answer = StandIn.StandInConsole.Ask($"Dialer: {number} - call it? (y: the call is made and ends; empty: back without calling):");
+            if (string.IsNullOrWhiteSpace(answer))
+                return;
+            List<PhoneStateListener> listeners;
+            lock (_listeners)
+                listeners = new List<PhoneStateListener>(_listeners);
+            foreach (var listener in listeners)
+                listener.OnCallStateChanged(CallState.Offhook, null);
+            System.Threading.Thread.Sleep(2);
+            foreach (var listener in listeners)
                 listener.OnCallStateChanged(CallState.Idle, null);
         }
     }
