@@ -1,4 +1,4 @@
-// Stand-in for the support and Google libraries: AndroidX.Core, Google.Android.Material.Snackbar, Android.Gms (Common, Tasks) and Firebase (Iid, Messaging), plain.
+// Stand-in for the support and Google libraries: AndroidX.Core, Google.Android.Material.Snackbar, Android.Gms (Common, Tasks) and Firebase (Iid, Messaging: a push is typed on the console), plain.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -143,10 +143,43 @@ namespace Firebase.Iid
 
 namespace Firebase.Messaging
 {
+    /// <summary>
+    /// The app's messaging service. A push typed on the console ("push" and a JSON object of
+    /// strings: the message's data) is handed to it on the main thread; the service is made for
+    /// the first push, and is then given the phone's token as new.
+    /// </summary>
     public class FirebaseMessagingService : Service
     {
+        static FirebaseMessagingService _service;
+
         public virtual void OnNewToken(string token) { }
         public virtual void OnMessageReceived(RemoteMessage message) { }
+
+        internal static void Deliver(string json)
+        {
+            Dictionary<string, string> data;
+            try {
+                data = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(json);
+            } catch (System.Text.Json.JsonException) {
+                data = null;
+            }
+            if (data == null) {
+                StandInConsole.WriteLine("(a push is a JSON object of strings, e.g. push {\"title\":\"Hello\",\"body\":\"Text\"})");
+                return;
+            }
+            if (_service == null) {
+                var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                    .FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(FirebaseMessagingService));
+                if (type == null) {
+                    StandInConsole.WriteLine("(the app has no messaging service)");
+                    return;
+                }
+                _service = (FirebaseMessagingService)Activator.CreateInstance(type);
+                _service.OnCreate();
+                _service.OnNewToken(Firebase.Iid.FirebaseInstanceId.Instance.Token);
+            }
+            _service.OnMessageReceived(new RemoteMessage("standin", data));
+        }
     }
 
     public class RemoteMessage : Java.Lang.Object

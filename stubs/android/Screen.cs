@@ -18,7 +18,7 @@ namespace StandIn
     /// and timers, lays the current page out at the phone's size as a platform does (elements are
     /// platform-enabled, renderers the app exports are made, pages get Appearing/Disappearing as
     /// they become or stop being current), prints the page once the app has settled, and reads a
-    /// line: N taps item N, N=text types into it, back is the back button, quit ends. Alerts,
+    /// line: N taps item N, N=text types into it, back is the back button, push {json} is a push message arriving, quit ends. Alerts,
     /// action sheets and prompts that pages send print their choices and take the next line.
     /// </summary>
     public static class Screen
@@ -52,6 +52,7 @@ namespace StandIn
         static Application _app;
         static string _printed;
         static bool _quit;
+        static bool _layoutPending;
 
         static Rectangle ScreenBounds => new Rectangle(Point.Zero, Device.Info.ScaledScreenSize);
 
@@ -174,6 +175,18 @@ namespace StandIn
                 worked |= LayOut(root, ScreenBounds);
             foreach (var page in current)
                 worked |= LayOut(page, page.Parent is FlyoutPage flyout && flyout.Flyout == page ? flyout.FlyoutBounds : ScreenBounds);
+            if (_layoutPending) {
+                // Pages may lay their content out only when their width changes: the content is
+                // placed in the page as its layout would, and every layout below lays out again.
+                _layoutPending = false;
+                foreach (var page in current) {
+                    if (page is ContentPage content && content.Content != null && content.Width > 0 && content.Height > 0)
+                        Layout.LayoutChildIntoBoundingRegion(content.Content, new Rectangle(content.Padding.Left, content.Padding.Top,
+                            Math.Max(0, content.Width - content.Padding.HorizontalThickness), Math.Max(0, content.Height - content.Padding.VerticalThickness)));
+                    foreach (var layout in page.Descendants().OfType<Layout>().ToList())
+                        layout.ForceLayout();
+                }
+            }
 
             var gone = _current.Where(p => !current.Contains(p)).Reverse().ToList();
             var come = current.Where(p => !_current.Contains(p)).ToList();
@@ -236,6 +249,8 @@ namespace StandIn
                 if (renderer == null)
                     _renderers.AddOrUpdate(visual, null);
             }
+            // What is added gets a layout pass, as a platform lays out the views it is given.
+            _layoutPending = true;
         }
 
         static void Detach(Element element)
@@ -584,6 +599,10 @@ namespace StandIn
                 return;
             if (line == "quit") {
                 _quit = true;
+                return;
+            }
+            if (line.StartsWith("push ", StringComparison.Ordinal)) {
+                Firebase.Messaging.FirebaseMessagingService.Deliver(line.Substring(5));
                 return;
             }
             var dialog = TopDialog();

@@ -497,12 +497,87 @@ namespace Xamarin.Forms.Platform.Android
         public void SetElement(TElement element)
         {
             var old = Element;
-            if (old != null)
+            if (old != null) {
                 old.PropertyChanged -= OnElementPropertyChanged;
+                old.SizeChanged -= OnElementSizeChanged;
+            }
             Element = element;
-            if (element != null)
+            if (element != null) {
                 element.PropertyChanged += OnElementPropertyChanged;
+                element.SizeChanged += OnElementSizeChanged;
+            }
             OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
+            OnElementSizeChanged(element, EventArgs.Empty);
+        }
+
+        /// <summary>The native view takes the element's laid-out size, in pixels.</summary>
+        void OnElementSizeChanged(object sender, EventArgs e)
+        {
+            if (Element != null && Element.Width > 0 && Element.Height > 0)
+                Layout(0, 0, (int)Math.Ceiling(Element.Width * PhoneDeviceInfo.Scaling), (int)Math.Ceiling(Element.Height * PhoneDeviceInfo.Scaling));
+        }
+
+        /// <summary>
+        /// Drawn as the platform would draw the element: its background, then the labels' text and
+        /// the images (file or stream sources) of what it holds, each at its laid-out place.
+        /// </summary>
+        public override void Draw(global::Android.Graphics.Canvas canvas)
+        {
+            if (Element != null && !Element.BackgroundColor.IsDefault)
+                canvas.DrawColor(Element.BackgroundColor.ToAndroid());
+            base.Draw(canvas);
+            if (Element == null)
+                return;
+            float scale = (float)PhoneDeviceInfo.Scaling;
+            foreach (var view in Element.Descendants().OfType<View>().Where(v => v.IsVisible && v.Width > 0 && v.Height > 0)) {
+                double x = 0, y = 0;
+                for (Element e = view; e != null && e != Element; e = e.Parent)
+                    if (e is VisualElement v) { x += v.X; y += v.Y; }
+                var box = new SkiaSharp.SKRect((float)x * scale, (float)y * scale, (float)(x + view.Width) * scale, (float)(y + view.Height) * scale);
+                if (view is Label label && !string.IsNullOrEmpty(label.Text))
+                    DrawText(canvas, label, box, scale);
+                else if (view is Image image)
+                    DrawImage(canvas, image.Source, box);
+            }
+        }
+
+        static void DrawText(global::Android.Graphics.Canvas canvas, Label label, SkiaSharp.SKRect box, float scale)
+        {
+            using (var font = new SkiaSharp.SKFont(SkiaSharp.SKTypeface.Default, (float)(label.FontSize > 0 ? label.FontSize : 14) * scale))
+            using (var paint = new SkiaSharp.SKPaint { Color = (label.TextColor.IsDefault ? Color.Black : label.TextColor).ToAndroid().ToSK(), IsAntialias = true }) {
+                float y = box.Top + font.Size;
+                foreach (var line in label.Text.Split('\n')) {
+                    canvas.SK.DrawText(line, box.Left, y, SkiaSharp.SKTextAlign.Left, font, paint);
+                    y += font.Spacing;
+                }
+            }
+        }
+
+        static void DrawImage(global::Android.Graphics.Canvas canvas, ImageSource source, SkiaSharp.SKRect box)
+        {
+            SkiaSharp.SKBitmap bitmap = null;
+            if (source is FileImageSource file && File.Exists(file.File))
+                bitmap = SkiaSharp.SKBitmap.Decode(file.File);
+            else if (source is StreamImageSource stream) {
+                // The app's source may hand back the same stream each time: read it from its start.
+                var data = stream.Stream?.Invoke(CancellationToken.None).GetAwaiter().GetResult();
+                if (data != null && data.CanSeek)
+                    data.Position = 0;
+                if (data != null) {
+                    var bytes = new MemoryStream();
+                    data.CopyTo(bytes);
+                    bitmap = SkiaSharp.SKBitmap.Decode(bytes.ToArray());
+                }
+            }
+            if (bitmap == null)
+                return;
+            using (bitmap) {
+                float fit = Math.Min(box.Width / bitmap.Width, box.Height / bitmap.Height);
+                float w = bitmap.Width * fit, h = bitmap.Height * fit;
+                var dst = SkiaSharp.SKRect.Create(box.Left + (box.Width - w) / 2, box.Top + (box.Height - h) / 2, w, h);
+                using (var image = SkiaSharp.SKImage.FromBitmap(bitmap))
+                    canvas.SK.DrawImage(image, dst, new SkiaSharp.SKSamplingOptions(SkiaSharp.SKFilterMode.Linear));
+            }
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
@@ -525,8 +600,10 @@ namespace Xamarin.Forms.Platform.Android
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && Element != null)
+            if (disposing && Element != null) {
                 Element.PropertyChanged -= OnElementPropertyChanged;
+                Element.SizeChanged -= OnElementSizeChanged;
+            }
             base.Dispose(disposing);
         }
     }
