@@ -1,4 +1,4 @@
-// Stand-in for SignaturePad.Forms: a view that keeps the strokes it is given and draws them into a PNG.
+// Stand-in for SignaturePad.Forms: a view that keeps the strokes it is given (set, or typed into its field) and draws them into a PNG.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,10 +17,45 @@ namespace SignaturePad.Forms
     /// <summary>
     /// The strokes are lists of points in the view's own units, one list per stroke, as a finger
     /// would draw them. The image is the view's size (or the strokes' extent), one pixel per unit.
+    /// On the screen the pad is a field: what is typed there is the strokes, "x,y x,y ..." for a
+    /// stroke and ';' between strokes; empty clears the pad, text that is not strokes leaves it blank.
     /// </summary>
-    public class SignaturePadView : View
+    public class SignaturePadView : ContentView
     {
         List<Point[]> _strokes = new List<Point[]>();
+
+        public SignaturePadView()
+        {
+            var field = new Entry { Placeholder = "signature: x,y x,y ...; next stroke" };
+            field.Completed += (sender, e) => {
+                Strokes = ParseStrokes(field.Text, out bool valid);
+                if (!valid)
+                    StandIn.StandInConsole.WriteLine("Not strokes (x,y x,y ...; x,y ...): " + field.Text);
+            };
+            Content = field;
+        }
+
+        static List<Point[]> ParseStrokes(string text, out bool valid)
+        {
+            var strokes = new List<Point[]>();
+            valid = true;
+            foreach (var stroke in (text ?? "").Split(';')) {
+                var points = new List<Point>();
+                foreach (var pair in stroke.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)) {
+                    var xy = pair.Split(',');
+                    if (xy.Length != 2
+                        || !double.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double x)
+                        || !double.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double y)) {
+                        valid = false;
+                        return new List<Point[]>();
+                    }
+                    points.Add(new Point(x, y));
+                }
+                if (points.Count > 0)
+                    strokes.Add(points.ToArray());
+            }
+            return strokes;
+        }
 
         public string ClearText { get; set; }
         public Color ClearTextColor { get; set; }
