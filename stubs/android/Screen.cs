@@ -52,7 +52,6 @@ namespace StandIn
         static Application _app;
         static string _printed;
         static bool _quit;
-        static bool _layoutPending;
 
         static Rectangle ScreenBounds => new Rectangle(Point.Zero, Device.Info.ScaledScreenSize);
 
@@ -175,19 +174,6 @@ namespace StandIn
                 worked |= LayOut(root, ScreenBounds);
             foreach (var page in current)
                 worked |= LayOut(page, page.Parent is FlyoutPage flyout && flyout.Flyout == page ? flyout.FlyoutBounds : ScreenBounds);
-            if (_layoutPending) {
-                // Pages may lay their content out only when their width changes: the content is
-                // placed in the page as its layout would, and every layout below lays out again.
-                _layoutPending = false;
-                foreach (var page in current) {
-                    if (page is ContentPage content && content.Content != null && content.Width > 0 && content.Height > 0)
-                        Layout.LayoutChildIntoBoundingRegion(content.Content, new Rectangle(content.Padding.Left, content.Padding.Top,
-                            Math.Max(0, content.Width - content.Padding.HorizontalThickness), Math.Max(0, content.Height - content.Padding.VerticalThickness)));
-                    foreach (var layout in page.Descendants().OfType<Layout>().ToList())
-                        layout.ForceLayout();
-                }
-            }
-
             var gone = _current.Where(p => !current.Contains(p)).Reverse().ToList();
             var come = current.Where(p => !_current.Contains(p)).ToList();
             _current = current;
@@ -249,8 +235,6 @@ namespace StandIn
                 if (renderer == null)
                     _renderers.AddOrUpdate(visual, null);
             }
-            // What is added gets a layout pass, as a platform lays out the views it is given.
-            _layoutPending = true;
         }
 
         static void Detach(Element element)

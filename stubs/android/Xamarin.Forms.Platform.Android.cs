@@ -508,6 +508,20 @@ namespace Xamarin.Forms.Platform.Android
             }
             OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
             OnElementSizeChanged(element, EventArgs.Empty);
+            MainLooper.Post(LayOutIfNotLaidOut);
+        }
+
+        /// <summary>
+        /// The stand-in screen lays out pages but not always what is added to them later; an
+        /// element with a renderer that has no size by then takes the size it asks for.
+        /// </summary>
+        void LayOutIfNotLaidOut()
+        {
+            if (Element == null || (Element.Width > 0 && Element.Height > 0))
+                return;
+            var size = Element.Measure(double.PositiveInfinity, double.PositiveInfinity, MeasureFlags.None).Request;
+            if (size.Width > 0 && size.Height > 0)
+                Element.Layout(new Rectangle(Math.Max(0, Element.X), Math.Max(0, Element.Y), size.Width, size.Height));
         }
 
         /// <summary>The native view takes the element's laid-out size, in pixels.</summary>
