@@ -110,36 +110,44 @@ namespace Shiny.BluetoothLE
     }
 
     /// <summary>
-    /// A scan asks the console for the names of the devices in range, one a line, until an empty
-    /// answer; a device's uuid is made from its name, so the same name is the same device.
+    /// A scan asks the console, in the background as a radio scan finds devices, for the names of
+    /// the devices in range, one a line, until an empty answer or the scan is stopped; a device's
+    /// uuid is made from its name, so the same name is the same device.
     /// </summary>
     sealed class ConsoleBleManager : IBleManager
     {
         readonly ConcurrentDictionary<Guid, ConsolePeripheral> _known = new ConcurrentDictionary<Guid, ConsolePeripheral>();
         volatile bool _scanning;
+        System.Threading.CancellationTokenSource _stop;
 
         public bool IsScanning => _scanning;
 
         public IObservable<ScanResult> Scan()
         {
+            // As a radio scan, the devices are found in the background while the scanner goes on.
             return Observable.Create<ScanResult>(observer => {
                 _scanning = true;
-                while (_scanning) {
-                    var name = StandInConsole.Ask("Bluetooth scan: name of a device in range (empty ends the scan):")?.Trim();
-                    if (string.IsNullOrEmpty(name))
-                        break;
-                    var uuid = UuidOf(name);
-                    observer.OnNext(new ScanResult(_known.GetOrAdd(uuid, _ => new ConsolePeripheral(name, uuid))));
-                }
-                _scanning = false;
-                observer.OnCompleted();
-                return Disposable.Create(() => _scanning = false);
+                var stop = new System.Threading.CancellationTokenSource();
+                _stop = stop;
+                System.Threading.Tasks.Task.Run(() => {
+                    while (_scanning && !stop.IsCancellationRequested) {
+                        var name = StandInConsole.Ask("Bluetooth scan: name of a device in range (empty ends the scan):", stop.Token)?.Trim();
+                        if (string.IsNullOrEmpty(name))
+                            break;
+                        var uuid = UuidOf(name);
+                        observer.OnNext(new ScanResult(_known.GetOrAdd(uuid, _ => new ConsolePeripheral(name, uuid))));
+                    }
+                    _scanning = false;
+                    observer.OnCompleted();
+                });
+                return Disposable.Create(() => StopScan());
             });
         }
 
         public void StopScan()
         {
             _scanning = false;
+            _stop?.Cancel();
         }
 
         public IObservable<IPeripheral> GetKnownPeripheral(Guid peripheralUuid)

@@ -58,14 +58,36 @@ namespace StandIn
             }
         }
 
+        /// <summary>
+        /// As Ask, for a device that may stop listening: once the token is cancelled the question is
+        /// withdrawn (null), and the next line goes to the screen.
+        /// </summary>
+        public static string Ask(string question, CancellationToken token)
+        {
+            Interlocked.Increment(ref _asking);
+            try {
+                Write(question + " ");
+                var answer = ReadLine(token);
+                if (Echo || answer == null)
+                    WriteLine(answer ?? (token.IsCancellationRequested ? "(no longer asked)" : ""));
+                return answer;
+            } finally {
+                Interlocked.Decrement(ref _asking);
+                MainLooper.Wake();
+            }
+        }
+
         /// <summary>The next line, waiting for it; null at the end of input.</summary>
-        public static string ReadLine()
+        public static string ReadLine() => ReadLine(CancellationToken.None);
+
+        static string ReadLine(CancellationToken token)
         {
             StartReader();
+            using (token.Register(() => { lock (_linesLock) Monitor.PulseAll(_linesLock); }))
             lock (_linesLock) {
-                while (_lines.Count == 0 && !_ended)
+                while (_lines.Count == 0 && !_ended && !token.IsCancellationRequested)
                     Monitor.Wait(_linesLock);
-                return _lines.Count > 0 ? _lines.Dequeue() : null;
+                return _lines.Count > 0 && !token.IsCancellationRequested ? _lines.Dequeue() : null;
             }
         }
 
