@@ -66,9 +66,34 @@ public static partial class sftoolPINVOKE {
   // PulsarNotifications
   public static void delete_PulsarNotifications(HandleRef self) => H.Delete(self);
   public static void PulsarNotifications_syncCustomNotifications() { }
-  public static string PulsarNotifications_getNotificationsJSON() => "";
-  public static bool PulsarNotifications_markNotifications(HandleRef notificationIdList) => false;
-  public static bool PulsarNotifications_setLocalNotificationsJSON(string notificationsJSON) => false;
+  // The inbox: its JSON is kept among the signed-in user's local properties.
+  const string NotificationsKey = "PulsarNotifications";
+
+  public static string PulsarNotifications_getNotificationsJSON() {
+    string json = "";
+    NativeConfigurationSubsystem.Instance?.GetLocal(null, NotificationsKey, out json);
+    return json ?? "";
+  }
+
+  /// <summary>The listed notifications are read: unread false, and the pending total counts the unread left.</summary>
+  public static bool PulsarNotifications_markNotifications(HandleRef notificationIdList) {
+    var inbox = System.Text.Json.Nodes.JsonNode.Parse(PulsarNotifications_getNotificationsJSON() is string json && json.Length > 0 ? json : "{}") as System.Text.Json.Nodes.JsonObject;
+    var ids = H.Get<List<string>>(notificationIdList) ?? new List<string>();
+    if (!(inbox?["notifications"] is System.Text.Json.Nodes.JsonArray notifications))
+      return false;
+    int unread = 0;
+    foreach (var notification in notifications) {
+      if (ids.Contains((string)notification?["id"]))
+        notification["unread"] = false;
+      if ((bool?)notification?["unread"] == true)
+        unread++;
+    }
+    inbox["pendingNotificationTotal"] = unread;
+    return PulsarNotifications_setLocalNotificationsJSON(inbox.ToJsonString());
+  }
+
+  public static bool PulsarNotifications_setLocalNotificationsJSON(string notificationsJSON) =>
+    NativeConfigurationSubsystem.Instance?.SetLocal(null, NotificationsKey, notificationsJSON) == 0;
   public static IntPtr new_PulsarNotifications() => H.Own(new PulsarNotifications());
 
   // PulsarSObjectAction
