@@ -1,0 +1,288 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
+using xpulsar.Navigation;
+using xpulsar.Util;
+using Xunit;
+
+namespace xpulsar.Tests
+{
+    /// <summary>The device jobs (issue 17): scanner, signature, dialer, mail, print, location, bluetooth, notifications.</summary>
+    public class DeviceTests
+    {
+        const string User = "tester@example.com";
+
+        static string DataFile(string name) => Path.Combine(Phone.Folder, "Documents", "Library", "Application Support", "Garnovia", name);
+
+        /// <summary>
+        /// Settings as the server would send them (the settings store of the signed-in user), taken
+        /// back when disposed so that other tests do not meet them.
+        /// </summary>
+        static IDisposable ServerSettings(params string[] keyValues)
+        {
+            Phone.Home(User);
+            foreach (var keyValue in keyValues)
+                Settings("INSERT OR REPLACE INTO Settings (Key, Value) VALUES ($key, $value)", keyValue.Substring(0, keyValue.IndexOf('=')), keyValue.Substring(keyValue.IndexOf('=') + 1));
+            return new Undo(() => {
+                foreach (var keyValue in keyValues)
+                    Settings("DELETE FROM Settings WHERE Key = $key", keyValue.Substring(0, keyValue.IndexOf('=')), null);
+            });
+        }
+
+        static void Settings(string sql, string key, string value)
+        {
+            using var db = new SqliteConnection("Data Source=" + DataFile("config-" + User + ".db"));
+            db.Open();
+            var command = db.CreateCommand();
+            command.CommandText = sql;
+            command.Parameters.AddWithValue("$key", key);
+            if (value != null)
+                command.Parameters.AddWithValue("$value", value);
+            command.ExecuteNonQuery();
+        }
+
+        sealed class Undo : IDisposable
+        {
+            readonly Action _undo;
+            public Undo(Action undo) { _undo = undo; }
+            public void Dispose() => _undo();
+        }
+
+        /// <summary>An HTML page of the app (the document viewer's web page) with the bridge to the app.</summary>
+        static string OpenWebPage()
+        {
+            var html = Path.Combine(Phone.Folder, "device-page.html");
+            File.WriteAllText(html, "<html><body><h1>Device page</h1></body></html>");
+            Phone.Home(User);
+            Phone.OnMain(() => {
+                _ = Open();
+                return 0;
+                async System.Threading.Tasks.Task Open() => await LUNavigation.PushAsync(await DocumentUtil.fileViewer(html, null));
+            });
+            return Phone.Type("");
+        }
+
+        /// <summary>Sends a request from the page's script to the app (JSRequest over the page's bridge) and waits for the answer.</summary>
+        static string Request(string type, string data)
+        {
+            var callback = "cb" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"" + callback + "\",\"d\":{\"data\":{\"type\":\"" + type + "\",\"data\":" + data + "}}}");
+            var answer = "NativeFuncs[\"" + callback + "\"]";
+            for (int i = 0; i < 20 && !Phone.Screen.Contains(answer); i++)
+                Phone.Type("");
+            Assert.Contains(answer, Phone.Screen);
+            return Phone.Screen;
+        }
+
+        static object Record(string sql)
+        {
+            using var db = new SqliteConnection("Data Source=" + DataFile(User + ".db"));
+            db.Open();
+            var query = db.CreateCommand();
+            query.CommandText = sql;
+            return query.ExecuteScalar();
+        }
+
+        /// <summary>Types into the field shown under the label.</summary>
+        static string Field(string label, string text)
+        {
+            var field = Regex.Match(Phone.Screen, "^" + Regex.Escape(label) + @"\r?\n\[(\d+)\]", RegexOptions.Multiline);
+            Assert.True(field.Success, $"no field {label}:\n{Phone.Screen}");
+            return Phone.Type(field.Groups[1].Value + "=" + text);
+        }
+
+        /// <summary>Waits for the program to print the text (a device asks in the background).</summary>
+        static string WaitFor(string text)
+        {
+            for (int i = 0; i < 60 && !Phone.Screen.Contains(text); i++)
+                System.Threading.Thread.Sleep(500);
+            Assert.Contains(text, Phone.Screen);
+            return Phone.Screen;
+        }
+
+        static void OpenTab(string tab)
+        {
+            Phone.Home(User);
+            Phone.Tap(tab);
+            for (int i = 0; i < 10 && Phone.Title == "(HomePage)"; i++)
+                Phone.Type("");
+            while (Phone.Title?.StartsWith("alert:") == true)
+                Phone.Tap("OK");
+        }
+
+        /// <summary>Creates a record from its tab; the screen then shows the saved record.</summary>
+        static string NewRecord(string tab, params (string Label, string Text)[] fields)
+        {
+            OpenTab(tab);
+            Phone.Tap("(Button_CreateNew)");
+            foreach (var (label, text) in fields)
+                Field(label, text);
+            return Phone.Tap("Save");
+        }
+
+        [Fact]
+        public void AScannedCodeRunsTheRecordsScanActionAndAMisreadOrCancelChangesNothing()
+        {
+            using var settings = ServerSettings("pulsar.layout.enableBarcodeScanner=Account",
+                "pulsar.Account.onBarcodeScanAction=DEFAULT{Action = SetVar;VarName = Code;VarValue = @@CurrentScanCode;|Action = SetField;FieldName = Description;FieldType = General;FieldValue = %%Code%%;}");
+            NewRecord("Accounts", ("Account Name", "Scanned Goods"));
+
+            Assert.Contains("Scanner", Phone.Tap("(Scan.png)"));
+            Assert.Contains("Nothing yet", Phone.Type(""));
+            Assert.Contains("(Button_Accept) (disabled)", Phone.Screen);
+            Phone.Tap("Scan again");
+            Assert.Contains("No ", Phone.Type("EAN_13:ABC"));
+            var scanned = Phone.Type("EAN_13:5901234123457");
+            Assert.Contains("EAN_13", scanned);
+            Phone.Tap("(Button_Accept)");
+
+            Assert.Equal("5901234123457", Record("SELECT Description FROM Account WHERE Name = 'Scanned Goods'"));
+        }
+
+        [Fact]
+        public void ASignatureTypedIntoThePadIsMadeIntoAPdfForTheRecordOnceTheBeforeSignatureRuleAgrees()
+        {
+            using var settings = ServerSettings("pulsar.layout.enableSignatureCapture=Account",
+                "pulsar.beforeAddSignature.Account=DEFAULT{Action = Alert;AlertType = ChoiceAlert;Message = Has the customer read the terms?}");
+            NewRecord("Accounts", ("Account Name", "Signed Deal"));
+
+            Phone.Tap("(Sig.png)");
+            Assert.DoesNotContain("SignatureCapturePage", Phone.Tap("No"));
+            Phone.Tap("(Sig.png)");
+            Assert.Contains("SignatureCapturePage", Phone.Tap("Yes"));
+
+            Phone.Fill("(signature", "10,10 not-a-point");
+            Assert.Contains("Blank Signature", Phone.Tap("Save"));
+            Phone.Tap("OK");
+            Phone.Fill("10,10 not-a-point", "10,40 40,10 70,40 100,10; 20,60 200,60");
+            Assert.Contains("Attach signature", Phone.Tap("Save"));
+
+            // The upload's own outcome follows; a frame that made no file says "creation failed".
+            var attached = Phone.Tap("Attach");
+            Assert.Contains("[toast]", attached);
+            Assert.DoesNotContain("creation failed", attached);
+        }
+
+        [Fact]
+        public void ADialledCallIsLoggedAsACompletedTaskAndAnUncalledNumberLogsNothing()
+        {
+            using var settings = ServerSettings("pulsar.enableCallLogging=true");
+            NewRecord("Accounts", ("Account Name", "Dial Tone"), ("Account Phone", "555-0199"));
+            OpenTab("Accounts");
+
+            Assert.Contains("Dialer: tel:555-0199", Phone.Tap("555-0199"));
+            Assert.DoesNotContain("Log Call", Phone.Type(""));
+            Phone.Tap("555-0199");
+            Assert.Contains("Log Call", Phone.Type("y"));
+            var task = Phone.Tap("Yes");
+            Assert.Contains("Call: 555-0199", task);
+            Assert.Contains("Completed", task);
+            Assert.Contains("Dial Tone", task);
+            Assert.Contains("--- Call: 555-0199 ---", Phone.Tap("Save"));
+        }
+
+        [Fact]
+        public void EmailLogsSendsTheZippedLogsToTheRecipientsOfTheSetting()
+        {
+            using var settings = ServerSettings("pulsar.logs.email= support@example.com ; ,ops@example.com");
+            Phone.Tap("(Button_Settings)");
+            Phone.Tap("Logs");
+            var mail = Phone.Tap("Email logs");
+
+            Assert.Contains("SEND_MULTIPLE", mail);
+            Assert.Contains("EMAIL=[support@example.com, ops@example.com]", mail);
+            Assert.Contains("SUBJECT=[Droid] Pulsar log file", mail);
+            var zip = Regex.Match(mail, @"STREAM=\[content://[^/]+(/\S+/logs\.zip)\]").Groups[1].Value;
+            using var logs = ZipFile.OpenRead(zip);
+            Assert.Contains(logs.Entries, e => e.Name == "sftool.txt");
+            Assert.Contains(logs.Entries, e => e.Name == "sftool-settings.txt");
+        }
+
+        [Fact]
+        public void TheBluetoothTestListsTheDevicesOfAScan()
+        {
+            Phone.Home(User);
+            Phone.Tap("(Button_Settings)");
+            Phone.Tap("Advanced settings");
+            Phone.Tap("Bluetooth device test");
+            Phone.Tap("Discover");
+            Phone.Type("Thermo-1");
+            Phone.Type("Scale-2");
+            var found = Phone.Type("");
+            Assert.Contains("row: Thermo-1", found);
+            Assert.Contains("row: Scale-2", found);
+            Assert.Contains("Discover", Phone.Tap("Stop"));
+        }
+
+        [Fact]
+        public void PslReadsTheBluetoothDeviceChosenFromTheScanWhenTheNamedOneIsNotFound()
+        {
+            using var settings = ServerSettings("pulsar.onSave.Task=DEFAULT{Action = ReadBluetooth;Device = Thermo-9;Service = 180F;Characteristic = 2A19;Type = number;VarName = level;|Action = Alert;Title = Reading;Message = Battery %%level%%;}");
+            OpenTab("Tasks");
+            Phone.Tap("(Button_CreateNew)");
+            Field("Subject", "Check the sensor");
+            Phone.Tap("Save");
+            WaitFor("Bluetooth scan");
+            Phone.Type("Scale-2");
+            Phone.Type("Thermo-1");
+            Phone.Type("");
+            WaitFor("Select device");
+            Assert.Contains("Thermo-1 connected", Phone.Tap("Thermo-1"));
+            Assert.Contains("Battery 87", Phone.Type("0x57"));
+            Phone.Tap("OK");
+        }
+
+        [Fact]
+        public void PslTakesTheDevicesPositionAndAMalformedOneIsAskedAgain()
+        {
+            using var settings = ServerSettings("pulsar.onSave.Contact=DEFAULT{Action = SetVar;VarName = loc;VarValue = @@CurrentLocation;|Action = Alert;Title = Position;Message = At %%loc__Latitude__s%%,%%loc__Longitude__s%%;}");
+            OpenTab("Contacts");
+            Phone.Tap("(Button_CreateNew)");
+            Field("Last Name", "Rover");
+            Assert.Contains("Location:", Phone.Tap("Save"));
+            Assert.Contains("Not a position", Phone.Type("north pole"));
+            Assert.Contains("At 51.5014,-0.1419", Phone.Type("51.5014,-0.1419"));
+            Phone.Tap("OK");
+        }
+
+        [Fact]
+        public void PslSchedulesAReminderThatIsShownAsANotification()
+        {
+            using var settings = ServerSettings("pulsar.onSave.Contact=DEFAULT{Action = RegisterNotification;Message = Call %%Name%% back;AfterTimeDelay = 0;}");
+            OpenTab("Contacts");
+            Phone.Tap("(Button_CreateNew)");
+            Field("Last Name", "Reminded");
+            var saved = Phone.Tap("Save");
+            Assert.Contains("[notification] Alert: Call", saved);
+        }
+
+        [Fact]
+        public void APushIsShownAndKeptOnceInTheInboxThatThePagesRead()
+        {
+            Phone.Home(User);
+            Assert.Contains("[notification] Order shipped: Order 42 is on its way", Phone.Type("push {\"title\":\"Order shipped\",\"body\":\"Order 42 is on its way\",\"nid\":\"n42\"}"));
+            Phone.Type("push {\"title\":\"Order shipped\",\"body\":\"Order 42 is on its way\",\"nid\":\"n42\"}");
+            Assert.Contains("a JSON object of strings", Phone.Type("push Order 43"));
+
+            OpenWebPage();
+            Assert.Contains("\"pendingNotificationTotal\":1,", Request("getnotifications", "{}"));
+            var inbox = Phone.OnMain(() => PushMessaging.GetLocalNotifications());
+            Assert.Single(inbox.notifications, n => n.body == "Order 42 is on its way" && n.unread);
+        }
+
+        [Fact]
+        public void APagePrintsAndSavesAFileAndAMissingFileNameIsRefused()
+        {
+            OpenWebPage();
+            Assert.Contains("[print]", Request("print", "{}"));
+            var pdf = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 report"));
+            var saved = Request("saveas", "{\"filename\":\"report.pdf\",\"datauri\":\"data:application/pdf;base64," + pdf + "\"}");
+            var path = Regex.Match(saved, "\"FilePath\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Equal("%PDF-1.4 report", File.ReadAllText(path));
+            Assert.Contains("missing filename", Request("saveas", "{}"));
+        }
+    }
+}
