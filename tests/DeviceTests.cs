@@ -70,13 +70,20 @@ namespace xpulsar.Tests
         {
             var callback = "cb" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"" + callback + "\",\"d\":{\"data\":{\"type\":\"" + type + "\",\"data\":" + data + "}}}");
+            return RequestAnswer(callback);
+        }
+
+        /// <summary>The answer the app sent the page for the request (the script the screen shows, up to its first 160 characters).</summary>
+        static string RequestAnswer(string callback)
+        {
             var answer = "NativeFuncs[\"" + callback + "\"]";
             for (int i = 0; i < 20 && !Phone.Screen.Contains(answer); i++)
                 Phone.Type("");
             Assert.Contains(answer, Phone.Screen);
-            return Phone.Screen;
+            return Phone.Screen.Substring(Phone.Screen.IndexOf(answer));
         }
 
+        /// <summary>Runs SQL on the signed-in user's record store (records the server would have synced).</summary>
         static object Record(string sql)
         {
             using var db = new SqliteConnection("Data Source=" + DataFile(User + ".db"));
@@ -111,6 +118,8 @@ namespace xpulsar.Tests
                 Phone.Type("");
             while (Phone.Title?.StartsWith("alert:") == true)
                 Phone.Tap("OK");
+            // The list may fill after it is first shown: the items are numbered from a settled screen.
+            Phone.Type("");
         }
 
         /// <summary>Creates a record from its tab; the screen then shows the saved record.</summary>
@@ -283,6 +292,46 @@ namespace xpulsar.Tests
             var path = Regex.Match(saved, "\"FilePath\":\"([^\"]+)\"").Groups[1].Value;
             Assert.Equal("%PDF-1.4 report", File.ReadAllText(path));
             Assert.Contains("missing filename", Request("saveas", "{}"));
+        }
+
+        [Fact]
+        public void FieldServiceTrackingWritesTheFixesToTheUsersServiceResourceUntilTheSettingIsOff()
+        {
+            Phone.Home(User);
+            var userId = (string)Record($"SELECT Id FROM [User] WHERE Username = '{User}'");
+            Record("INSERT OR REPLACE INTO FieldServiceMobileSettings (Id, DeveloperName, IsDefault, IsSendLocationHistory, GeoLocationMinUpdateFreqMins) VALUES ('0Fm000000000001AAA', 'Mobile', 'TRUE', 'TRUE', 5)");
+            Record($"INSERT OR REPLACE INTO ServiceResource (Id, Name, RelatedRecordId) VALUES ('0Hn000000000001AAA', 'Field Tester', '{userId}')");
+            using (ServerSettings("pulsar.sync.enableFieldService=true")) {
+                Phone.Tap("(Button_Settings)");
+                Phone.Tap("Refresh settings");
+                WaitFor("Location:");
+                Assert.Contains("Not a position", Phone.Type("48.8584;2.2945"));
+                Phone.Type("48.8584,2.2945");
+                for (int i = 0; i < 20 && Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'") == null; i++)
+                    System.Threading.Thread.Sleep(500);
+                Assert.Equal(48.8584, Convert.ToDouble(Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'"), System.Globalization.CultureInfo.InvariantCulture));
+            }
+            Phone.Home(User);
+            Phone.Tap("(Button_Settings)");
+            Assert.DoesNotContain("Location:", Phone.Tap("Refresh settings") + Phone.Type(""));
+        }
+
+        [Fact]
+        public void APageScansACodeAndFindsTheRecordThatHoldsIt()
+        {
+            NewRecord("Accounts", ("Account Name", "Coded Inc"), ("Account Phone", "555-7777"));
+            OpenWebPage();
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"scan1\",\"d\":{\"data\":{\"type\":\"scanbarcode\",\"data\":{}}}}");
+            Phone.Type("ITEM-42");
+            Phone.Tap("Accept");
+            Assert.Contains("\"data\":{\"barcode\":\"ITEM-42\"}", RequestAnswer("scan1"));
+
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"scan2\",\"d\":{\"data\":{\"type\":\"scanobject\",\"object\":\"Account\",\"fieldName\":\"Phone\",\"data\":{}}}}");
+            Phone.Type("555-7777");
+            Phone.Tap("(Button_Accept)");
+            var found = RequestAnswer("scan2");
+            Assert.Contains("scanObjectResponse", found);
+            Assert.DoesNotContain("Error", found);
         }
     }
 }
