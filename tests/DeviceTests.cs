@@ -74,13 +74,13 @@ namespace xpulsar.Tests
         }
 
         /// <summary>The answer the app sent the page for the request (the script the screen shows, up to its first 160 characters).</summary>
-        static string RequestAnswer(string callback)
+        static string RequestAnswer(string callback, string typed = null)
         {
             var answer = "NativeFuncs[\"" + callback + "\"]";
-            for (int i = 0; i < 20 && !Phone.Screen.Contains(answer); i++)
-                Phone.Type("");
-            Assert.Contains(answer, Phone.Screen);
-            return Phone.Screen.Substring(Phone.Screen.IndexOf(answer));
+            if (typed != null)
+                Phone.Type(typed);
+            var screen = WaitFor(answer);
+            return screen.Substring(screen.IndexOf(answer));
         }
 
         /// <summary>Runs SQL on the signed-in user's record store (records the server would have synced).</summary>
@@ -286,7 +286,9 @@ namespace xpulsar.Tests
         public void APagePrintsAndSavesAFileAndAMissingFileNameIsRefused()
         {
             OpenWebPage();
-            Assert.Contains("[print]", Request("print", "{}"));
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"print1\",\"d\":{\"data\":{\"type\":\"print\",\"data\":{}}}}");
+            WaitFor("[print]");
+            Assert.Contains("printResponse", RequestAnswer("print1"));
             var pdf = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 report"));
             var saved = Request("saveas", "{\"filename\":\"report.pdf\",\"datauri\":\"data:application/pdf;base64," + pdf + "\"}");
             var path = Regex.Match(saved, "\"FilePath\":\"([^\"]+)\"").Groups[1].Value;
@@ -322,16 +324,63 @@ namespace xpulsar.Tests
             NewRecord("Accounts", ("Account Name", "Coded Inc"), ("Account Phone", "555-7777"));
             OpenWebPage();
             Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"scan1\",\"d\":{\"data\":{\"type\":\"scanbarcode\",\"data\":{}}}}");
+            WaitFor("Scanner");
             Phone.Type("ITEM-42");
             Phone.Tap("Accept");
             Assert.Contains("\"data\":{\"barcode\":\"ITEM-42\"}", RequestAnswer("scan1"));
 
             Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"scan2\",\"d\":{\"data\":{\"type\":\"scanobject\",\"object\":\"Account\",\"fieldName\":\"Phone\",\"data\":{}}}}");
+            WaitFor("Scanner");
             Phone.Type("555-7777");
             Phone.Tap("(Button_Accept)");
             var found = RequestAnswer("scan2");
             Assert.Contains("scanObjectResponse", found);
             Assert.DoesNotContain("Error", found);
+        }
+
+        [Fact]
+        public void APageGetsTheDevicesPositionAndNothingWhenThereIsNone()
+        {
+            OpenWebPage();
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"loc1\",\"d\":{\"data\":{\"type\":\"getlocation\",\"data\":{}}}}");
+            Phone.Type("40.6892,-74.0445");
+            Assert.Contains("\"data\":{\"latitude\":\"40.6892\",\"longitude\":\"-74.0445\"}", RequestAnswer("loc1"));
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"loc2\",\"d\":{\"data\":{\"type\":\"getlocation\",\"data\":{}}}}");
+            Assert.Contains("Error processing 'getlocation' request", RequestAnswer("loc2", ""));
+        }
+
+        [Fact]
+        public void APageListsTheBluetoothDevicesInRangeAndReadsOne()
+        {
+            OpenWebPage();
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"bt1\",\"d\":{\"data\":{\"type\":\"readbluetooth\",\"data\":{}}}}");
+            WaitFor("Bluetooth scan");
+            Phone.Type("Pump-7");
+            Phone.Type("");
+            var device = Regex.Match(RequestAnswer("bt1"), "\"([0-9a-f-]{36})\":\"Pump-7\"").Groups[1].Value;
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"bt2\",\"d\":{\"data\":{\"type\":\"readbluetoothdevice\",\"data\":{\"deviceId\":\"" + device + "\",\"service\":\"180F\",\"characteristic\":\"2A19\"}}}}");
+            WaitFor("Pump-7 connected");
+            Assert.Contains("\"data\":\"3 bar\"", RequestAnswer("bt2", "3 bar"));
+        }
+
+        [Fact]
+        public void APageGetsASignatureAsAnImageFileOrAFailureWhenItIsCancelled()
+        {
+            OpenWebPage();
+            const string capture = "\"type\":\"capturesignature\",\"data\":{\"SignatureText\":\"I agree\",\"Format\":\"image\",\"FileName\":\"agreed.png\"}";
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"sig1\",\"d\":{\"data\":{" + capture + "}}}");
+            WaitFor("(SignatureCapturePage)");
+            Phone.Tap("Cancel");
+            Assert.Contains("capture signature operation failed", RequestAnswer("sig1"));
+
+            Phone.Fill("file://", "{\"a\":\"JSRequest\",\"c\":\"sig2\",\"d\":{\"data\":{" + capture + "}}}");
+            WaitFor("(SignatureCapturePage)");
+            Phone.Fill("(signature", "5,5 60,30 120,5");
+            Phone.Tap("Save");
+            Phone.Tap("Save");
+            var path = Regex.Match(RequestAnswer("sig2"), "\"FilePath\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.EndsWith("agreed.png", path);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(path).Take(4));
         }
     }
 }
