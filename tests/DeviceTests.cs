@@ -258,8 +258,16 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void PslSchedulesAReminderThatIsShownAsANotification()
+        public void PslSchedulesAReminderThatIsShownAsANotificationAndAMalformedDelayOnlyLosesTheReminder()
         {
+            using (ServerSettings("pulsar.onSave.Contact=DEFAULT{Action = RegisterNotification;Message = Call back;AfterTimeDelay = soon;}")) {
+                OpenTab("Contacts");
+                Phone.Tap("(Button_CreateNew)");
+                Field("Last Name", "Unreminded");
+                var unreminded = Phone.Tap("Save");
+                Assert.DoesNotContain("[notification]", unreminded);
+                Assert.Contains("--- (SObjectPage) ---", unreminded);
+            }
             using var settings = ServerSettings("pulsar.onSave.Contact=DEFAULT{Action = RegisterNotification;Message = Call %%Name%% back;AfterTimeDelay = 0;}");
             OpenTab("Contacts");
             Phone.Tap("(Button_CreateNew)");
