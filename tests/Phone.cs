@@ -93,7 +93,11 @@ namespace xpulsar.Tests
         {
             for (int i = 0; i < 10 && Title != "(HomePage)"; i++) {
                 if (Title == "(LoginPage)") {
-                    Tap("Sign in with Salesforce");
+                    // With accounts stored, a new sign-in starts from the picker's last item.
+                    if (Screen.Contains("picker: Select user"))
+                        Fill("Select user", "New user");
+                    else
+                        Tap("Sign in with Salesforce");
                     Tap("Production");
                     Type(username);
                 } else {
