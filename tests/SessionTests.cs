@@ -112,7 +112,7 @@ namespace xpulsar.Tests
 
             Phone.Tap("Options");
             Phone.Tap("Delete selected account");
-            var screen = Phone.Tap("Yes");
+            Phone.Tap("Yes");
             Assert.Null(Stored("del.session@example.com"));
             Assert.False(hasData());
             Phone.Tap("Select user");
