@@ -51,6 +51,10 @@ namespace xpulsar.Tests
             StandInConsole.In = _input;
             StandInConsole.Out = _output;
             StandInConsole.Echo = false;
+            // The test runner's own busy pool threads are not the app's background work.
+            ThreadPool.GetAvailableThreads(out int available, out _);
+            ThreadPool.GetMaxThreads(out int max, out _);
+            StandIn.Screen.DriverThreads = max - available;
             _main = new Thread(() => Program.Main()) { IsBackground = true, Name = "main" };
             _main.Start();
             Startup = WaitForInput(0);

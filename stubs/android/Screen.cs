@@ -103,11 +103,14 @@ namespace StandIn
             MessagingCenter.Unsubscribe<Page, PromptArguments>(_subscriber, Page.PromptSignalName);
         }
 
+        /// <summary>Pool threads kept busy by whoever drives the screen (a test), not by the app.</summary>
+        public static int DriverThreads;
+
         static bool BackgroundBusy()
         {
             ThreadPool.GetAvailableThreads(out int available, out _);
             ThreadPool.GetMaxThreads(out int max, out _);
-            return max - available > 0 || ThreadPool.PendingWorkItemCount > 0;
+            return max - available > DriverThreads || ThreadPool.PendingWorkItemCount > 0;
         }
 
         static bool Guard(Func<bool> action)
