@@ -457,7 +457,7 @@ namespace xpulsar
             _isValidated = result.IsValidated;
             _didDeleteObject = result.DidDeleteObject;
 
-            var fieldName = fieldActionDict != null && fieldActionDict.ContainsKey("Name") ? fieldActionDict["Name"] : "";
+            var fieldName = fieldActionDict != null && fieldActionDict.ContainsKey("name") ? fieldActionDict["name"] : "";
 
             var variableDict = new Dictionary<string, string>();
 
@@ -3366,9 +3366,7 @@ namespace xpulsar
         }
 
         /// <summary>
-        /// Starts a flow by Name for the current record and user. ParentId is looked up with that
-        /// exact capitalisation, so the lower-cased "parentid" key that the parser produces does
-        /// not match it.
+        /// Starts a flow by Name for the current record and user, with the optional ParentId.
         /// </summary>
         private bool FlowAction(Dictionary<string, string> actionDict, IDictionary<string, string> defaultValues, string blockName, string actionType)
         {
@@ -3387,7 +3385,7 @@ namespace xpulsar
 
             var recordId = ObjectModel.RawValueForFieldInMemory("Id");
             var userId = App.currentSession.sessionDetails.UserId;
-            actionDict.TryGetValue("ParentId", out var parentId);
+            actionDict.TryGetValue("parentid", out var parentId);
             PulsarAppUtil.ExecuteFlow(name, null, actionDict["label"], actionDict["name"], userId, recordId, parentId, new Garnovia.StringStringDict(), null);
             return true;
         }
