@@ -155,6 +155,11 @@ internal class SObjectData : NativeStruct {
     f.SetField(value);
     fields[fieldName] = f;
   }
+
+  /// <summary>The value given for a schema field, its name matched without regard to case as the store's columns are.</summary>
+  internal SObjectFieldData FieldFor(string schemaName) {
+    return Containers.Find(fields, schemaName) ?? fields.FirstOrDefault(kv => string.Equals(kv.Key, schemaName, StringComparison.OrdinalIgnoreCase)).Value;
+  }
 }
 
 internal class SObjectFieldData : NativeStruct {

@@ -339,7 +339,7 @@ internal class NativeSalesforceSubsystem {
     }
     Dictionary<string, object> row = new Dictionary<string, object>();
     foreach (SObjectFieldSchemaListEntry f in schema.fields) {
-      SObjectFieldData data = Containers.Find(value.fields, f.name);
+      SObjectFieldData data = value.FieldFor(f.name);
       if (data != null && f.createable)
         row[f.name] = ColumnValue(f, data);
     }
@@ -409,7 +409,7 @@ internal class NativeSalesforceSubsystem {
       return read;
     Dictionary<string, object> row = new Dictionary<string, object>();
     foreach (SObjectFieldSchemaListEntry f in schema.fields) {
-      SObjectFieldData data = Containers.Find(value.fields, f.name);
+      SObjectFieldData data = value.FieldFor(f.name);
       if (data != null && f.updateable)
         row[f.name] = ColumnValue(f, data);
     }
