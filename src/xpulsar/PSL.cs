@@ -757,7 +757,7 @@ namespace xpulsar
 
             var obj = SfSub.safeGetSObject(ObjectModel.SObjectType);
 
-            var fieldVal = LayoutUtil.ValueForRelationshipChain(fieldName, obj, ObjectModel.SObjectData, false, null);
+            var fieldVal = LayoutUtil.ValueForRelationshipChain(fieldName, obj, ObjectModel.ObjectDataDict.toSObjectData(), false, null);
 
             string conditionText = actionDict.ContainsKey("condition") ? actionDict["condition"] : "";
             string valueType = actionDict.ContainsKey("valuetype") ? actionDict["valuetype"] : "";
