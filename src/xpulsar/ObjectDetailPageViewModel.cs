@@ -1323,7 +1323,7 @@ namespace xpulsar
                 return null;
             }
             var button = _customButtons[selectedIndex];
-            var result = await new PSL(this).Execute(button.ButtonAction, button.ButtonLabel);
+            var result = await new PSL(this).Execute(button.ButtonAction, button.ButtonLabel, settingTag: "custom button (" + button.ButtonLabel + ")");
             return result;
         }
 
