@@ -169,6 +169,27 @@ namespace xpulsar.Tests
         }
 
         [Fact]
+        public void LaunchDocumentRunsFromACustomButtonButIsSkippedInAValidationAndRefusedElsewhere()
+        {
+            Phone.Home();
+            var id = NewAccount("Doc" + U);
+            var vm = Model(id, SFLayoutMode.LayoutModeDisplay);
+            const string launch = "DEFAULT{ Action=LaunchDocument; DocumentId=069000000000001AAA; }";
+            Set("pulsar.Account.default.buttons", "doc:Open Doc");
+            Set("pulsar.buttonActions.Account.doc", launch);
+            Set("pulsar.detail.custombuttons.show", "true");
+            try {
+                var pressed = Phone.OnMain(() => vm.CustomButtonExecuteAction(0));
+                Assert.Contains("The documents could not be synced", Answer("OK"));
+                Assert.False(Wait(pressed).IsValidated);
+            } finally {
+                Set("pulsar.detail.custombuttons.show", "false");
+            }
+            Assert.True(Wait(Phone.OnMain(() => new PSL(vm).Execute(launch, "", null, null, null, true))).IsValidated);
+            Assert.False(Run(launch, id, "pulsar.beforeSave.Account").IsValidated);
+        }
+
+        [Fact]
         public void ValidatorsRefuseOnAFailedRuleAllowWithoutOneAndTriggersReportTheirSetting()
         {
             Phone.Home();
