@@ -77,7 +77,7 @@ namespace xpulsar.Models
 			em.EndDate = endTime;
 			em.IsRecurrence = false;
 			em.IsRecurrence2 = false;
-			await ViewUtil.PushDetailPageForObject(null, "Event", em.ToDictionary());
+			await ViewUtil.PushDetailPageForObject(null, "Event", em.ToDictionary(), false, SFLayoutMode.LayoutModeCreate);
 		}
 
 		/// <summary>
