@@ -435,15 +435,12 @@ namespace xpulsar.Util
             {
                 control.Value = DateUtil.getLocalDateTimeFromSalesforceDateTime(raw);
             }
-            System.ComponentModel.PropertyChangedEventHandler changed = async (s, e) =>
+            DateTimeSelectedHandler changed = async (s, e) =>
             {
-                if (e.PropertyName == nameof(LUDateTimeControl.Value))
-                {
-                    await SaveEditedValue(fieldInfo, DateUtil.getSalesforceDateTimeGMTFromDate(control.Value));
-                }
+                await SaveEditedValue(fieldInfo, DateUtil.getSalesforceDateTimeGMTFromDate(control.Value));
             };
-            control.PropertyChanged += changed;
-            ObjectModel.AddDisposable(() => control.PropertyChanged -= changed);
+            control.DateTimeSelected += changed;
+            ObjectModel.AddDisposable(() => control.DateTimeSelected -= changed);
             return control;
         }
 
