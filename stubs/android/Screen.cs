@@ -218,7 +218,7 @@ namespace StandIn
         /// <summary>What a platform does for an element it is to show: enable it and make the renderer the app exports for it.</summary>
         static void Attach(Element element)
         {
-            foreach (var e in new[] { element }.Concat(element.Descendants())) {
+            foreach (var e in new[] { element }.Concat(element.Descendants()).Reverse()) {
                 if (!(e is VisualElement visual) || _renderers.TryGetValue(visual, out _))
                     continue;
                 visual.IsPlatformEnabled = true;
