@@ -18,7 +18,7 @@ namespace Garnovia.Native {
 /// nothing to fetch and nowhere to send, so it marks the local changes as sent, counts a
 /// generation and reports through the app's callbacks.
 /// </summary>
-internal class NativeSalesforceSubsystem {
+internal partial class NativeSalesforceSubsystem {
   internal static NativeSalesforceSubsystem Instance;
 
   public SalesforceSubsystemCallbacks callbacks;

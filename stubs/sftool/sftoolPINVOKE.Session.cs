@@ -121,7 +121,7 @@ public static partial class sftoolPINVOKE {
   public static string NativeSalesforceSession_buildChatterConversationsUrl(HandleRef self) => "";
   public static int NativeSalesforceSession_doGetMentionCompletions(HandleRef self, HandleRef ec, string subjectId, string searchQuery, int pageNumber, HandleRef response) => 0;
   public static int NativeSalesforceSession_doGetChatterFeedItemsForRecord(HandleRef self, HandleRef ec, string Id, HandleRef response) => 0;
-  public static int NativeSalesforceSession_doLikeChatterFeedItem(HandleRef self, HandleRef ec, string Id, HandleRef response) => 0;
+  public static int NativeSalesforceSession_doLikeChatterFeedItem(HandleRef self, HandleRef ec, string Id, HandleRef response) => NativeSalesforceSubsystem.Instance?.Ready == true ? NativeSalesforceSubsystem.Instance.LikeFeedItem(H.Get<ErrorContainer>(ec), Id, H.Self<Response>(response)) : Codes.SF_FAILED;
   public static int NativeSalesforceSession_doAddChatterFeedItemOLD(HandleRef self, HandleRef ec, string feed, HandleRef body, HandleRef response) => 0;
   public static int NativeSalesforceSession_doAddChatterFeedItem(HandleRef self, HandleRef ec, string parentId, string itemText, HandleRef mentionIdList, HandleRef attachmentIdList, HandleRef response) => 0;
   public static int NativeSalesforceSession_doAddChatterFeedItemComment(HandleRef self, HandleRef ec, string parentId, string feedItemId, string commentText, HandleRef mentionIdList, HandleRef response, string attachmentContentId) => 0;
