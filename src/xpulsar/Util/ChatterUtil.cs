@@ -179,9 +179,8 @@ namespace xpulsar.Util
             }
 
             var sfSubsystem = App.currentSession.SfSub;
-            // Field presence is checked against the FeedItem schema even though comment fields are
-            // being written. Any field that schema lacks is silently left out.
-            var sObj = sfSubsystem.safeGetSObject("FeedItem");
+            // Any field the FeedComment schema lacks is silently left out.
+            var sObj = sfSubsystem.safeGetSObject("FeedComment");
             var errorContainer = new ErrorContainer();
             var valueList = new SObjectData();
             if (sObj.hasField("ParentId"))
