@@ -162,6 +162,7 @@ namespace xpulsar.ListViews
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label))
             };
 
+            sl.Children.Add(likeButton);
             sl.Children.Add(expander1 );
             sl.Children.Add(commentButton);
 

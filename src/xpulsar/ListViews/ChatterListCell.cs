@@ -296,6 +296,7 @@ namespace xpulsar.ListViews
                 HeightRequest = 60,
                 WidthRequest = 230
             };
+            sl.Children.Add(likeButton);
             sl.Children.Add(toolBar);
             sl.Children.Add(commentLikes);
             sl.Children.Add(commentComments);
