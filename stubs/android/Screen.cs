@@ -89,6 +89,7 @@ namespace StandIn
                     Guard(Show);
                 }
                 if (StandInConsole.TryTakeLine(out var line)) {
+                    _busyAtInput = BusyPoolThreads();
                     lastInput = lastWork = clock.ElapsedMilliseconds;
                     changed = true;
                     Guard(() => Handle(line));
@@ -103,11 +104,16 @@ namespace StandIn
             MessagingCenter.Unsubscribe<Page, PromptArguments>(_subscriber, Page.PromptSignalName);
         }
 
-        static bool BackgroundBusy()
+        /// <summary>Pool threads at work beyond those at work when the last input was taken (a test typing at the screen holds some).</summary>
+        static bool BackgroundBusy() => BusyPoolThreads() > _busyAtInput || ThreadPool.PendingWorkItemCount > 0;
+
+        static int _busyAtInput;
+
+        static int BusyPoolThreads()
         {
             ThreadPool.GetAvailableThreads(out int available, out _);
             ThreadPool.GetMaxThreads(out int max, out _);
-            return max - available > 0 || ThreadPool.PendingWorkItemCount > 0;
+            return max - available;
         }
 
         static bool Guard(Func<bool> action)
