@@ -89,6 +89,7 @@ namespace StandIn
                     Guard(Show);
                 }
                 if (StandInConsole.TryTakeLine(out var line)) {
+                    _busyAtInput = BusyPoolThreads();
                     lastInput = lastWork = clock.ElapsedMilliseconds;
                     changed = true;
                     Guard(() => Handle(line));
@@ -103,14 +104,16 @@ namespace StandIn
             MessagingCenter.Unsubscribe<Page, PromptArguments>(_subscriber, Page.PromptSignalName);
         }
 
-        /// <summary>Pool threads kept busy by whoever drives the screen (a test), not by the app.</summary>
-        public static int DriverThreads;
+        /// <summary>Pool threads at work beyond those at work when the last input was taken (a test typing at the screen holds some).</summary>
+        static bool BackgroundBusy() => BusyPoolThreads() > _busyAtInput || ThreadPool.PendingWorkItemCount > 0;
 
-        static bool BackgroundBusy()
+        static int _busyAtInput;
+
+        static int BusyPoolThreads()
         {
             ThreadPool.GetAvailableThreads(out int available, out _);
             ThreadPool.GetMaxThreads(out int max, out _);
-            return max - available > DriverThreads || ThreadPool.PendingWorkItemCount > 0;
+            return max - available;
         }
 
         static bool Guard(Func<bool> action)
@@ -221,7 +224,7 @@ namespace StandIn
         /// <summary>What a platform does for an element it is to show: enable it and make the renderer the app exports for it.</summary>
         static void Attach(Element element)
         {
-            foreach (var e in new[] { element }.Concat(element.Descendants())) {
+            foreach (var e in new[] { element }.Concat(element.Descendants()).Reverse()) {
                 if (!(e is VisualElement visual) || _renderers.TryGetValue(visual, out _))
                     continue;
                 visual.IsPlatformEnabled = true;
