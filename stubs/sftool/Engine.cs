@@ -203,6 +203,36 @@ internal sealed class Store : IDisposable {
     return rows;
   }
 
+  /// <summary>
+  /// Runs SQL as it is and gives its output as text: for each result, a line of column names and a
+  /// line per row ("|" between columns, NULL as empty); then the rows changed, if it changed any.
+  /// </summary>
+  internal string Listing(string sql) {
+    StringBuilder text = new StringBuilder();
+    lock (Gate) {
+      using (SqliteCommand cmd = Command(sql, null))
+      using (SqliteDataReader r = cmd.ExecuteReader()) {
+        do {
+          if (r.FieldCount == 0)
+            continue;
+          string[] names = new string[r.FieldCount];
+          for (int i = 0; i < r.FieldCount; i++)
+            names[i] = r.GetName(i);
+          text.Append(string.Join("|", names)).Append('\n');
+          while (r.Read()) {
+            string[] values = new string[r.FieldCount];
+            for (int i = 0; i < r.FieldCount; i++)
+              values[i] = r.IsDBNull(i) ? "" : Text(r.GetValue(i));
+            text.Append(string.Join("|", values)).Append('\n');
+          }
+        } while (r.NextResult());
+        if (r.RecordsAffected >= 0)
+          text.Append(r.RecordsAffected.ToString(CultureInfo.InvariantCulture)).Append(" row(s) changed\n");
+      }
+    }
+    return text.ToString();
+  }
+
   /// <summary>The columns of a table, empty when there is no such table.</summary>
   internal HashSet<string> Columns(string table) {
     HashSet<string> columns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);

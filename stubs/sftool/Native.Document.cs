@@ -203,6 +203,15 @@ internal class NativeDocumentSubsystem {
     return 0;
   }
 
+  /// <summary>Removes every installed document from the library folder; the library's list stays.</summary>
+  internal int UnsubscribeAll() {
+    if (db == null)
+      return Codes.DB_APP_UNAVAILABLE;
+    foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT Idx FROM Documents WHERE InstalledVersionId IS NOT NULL OR LocalFile IS NOT NULL"))
+      Unsubscribe(int.Parse(row[0].Value, CultureInfo.InvariantCulture));
+    return 0;
+  }
+
   internal string Folder => folder;
 }
 

@@ -6,6 +6,10 @@ using System.Globalization;
 namespace Garnovia.Native {
 
 internal class NativeCrashTests {
+  /// <summary>The engine would raise the signal here and the app would end; the stand-in says so and goes on.</summary>
+  internal static void Raise(string signal) {
+    StandIn.StandInConsole.WriteLine("[native crash test] " + signal + " would be raised in the engine here and end the app");
+  }
 }
 
 /// <summary>

@@ -111,7 +111,7 @@ internal class SObject : NativeStruct {
     StringBuilder sql = new StringBuilder("CREATE TABLE IF NOT EXISTS " + Store.Quote(objectType + suffix) + " (");
     foreach (SObjectFieldSchemaListEntry f in fields)
       sql.Append(f.ColumnSql()).Append(", ");
-    sql.Append("GarnoviaViewed INTEGER DEFAULT 0, GarnoviaDirty INTEGER DEFAULT 0)");
+    sql.Append("GarnoviaViewed INTEGER DEFAULT 0, GarnoviaDirty INTEGER DEFAULT 0, GarnoviaDownloadNeeded TEXT DEFAULT 'FALSE')");
     return sql.ToString();
   }
 }

@@ -214,6 +214,18 @@ internal class NativeSalesforceSubsystem {
     }
   }
 
+  /// <summary>Runs the SQL the app gives (a query or a change) and gives its output as text, or the error.</summary>
+  internal string SqlCommandText(string sql) {
+    if (db == null)
+      return "Error: the store is not open\n";
+    try {
+      return db.Listing(sql);
+    } catch (SqliteException e) {
+      Logger.Write(Logger.LOG_ERR, "appendSqlCommandToString: " + e.Message + " (" + sql + ")");
+      return "Error: " + e.Message + "\n";
+    }
+  }
+
   /// <summary>The rows of a query as column-to-text maps (NULL as ""), for the list cursors.</summary>
   internal List<Map<string>> Dicts(string sql) {
     List<Map<string>> rows = new List<Map<string>>();
@@ -583,6 +595,34 @@ internal class NativeSalesforceSubsystem {
     foreach (string type in schemas.Keys)
       n += Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM " + Store.Quote(type) + " WHERE GarnoviaDirty <> 0"), CultureInfo.InvariantCulture);
     count = (uint)n;
+    return 0;
+  }
+
+  /// <summary>
+  /// Drops the local changes: records created here and never sent are deleted, the deletes waiting
+  /// to be sent are forgotten, and updated records count as unchanged again (a server would send
+  /// its values back with the next sync; there is none here, so they keep theirs).
+  /// </summary>
+  internal int DiscardDirty(ErrorContainer ec) {
+    int denied = WriteDenied(ec, "discardDirtyObjects");
+    if (denied != 0)
+      return denied;
+    try {
+      lock (db.Gate) {
+        foreach (SObject schema in schemas.Values) {
+          string table = Store.Quote(schema.objectType);
+          foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT Id FROM " + table + " WHERE GarnoviaDirty = 1"))
+            Unindex(schema, row[0].Value);
+          db.Exec("DELETE FROM " + table + " WHERE GarnoviaDirty = 1");
+          db.Exec("UPDATE " + table + " SET GarnoviaDirty = 0 WHERE GarnoviaDirty <> 0");
+        }
+        db.Exec("DELETE FROM GarnoviaDeleted");
+      }
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "discardDirtyObjects: " + e.Message);
+      return Store.ResultOf(e);
+    }
+    Logger.Write(Logger.LOG_INFO, "sfsub: local changes discarded");
     return 0;
   }
 

@@ -62,7 +62,7 @@ public static partial class sftoolPINVOKE {
   public static int NativeDocumentSubsystem_subscribe__SWIG_0(HandleRef self, HandleRef ec, string ContentDocumentId, bool autoSubscribeRequest) => 0;
   public static int NativeDocumentSubsystem_subscribe__SWIG_1(HandleRef self, HandleRef ec, string ContentDocumentId) => 0;
   public static int NativeDocumentSubsystem_unsubscribe(HandleRef self, HandleRef ec, int idx) => H.Self<NativeDocumentSubsystem>(self).Unsubscribe(idx);
-  public static int NativeDocumentSubsystem_unsubscribeAll(HandleRef self, HandleRef ec) => 0;
+  public static int NativeDocumentSubsystem_unsubscribeAll(HandleRef self, HandleRef ec) => H.Self<NativeDocumentSubsystem>(self).UnsubscribeAll();
   public static int NativeDocumentSubsystem_install__SWIG_0(HandleRef self, HandleRef ec, int idx) => H.Self<NativeDocumentSubsystem>(self).Install(H.Get<ErrorContainer>(ec), idx);
   public static int NativeDocumentSubsystem_install__SWIG_1(HandleRef self, HandleRef ec, int idx, bool waitOnCompletion) => H.Self<NativeDocumentSubsystem>(self).Install(H.Get<ErrorContainer>(ec), idx);
   public static int NativeDocumentSubsystem_update__SWIG_0(HandleRef self, HandleRef ec, int idx) => H.Self<NativeDocumentSubsystem>(self).Install(H.Get<ErrorContainer>(ec), idx);

@@ -15,10 +15,10 @@ public static partial class sftoolPINVOKE {
   // NativeCrashTests
   public static void delete_NativeCrashTests(HandleRef self) => H.Delete(self);
   public static IntPtr new_NativeCrashTests() => H.Own(new NativeCrashTests());
-  public static void NativeCrashTests_sigfpe(HandleRef self) { }
-  public static void NativeCrashTests_sigsegv(HandleRef self) { }
-  public static void NativeCrashTests_sigbus(HandleRef self) { }
-  public static void NativeCrashTests_sigill(HandleRef self) { }
+  public static void NativeCrashTests_sigfpe(HandleRef self) => NativeCrashTests.Raise("SIGFPE");
+  public static void NativeCrashTests_sigsegv(HandleRef self) => NativeCrashTests.Raise("SIGSEGV");
+  public static void NativeCrashTests_sigbus(HandleRef self) => NativeCrashTests.Raise("SIGBUS");
+  public static void NativeCrashTests_sigill(HandleRef self) => NativeCrashTests.Raise("SIGILL");
   public static IntPtr NativeCrashTests_getPointer(HandleRef self) => IntPtr.Zero;
   public static void NativeCrashTests_setPointer(HandleRef self, IntPtr p) { }
   public static int NativeCrashTests_getInt(HandleRef self) => 0;

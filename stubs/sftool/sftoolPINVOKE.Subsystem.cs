@@ -140,7 +140,7 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSubsystem_getQuickActionLayout(HandleRef self, HandleRef ec, string quickActionName, out string layoutJson) { layoutJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_getFieldServiceTemplate(HandleRef self, HandleRef ec, string templateId, out string templateJson) { templateJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_getFieldServiceFlow(HandleRef self, HandleRef ec, string flowId, out string flowJson) { flowJson = ""; return 0; }
-  public static int NativeSalesforceSubsystem_discardDirtyObjects(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_discardDirtyObjects(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSubsystem>(self).DiscardDirty(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSubsystem_getLWCObjectInfoTemplate(HandleRef self, HandleRef ec, string objectType, out string templateJson) { templateJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_fixDirtyObjects(HandleRef self, HandleRef ec) => 0;
   public static int NativeSalesforceSubsystem_isSafeToDeleteSalesforceDb(HandleRef self, HandleRef ec, ref bool isSafe, ref int notSafeReason, out string notSafeMessage) { notSafeMessage = ""; return 0; }
@@ -234,7 +234,7 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSubsystem_findSObjectforId(HandleRef self, HandleRef ec, string Id, out string sobjectType) => H.Self<NativeSalesforceSubsystem>(self).FindSObjectForId(H.Get<ErrorContainer>(ec), Id, out sobjectType);
   public static IntPtr NativeSalesforceSubsystem_getSyncStats(HandleRef self) => IntPtr.Zero;
   public static void NativeSalesforceSubsystem_appendSfsubInfoToString(HandleRef self, out string arg1) { arg1 = ""; }
-  public static void NativeSalesforceSubsystem_appendSqlCommandToString(HandleRef self, string sql, out string arg2) { arg2 = ""; }
+  public static void NativeSalesforceSubsystem_appendSqlCommandToString(HandleRef self, string sql, out string arg2) => arg2 = H.Self<NativeSalesforceSubsystem>(self).SqlCommandText(sql);
   public static void NativeSalesforceSubsystem_setSoqlFilterByOwnerId(HandleRef self, bool value) => H.Self<NativeSalesforceSubsystem>(self).soqlFilterByOwnerId = value;
   public static bool NativeSalesforceSubsystem_getSoqlFilterByOwnerId(HandleRef self) => H.Self<NativeSalesforceSubsystem>(self).soqlFilterByOwnerId;
   public static void NativeSalesforceSubsystem_setListViewsEnabled(HandleRef self, bool value) => H.Self<NativeSalesforceSubsystem>(self).listViewsEnabled = value;
