@@ -542,7 +542,7 @@ namespace StandIn
             var native = NativeWeb(web);
             string url = native?.Url ?? (web.Source as UrlWebViewSource)?.Url;
             string html = native != null ? native.Html : (web.Source as HtmlWebViewSource)?.Html;
-            var firstLines = (html ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(3).ToList();
+            var firstLines = System.Text.RegularExpressions.Regex.Replace(html ?? "", @"<(head|style|script)\b.*?</\1>", "", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase).Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(3).ToList();
             bool showHtml = firstLines.Count > 0 && (url == null || !url.StartsWith("http", StringComparison.OrdinalIgnoreCase));
             AddItem(text, items, "web", (url ?? "") + (showHtml && url != null ? " " : "") + (showHtml ? firstLines[0] : ""), null, message => {
                 if (native == null || !native.SendScriptMessage(message))
