@@ -149,6 +149,7 @@ namespace xpulsar
                 settingsGrid2.Children.Add(querySalesforceSOQLButton,        0, 1);
                 settingsGrid2.Children.Add(discardLocalChangesButton,        0, 2);
                 settingsGrid2.Children.Add(resyncContentLibrariesButton,     0, 3);
+                settingsGrid2.Children.Add(deleteLocalAttachments,           0, 4);
                 // Null whenever the setting is off, the user is unknown, or the user is not listed
                 // in the developer users settings.
                 if (developmentServerButton != null)
