@@ -618,6 +618,8 @@ namespace xpulsar
 
             actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.LogLevel, action = SetLogLevelOption });
 
+            actionItems.Add(new ActionSheetItem { title = global::Resources.AppResources.HTTPProxySettings, action = ProxySettingsOption });
+
             // The menu is built when the layout is drawn, so the delete or refresh choice depends
             // on whether a user was selected at that time.
             if (null != _pageData.CurrentUser)
