@@ -173,14 +173,12 @@ namespace xpulsar
                     log.Error(queryResult);
                 }
 
-                // On any failure, the formatted error messages come before the body. These
-                // separators are escaped, so they show as the literal characters backslash and n,
-                // not as line breaks.
+                // On any failure, the formatted error messages come before the body.
                 if (result != SfResult_t.SF_RESULT_SUCCESS)
                 {
-                    queryResult += "\\n";
+                    queryResult += "\n";
                     queryResult += error.getFormattedMessages();
-                    queryResult += "\\n\\n";
+                    queryResult += "\n\n";
                 }
 
                 // The body is appended even on failure. An empty response still yields just the
