@@ -45,6 +45,9 @@ namespace xpulsar.Tests
 
         static Phone()
         {
+            // The module initializer's first read of Folder runs this constructor, so the fresh
+            // home is set here too, before the program starts.
+            UseFreshHome();
             StandInConsole.In = _input;
             StandInConsole.Out = _output;
             StandInConsole.Echo = false;
