@@ -174,14 +174,16 @@ namespace xpulsar.Tests
             Phone.Tap("(Button_CreateNew)");
             Phone.Type(ItemAfter("What say you?") + "=Kickoff went well");
             Phone.Tap("+");
-            Phone.Fill("(User or group", "test");
-            Phone.Tap("@tester");
+            // The signed-in user (whoever an earlier test left signed in) is the one mentioned.
+            var me = Phone.OnMain(() => App.currentSession.sessionDetails.Username.Split('@')[0]);
+            Phone.Fill("(User or group", me.Substring(0, 3));
+            Phone.Tap("@" + me);
             Phone.Tap("Done");
             Phone.Tap("Create");
             Phone.Tap("(Button_CreateNew)");
             Phone.Type(ItemAfter("What say you?") + "=Contract signed");
             Phone.Tap("Create");
-            Assert.Matches(@"row: Contract signed \| 0 Likes \| 0 Comments[^\n]*\n[^\n]*\n\[\d+\] row: Kickoff went well @tester \| 0 Likes", Phone.Screen);
+            Assert.Matches(@"row: Contract signed \| 0 Likes \| 0 Comments[^\n]*\n[^\n]*\n\[\d+\] row: Kickoff went well @" + me + @" \| 0 Likes", Phone.Screen);
 
             Phone.Tap("Like");
             Phone.Tap("Kickoff went well");
@@ -193,7 +195,7 @@ namespace xpulsar.Tests
             Phone.Type("back");
             Phone.Tap("(chatter_30.png)");
             Reach("Feed Items");
-            Assert.Matches(@"row: Kickoff went well @tester \| 1 Likes \| 1 Comments", Phone.Screen);
+            Assert.Matches(@"row: Kickoff went well @" + me + @" \| 1 Likes \| 1 Comments", Phone.Screen);
             Assert.Contains("row: Contract signed | 0 Likes | 0 Comments", Phone.Screen);
         }
 

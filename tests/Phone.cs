@@ -73,12 +73,19 @@ namespace xpulsar.Tests
         /// <summary>The number of the item on the screen whose text starts with label.</summary>
         public static string Number(string label)
         {
-            var screen = Screen;
-            var match = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)")
-                .Cast<Match>()
-                .LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
-            Assert.True(match != null, $"no item \"{label}\" on the screen:\n{screen}");
-            return match.Groups[1].Value;
+            // Work the app starts after a timed wait (a search's delay) may show the item a moment
+            // after the screen was printed; the screen prints the page again when it changes.
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (true) {
+                var screen = Screen;
+                var match = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)")
+                    .Cast<Match>()
+                    .LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
+                if (match != null)
+                    return match.Groups[1].Value;
+                Assert.True(DateTime.UtcNow < deadline, $"no item \"{label}\" on the screen:\n{screen}");
+                Thread.Sleep(200);
+            }
         }
 
         /// <summary>The title line of the page or dialog on the screen ("--- Title ---").</summary>
