@@ -1,4 +1,4 @@
-// Stand-in: the native sftool engine, the describe file (describe.json, built into the stubs assembly): object schemas, layouts, list views and apps, in the shapes the server sends them.
+// Stand-in: the native sftool engine, the describe file (describe.json, built into the stubs assembly): object schemas, layouts, list views, apps and settings, in the shapes the server sends them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +20,7 @@ internal sealed class DescribeFile {
   readonly List<string> names = new List<string>();
   readonly Dictionary<string, JsonObject> objects = new Dictionary<string, JsonObject>();
   internal readonly JsonArray Apps;
+  internal readonly JsonObject Settings;
 
   DescribeFile(JsonObject root) {
     foreach (JsonNode node in root["sobjects"].AsArray()) {
@@ -29,6 +30,7 @@ internal sealed class DescribeFile {
       objects[name] = o;
     }
     Apps = root["apps"]?.AsArray() ?? new JsonArray();
+    Settings = root["settings"]?.AsObject() ?? new JsonObject();
   }
 
   internal static DescribeFile Load() {

@@ -12,10 +12,10 @@ namespace Garnovia.Native {
 
 /// <summary>
 /// The user's settings store: config-&lt;username&gt;.db in the data folder. Settings are what the
-/// server sends (table Settings; the server here sends none, so only what the store already holds
-/// counts), with the defaults the app registers through its setupConfigurationDefaults callback
-/// behind them; local properties are the app's own key-value store (table LocalProperties); the
-/// apps and their tabs come from the describe file with a tab sync (tables Apps and AppTabs).
+/// server sends (table Settings, filled at the settings sync from the describe file's "settings"),
+/// with the defaults the app registers through its setupConfigurationDefaults callback behind them;
+/// local properties are the app's own key-value store (table LocalProperties); the apps and their
+/// tabs come from the describe file with a tab sync (tables Apps and AppTabs).
 /// </summary>
 internal class NativeConfigurationSubsystem {
   internal static NativeConfigurationSubsystem Instance;
@@ -69,11 +69,16 @@ internal class NativeConfigurationSubsystem {
     return connected is bool b && b;
   }
 
-  /// <summary>The settings sync: the server sends nothing, so the store keeps what it has.</summary>
+  /// <summary>The settings sync: the settings the server holds (the describe file's "settings") replace the stored ones.</summary>
   internal int Sync(ErrorContainer ec) {
     if (db == null) {
       ec?.Push(Logger.LOG_ERR, "confsub sync: the store is not open");
       return Codes.SYNC_ERROR;
+    }
+    lock (db.Gate) {
+      db.Exec("DELETE FROM Settings");
+      foreach (KeyValuePair<string, JsonNode> setting in Engine.Describe.Settings)
+        db.Exec("INSERT INTO Settings (Key, Value, LastModifiedDate) VALUES (@p0, @p1, @p2)", setting.Key, (string)setting.Value ?? "", Engine.Now());
     }
     Logger.Write(Logger.LOG_INFO, "confsub: settings synced, " + Convert.ToString(db.Scalar("SELECT COUNT(*) FROM Settings"), CultureInfo.InvariantCulture) + " setting(s) held");
     return 0;
