@@ -17,12 +17,16 @@ namespace Garnovia.Native {
 internal sealed class DescribeFile {
   internal const string MasterRecordTypeId = "012000000000000AAA";
 
+  /// <summary>How long a sync takes on the server's side ("syncSeconds", none when absent).</summary>
+  internal readonly double SyncSeconds;
+
   readonly List<string> names = new List<string>();
   readonly Dictionary<string, JsonObject> objects = new Dictionary<string, JsonObject>();
   internal readonly JsonArray Apps;
   internal readonly JsonObject Settings;
 
   DescribeFile(JsonObject root) {
+    SyncSeconds = root["syncSeconds"] != null ? (double)root["syncSeconds"] : 0;
     foreach (JsonNode node in root["sobjects"].AsArray()) {
       JsonObject o = node.AsObject();
       string name = (string)o["name"];
@@ -33,7 +37,10 @@ internal sealed class DescribeFile {
     Settings = root["settings"]?.AsObject() ?? new JsonObject();
   }
 
-  internal static DescribeFile Load() {
+  /// <summary>The describe file at the path given, else the one built in.</summary>
+  internal static DescribeFile Load(string path = null) {
+    if (path != null)
+      return new DescribeFile(JsonNode.Parse(File.ReadAllText(path)).AsObject());
     Assembly assembly = typeof(DescribeFile).Assembly;
     using (Stream s = assembly.GetManifestResourceStream("sftool.describe.json")) {
       return new DescribeFile(JsonNode.Parse(s).AsObject());
@@ -43,6 +50,9 @@ internal sealed class DescribeFile {
   internal IReadOnlyList<string> ObjectNames => names;
 
   internal bool Has(string type) => type != null && objects.ContainsKey(type);
+
+  /// <summary>The rules by which the server refuses a record: field, pattern its value must match, message.</summary>
+  internal JsonArray ValidationRules(string type) => Raw(type)?["validationRules"]?.AsArray() ?? new JsonArray();
 
   JsonObject Raw(string type) {
     JsonObject o;

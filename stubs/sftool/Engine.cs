@@ -104,12 +104,21 @@ internal static class Engine {
   }
 
   static DescribeFile describe;
+  static DateTime describeWritten;
 
-  /// <summary>The describe file, the stand-in for what the server sends about its objects and apps.</summary>
+  /// <summary>
+  /// The describe file, the stand-in for what the server sends about its objects and apps: the
+  /// file named by STANDIN_DESCRIBE when there is one (read again when it has changed, as the
+  /// server's describes change), else the one built in.
+  /// </summary>
   internal static DescribeFile Describe {
     get {
-      if (describe == null)
-        describe = DescribeFile.Load();
+      string path = Environment.GetEnvironmentVariable("STANDIN_DESCRIBE");
+      DateTime written = !string.IsNullOrEmpty(path) && File.Exists(path) ? File.GetLastWriteTimeUtc(path) : DateTime.MinValue;
+      if (describe == null || written != describeWritten) {
+        describe = DescribeFile.Load(written != DateTime.MinValue ? path : null);
+        describeWritten = written;
+      }
       return describe;
     }
   }
@@ -136,6 +145,12 @@ internal static class Codes {
   internal const int SYNC_INTERRUPTED = 138;
   internal const int SYNC_IN_PROGRESS = 159;
   internal const int SYNC_ERROR = 220;
+  internal const int SYNC_FIELD_VALIDATION = 128;
+  internal const int SYNC_INVALID_RESOLVE = 228;
+  internal const int RESOLVE_OP_CREATE = 1;
+  internal const int RESOLVE_OP_UPDATE = 2;
+  internal const int RESOLVE_ACTION_ABANDON_CREATE = 10;
+  internal const int RESOLVE_ACTION_ABANDON_UPDATE = 11;
   internal const int IM_ERROR = 300;
   internal const int SYNC_STATE_NOT_IN_PROGRESS = 10;
   internal const int SYNC_STATE_QUERYING_MODIFIED = 30;

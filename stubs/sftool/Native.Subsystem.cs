@@ -79,6 +79,7 @@ internal class NativeSalesforceSubsystem {
       db = new Store(Engine.DataPath(dbFileName));
       db.Exec("CREATE TABLE IF NOT EXISTS GarnoviaProperties (Key TEXT PRIMARY KEY, Value TEXT)");
       db.Exec("CREATE TABLE IF NOT EXISTS GarnoviaDeleted (Id TEXT PRIMARY KEY, Type TEXT, DeletedDate TEXT)");
+      db.Exec("CREATE TABLE IF NOT EXISTS GarnoviaSent (Id TEXT PRIMARY KEY, Type TEXT, Data TEXT)");
       DescribeFile describe = Engine.Describe;
       wanted.Clear();
       foreach (string type in wantedTypes != null && wantedTypes.Count > 0 ? wantedTypes : describe.ObjectNames.ToList()) {
@@ -442,6 +443,9 @@ internal class NativeSalesforceSubsystem {
     }
     try {
       lock (db.Gate) {
+        if (Convert.ToInt64(db.Scalar("SELECT GarnoviaDirty FROM " + Store.Quote(type) + " WHERE Id = @p0", id), CultureInfo.InvariantCulture) == 0)
+          db.Exec("INSERT OR REPLACE INTO GarnoviaSent (Id, Type, Data) VALUES (@p0, @p1, @p2)", id, type,
+            new JsonObject(current.fields.Select(kv => new KeyValuePair<string, JsonNode>(kv.Key, kv.Value.isNull ? null : JsonValue.Create(kv.Value.value)))).ToJsonString());
         List<string> names = row.Keys.ToList();
         List<object> args = names.Select(n => row[n]).ToList();
         args.Add(id);
@@ -617,18 +621,28 @@ internal class NativeSalesforceSubsystem {
       interruptRequested = false;
     }
     int result = 0;
+    refused = null;
     try {
       string begin = Engine.Now();
       Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync started (" + (sa?.Description() ?? "normal") + ")");
       Engine.Call(callbacks?.SyncPercentDoneFunc, 1, 0.0);
+      if (sa == null || sa.kind == SyncArgs.Normal)
+        MigrateChangedSchemas();
       List<string> types = schemas.Keys.ToList();
       uint unpushed = 0;
       CalcNumUnpushedChanges(ec, ref unpushed);
       for (int i = 0; i < types.Count; i++) {
+        // The server's time: the describe file's syncSeconds spread over the object types.
+        for (DateTime until = DateTime.UtcNow.AddSeconds(Engine.Describe.SyncSeconds / types.Count); !interruptRequested && DateTime.UtcNow < until; )
+          System.Threading.Thread.Sleep(50);
         if (interruptRequested) {
           result = Codes.SYNC_INTERRUPTED;
           break;
         }
+        result = Refused(ec, types[i]);
+        if (result != 0)
+          break;
+        db.Exec("DELETE FROM GarnoviaSent WHERE Type = @p0", types[i]);
         int sent = db.Exec("UPDATE " + Store.Quote(types[i]) + " SET GarnoviaDirty = 0 WHERE GarnoviaDirty <> 0");
         if (sent > 0)
           Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, types[i] + ": " + sent + " local change(s) marked as sent");
@@ -644,7 +658,7 @@ internal class NativeSalesforceSubsystem {
         }
         Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync completed: " + unpushed + " local change(s) sent, nothing to receive");
       } else {
-        Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync interrupted");
+        Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, result == Codes.SYNC_INTERRUPTED ? "Sync interrupted" : "Sync stopped: " + ec?.sfErrorDescription);
       }
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "sync: " + e.Message);
@@ -654,6 +668,120 @@ internal class NativeSalesforceSubsystem {
     }
     Engine.Call(callbacks?.NotifySyncResultFunc, result);
     return result;
+  }
+
+  /// <summary>
+  /// The server's validation rules (the describe file's "validationRules" of a type: a field, a
+  /// pattern its value must match, a message) applied to the type's local changes: the first record
+  /// that breaks one is refused, and the sync stops there until the record is corrected or its
+  /// change abandoned.
+  /// </summary>
+  int Refused(ErrorContainer ec, string type) {
+    foreach (JsonNode rule in Engine.Describe.ValidationRules(type)) {
+      string field = (string)rule["field"];
+      if (!Schema(type).HasField(field))
+        continue;
+      foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT Id, GarnoviaDirty, " + Store.Quote(field) + " FROM " + Store.Quote(type) + " WHERE GarnoviaDirty <> 0")) {
+        string value = row[2].Value ?? "";
+        if (Regex.IsMatch(value, (string)rule["pattern"]))
+          continue;
+        refused = new ResolveItem { op = row[1].Value == "1" ? Codes.RESOLVE_OP_CREATE : Codes.RESOLVE_OP_UPDATE, type = type, id = row[0].Value, field = field, localValue = value };
+        if (ec != null) {
+          ec.sfError = "FIELD_CUSTOM_VALIDATION_EXCEPTION";
+          ec.sfErrorDescription = (string)rule["message"] ?? "";
+          ec.Push(Logger.LOG_ERR, "sync: the server refused " + type + " " + row[0].Value + ": " + ec.sfErrorDescription);
+        }
+        return Codes.SYNC_FIELD_VALIDATION;
+      }
+    }
+    return 0;
+  }
+
+  sealed class ResolveItem {
+    public int op;
+    public string type, id, field, localValue;
+  }
+
+  ResolveItem refused;
+
+  internal int GetResolveInfo(ref int op, out string type, out string id, out string field, SObjectFieldData localValue) {
+    ResolveItem r = refused;
+    op = r?.op ?? 0;
+    type = r?.type ?? "";
+    id = r?.id ?? "";
+    field = r?.field ?? "";
+    if (r != null && localValue != null)
+      localValue.SetField(r.localValue);
+    return 0;
+  }
+
+  /// <summary>
+  /// Resolves the refused record: abandoning its create deletes it, abandoning its update puts back
+  /// the values the last sync sent.
+  /// </summary>
+  internal int Resolve(ErrorContainer ec, int action, string type, string id) {
+    int result;
+    if (action == Codes.RESOLVE_ACTION_ABANDON_CREATE) {
+      string ignored;
+      result = Delete(ec, type, id, out ignored);
+    } else if (action == Codes.RESOLVE_ACTION_ABANDON_UPDATE) {
+      result = PutBackSent(ec, type, id);
+    } else {
+      ec?.Push(Logger.LOG_ERR, "resolve: action " + action + " does not apply to a refused record");
+      return Codes.SYNC_INVALID_RESOLVE;
+    }
+    if (result != 0)
+      return Codes.SYNC_ERROR;
+    refused = null;
+    return 0;
+  }
+
+  int PutBackSent(ErrorContainer ec, string type, string id) {
+    SObject schema = Schema(type);
+    string data = db?.Scalar("SELECT Data FROM GarnoviaSent WHERE Id = @p0", id) as string;
+    if (schema == null || data == null) {
+      ec?.Push(Logger.LOG_ERR, "resolve: no values sent before for " + type + " " + id);
+      return Codes.DB_RECORD_NOT_FOUND;
+    }
+    List<KeyValuePair<string, JsonNode>> sent = JsonNode.Parse(data).AsObject().Where(kv => kv.Key != "Id" && schema.HasField(kv.Key)).ToList();
+    List<object> args = sent.Select(kv => (object)(string)kv.Value).ToList();
+    args.Add(id);
+    lock (db.Gate) {
+      db.Exec("UPDATE " + Store.Quote(type) + " SET " + string.Join(", ", sent.Select((kv, i) => Store.Quote(kv.Key) + " = @p" + i))
+        + ", GarnoviaDirty = 0 WHERE Id = @p" + sent.Count, args.ToArray());
+      db.Exec("DELETE FROM GarnoviaSent WHERE Id = @p0", id);
+      Reindex(schema, id);
+    }
+    return 0;
+  }
+
+  /// <summary>
+  /// The server's describes as the sync finds them: each type whose describe changed since the
+  /// store was opened gets its new schema and the columns of its new fields, between the app's
+  /// schema change notifications, with a log line for each.
+  /// </summary>
+  void MigrateChangedSchemas() {
+    DescribeFile describe = Engine.Describe;
+    List<SObject> changed = new List<SObject>();
+    foreach (string type in wanted.Where(t => schemas.ContainsKey(t) && describe.Has(t))) {
+      SObject schema = new SObject();
+      schema.Parse(describe.ObjectDescribe(type).ToJsonString());
+      if (schema.describeJson != schemas[type].describeJson)
+        changed.Add(schema);
+    }
+    if (changed.Count == 0)
+      return;
+    Engine.Call(callbacks?.NotifySchemaChangeFunc, true);
+    foreach (SObject schema in changed) {
+      SObject old = schemas[schema.objectType];
+      List<string> added = schema.fields.Where(f => !old.HasField(f.name)).Select(f => f.name).ToList();
+      List<string> removed = old.fields.Where(f => !schema.HasField(f.name)).Select(f => f.name).ToList();
+      CreateTable(schema);
+      schemas[schema.objectType] = schema;
+      Engine.Call(callbacks?.SchemaChangeLogFunc, Logger.LOG_INFO, schema.objectType + ": "
+        + (added.Count + removed.Count == 0 ? "describe changed" : string.Join(", ", added.Select(n => n + " added").Concat(removed.Select(n => n + " removed")))));
+    }
+    Engine.Call(callbacks?.NotifySchemaChangeFunc, false);
   }
 
   internal int RequestSyncInterrupt() {
