@@ -17,7 +17,7 @@ namespace Garnovia.Native {
 internal sealed class DescribeFile {
   internal const string MasterRecordTypeId = "012000000000000AAA";
 
-  /// <summary>How long a sync takes on the server's side ("syncSeconds", none when absent).</summary>
+  /// <summary>How long the server takes to answer a sync ("syncSeconds": for changed describes, and for the records; none when absent).</summary>
   internal readonly double SyncSeconds;
 
   readonly List<string> names = new List<string>();

@@ -632,10 +632,7 @@ internal class NativeSalesforceSubsystem {
       uint unpushed = 0;
       CalcNumUnpushedChanges(ec, ref unpushed);
       for (int i = 0; i < types.Count; i++) {
-        // The server's time: the describe file's syncSeconds spread over the object types.
-        for (DateTime until = DateTime.UtcNow.AddSeconds(Engine.Describe.SyncSeconds / types.Count); !interruptRequested && DateTime.UtcNow < until; )
-          System.Threading.Thread.Sleep(50);
-        if (interruptRequested) {
+        if (ServerTime(Engine.Describe.SyncSeconds / types.Count)) {
           result = Codes.SYNC_INTERRUPTED;
           break;
         }
@@ -781,7 +778,18 @@ internal class NativeSalesforceSubsystem {
       Engine.Call(callbacks?.SchemaChangeLogFunc, Logger.LOG_INFO, schema.objectType + ": "
         + (added.Count + removed.Count == 0 ? "describe changed" : string.Join(", ", added.Select(n => n + " added").Concat(removed.Select(n => n + " removed")))));
     }
+    ServerTime(describe.SyncSeconds);
     Engine.Call(callbacks?.NotifySchemaChangeFunc, false);
+  }
+
+  /// <summary>
+  /// Waits the time the server takes to answer (the describe file's syncSeconds: for the changed
+  /// describes, and for the records spread over the object types); true when an interrupt came.
+  /// </summary>
+  bool ServerTime(double seconds) {
+    for (DateTime until = DateTime.UtcNow.AddSeconds(seconds); !interruptRequested && DateTime.UtcNow < until; )
+      System.Threading.Thread.Sleep(50);
+    return interruptRequested;
   }
 
   internal int RequestSyncInterrupt() {
