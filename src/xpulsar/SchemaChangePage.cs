@@ -23,14 +23,18 @@ namespace xpulsar {
 		public static async Task<SchemaChangePage> Instance() {
 			if (_instance == null) {
 				TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
-				// Checked again under the lock so two concurrent first callers schedule only one
-				// construction; the loser awaits a task that is never completed.
+				// Checked again under the lock, and once more when the construction runs, so
+				// concurrent first callers (the start notification and the first log line) all get
+				// the one page.
 				lock (_instanceLock) {
 					if (_instance == null) {
 						Device.BeginInvokeOnMainThread(() => {
-							_instance = new SchemaChangePage();
+							if (_instance == null)
+								_instance = new SchemaChangePage();
 							tcs.SetResult(true);
 						});
+					} else {
+						tcs.SetResult(true);
 					}
 				}
 				await tcs.Task;

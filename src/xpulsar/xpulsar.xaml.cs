@@ -458,9 +458,11 @@ namespace xpulsar
                 }
 
                 SchemaChangeLog.AppendLine(logLine);
-                SchemaChangePage page = SchemaChangePage.Instance().Result;
-                page.RefreshChangeLog();
             }
+            // The page is awaited outside the lock: the page reads the log on the main thread
+            // while it appears, and the main thread is what builds the page.
+            SchemaChangePage page = SchemaChangePage.Instance().Result;
+            page.RefreshChangeLog();
         }
 
         public string ReadSchemaChangeLog()
