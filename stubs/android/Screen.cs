@@ -359,6 +359,8 @@ namespace StandIn
                 } : (Action)null, null);
                 labelsShown = true;
             }
+            if (element is Refractored.XamForms.PullToRefresh.PullToRefreshLayout pull && pull.IsEnabled && pull.RefreshCommand != null)
+                AddItem(text, items, "pull", "refresh", () => pull.RefreshCommand.Execute(null), null);
             switch (element) {
                 case Label label:
                     var shown = LabelText(label);
