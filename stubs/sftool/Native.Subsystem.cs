@@ -605,9 +605,10 @@ internal class NativeSalesforceSubsystem {
   }
 
   /// <summary>
-  /// A sync: no server to fetch from or send to, so the local changes are marked as sent and a
-  /// generation is counted (a normal sync) or the record is just refreshed (a mini or single
-  /// object sync). Progress, log lines and the result reach the app through its callbacks.
+  /// A sync: no server to fetch from or send to, so the local changes are marked as sent (unless
+  /// a validation rule refuses one) and a generation is counted (a normal sync, which also takes in
+  /// changed describes) or the record is just refreshed (a mini or single object sync). Progress,
+  /// log lines and the result reach the app through its callbacks.
   /// </summary>
   internal int Sync(ErrorContainer ec, SyncArgs sa) {
     if (db == null) {
