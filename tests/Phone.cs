@@ -78,9 +78,9 @@ namespace xpulsar.Tests
             var deadline = DateTime.UtcNow.AddSeconds(10);
             while (true) {
                 var screen = Screen;
-                var match = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)")
-                    .Cast<Match>()
-                    .LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
+                var items = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)").Cast<Match>().ToList();
+                var match = items.LastOrDefault(m => m.Groups[2].Value.Trim().Equals(label, StringComparison.OrdinalIgnoreCase))
+                    ?? items.LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
                 if (match != null)
                     return match.Groups[1].Value;
                 Assert.True(DateTime.UtcNow < deadline, $"no item \"{label}\" on the screen:\n{screen}");
@@ -98,7 +98,7 @@ namespace xpulsar.Tests
         /// </summary>
         public static string Home(string username = "tester@example.com")
         {
-            for (int i = 0; i < 10 && Title != "(HomePage)"; i++) {
+            for (int i = 0; i < 10 && Settled() != "(HomePage)"; i++) {
                 if (Title == "(LoginPage)") {
                     // With accounts stored, a new sign-in starts from the picker's last item.
                     if (Screen.Contains("picker: Select user"))
@@ -113,6 +113,26 @@ namespace xpulsar.Tests
             }
             Assert.True(Title == "(HomePage)", "not on the home page:\n" + Screen);
             return Screen;
+        }
+
+        /// <summary>
+        /// The title once the screen stays the same when drawn again (a page may come a moment
+        /// after the screen was printed, when the app waited before pushing it).
+        /// </summary>
+        public static string Settled()
+        {
+            for (int i = 0; i < 10; i++) {
+                var before = Last(Screen);
+                if (Last(Type("")) == before)
+                    break;
+            }
+            return Title;
+        }
+
+        static string Last(string screen)
+        {
+            int start = screen.LastIndexOf("--- ", StringComparison.Ordinal);
+            return start < 0 ? screen : screen.Substring(start);
         }
 
         /// <summary>Runs the function on the app's main thread and returns its result.</summary>
