@@ -498,9 +498,9 @@ namespace xpulsar
                 appendFilterWhereClause(ref whereClause);
                 AppendAdditionalWhereClause(ref whereClause);
 
-                // Records are counted first, and an empty result leaves the previous query and
-                // SelectedListViewIndex untouched. A list view with no matching records therefore
-                // never replaces the one already shown.
+                // Records are counted first. An empty result for another list view leaves the
+                // previous query and SelectedListViewIndex untouched, so it never replaces the one
+                // already shown; the list view already shown is loaded again, empty.
                 var queryString = $"SELECT COUNT() AS RECORD_COUNT FROM {fromClause}";
                 queryString = string.IsNullOrEmpty(whereClause) ? queryString : $"{queryString} WHERE {whereClause}";                
                 ISalesforceSubsystem sfSub = App.currentSession.SfSub;
@@ -527,7 +527,7 @@ namespace xpulsar
                 int resultCount = 0;
                 sfDataObject.getFieldInt("RECORD_COUNT", ref resultCount);
 
-                if (resultCount == 0)
+                if (resultCount == 0 && index != SelectedListViewIndex)
                 {
                     log.Info("LoadListViewIndex: Skipping loading list view (" + SObjectType + ") due to no records found");
                     callback?.Invoke(false, null);
