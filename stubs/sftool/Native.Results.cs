@@ -11,7 +11,7 @@ namespace Garnovia.Native {
 /// A list's query over the record store, put together from its clauses (select, from, where, the
 /// search's like clause, order by, and a second select for a UNION), with its rows cached: each row
 /// is a column-to-text map with its position under "__index". The rows are fetched again when a
-/// clause changes or the app asks for fresh data (updateData).
+/// clause changes or is set again, or the app asks for fresh data (updateData).
 /// </summary>
 internal class NativeResultsController {
   public string selectClause = "";

@@ -23,19 +23,19 @@ public static partial class sftoolPINVOKE {
   public static void NativeResultsController_restoreAndTakeFrom(HandleRef self, HandleRef rhs) => H.Self<NativeResultsController>(self).TakeFrom(H.Self<NativeResultsController>(rhs));
   public static void NativeResultsController_selectClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).selectClause = value;
   public static string NativeResultsController_selectClause_get(HandleRef self) => H.Self<NativeResultsController>(self).selectClause;
-  public static void NativeResultsController_setSelectClause(HandleRef self, string selectClause) => H.Self<NativeResultsController>(self).selectClause = selectClause;
+  public static void NativeResultsController_setSelectClause(HandleRef self, string selectClause) => Requery(self).selectClause = selectClause;
   public static void NativeResultsController_fromClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).fromClause = value;
   public static string NativeResultsController_fromClause_get(HandleRef self) => H.Self<NativeResultsController>(self).fromClause;
-  public static void NativeResultsController_setFromClause(HandleRef self, string fromClause) => H.Self<NativeResultsController>(self).fromClause = fromClause;
+  public static void NativeResultsController_setFromClause(HandleRef self, string fromClause) => Requery(self).fromClause = fromClause;
   public static void NativeResultsController_whereClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).whereClause = value;
   public static string NativeResultsController_whereClause_get(HandleRef self) => H.Self<NativeResultsController>(self).whereClause;
-  public static void NativeResultsController_setWhereClause(HandleRef self, string whereClause) => H.Self<NativeResultsController>(self).whereClause = whereClause;
+  public static void NativeResultsController_setWhereClause(HandleRef self, string whereClause) => Requery(self).whereClause = whereClause;
   public static void NativeResultsController_likeClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).likeClause = value;
   public static string NativeResultsController_likeClause_get(HandleRef self) => H.Self<NativeResultsController>(self).likeClause;
-  public static void NativeResultsController_setLikeClause(HandleRef self, string likeClause) => H.Self<NativeResultsController>(self).likeClause = likeClause;
+  public static void NativeResultsController_setLikeClause(HandleRef self, string likeClause) => Requery(self).likeClause = likeClause;
   public static void NativeResultsController_orderByClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).orderByClause = value;
   public static string NativeResultsController_orderByClause_get(HandleRef self) => H.Self<NativeResultsController>(self).orderByClause;
-  public static void NativeResultsController_setOrderByClause(HandleRef self, string value) => H.Self<NativeResultsController>(self).orderByClause = value;
+  public static void NativeResultsController_setOrderByClause(HandleRef self, string value) => Requery(self).orderByClause = value;
   public static void NativeResultsController_unionSelectClause_set(HandleRef self, string value) => H.Self<NativeResultsController>(self).unionSelectClause = value;
   public static string NativeResultsController_unionSelectClause_get(HandleRef self) => H.Self<NativeResultsController>(self).unionSelectClause;
   public static void NativeResultsController_setUnionSelectClause(HandleRef self, string unionSelectClause) => H.Self<NativeResultsController>(self).unionSelectClause = unionSelectClause;
@@ -65,6 +65,8 @@ public static partial class sftoolPINVOKE {
   public static void NativeResultsController_updateData(HandleRef self, int currentRow) => H.Self<NativeResultsController>(self).Refresh(true);
   public static IntPtr NativeResultsController_getItemsAt(HandleRef self, int currentRow, int windowsize) => H.Own(H.Self<NativeResultsController>(self).ItemsAt(currentRow, windowsize));
   public static IntPtr NativeResultsController_cache(HandleRef self) { NativeResultsController rc = H.Self<NativeResultsController>(self); rc.Refresh(false); return H.Ref(rc.cache); }
+  // A clause set through a setter drops the rows, so the next read runs the query again.
+  static NativeResultsController Requery(HandleRef self) { NativeResultsController rc = H.Self<NativeResultsController>(self); rc.ClearCache(); return rc; }
 }
 
 }
