@@ -459,12 +459,14 @@ namespace StandIn
             }
         }
 
-        /// <summary>A row: its cell's text, a tap that does what the list does for a tap on a device, and what is inside it.</summary>
+        /// <summary>A row: its cell's text, a tap that does what the list does for a tap on a device, its context actions (a long press on a device), and what is inside it.</summary>
         static void AddRow(Cell cell, Action tap, StringBuilder text, List<Item> items)
         {
             if (_appearedCells.Add(cell))
                 cell.SendAppearing();
             AddItem(text, items, "row", CellText(cell) + Disabled(cell.IsEnabled), cell.IsEnabled ? tap : null, null);
+            foreach (var action in cell.ContextActions)
+                AddItem(text, items, "row action", OneLine(action.Text), () => ((IMenuItemController)action).Activate(), null);
             if (cell is ViewCell viewCell && viewCell.View != null)
                 Walk(viewCell.View, text, items, true);
         }
