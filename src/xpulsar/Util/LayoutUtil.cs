@@ -873,7 +873,8 @@ namespace xpulsar.Util
             }
             if (!fieldData.getField(fieldName, out string rawValue))
             {
-                return null;
+                // A field of the object that the data holds no value for reads as empty.
+                return fieldObject?.hasField(fieldName) == true ? "" : null;
             }
             rawValue = rawValue ?? "";
 
