@@ -78,8 +78,8 @@ namespace xpulsar.Tests
             return match.Groups[1].Value;
         }
 
-        /// <summary>The title line of the page or dialog on the screen ("--- Title ---").</summary>
-        public static string Title => Regex.Matches(Screen.Length > 0 ? Screen : Startup, @"^--- (.*) ---\r?$", RegexOptions.Multiline)
+        /// <summary>The title line of the page or dialog on the screen ("--- Title ---", after the prompt when it came later).</summary>
+        public static string Title => Regex.Matches(Screen.Length > 0 ? Screen : Startup, @"^(?:> )*--- (.*) ---\r?$", RegexOptions.Multiline)
             .Cast<Match>().Select(m => m.Groups[1].Value).LastOrDefault();
 
         /// <summary>
