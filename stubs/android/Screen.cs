@@ -344,7 +344,9 @@ namespace StandIn
                 if (top > 0)
                     children = children.Skip(top).ToList();
             }
-            if (element is AbsoluteLayout || element is Grid || element is RelativeLayout)
+            if (element is Grid)
+                return children.Select((c, i) => (c, i)).OrderBy(p => Grid.GetRow(p.c)).ThenBy(p => Grid.GetColumn(p.c)).ThenBy(p => p.i).Select(p => p.c);
+            if (element is AbsoluteLayout || element is RelativeLayout)
                 return children.Select((c, i) => (c, i)).OrderBy(p => (p.c as VisualElement)?.Y ?? 0).ThenBy(p => (p.c as VisualElement)?.X ?? 0).ThenBy(p => p.i).Select(p => p.c);
             return children;
         }

@@ -331,7 +331,8 @@ namespace Xamarin.Forms.Platform.Android
                 case Image _:
                     return new SizeRequest(new Size(24, 24), new Size(0, 0));
                 case WebView _:
-                    return new SizeRequest(new Size(maxWidth, double.IsInfinity(heightConstraint) || heightConstraint <= 0 ? PhoneDeviceInfo.Height : heightConstraint));
+                    // A web view gives way to the views beside it when space runs short.
+                    return new SizeRequest(new Size(maxWidth, double.IsInfinity(heightConstraint) || heightConstraint <= 0 ? PhoneDeviceInfo.Height : heightConstraint), new Size(40, 40));
                 default:
                     return new SizeRequest(new Size(40, 40));
             }
