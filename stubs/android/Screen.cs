@@ -89,6 +89,7 @@ namespace StandIn
                     Guard(Show);
                 }
                 if (StandInConsole.TryTakeLine(out var line)) {
+                    _busyAtInput = BusyPoolThreads();
                     lastInput = lastWork = clock.ElapsedMilliseconds;
                     changed = true;
                     Guard(() => Handle(line));
@@ -103,11 +104,16 @@ namespace StandIn
             MessagingCenter.Unsubscribe<Page, PromptArguments>(_subscriber, Page.PromptSignalName);
         }
 
-        static bool BackgroundBusy()
+        /// <summary>Pool threads at work beyond those at work when the last input was taken (a test typing at the screen holds some).</summary>
+        static bool BackgroundBusy() => BusyPoolThreads() > _busyAtInput || ThreadPool.PendingWorkItemCount > 0;
+
+        static int _busyAtInput;
+
+        static int BusyPoolThreads()
         {
             ThreadPool.GetAvailableThreads(out int available, out _);
             ThreadPool.GetMaxThreads(out int max, out _);
-            return max - available > 0 || ThreadPool.PendingWorkItemCount > 0;
+            return max - available;
         }
 
         static bool Guard(Func<bool> action)
@@ -174,6 +180,7 @@ namespace StandIn
                 worked |= LayOut(root, ScreenBounds);
             foreach (var page in current)
                 worked |= LayOut(page, page.Parent is FlyoutPage flyout && flyout.Flyout == page ? flyout.FlyoutBounds : ScreenBounds);
+
             var gone = _current.Where(p => !current.Contains(p)).Reverse().ToList();
             var come = current.Where(p => !_current.Contains(p)).ToList();
             _current = current;
@@ -217,7 +224,7 @@ namespace StandIn
         /// <summary>What a platform does for an element it is to show: enable it and make the renderer the app exports for it.</summary>
         static void Attach(Element element)
         {
-            foreach (var e in new[] { element }.Concat(element.Descendants())) {
+            foreach (var e in new[] { element }.Concat(element.Descendants()).Reverse()) {
                 if (!(e is VisualElement visual) || _renderers.TryGetValue(visual, out _))
                     continue;
                 visual.IsPlatformEnabled = true;
@@ -337,7 +344,9 @@ namespace StandIn
                 if (top > 0)
                     children = children.Skip(top).ToList();
             }
-            if (element is AbsoluteLayout || element is Grid || element is RelativeLayout)
+            if (element is Grid)
+                return children.Select((c, i) => (c, i)).OrderBy(p => Grid.GetRow(p.c)).ThenBy(p => Grid.GetColumn(p.c)).ThenBy(p => p.i).Select(p => p.c);
+            if (element is AbsoluteLayout || element is RelativeLayout)
                 return children.Select((c, i) => (c, i)).OrderBy(p => (p.c as VisualElement)?.Y ?? 0).ThenBy(p => (p.c as VisualElement)?.X ?? 0).ThenBy(p => p.i).Select(p => p.c);
             return children;
         }
@@ -358,6 +367,8 @@ namespace StandIn
                 } : (Action)null, null);
                 labelsShown = true;
             }
+            if (element is Refractored.XamForms.PullToRefresh.PullToRefreshLayout pull && pull.IsEnabled && pull.RefreshCommand != null)
+                AddItem(text, items, "pull", "refresh", () => pull.RefreshCommand.Execute(null), null);
             switch (element) {
                 case Label label:
                     var shown = LabelText(label);
@@ -458,12 +469,14 @@ namespace StandIn
             }
         }
 
-        /// <summary>A row: its cell's text, a tap that does what the list does for a tap on a device, and what is inside it.</summary>
+        /// <summary>A row: its cell's text, a tap that does what the list does for a tap on a device, its context actions (a long press on a device), and what is inside it.</summary>
         static void AddRow(Cell cell, Action tap, StringBuilder text, List<Item> items)
         {
             if (_appearedCells.Add(cell))
                 cell.SendAppearing();
             AddItem(text, items, "row", CellText(cell) + Disabled(cell.IsEnabled), cell.IsEnabled ? tap : null, null);
+            foreach (var action in cell.ContextActions)
+                AddItem(text, items, "row action", OneLine(action.Text), () => ((IMenuItemController)action).Activate(), null);
             if (cell is ViewCell viewCell && viewCell.View != null)
                 Walk(viewCell.View, text, items, true);
         }
@@ -541,7 +554,7 @@ namespace StandIn
             var native = NativeWeb(web);
             string url = native?.Url ?? (web.Source as UrlWebViewSource)?.Url;
             string html = native != null ? native.Html : (web.Source as HtmlWebViewSource)?.Html;
-            var firstLines = (html ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(3).ToList();
+            var firstLines = System.Text.RegularExpressions.Regex.Replace(html ?? "", @"<(head|style|script)\b.*?</\1>", "", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase).Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(3).ToList();
             bool showHtml = firstLines.Count > 0 && (url == null || !url.StartsWith("http", StringComparison.OrdinalIgnoreCase));
             AddItem(text, items, "web", (url ?? "") + (showHtml && url != null ? " " : "") + (showHtml ? firstLines[0] : ""), null, message => {
                 if (native == null || !native.SendScriptMessage(message))

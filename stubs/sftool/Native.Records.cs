@@ -111,7 +111,7 @@ internal class SObject : NativeStruct {
     StringBuilder sql = new StringBuilder("CREATE TABLE IF NOT EXISTS " + Store.Quote(objectType + suffix) + " (");
     foreach (SObjectFieldSchemaListEntry f in fields)
       sql.Append(f.ColumnSql()).Append(", ");
-    sql.Append("GarnoviaViewed INTEGER DEFAULT 0, GarnoviaDirty INTEGER DEFAULT 0)");
+    sql.Append("GarnoviaViewed INTEGER DEFAULT 0, GarnoviaDirty INTEGER DEFAULT 0, GarnoviaDownloadNeeded TEXT DEFAULT 'FALSE')");
     return sql.ToString();
   }
 }
@@ -154,6 +154,11 @@ internal class SObjectData : NativeStruct {
     SObjectFieldData f = new SObjectFieldData();
     f.SetField(value);
     fields[fieldName] = f;
+  }
+
+  /// <summary>The value given for a schema field, its name matched without regard to case as the store's columns are.</summary>
+  internal SObjectFieldData FieldFor(string schemaName) {
+    return Containers.Find(fields, schemaName) ?? fields.FirstOrDefault(kv => string.Equals(kv.Key, schemaName, StringComparison.OrdinalIgnoreCase)).Value;
   }
 }
 
