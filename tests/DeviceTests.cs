@@ -83,6 +83,9 @@ namespace xpulsar.Tests
             return screen.Substring(screen.IndexOf(answer));
         }
 
+        /// <summary>The one file of that name the app saved (the screen shows an answer's path only in part).</summary>
+        static string Saved(string name) => Assert.Single(Directory.GetFiles(Phone.Folder, name, SearchOption.AllDirectories));
+
         /// <summary>Runs SQL on the signed-in user's record store (records the server would have synced).</summary>
         static object Record(string sql)
         {
@@ -299,8 +302,8 @@ namespace xpulsar.Tests
             Assert.Contains("printResponse", RequestAnswer("print1"));
             var pdf = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 report"));
             var saved = Request("saveas", "{\"filename\":\"report.pdf\",\"datauri\":\"data:application/pdf;base64," + pdf + "\"}");
-            var path = Regex.Match(saved, "\"FilePath\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.Equal("%PDF-1.4 report", File.ReadAllText(path));
+            Assert.Contains("\"FilePath\":\"" + Phone.Folder, saved);
+            Assert.Equal("%PDF-1.4 report", File.ReadAllText(Saved("report.pdf")));
             Assert.Contains("missing filename", Request("saveas", "{}"));
         }
 
@@ -311,7 +314,13 @@ namespace xpulsar.Tests
             var userId = (string)Record($"SELECT Id FROM [User] WHERE Username = '{User}'");
             Record("INSERT OR REPLACE INTO FieldServiceMobileSettings (Id, DeveloperName, IsDefault, IsSendLocationHistory, GeoLocationMinUpdateFreqMins) VALUES ('0Fm000000000001AAA', 'Mobile', 'TRUE', 'TRUE', 5)");
             Record($"INSERT OR REPLACE INTO ServiceResource (Id, Name, RelatedRecordId) VALUES ('0Hn000000000001AAA', 'Field Tester', '{userId}')");
-            using (ServerSettings("pulsar.sync.enableFieldService=true")) {
+            // The settings refresh takes the settings the server holds: a describe file that has the setting.
+            using var builtIn = typeof(Garnovia.sftoolPINVOKE).Assembly.GetManifestResourceStream("sftool.describe.json");
+            var server = System.Text.Json.Nodes.JsonNode.Parse(builtIn).AsObject();
+            server["settings"] = new System.Text.Json.Nodes.JsonObject { ["pulsar.sync.enableFieldService"] = "true" };
+            File.WriteAllText(Path.Combine(Phone.Folder, "describe-fsl.json"), server.ToJsonString());
+            Environment.SetEnvironmentVariable("STANDIN_DESCRIBE", Path.Combine(Phone.Folder, "describe-fsl.json"));
+            try {
                 Phone.Tap("(Button_Settings)");
                 Phone.Tap("Refresh settings");
                 WaitFor("Location:");
@@ -320,6 +329,8 @@ namespace xpulsar.Tests
                 for (int i = 0; i < 20 && Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'") == null; i++)
                     System.Threading.Thread.Sleep(500);
                 Assert.Equal(48.8584, Convert.ToDouble(Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'"), System.Globalization.CultureInfo.InvariantCulture));
+            } finally {
+                Environment.SetEnvironmentVariable("STANDIN_DESCRIBE", null);
             }
             Phone.Home(User);
             Phone.Tap("(Button_Settings)");
@@ -386,9 +397,8 @@ namespace xpulsar.Tests
             Phone.Fill("(signature", "5,5 60,30 120,5");
             Phone.Tap("Save");
             Phone.Tap("Save");
-            var path = Regex.Match(RequestAnswer("sig2"), "\"FilePath\":\"([^\"]+)\"").Groups[1].Value;
-            Assert.EndsWith("agreed.png", path);
-            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(path).Take(4));
+            Assert.Contains("\"FilePath\":\"" + Phone.Folder, RequestAnswer("sig2"));
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(Saved("agreed.png")).Take(4));
         }
     }
 }
