@@ -91,17 +91,6 @@ namespace xpulsar.Windows.Shared
         }
 
 
-        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
-        {
-            base.OnElementPropertyChanged(sender, e);
-
-            // A page sets its address once the view is shown: the new address is loaded.
-            if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
-            {
-                Load(Element.Uri);
-            }
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && Element != null)
@@ -311,6 +300,17 @@ namespace xpulsar.Windows.Shared
                 {
                     LoadSource();
                 }
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+
+            // A new address (Source as a URL, or LoadFromContent) is loaded.
+            if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
+            {
+                Load(Element.Uri);
             }
         }
 
