@@ -78,9 +78,11 @@ namespace xpulsar.Tests
             var deadline = DateTime.UtcNow.AddSeconds(10);
             while (true) {
                 var screen = Screen;
-                var items = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)").Cast<Match>().ToList();
-                var match = items.LastOrDefault(m => m.Groups[2].Value.Trim().Equals(label, StringComparison.OrdinalIgnoreCase))
-                    ?? items.LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
+                var items = Regex.Matches(screen, @"\[(\d+)\] (?:([\w ]+): )?([^\[\r\n]*)").Cast<Match>().ToList();
+                // A field holding the label as its text is not what a tap on that label means.
+                var match = items.LastOrDefault(m => m.Groups[3].Value.Trim().Equals(label, StringComparison.OrdinalIgnoreCase)
+                        && !new[] { "search", "entry", "editor" }.Contains(m.Groups[2].Value))
+                    ?? items.LastOrDefault(m => m.Groups[3].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
                 if (match != null)
                     return match.Groups[1].Value;
                 Assert.True(DateTime.UtcNow < deadline, $"no item \"{label}\" on the screen:\n{screen}");
