@@ -24,6 +24,18 @@ namespace xpulsar.XAMLControls
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
+            Draw();
+        }
+
+        // The list the row belongs to is known once the cell is placed in it.
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            Draw();
+        }
+
+        void Draw()
+        {
             XamlColumnGrid.Children.Clear();
             XamlColumnGrid.ColumnDefinitions.Clear();
 
@@ -39,6 +51,34 @@ namespace xpulsar.XAMLControls
                 XamlColumnGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
                 XamlColumnGrid.Children.Add(FieldLabel(labelData), column++, 0);
             }
+            XamlColumnGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            XamlColumnGrid.Children.Add(DeleteMark(this), column, 0);
+        }
+
+        /// <summary>
+        /// The row's delete mark, shown while its related list is in delete mode: a checked row is
+        /// one of the record page's ItemsToDelete, deleted when delete mode is left.
+        /// </summary>
+        internal static Checkbox DeleteMark(Cell cell)
+        {
+            var model = cell.BindingContext as RelatedObjectViewModel;
+            var list = (cell.Parent as BindableObject)?.BindingContext as RelatedListViewModel;
+            var mark = new Checkbox(list?.ParentView?.ItemsToDelete.Contains(model) == true, true) { AutomationId = "Checkbox_Delete", IsVisible = false };
+            if (list == null || model == null)
+            {
+                return mark;
+            }
+            mark.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(RelatedListViewModel.IsDeleteEnabled), source: list));
+            mark.CheckboxToggled += (sender, e) =>
+            {
+                var items = list.ParentView?.ItemsToDelete;
+                items?.Remove(model);
+                if (mark.IsSelected)
+                {
+                    items?.Add(model);
+                }
+            };
+            return mark;
         }
 
         /// <summary>

@@ -24,6 +24,18 @@ namespace xpulsar.XAMLControls
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
+            Draw();
+        }
+
+        // The list the row belongs to is known once the cell is placed in it.
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            Draw();
+        }
+
+        void Draw()
+        {
             XamlFieldStack.Children.Clear();
 
             var model = BindingContext as RelatedObjectViewModel;
@@ -32,6 +44,7 @@ namespace xpulsar.XAMLControls
                 return;
             }
 
+            XamlFieldStack.Children.Add(RelatedObjectCell.DeleteMark(this));
             for (int index = 0; index < model.LabelInfo.Count; index++)
             {
                 var valueLabel = RelatedObjectCell.FieldLabel(model.LabelInfo[index]);
