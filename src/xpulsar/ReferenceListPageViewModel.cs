@@ -64,9 +64,8 @@ namespace xpulsar
             }
             set
             {
-                // Every assignment goes through SafenSQLString, including the barcode-built
-                // clauses below.
-                _whereClause = StringUtil.SafenSQLString(value);
+                // A whole clause: its quoted values are escaped by whoever built it.
+                _whereClause = value;
             }
         }
         /// <summary>
@@ -193,7 +192,7 @@ namespace xpulsar
                 return "";
             }
 
-            var whereClause = WhereClause;
+            var whereClause = WhereClause ?? "";
 
             // handle 'barcodescanner' specification targets
             if (targets?.Count > 0)
@@ -203,8 +202,7 @@ namespace xpulsar
                 var escapedValue = scannedValue?.Replace("'", "''");
                 var whereClauses = targets.Select(fieldName => fieldName + " = '" + escapedValue + "'").ToArray();
                 
-                // Assumes WhereClause is not null here; the whole OR group is joined with AND,
-                // giving e.g. "A AND (f1 = 'x' OR f2 = 'x')".
+                // The whole OR group is joined with AND, giving e.g. "A AND (f1 = 'x' OR f2 = 'x')".
                 if (whereClause.Length > 0)
                 {
                     whereClause += " AND ";

@@ -29,6 +29,7 @@ namespace xpulsar.Models
         UPC_EAN_EXTENSION = 65536,
         MSI = 131072,
         PLESSEY = 262144,
-        IMB = 524288
+        IMB = 524288,
+        PHARMA_CODE = 1048576
     }
 }
