@@ -45,6 +45,94 @@ namespace xpulsar.Tests
             }
         }
 
+        [Fact]
+        public void AnAccountsRelatedContactIsAddedOpenedFoundAndDeleted()
+        {
+            Phone.Home();
+            var id = NewRecord("Account", ("Name", $"Rel{U}"));
+            NewRecord("Contact", ("LastName", $"Kid{U} A"), ("AccountId", id));
+            NewRecord("Contact", ("LastName", $"Kid{U} B"), ("AccountId", id));
+            OpenAccount($"Rel{U}");
+            Phone.Tap("Contacts (2)");
+            Phone.Tap("(Button_CreateNew)");
+            Page("(SObjectEditPage)");
+            Assert.Contains($"tap: Rel{U}", LastPage());
+            Phone.Tap("Save");
+            Until("Please fill in the required fields (Last Name)");
+            Phone.Tap("OK");
+            Phone.Type(Field("Last Name") + $"=Kid{U} C");
+            Phone.Tap("Save");
+            Until("SYSTEM INFORMATION");
+            Phone.Type("back");
+            Until($"row: Kid{U} C");
+            Phone.Tap($"Kid{U} A");
+            Assert.Contains("--- (SObjectPage) ---", Until($"Kid{U} A"));
+            Phone.Type("back");
+            Until($"row: Kid{U} C");
+            Phone.Tap("(Button_PushSearchPage)");
+            Page("Contacts");
+            Phone.Type(Item("search") + $"=Kid{U} B");
+            Assert.DoesNotContain($"Kid{U} A", Until("1 Records"));
+            Phone.Type("back");
+            Until($"row: Kid{U} C");
+            Phone.Tap("(Button_DeleteRelatedItem)");
+            Phone.Type(Regex.Match(LastPage(), $@"\] row: Kid{U} A[^\n]*\n\[(\d+)\] button: \(Checkbox_Delete\)").Groups[1].Value);
+            Phone.Tap("(Button_DeleteRelatedItem)");
+            Until("Are you sure you want to delete 1 items?");
+            Phone.Tap("Yes");
+            Until($"row: Kid{U} C");
+            for (int i = 0; i < 100 && LastPage().Contains($"Kid{U} A"); i++)
+                Thread.Sleep(100);
+            Assert.DoesNotContain($"Kid{U} A", LastPage());
+            Assert.Equal(new[] { $"Kid{U} B", $"Kid{U} C" }, Query($"SELECT LastName FROM [Contact] WHERE AccountId = '{id}' ORDER BY LastName").Select(r => r["LastName"]));
+        }
+
+        [Fact]
+        public void TasksAreMadeForTheContactsPickedAndTheDismissRuleAsksBeforeLeaving()
+        {
+            Phone.Home();
+            var id = NewRecord("Account", ("Name", $"Multi{U}"));
+            var a = NewRecord("Contact", ("LastName", $"Who{U} A"));
+            var b = NewRecord("Contact", ("LastName", $"Who{U} B"));
+            Set("pulsar.Task.multicreate", "Subject,Status");
+            Set("pulsar.Task.multiselect", "Contact;WhoId=Id");
+            Set("pulsar.beforeMultiCreateDismiss.Task", $"DEFAULT{{ Action=Alert; AlertType=ChoiceAlert; Message=Leave{U}?; }}");
+            try {
+                OpenAccount($"Multi{U}");
+                Phone.Tap("Tasks (0)");
+                Phone.Tap("(Button_CreateNew)");
+                Page("Contacts");
+                Phone.Type(Item("search") + $"=Who{U}");
+                Until($"row: Who{U} B");
+                Phone.Tap("Next");
+                Page("Contacts");
+                Phone.Tap($"Who{U} A");
+                Phone.Tap($"Who{U} B");
+                Phone.Tap("Next");
+                Page("(MultiEditPage)");
+                var entries = Regex.Matches(LastPage(), @"\[(\d+)\] entry:").Select(m => m.Groups[1].Value).ToList();
+                Assert.Equal(2, entries.Count);
+                Phone.Type(entries[0] + $"=Call{U}");
+                Phone.Type(entries[1] + $"=Call{U}");
+                Phone.Tap("Save all");
+                Until($"tap: Call{U}");
+                Phone.Tap("Done");
+                Until($"Leave{U}?");
+                Phone.Tap("No");
+                Page("(MultiEditPage)");
+                Phone.Tap("Done");
+                Until($"Leave{U}?");
+                Phone.Tap("Yes");
+                Assert.Equal(2, Regex.Matches(Until($"row: Call{U}"), $"row: Call{U}").Count);
+                var made = Query($"SELECT WhoId FROM [Task] WHERE WhatId = '{id}' AND Subject = 'Call{U}' ORDER BY WhoId").Select(r => r["WhoId"]);
+                Assert.Equal(new[] { a, b }.OrderBy(x => x, StringComparer.Ordinal), made);
+            } finally {
+                Set("pulsar.Task.multicreate", "");
+                Set("pulsar.Task.multiselect", "");
+                Set("pulsar.beforeMultiCreateDismiss.Task", "");
+            }
+        }
+
         /// <summary>Goes to the list of all records of a home page tab.</summary>
         static void OpenList(string tab)
         {
@@ -57,6 +145,18 @@ namespace xpulsar.Tests
                     Thread.Sleep(100);
             }
             Page(tab);
+        }
+
+        /// <summary>Opens an account's page from the list of all Accounts, on its related lists.</summary>
+        static void OpenAccount(string name)
+        {
+            OpenList("Accounts");
+            Phone.Type(Item("picker") + "=All Accounts");
+            Page("Accounts");
+            Phone.Type(Item("search") + "=" + name);
+            Phone.Type(Regex.Match(Until("row: " + name), $@"\[(\d+)\] row: {name} ").Groups[1].Value);
+            Until("SYSTEM INFORMATION");
+            Phone.Tap("Related");
         }
 
         static void Set(string key, string value) => Phone.OnMain(() => {
