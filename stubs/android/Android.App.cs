@@ -986,6 +986,8 @@ namespace Android.App
             if (forResult != null) {
                 if (type == null && !string.IsNullOrEmpty(intent.Action))
                     StandInConsole.WriteLine("[intent to another app] " + intent);
+                if (type == null && intent.Action == Intent.ActionDial && StandInConsole.Ask("Phone: call " + intent.Data + "? (y: the call is made and ended; empty: none)")?.Trim() == "y")
+                    Android.Telephony.TelephonyManager.Call();
                 StandIn.MainLooper.Post(() => forResult.PerformActivityResult(requestCode, Result.Ok, intent));
                 return;
             }

@@ -192,13 +192,35 @@ namespace Android.Telephony
         public virtual void OnCallStateChanged(CallState state, string phoneNumber) { }
     }
 
-    /// <summary>The phone makes no calls: listening for the call state tells the listener it is idle.</summary>
+    /// <summary>
+    /// The phone's call state: a listener is told at once that the phone is idle; a call made from
+    /// the dialer (Call) takes it off hook and back to idle.
+    /// </summary>
     public class TelephonyManager : Java.Lang.Object
     {
+        static readonly List<PhoneStateListener> _listeners = new List<PhoneStateListener>();
+
         public void Listen(PhoneStateListener listener, PhoneStateListenerFlags events)
         {
-            if ((events & PhoneStateListenerFlags.CallStateChanged) != 0)
-                listener.OnCallStateChanged(CallState.Idle, null);
+            lock (_listeners) {
+                _listeners.Remove(listener);
+                if ((events & PhoneStateListenerFlags.CallStateChanged) == 0)
+                    return;
+                _listeners.Add(listener);
+            }
+            listener.OnCallStateChanged(CallState.Idle, null);
+        }
+
+        internal static void Call()
+        {
+            PhoneStateListener[] listeners;
+            lock (_listeners)
+                listeners = _listeners.ToArray();
+            foreach (var state in new[] { CallState.Offhook, CallState.Idle }) {
+                foreach (var listener in listeners)
+                    listener.OnCallStateChanged(state, null);
+                System.Threading.Thread.Sleep(1);
+            }
         }
     }
 }
