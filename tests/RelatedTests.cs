@@ -133,6 +133,34 @@ namespace xpulsar.Tests
             }
         }
 
+        [Fact]
+        public void ACallMadeFromAnAccountsPhoneIsLoggedAsACompletedTaskOnTheSplitScreen()
+        {
+            Phone.Home();
+            var id = NewRecord("Account", ("Name", $"Dial{U}"), ("Phone", "5553" + U));
+            Set("pulsar.enableCallLogging", "true");
+            try {
+                OpenAccount($"Dial{U}");
+                Phone.Tap("Detail");
+                Phone.Type(Field("Account Phone"));
+                Assert.Contains("Phone: call tel:5553" + U, Phone.Screen);
+                Phone.Type("");
+                Assert.Equal("(SObjectPage)", Phone.Settled());
+                Phone.Type(Field("Account Phone"));
+                Phone.Type("y");
+                Until("Would you like to create a task for this call?");
+                Phone.Tap("Yes");
+                Assert.Contains($"entry: Call: 5553{U}", Page("Task"));
+                Assert.Contains($"tap: Dial{U}", LastPage());
+                Phone.Tap("Save");
+                Until("(Button_RightAction)");
+                var task = Query($"SELECT Subject, Status FROM [Task] WHERE WhatId = '{id}'").Single();
+                Assert.Equal(("Call: 5553" + U, "Completed"), (task["Subject"], task["Status"]));
+            } finally {
+                Set("pulsar.enableCallLogging", "");
+            }
+        }
+
         /// <summary>Goes to the list of all records of a home page tab.</summary>
         static void OpenList(string tab)
         {
