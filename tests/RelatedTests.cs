@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using xpulsar.Navigation;
 using xpulsar.Util;
 using Xunit;
 
@@ -158,6 +159,35 @@ namespace xpulsar.Tests
                 Assert.Equal(("Call: 5553" + U, "Completed"), (task["Subject"], task["Status"]));
             } finally {
                 Set("pulsar.enableCallLogging", "");
+            }
+        }
+
+        [Fact]
+        public void TheExperimentalListOpensOnItsEntryPointSearchesAndPinsItsListView()
+        {
+            // Setting.ExperimentalFeaturesEnabled is false in the first commit, so the home page
+            // never opens this list; the test opens it where the home page would.
+            Phone.Home();
+            Assert.False(Phone.OnMain(() => Setting.Instance.ExperimentalFeaturesEnabled));
+            NewRecord("Account", ("Name", $"Exp{U} One"));
+            NewRecord("Account", ("Name", $"Exp{U} Two"));
+            var pinned = Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account"));
+            try {
+                var home = (HomePage)Phone.OnMain(() => App.CurrentApp.GetTopPage());
+                Phone.OnMain(() => home.HomePageModel.NewListPageForSObjectType("Account").ContinueWith(t => LUNavigation.PushAsync(t.Result)));
+                Page("Accounts");
+                Phone.Type(Item("picker") + "=All Accounts");
+                Phone.Type(Item("search") + "=Exp" + U);
+                Assert.Contains($"row: Exp{U} Two", Until("2 records"));
+                var list = (ListViewPerformance.INewObjectListViewModel)Phone.OnMain(() => App.CurrentApp.GetTopPage().BindingContext);
+                Assert.False(list.CurrentListIsPinned);
+                Phone.Type(Regex.Match(LastPage(), @"\[(\d+)\] button: \(icon\)").Groups[1].Value);
+                for (int i = 0; i < 50 && !list.CurrentListIsPinned; i++)
+                    Thread.Sleep(100);
+                Assert.Equal(list.SelectedListView.Id, Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account")));
+                Assert.True(list.CurrentListIsPinned);
+            } finally {
+                Phone.OnMain(() => Setting.Instance.SetPinnedFilter("Account", pinned ?? ""));
             }
         }
 
