@@ -191,6 +191,22 @@ namespace xpulsar.Tests
             }
         }
 
+        [Fact]
+        public void AScannedCodeIsEscapedAndJoinedToTheCallersWhereClauseWhichStaysAsGiven()
+        {
+            Phone.Home();
+            Set("pulsar.Account.barcodeLookupFields", "Phone");
+            try {
+                var vm = Phone.OnMain(() => new ReferenceListPageViewModel("Account"));
+                Assert.Equal("(Phone = '55''5')", Phone.OnMain(() => vm.SetWhereClauseFromBarcodeScannerIfNecessary("55'5")));
+                Phone.OnMain(() => vm.WhereClause = "Type = 'Prospect'");
+                Assert.Equal("Type = 'Prospect'", vm.WhereClause);
+                Assert.Equal("Type = 'Prospect' AND (Phone = '5')", Phone.OnMain(() => vm.SetWhereClauseFromBarcodeScannerIfNecessary("5")));
+            } finally {
+                Set("pulsar.Account.barcodeLookupFields", "");
+            }
+        }
+
         /// <summary>Goes to the list of all records of a home page tab.</summary>
         static void OpenList(string tab)
         {
