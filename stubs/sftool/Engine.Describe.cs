@@ -247,14 +247,15 @@ internal sealed class DescribeFile {
     foreach (JsonNode r in layout["relatedLists"]?.AsArray() ?? new JsonArray()) {
       string child = (string)r["sobject"];
       JsonObject childDescribe = ObjectDescribe(child);
-      if (childDescribe == null)
+      if (childDescribe == null && r["label"] == null)
         continue;
-      Dictionary<string, JsonObject> childFields = childDescribe["fields"].AsArray().Select(n => n.AsObject()).ToDictionary(f => (string)f["name"]);
+      // A list of several objects (files, notes and attachments) has no describe of its own: its entry gives the label.
+      Dictionary<string, JsonObject> childFields = childDescribe?["fields"].AsArray().Select(n => n.AsObject()).ToDictionary(f => (string)f["name"]);
       JsonArray columns = new JsonArray();
       foreach (JsonNode c in r["columns"].AsArray()) {
         string name = (string)c;
-        JsonObject f;
-        if (!childFields.TryGetValue(name, out f))
+        JsonObject f = new JsonObject { ["label"] = name };
+        if (childFields != null && !childFields.TryGetValue(name, out f))
           continue;
         columns.Add(new JsonObject {
           ["field"] = child + "." + name,
@@ -270,7 +271,7 @@ internal sealed class DescribeFile {
         ["columns"] = columns,
         ["custom"] = false,
         ["field"] = (string)r["field"],
-        ["label"] = (string)childDescribe["labelPlural"],
+        ["label"] = (string)r["label"] ?? (string)childDescribe["labelPlural"],
         ["limitRows"] = 5,
         ["name"] = (string)r["name"],
         ["sobject"] = child,

@@ -9,13 +9,19 @@ using System.Threading.Tasks;
 namespace Garnovia.Native {
 
 /// <summary>
-/// The document library: docs-&lt;username&gt;.db lists the files (ContentDocument records of the
-/// record store) under an index each, and the docs-&lt;username&gt; folder holds the ones installed.
-/// Nothing is downloaded: installing a document writes its latest version's data from the record
-/// store into the folder. Every operation ends with the app's "finished" callbacks.
+/// The document library: docs-&lt;username&gt;.db holds the Document table the app reads (one row a
+/// file of the record store's ContentDocument, with the server's and the installed version side by
+/// side), and the docs-&lt;username&gt; folder holds the installed files, one folder a document. A
+/// file's library folder is its owner's personal library, named after the owner. Nothing is
+/// downloaded: installing writes the latest version's data from the record store into the folder.
+/// Every operation ends with the app's "finished" callbacks.
 /// </summary>
 internal class NativeDocumentSubsystem {
   internal static NativeDocumentSubsystem Instance;
+
+  const int STATE_NEEDS_INSTALLING = 10;
+  const int STATE_UP_TO_DATE = 20;
+  const int STATE_NEEDS_UPDATING = 30;
 
   public DocumentSubsystemCallbacks callbacks;
   public readonly NativeSalesforceSession session;
@@ -45,7 +51,10 @@ internal class NativeDocumentSubsystem {
   internal int Init(ErrorContainer ec, string dbFileName, string docsSubDir) {
     try {
       db = new Store(Engine.DataPath(dbFileName));
-      db.Exec("CREATE TABLE IF NOT EXISTS Documents (Idx INTEGER PRIMARY KEY AUTOINCREMENT, ContentDocumentId TEXT UNIQUE, Title TEXT, FileExtension TEXT, VersionId TEXT, InstalledVersionId TEXT, LocalFile TEXT, Viewed INTEGER DEFAULT 0)");
+      db.Exec("CREATE TABLE IF NOT EXISTS Document (idx INTEGER PRIMARY KEY AUTOINCREMENT, crmId TEXT UNIQUE, source TEXT, state INTEGER, fileType TEXT, "
+        + "serverWorkspaceName TEXT, serverTitle TEXT, serverDescription TEXT, serverLatestVersion TEXT, serverCreatedDate TEXT, serverLatestContentVersionDate TEXT, "
+        + "serverLatestVersionSize TEXT, serverKeywords TEXT, serverClientFileName TEXT, serverContentUrl TEXT, localWorkspaceName TEXT, localTitle TEXT, "
+        + "localLatestVersion TEXT, localLatestContentVersionDate TEXT, localLatestVersionSize TEXT, localClientFileName TEXT, lastViewedTimestampMillis INTEGER, localPath TEXT)");
       folder = Engine.DataPath(string.IsNullOrEmpty(docsSubDir) ? "docs" : docsSubDir);
       Directory.CreateDirectory(folder);
       return 0;
@@ -68,7 +77,7 @@ internal class NativeDocumentSubsystem {
       } finally {
         running = false;
       }
-      long pending = db != null ? Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM Documents WHERE InstalledVersionId IS NOT NULL AND InstalledVersionId <> VersionId"), CultureInfo.InvariantCulture) : 0;
+      long pending = db != null ? Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM Document WHERE state = @p0", STATE_NEEDS_UPDATING), CultureInfo.InvariantCulture) : 0;
       Engine.Call(callbacks?.UpdateBadgeFunc, pending == 0, pending == 0 ? "" : pending.ToString(CultureInfo.InvariantCulture));
       Engine.Call(callbacks?.SyncFinishedFunc, result);
     });
@@ -76,20 +85,37 @@ internal class NativeDocumentSubsystem {
 
   int Reload() {
     NativeSalesforceSubsystem sfsub = NativeSalesforceSubsystem.Instance;
-    if (db == null || sfsub == null || !sfsub.Ready || !sfsub.Have("ContentDocument"))
+    if (db == null || sfsub == null || !sfsub.Ready || !sfsub.Have("ContentDocument") || !sfsub.Have("ContentVersion"))
       return 0;
     List<SObjectData> documents = new List<SObjectData>();
-    int r = sfsub.ReadSqlList(null, "SELECT Id, Title, FileExtension, LatestPublishedVersionId FROM [ContentDocument]", documents);
+    int r = sfsub.ReadSqlList(null, "SELECT d.Id, d.Title, d.FileType, d.ContentSize, d.LatestPublishedVersionId, d.CreatedDate, v.PathOnClient, v.Description, v.LastModifiedDate, "
+      + "(SELECT Name FROM [User] WHERE [User].Id = d.OwnerId) AS Owner FROM [ContentDocument] d LEFT JOIN [ContentVersion] v ON v.Id = d.LatestPublishedVersionId", documents);
     if (r != 0)
       return r;
+    HashSet<string> ids = new HashSet<string>();
     foreach (SObjectData d in documents) {
-      string id, title, extension, version;
+      string id, title, type, size, version, created, path, description, date, owner;
       d.GetField("Id", out id);
       d.GetField("Title", out title);
-      d.GetField("FileExtension", out extension);
+      d.GetField("FileType", out type);
+      d.GetField("ContentSize", out size);
       d.GetField("LatestPublishedVersionId", out version);
-      db.Exec("INSERT INTO Documents (ContentDocumentId, Title, FileExtension, VersionId) VALUES (@p0, @p1, @p2, @p3) "
-        + "ON CONFLICT(ContentDocumentId) DO UPDATE SET Title = @p1, FileExtension = @p2, VersionId = @p3", id, title, extension, version);
+      d.GetField("CreatedDate", out created);
+      d.GetField("PathOnClient", out path);
+      d.GetField("Description", out description);
+      d.GetField("LastModifiedDate", out date);
+      d.GetField("Owner", out owner);
+      ids.Add(id);
+      db.Exec("INSERT INTO Document (crmId, source, fileType, serverWorkspaceName, serverTitle, serverDescription, serverLatestVersion, serverCreatedDate, "
+        + "serverLatestContentVersionDate, serverLatestVersionSize, serverKeywords, serverClientFileName, serverContentUrl, state) "
+        + "VALUES (@p0, 'salesforce', @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, '', @p9, '', @p10) ON CONFLICT(crmId) DO UPDATE SET fileType = @p1, serverWorkspaceName = @p2, "
+        + "serverTitle = @p3, serverDescription = @p4, serverLatestVersion = @p5, serverCreatedDate = @p6, serverLatestContentVersionDate = @p7, serverLatestVersionSize = @p8, "
+        + "serverClientFileName = @p9, state = CASE WHEN localLatestVersion IS NULL THEN @p10 WHEN localLatestVersion = @p5 THEN @p11 ELSE @p12 END",
+        id, type, owner, title, description, version, created, date, size, Path.GetFileName(path), STATE_NEEDS_INSTALLING, STATE_UP_TO_DATE, STATE_NEEDS_UPDATING);
+    }
+    foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT idx, crmId FROM Document")) {
+      if (!ids.Contains(row[1].Value))
+        Remove(int.Parse(row[0].Value, CultureInfo.InvariantCulture), true);
     }
     return 0;
   }
@@ -102,78 +128,98 @@ internal class NativeDocumentSubsystem {
     return list;
   }
 
-  KeyValuePair<string, string>[] Row(string where, object arg) {
-    if (db == null)
-      return null;
-    List<KeyValuePair<string, string>[]> rows = db.Rows("SELECT Idx, ContentDocumentId, Title, FileExtension, VersionId, InstalledVersionId, LocalFile FROM Documents WHERE " + where, arg);
-    return rows.Count > 0 ? rows[0] : null;
+  /// <summary>Runs the app's SQL on the library as it is; each row becomes a record of its columns.</summary>
+  internal int ReadSqlList(ErrorContainer ec, string sql, List<SObjectData> list) {
+    if (db == null) {
+      ec?.Push(Logger.LOG_ERR, "docsub readSqlList: the store is not open");
+      return Codes.DB_APP_UNAVAILABLE;
+    }
+    try {
+      foreach (KeyValuePair<string, string>[] row in db.Rows(sql)) {
+        SObjectData data = new SObjectData();
+        foreach (KeyValuePair<string, string> column in row)
+          data.fields[column.Key] = new SObjectFieldData { value = column.Value ?? "", isNull = column.Value == null };
+        list.Add(data);
+      }
+      return 0;
+    } catch (Microsoft.Data.Sqlite.SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "docsub readSqlList: " + e.Message + " (" + sql + ")");
+      return Store.ResultOf(e);
+    }
   }
 
-  static string Col(KeyValuePair<string, string>[] row, int i) => row[i].Value ?? "";
+  Dictionary<string, string> Row(string where, object arg) {
+    if (db == null)
+      return null;
+    List<KeyValuePair<string, string>[]> rows = db.Rows("SELECT * FROM Document WHERE " + where, arg);
+    return rows.Count > 0 ? rows[0].ToDictionary(c => c.Key, c => c.Value ?? "") : null;
+  }
 
   internal int IndexAndTitle(ErrorContainer ec, string contentDocumentId, ref int idx, out string title, bool installedOnly) {
     title = "";
-    KeyValuePair<string, string>[] row = Row("ContentDocumentId = @p0" + (installedOnly ? " AND InstalledVersionId IS NOT NULL" : ""), contentDocumentId);
+    Dictionary<string, string> row = Row("crmId = @p0" + (installedOnly ? " AND localLatestVersion IS NOT NULL" : ""), contentDocumentId);
     if (row == null) {
       ec?.Push(Logger.LOG_INFO, "no document " + contentDocumentId);
       return Codes.DB_RECORD_NOT_FOUND;
     }
-    idx = int.Parse(Col(row, 0), CultureInfo.InvariantCulture);
-    title = Col(row, 2);
+    idx = int.Parse(row["idx"], CultureInfo.InvariantCulture);
+    title = row["serverTitle"];
     return 0;
   }
 
   internal int LocalFile(ErrorContainer ec, int idx, out string path, out string id) {
-    KeyValuePair<string, string>[] row = Row("Idx = @p0", idx);
+    Dictionary<string, string> row = Row("idx = @p0", idx);
     path = "";
     id = "";
     if (row == null) {
       ec?.Push(Logger.LOG_INFO, "no document at " + idx);
       return Codes.DB_RECORD_NOT_FOUND;
     }
-    id = Col(row, 1);
-    path = Col(row, 6);
+    id = row["crmId"];
+    path = row["localPath"];
     return 0;
   }
 
   internal int LocalFileByTitle(ErrorContainer ec, string title, out string path, out string id) {
-    KeyValuePair<string, string>[] row = Row("Title = @p0", title);
+    Dictionary<string, string> row = Row("serverTitle = @p0", title);
     path = "";
     id = "";
     if (row == null)
       return Codes.DB_RECORD_NOT_FOUND;
-    id = Col(row, 1);
-    path = Col(row, 6);
+    id = row["crmId"];
+    path = row["localPath"];
     return 0;
   }
 
   internal int State(ErrorContainer ec, int idx, ref bool needInstall, ref bool needUpdate) {
-    KeyValuePair<string, string>[] row = Row("Idx = @p0", idx);
+    Dictionary<string, string> row = Row("idx = @p0", idx);
     if (row == null)
       return Codes.DB_RECORD_NOT_FOUND;
-    bool installed = row[5].Value != null && File.Exists(Col(row, 6));
+    bool installed = row["localLatestVersion"].Length > 0 && File.Exists(row["localPath"]);
     needInstall = !installed;
-    needUpdate = installed && Col(row, 5) != Col(row, 4);
+    needUpdate = installed && row["localLatestVersion"] != row["serverLatestVersion"];
     return 0;
   }
 
   /// <summary>Writes the document's latest version from the record store into the library folder, then reports "finished".</summary>
   internal int Install(ErrorContainer ec, int idx) {
-    KeyValuePair<string, string>[] row = Row("Idx = @p0", idx);
+    Dictionary<string, string> row = Row("idx = @p0", idx);
     if (row == null)
       return Codes.DB_RECORD_NOT_FOUND;
     NativeSalesforceSubsystem sfsub = NativeSalesforceSubsystem.Instance;
     SObjectData version = new SObjectData();
-    int result = sfsub != null ? sfsub.Read(ec, "ContentVersion", Col(row, 4), version) : Codes.DB_APP_UNAVAILABLE;
+    int result = sfsub != null ? sfsub.Read(ec, "ContentVersion", row["serverLatestVersion"], version) : Codes.DB_APP_UNAVAILABLE;
     if (result == 0) {
       string data;
       version.GetField("VersionData", out data);
-      string extension = Col(row, 3);
-      string name = string.Join("_", Col(row, 2).Split(Path.GetInvalidFileNameChars())) + (extension.Length > 0 ? "." + extension : "");
-      string path = Path.Combine(folder, Col(row, 1) + "-" + name);
+      string name = string.Join("_", (row["serverClientFileName"].Length > 0 ? row["serverClientFileName"] : row["serverTitle"]).Split(Path.GetInvalidFileNameChars()));
+      string path = Path.Combine(folder, row["crmId"], name);
       try {
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllBytes(path, Convert.FromBase64String(data ?? ""));
-        db.Exec("UPDATE Documents SET InstalledVersionId = VersionId, LocalFile = @p0 WHERE Idx = @p1", path, idx);
+        db.Exec("UPDATE Document SET localLatestVersion = serverLatestVersion, localLatestContentVersionDate = serverLatestContentVersionDate, localTitle = serverTitle, "
+          + "localClientFileName = serverClientFileName, localWorkspaceName = serverWorkspaceName, localLatestVersionSize = serverLatestVersionSize, localPath = @p0, state = @p1 WHERE idx = @p2",
+          path, STATE_UP_TO_DATE, idx);
       } catch (Exception e) {
         ec?.Push(Logger.LOG_ERR, "install: " + e.Message);
         result = Codes.DB_ERROR;
@@ -189,17 +235,21 @@ internal class NativeDocumentSubsystem {
   }
 
   internal int TouchViewed(int idx) {
-    db?.Exec("UPDATE Documents SET Viewed = @p0 WHERE Idx = @p1", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), idx);
+    db?.Exec("UPDATE Document SET lastViewedTimestampMillis = @p0 WHERE idx = @p1", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), idx);
     return db != null ? 0 : Codes.DB_APP_UNAVAILABLE;
   }
 
-  internal int Unsubscribe(int idx) {
-    KeyValuePair<string, string>[] row = Row("Idx = @p0", idx);
-    if (row == null)
+  /// <summary>Deletes the installed file; the row goes too when its document is gone from the record store.</summary>
+  internal int Remove(int idx, bool row) {
+    Dictionary<string, string> found = Row("idx = @p0", idx);
+    if (found == null)
       return Codes.DB_RECORD_NOT_FOUND;
-    if (File.Exists(Col(row, 6)))
-      File.Delete(Col(row, 6));
-    db.Exec("UPDATE Documents SET InstalledVersionId = NULL, LocalFile = NULL WHERE Idx = @p0", idx);
+    if (File.Exists(found["localPath"]))
+      File.Delete(found["localPath"]);
+    if (row)
+      db.Exec("DELETE FROM Document WHERE idx = @p0", idx);
+    else
+      db.Exec("UPDATE Document SET localLatestVersion = NULL, localLatestContentVersionDate = NULL, localPath = NULL, state = @p0 WHERE idx = @p1", STATE_NEEDS_INSTALLING, idx);
     return 0;
   }
 

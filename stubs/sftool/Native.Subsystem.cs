@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -570,6 +571,144 @@ internal class NativeSalesforceSubsystem {
       ec?.Push(Logger.LOG_ERR, "initializeSearchEngine: " + e.Message);
       return Store.ResultOf(e);
     }
+  }
+
+  #endregion
+
+  #region Files and attachments
+
+  /// <summary>Writes a record as the server makes it (its own fields included) with a new id, as a local change.</summary>
+  string Insert(string type, Dictionary<string, object> row) {
+    SObject schema = Schema(type);
+    string id = row.ContainsKey("Id") ? (string)row["Id"] : Engine.NewId(schema.keyPrefix);
+    string now = Engine.Now();
+    row["Id"] = id;
+    foreach (string f in new[] { "CreatedDate", "LastModifiedDate", "SystemModstamp" }.Where(schema.HasField))
+      row[f] = now;
+    foreach (string f in new[] { "CreatedById", "LastModifiedById", "OwnerId" }.Where(schema.HasField))
+      row[f] = UserId;
+    List<string> names = row.Keys.Where(schema.HasField).ToList();
+    db.Exec("INSERT INTO " + Store.Quote(type) + " (" + string.Join(", ", names.Select(Store.Quote)) + ", GarnoviaDirty) VALUES ("
+      + string.Join(", ", names.Select((n, i) => "@p" + i)) + ", 1)", names.Select(n => row[n]).ToArray());
+    Reindex(schema, id);
+    return id;
+  }
+
+  /// <summary>
+  /// A file, as the server stores one: a new version of the document named in the model (a new
+  /// document when none is), marked latest, and the document's link to the record the model names.
+  /// </summary>
+  internal int CreateLinkedContentDocument(ErrorContainer ec, SObjectContentModel cm) {
+    int denied = WriteDenied(ec, "createLinkedContentDocument");
+    if (denied != 0)
+      return denied;
+    if (!Have("ContentDocument") || !Have("ContentVersion") || !Have("ContentDocumentLink")) {
+      ec?.Push(Logger.LOG_ERR, "createLinkedContentDocument: no tables for files");
+      return Codes.DB_NO_SCHEMA;
+    }
+    byte[] bytes;
+    try {
+      bytes = Convert.FromBase64String(cm.base64 ?? "");
+    } catch (FormatException e) {
+      ec?.Push(Logger.LOG_ERR, "createLinkedContentDocument: " + e.Message);
+      return Codes.DB_ERROR;
+    }
+    bool newDocument = string.IsNullOrEmpty(cm.contentDocumentId);
+    string docId = newDocument ? Engine.NewId(Schema("ContentDocument").keyPrefix) : cm.contentDocumentId;
+    string extension = (cm.extension ?? "").TrimStart('.');
+    string title = cm.title.Length > 0 ? cm.title : Path.GetFileNameWithoutExtension(cm.fileName);
+    string versionId, linkId = "";
+    try {
+      lock (db.Gate) {
+        if (!newDocument && db.Scalar("SELECT Id FROM [ContentDocument] WHERE Id = @p0", docId) == null) {
+          ec?.Push(Logger.LOG_ERR, "createLinkedContentDocument: no ContentDocument " + docId);
+          return Codes.DB_RECORD_NOT_FOUND;
+        }
+        db.Exec("UPDATE [ContentVersion] SET IsLatest = 'FALSE' WHERE ContentDocumentId = @p0", docId);
+        versionId = Insert("ContentVersion", new Dictionary<string, object> {
+          ["ContentDocumentId"] = docId, ["Title"] = title, ["Description"] = cm.description, ["PathOnClient"] = cm.fileName, ["VersionData"] = cm.base64,
+          ["FileType"] = extension.ToUpperInvariant(), ["FileExtension"] = extension, ["ContentSize"] = bytes.Length, ["IsLatest"] = "TRUE",
+          ["Origin"] = string.IsNullOrEmpty(cm.origin) ? "C" : cm.origin, ["FirstPublishLocationId"] = cm.linkedEntityId });
+        Dictionary<string, object> document = new Dictionary<string, object> {
+          ["Id"] = docId, ["Title"] = title, ["FileType"] = extension.ToUpperInvariant(), ["FileExtension"] = extension, ["ContentSize"] = bytes.Length, ["LatestPublishedVersionId"] = versionId };
+        if (newDocument)
+          Insert("ContentDocument", document);
+        else
+          db.Exec("UPDATE [ContentDocument] SET Title = @p0, FileType = @p1, FileExtension = @p2, ContentSize = @p3, LatestPublishedVersionId = @p4, LastModifiedDate = @p5, "
+            + "GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END WHERE Id = @p6", title, extension.ToUpperInvariant(), extension, bytes.Length, versionId, Engine.Now(), docId);
+        if (!string.IsNullOrEmpty(cm.linkedEntityId) && db.Scalar("SELECT Id FROM [ContentDocumentLink] WHERE ContentDocumentId = @p0 AND LinkedEntityId = @p1", docId, cm.linkedEntityId) == null)
+          linkId = Insert("ContentDocumentLink", new Dictionary<string, object> {
+            ["ContentDocumentId"] = docId, ["LinkedEntityId"] = cm.linkedEntityId, ["ShareType"] = "V", ["Visibility"] = "AllUsers" });
+      }
+    } catch (SqliteException e) {
+      ec?.Push(Logger.LOG_ERR, "createLinkedContentDocument: " + e.Message);
+      ReportWrite(Codes.SYNC_ERROR);
+      return Store.ResultOf(e);
+    }
+    cm.contentDocumentId = docId;
+    cm.contentVersionId = versionId;
+    cm.contentDocumentLinkId = linkId;
+    Logger.Write(Logger.LOG_INFO, "sfsub: created file " + docId + " version " + versionId);
+    ReportWrite(0);
+    return 0;
+  }
+
+  /// <summary>Deletes files: each document with its versions and links.</summary>
+  internal int DeleteContentDocuments(ErrorContainer ec, List<string> ids) {
+    foreach (string id in ids) {
+      string ignored;
+      int r = Delete(ec, "ContentDocument", id, out ignored);
+      if (r != 0)
+        return r;
+    }
+    return 0;
+  }
+
+  /// <summary>Where a file's latest version is kept on the phone (content/&lt;document id&gt;/&lt;file name&gt;), its data and title.</summary>
+  internal int ContentDocumentInfo(ErrorContainer ec, string id, out string filePath, out string thumbPath, out string base64, out string title) {
+    filePath = thumbPath = base64 = title = "";
+    SObjectData document = new SObjectData(), version = new SObjectData();
+    int r = Read(ec, "ContentDocument", id, document);
+    if (r != 0)
+      return r;
+    string versionId, name;
+    document.GetField("Title", out title);
+    document.GetField("LatestPublishedVersionId", out versionId);
+    r = Read(ec, "ContentVersion", versionId, version);
+    if (r != 0)
+      return r;
+    version.GetField("VersionData", out base64);
+    version.GetField("PathOnClient", out name);
+    name = string.Join("_", (Path.GetFileName(name).Length > 0 ? Path.GetFileName(name) : title).Split(Path.GetInvalidFileNameChars()));
+    filePath = Path.Combine(Engine.DataPath("content"), id, name);
+    thumbPath = Path.Combine(Engine.DataPath("content"), id, "thumb-" + name);
+    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+    return 0;
+  }
+
+  /// <summary>Writes a record's base64 field (an attachment's body, a version's data) to the file the app names.</summary>
+  internal int DownloadBase64(ErrorContainer ec, string type, string field, string id, string path) {
+    int r = 0;
+    string data = ReadValue(ec, type, id, field, ref r);
+    if (r != 0 || data.Length == 0)
+      return Codes.SYNC_ERROR;
+    try {
+      Directory.CreateDirectory(Path.GetDirectoryName(path));
+      File.WriteAllBytes(path, Convert.FromBase64String(data));
+      return 0;
+    } catch (Exception e) {
+      ec?.Push(Logger.LOG_ERR, "downloadBase64Document: " + e.Message);
+      return Codes.SYNC_ERROR;
+    }
+  }
+
+  internal int UpdateAttachmentBody(ErrorContainer ec, string id, string body) {
+    int denied = WriteDenied(ec, "updateAttachmentBody");
+    if (denied != 0 || !Have("Attachment"))
+      return denied != 0 ? denied : Codes.DB_NO_SCHEMA;
+    int n = db.Exec("UPDATE [Attachment] SET Body = @p0, BodyLength = @p1, GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END WHERE Id = @p2",
+      body, (body ?? "").Length * 3 / 4, id);
+    return n > 0 ? 0 : Codes.DB_RECORD_NOT_FOUND;
   }
 
   #endregion

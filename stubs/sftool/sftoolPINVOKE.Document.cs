@@ -43,7 +43,7 @@ public static partial class sftoolPINVOKE {
   public static void NativeDocumentSubsystem_syncLoop(HandleRef self) { }
   public static int NativeDocumentSubsystem_readUpdateList(HandleRef self, HandleRef ec, HandleRef list) => 0;
   public static int NativeDocumentSubsystem_calcBadgeValue(HandleRef self, HandleRef ec, ref bool isHidden, out string badgeValue) { badgeValue = ""; return 0; }
-  public static int NativeDocumentSubsystem_readSqlList(HandleRef self, HandleRef ec, string sqlQuery, HandleRef list) => 0;
+  public static int NativeDocumentSubsystem_readSqlList(HandleRef self, HandleRef ec, string sqlQuery, HandleRef list) => H.Self<NativeDocumentSubsystem>(self).ReadSqlList(H.Get<ErrorContainer>(ec), sqlQuery, H.Self<List<SObjectData>>(list));
   public static int NativeDocumentSubsystem_calcSalesforceCellProperties(HandleRef self, HandleRef ec, string ContentDocumentId, ref int idx, HandleRef state, HandleRef cellButtonTitle, ref bool hidden, ref bool interaction, ref bool subscribed, ref bool shareable) => 0;
   public static int NativeDocumentSubsystem_getLocalFullPathFilename(HandleRef self, HandleRef ec, int idx, out string fullPathFilename) { string id; return H.Self<NativeDocumentSubsystem>(self).LocalFile(H.Get<ErrorContainer>(ec), idx, out fullPathFilename, out id); }
   public static int NativeDocumentSubsystem_getLocalFullPathFilenameAndId(HandleRef self, HandleRef ec, int idx, out string fullPathFilename, out string crmId) => H.Self<NativeDocumentSubsystem>(self).LocalFile(H.Get<ErrorContainer>(ec), idx, out fullPathFilename, out crmId);
@@ -61,7 +61,7 @@ public static partial class sftoolPINVOKE {
   public static void NativeDocumentSubsystem_autosync(HandleRef self) => H.Self<NativeDocumentSubsystem>(self).ReloadInBackground();
   public static int NativeDocumentSubsystem_subscribe__SWIG_0(HandleRef self, HandleRef ec, string ContentDocumentId, bool autoSubscribeRequest) => 0;
   public static int NativeDocumentSubsystem_subscribe__SWIG_1(HandleRef self, HandleRef ec, string ContentDocumentId) => 0;
-  public static int NativeDocumentSubsystem_unsubscribe(HandleRef self, HandleRef ec, int idx) => H.Self<NativeDocumentSubsystem>(self).Unsubscribe(idx);
+  public static int NativeDocumentSubsystem_unsubscribe(HandleRef self, HandleRef ec, int idx) => H.Self<NativeDocumentSubsystem>(self).Remove(idx, false);
   public static int NativeDocumentSubsystem_unsubscribeAll(HandleRef self, HandleRef ec) => 0;
   public static int NativeDocumentSubsystem_install__SWIG_0(HandleRef self, HandleRef ec, int idx) => H.Self<NativeDocumentSubsystem>(self).Install(H.Get<ErrorContainer>(ec), idx);
   public static int NativeDocumentSubsystem_install__SWIG_1(HandleRef self, HandleRef ec, int idx, bool waitOnCompletion) => H.Self<NativeDocumentSubsystem>(self).Install(H.Get<ErrorContainer>(ec), idx);
