@@ -51,7 +51,8 @@ namespace Plugin.Media
     /// <summary>
     /// The stand-in phone has a camera and a photo library: what they would give is a file that
     /// already exists, named on the console. An empty answer is a cancel. A photo that is taken is
-    /// copied to where the options name it, under Pictures in the app's files folder (SpecialFolder.Personal).
+    /// copied to where the options name it, under Pictures in the app's files folder (SpecialFolder.Personal);
+    /// a picked file is copied under Picked there, so the app may delete what it was given.
     /// </summary>
     public class MediaImplementation
     {
@@ -73,14 +74,20 @@ namespace Plugin.Media
             if (source == null)
                 return Task.FromResult<MediaFile>(null);
 
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), "Pictures", options?.Directory ?? "");
+            return Task.FromResult(Copied(source, Path.Combine("Pictures", options?.Directory ?? ""), options?.Name));
+        }
+
+        /// <summary>A copy of the file in the app's files folder, as the phone gives the app (a name taken is numbered).</summary>
+        static MediaFile Copied(string source, string subfolder, string name = null)
+        {
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), subfolder);
             Directory.CreateDirectory(folder);
-            var name = string.IsNullOrEmpty(options?.Name) ? Path.GetFileName(source) : options.Name;
+            name = string.IsNullOrEmpty(name) ? Path.GetFileName(source) : name;
             var target = Path.Combine(folder, name);
             for (int n = 1; File.Exists(target); n++)
                 target = Path.Combine(folder, $"{Path.GetFileNameWithoutExtension(name)}_{n}{Path.GetExtension(name)}");
             File.Copy(source, target);
-            return Task.FromResult(new MediaFile(target, () => File.OpenRead(target)));
+            return new MediaFile(target, () => File.OpenRead(target));
         }
 
         public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
@@ -99,10 +106,7 @@ namespace Plugin.Media
             return Task.FromResult(AskPaths("Files: path of a file to pick (empty ends):"));
         }
 
-        static MediaFile Picked(string path)
-        {
-            return new MediaFile(path, () => File.OpenRead(path));
-        }
+        static MediaFile Picked(string path) => Copied(path, "Picked");
 
         static List<MediaFile> AskPaths(string question)
         {
