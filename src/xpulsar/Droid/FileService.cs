@@ -614,7 +614,7 @@ namespace xpulsar.Droid
             // Paths from PCLStorage are absolute file paths, so the Uri forms a file URI and
             // AbsolutePath gives the escaped path part; a failure here gives "" just as a missing
             // item does.
-            if (actualPath != null && Uri.TryCreate(actualPath, UriKind.RelativeOrAbsolute, out Uri uri))
+            if (actualPath != null && Uri.TryCreate(actualPath, UriKind.Absolute, out Uri uri))
             {
                 return uri.AbsolutePath;
             }
@@ -637,7 +637,7 @@ namespace xpulsar.Droid
                 IPulsarFile file = await GetFileFromPathAsync(path); 
                 if (file != null) { actualPath = file.path; }
             }
-            if (actualPath != null && Uri.TryCreate(actualPath, UriKind.RelativeOrAbsolute, out Uri uri))
+            if (actualPath != null && Uri.TryCreate(actualPath, UriKind.Absolute, out Uri uri))
             {
                 return uri.AbsoluteUri;
             }
