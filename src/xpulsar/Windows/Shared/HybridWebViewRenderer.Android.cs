@@ -303,6 +303,21 @@ namespace xpulsar.Windows.Shared
             }
         }
 
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+
+            // A new address (Source as a URL, or LoadFromContent) is loaded; inline HTML too.
+            if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
+            {
+                Load(Element.Uri);
+            }
+            else if (e.PropertyName == HybridWebView.SourceProperty.PropertyName && Element.Source is HtmlWebViewSource)
+            {
+                LoadSource();
+            }
+        }
+
         void Unbind(HybridWebView oldElement)
         {
             if (oldElement != null)
