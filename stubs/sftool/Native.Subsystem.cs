@@ -505,8 +505,8 @@ internal class NativeSalesforceSubsystem {
     return 0;
   }
 
-  /// <summary>An UPDATE of the type's table with the app's SET and WHERE text, as local changes.</summary>
-  internal int UpdateSql(ErrorContainer ec, string type, string whereClause, string setClause, ref int numUpdated) {
+  /// <summary>The app's UPDATE statement of the type's table, run as it is; the rows its WHERE text picks become local changes.</summary>
+  internal int UpdateSql(ErrorContainer ec, string type, string whereClause, string updateQuery, ref int numUpdated) {
     int denied = WriteDenied(ec, "updateSqlQuery");
     if (denied != 0)
       return denied;
@@ -515,9 +515,14 @@ internal class NativeSalesforceSubsystem {
       return Codes.DB_NO_SCHEMA;
     }
     try {
-      string sql = "UPDATE " + Store.Quote(type) + " SET " + setClause + ", GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END"
-        + (string.IsNullOrWhiteSpace(whereClause) ? "" : " WHERE " + whereClause);
-      numUpdated = db.Exec(sql);
+      lock (db.Gate) {
+        List<string> ids = db.Rows("SELECT Id FROM " + Store.Quote(type) + (string.IsNullOrWhiteSpace(whereClause) ? "" : " WHERE " + whereClause)).Select(r => r[0].Value).ToList();
+        numUpdated = db.Exec(updateQuery);
+        foreach (string id in ids) {
+          db.Exec("UPDATE " + Store.Quote(type) + " SET GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END WHERE Id = @p0", id);
+          Reindex(Schema(type), id);
+        }
+      }
       return 0;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "updateSqlQuery: " + e.Message);
