@@ -12,8 +12,9 @@ namespace Garnovia.Native {
 /// The document library: docs-&lt;username&gt;.db holds the Document table the app reads (one row a
 /// file of the record store's ContentDocument, with the server's and the installed version side by
 /// side), and the docs-&lt;username&gt; folder holds the installed files, one folder a document. A
-/// file's library folder is its owner's personal library, named after the owner. Nothing is
-/// downloaded: installing writes the latest version's data from the record store into the folder.
+/// file's library folder is its owner's personal library, named after the owner. The server's
+/// copy of each latest version is what a reload of the record store gives (table ServerVersion),
+/// so installing needs no open record store: it writes that copy into the folder.
 /// Every operation ends with the app's "finished" callbacks.
 /// </summary>
 internal class NativeDocumentSubsystem {
@@ -55,6 +56,7 @@ internal class NativeDocumentSubsystem {
         + "serverWorkspaceName TEXT, serverTitle TEXT, serverDescription TEXT, serverLatestVersion TEXT, serverCreatedDate TEXT, serverLatestContentVersionDate TEXT, "
         + "serverLatestVersionSize TEXT, serverKeywords TEXT, serverClientFileName TEXT, serverContentUrl TEXT, localWorkspaceName TEXT, localTitle TEXT, "
         + "localLatestVersion TEXT, localLatestContentVersionDate TEXT, localLatestVersionSize TEXT, localClientFileName TEXT, lastViewedTimestampMillis INTEGER, localPath TEXT)");
+      db.Exec("CREATE TABLE IF NOT EXISTS ServerVersion (versionId TEXT PRIMARY KEY, data TEXT)");
       folder = Engine.DataPath(string.IsNullOrEmpty(docsSubDir) ? "docs" : docsSubDir);
       Directory.CreateDirectory(folder);
       return 0;
@@ -88,13 +90,13 @@ internal class NativeDocumentSubsystem {
     if (db == null || sfsub == null || !sfsub.Ready || !sfsub.Have("ContentDocument") || !sfsub.Have("ContentVersion"))
       return 0;
     List<SObjectData> documents = new List<SObjectData>();
-    int r = sfsub.ReadSqlList(null, "SELECT d.Id, d.Title, d.FileType, d.ContentSize, d.LatestPublishedVersionId, d.CreatedDate, v.PathOnClient, v.Description, v.LastModifiedDate, "
+    int r = sfsub.ReadSqlList(null, "SELECT d.Id, d.Title, d.FileType, d.ContentSize, d.LatestPublishedVersionId, d.CreatedDate, v.PathOnClient, v.Description, v.LastModifiedDate, v.VersionData, "
       + "(SELECT Name FROM [User] WHERE [User].Id = d.OwnerId) AS Owner FROM [ContentDocument] d LEFT JOIN [ContentVersion] v ON v.Id = d.LatestPublishedVersionId", documents);
     if (r != 0)
       return r;
     HashSet<string> ids = new HashSet<string>();
     foreach (SObjectData d in documents) {
-      string id, title, type, size, version, created, path, description, date, owner;
+      string id, title, type, size, version, created, path, description, date, owner, data;
       d.GetField("Id", out id);
       d.GetField("Title", out title);
       d.GetField("FileType", out type);
@@ -105,6 +107,8 @@ internal class NativeDocumentSubsystem {
       d.GetField("Description", out description);
       d.GetField("LastModifiedDate", out date);
       d.GetField("Owner", out owner);
+      d.GetField("VersionData", out data);
+      db.Exec("INSERT OR REPLACE INTO ServerVersion (versionId, data) VALUES (@p0, @p1)", version, data);
       ids.Add(id);
       db.Exec("INSERT INTO Document (crmId, source, fileType, serverWorkspaceName, serverTitle, serverDescription, serverLatestVersion, serverCreatedDate, "
         + "serverLatestContentVersionDate, serverLatestVersionSize, serverKeywords, serverClientFileName, serverContentUrl, state) "
@@ -155,9 +159,10 @@ internal class NativeDocumentSubsystem {
     return rows.Count > 0 ? rows[0].ToDictionary(c => c.Key, c => c.Value ?? "") : null;
   }
 
-  internal int IndexAndTitle(ErrorContainer ec, string contentDocumentId, ref int idx, out string title, bool installedOnly) {
+  /// <summary>A document of the library (the local database), installed or not.</summary>
+  internal int IndexAndTitle(ErrorContainer ec, string contentDocumentId, ref int idx, out string title) {
     title = "";
-    Dictionary<string, string> row = Row("crmId = @p0" + (installedOnly ? " AND localLatestVersion IS NOT NULL" : ""), contentDocumentId);
+    Dictionary<string, string> row = Row("crmId = @p0", contentDocumentId);
     if (row == null) {
       ec?.Push(Logger.LOG_INFO, "no document " + contentDocumentId);
       return Codes.DB_RECORD_NOT_FOUND;
@@ -206,17 +211,14 @@ internal class NativeDocumentSubsystem {
     Dictionary<string, string> row = Row("idx = @p0", idx);
     if (row == null)
       return Codes.DB_RECORD_NOT_FOUND;
-    NativeSalesforceSubsystem sfsub = NativeSalesforceSubsystem.Instance;
-    SObjectData version = new SObjectData();
-    int result = sfsub != null ? sfsub.Read(ec, "ContentVersion", row["serverLatestVersion"], version) : Codes.DB_APP_UNAVAILABLE;
+    string data = db.Scalar("SELECT data FROM ServerVersion WHERE versionId = @p0", row["serverLatestVersion"]) as string;
+    int result = data != null ? 0 : Codes.DB_RECORD_NOT_FOUND;
     if (result == 0) {
-      string data;
-      version.GetField("VersionData", out data);
       string name = string.Join("_", (row["serverClientFileName"].Length > 0 ? row["serverClientFileName"] : row["serverTitle"]).Split(Path.GetInvalidFileNameChars()));
       string path = Path.Combine(folder, row["crmId"], name);
       try {
         Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllBytes(path, Convert.FromBase64String(data ?? ""));
+        File.WriteAllBytes(path, Convert.FromBase64String(data));
         db.Exec("UPDATE Document SET localLatestVersion = serverLatestVersion, localLatestContentVersionDate = serverLatestContentVersionDate, localTitle = serverTitle, "
           + "localClientFileName = serverClientFileName, localWorkspaceName = serverWorkspaceName, localLatestVersionSize = serverLatestVersionSize, localPath = @p0, state = @p1 WHERE idx = @p2",
           path, STATE_UP_TO_DATE, idx);
