@@ -55,6 +55,10 @@ namespace StandIn
 
         static Rectangle ScreenBounds => new Rectangle(Point.Zero, Device.Info.ScaledScreenSize);
 
+        /// <summary>The renderer the screen made for a shown element, if any.</summary>
+        internal static IVisualElementRenderer RendererOf(VisualElement element) =>
+            element != null && _renderers.TryGetValue(element, out var renderer) ? renderer : null;
+
         /// <summary>Runs the screen and the main loop on the main thread until quit, the end of input or the activity finishing.</summary>
         public static void Run()
         {

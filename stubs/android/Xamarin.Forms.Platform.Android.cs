@@ -230,8 +230,17 @@ namespace Xamarin.Forms.Platform.Android
             MainLooper.PostDelayed(Tick, interval);
         }
 
-        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
-            NativeSize.Estimate(view, widthConstraint, heightConstraint);
+        /// <summary>As the platform measures: the element's renderer, when the screen made one, gives its size (in pixels).</summary>
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+        {
+            var renderer = StandIn.Screen.RendererOf(view);
+            if (renderer == null)
+                return NativeSize.Estimate(view, widthConstraint, heightConstraint);
+            double scale = PhoneDeviceInfo.Scaling;
+            int Pixels(double c) => double.IsInfinity(c) ? -1 : (int)(c * scale);
+            var px = renderer.GetDesiredSize(Pixels(widthConstraint), Pixels(heightConstraint));
+            return new SizeRequest(new Size(px.Request.Width / scale, px.Request.Height / scale), new Size(px.Minimum.Width / scale, px.Minimum.Height / scale));
+        }
 
         sealed class LooperTicker : Ticker
         {
