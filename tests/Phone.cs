@@ -45,6 +45,9 @@ namespace xpulsar.Tests
 
         static Phone()
         {
+            // The module initializer's first read of Folder runs this constructor, so the fresh
+            // home is set here too, before the program starts.
+            UseFreshHome();
             StandInConsole.In = _input;
             StandInConsole.Out = _output;
             StandInConsole.Echo = false;
@@ -70,16 +73,23 @@ namespace xpulsar.Tests
         /// <summary>The number of the item on the screen whose text starts with label.</summary>
         public static string Number(string label)
         {
-            var screen = Screen;
-            var match = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)")
-                .Cast<Match>()
-                .LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
-            Assert.True(match != null, $"no item \"{label}\" on the screen:\n{screen}");
-            return match.Groups[1].Value;
+            // Work the app starts after a timed wait (a search's delay) may show the item a moment
+            // after the screen was printed; the screen prints the page again when it changes.
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (true) {
+                var screen = Screen;
+                var items = Regex.Matches(screen, @"\[(\d+)\] (?:[\w ]+: )?([^\[\r\n]*)").Cast<Match>().ToList();
+                var match = items.LastOrDefault(m => m.Groups[2].Value.Trim().Equals(label, StringComparison.OrdinalIgnoreCase))
+                    ?? items.LastOrDefault(m => m.Groups[2].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
+                if (match != null)
+                    return match.Groups[1].Value;
+                Assert.True(DateTime.UtcNow < deadline, $"no item \"{label}\" on the screen:\n{screen}");
+                Thread.Sleep(200);
+            }
         }
 
-        /// <summary>The title line of the page or dialog on the screen ("--- Title ---").</summary>
-        public static string Title => Regex.Matches(Screen.Length > 0 ? Screen : Startup, @"^--- (.*) ---\r?$", RegexOptions.Multiline)
+        /// <summary>The title line of the page or dialog on the screen ("--- Title ---", after the prompt when it came later).</summary>
+        public static string Title => Regex.Matches(Screen.Length > 0 ? Screen : Startup, @"^(?:> )*--- (.*) ---\r?$", RegexOptions.Multiline)
             .Cast<Match>().Select(m => m.Groups[1].Value).LastOrDefault();
 
         /// <summary>
@@ -88,9 +98,13 @@ namespace xpulsar.Tests
         /// </summary>
         public static string Home(string username = "tester@example.com")
         {
-            for (int i = 0; i < 10 && Title != "(HomePage)"; i++) {
+            for (int i = 0; i < 10 && Settled() != "(HomePage)"; i++) {
                 if (Title == "(LoginPage)") {
-                    Tap("Sign in with Salesforce");
+                    // With accounts stored, a new sign-in starts from the picker's last item.
+                    if (Screen.Contains("picker: Select user"))
+                        Fill("Select user", "New user");
+                    else
+                        Tap("Sign in with Salesforce");
                     Tap("Production");
                     Type(username);
                 } else {
@@ -99,6 +113,26 @@ namespace xpulsar.Tests
             }
             Assert.True(Title == "(HomePage)", "not on the home page:\n" + Screen);
             return Screen;
+        }
+
+        /// <summary>
+        /// The title once the screen stays the same when drawn again (a page may come a moment
+        /// after the screen was printed, when the app waited before pushing it).
+        /// </summary>
+        public static string Settled()
+        {
+            for (int i = 0; i < 10; i++) {
+                var before = Last(Screen);
+                if (Last(Type("")) == before)
+                    break;
+            }
+            return Title;
+        }
+
+        static string Last(string screen)
+        {
+            int start = screen.LastIndexOf("--- ", StringComparison.Ordinal);
+            return start < 0 ? screen : screen.Substring(start);
         }
 
         /// <summary>Runs the function on the app's main thread and returns its result.</summary>

@@ -104,12 +104,21 @@ internal static class Engine {
   }
 
   static DescribeFile describe;
+  static DateTime describeWritten;
 
-  /// <summary>The describe file, the stand-in for what the server sends about its objects and apps.</summary>
+  /// <summary>
+  /// The describe file, the stand-in for what the server sends about its objects and apps: the
+  /// file named by STANDIN_DESCRIBE when there is one (read again when it has changed, as the
+  /// server's describes change), else the one built in.
+  /// </summary>
   internal static DescribeFile Describe {
     get {
-      if (describe == null)
-        describe = DescribeFile.Load();
+      string path = Environment.GetEnvironmentVariable("STANDIN_DESCRIBE");
+      DateTime written = !string.IsNullOrEmpty(path) && File.Exists(path) ? File.GetLastWriteTimeUtc(path) : DateTime.MinValue;
+      if (describe == null || written != describeWritten) {
+        describe = DescribeFile.Load(written != DateTime.MinValue ? path : null);
+        describeWritten = written;
+      }
       return describe;
     }
   }
@@ -136,6 +145,12 @@ internal static class Codes {
   internal const int SYNC_INTERRUPTED = 138;
   internal const int SYNC_IN_PROGRESS = 159;
   internal const int SYNC_ERROR = 220;
+  internal const int SYNC_FIELD_VALIDATION = 128;
+  internal const int SYNC_INVALID_RESOLVE = 228;
+  internal const int RESOLVE_OP_CREATE = 1;
+  internal const int RESOLVE_OP_UPDATE = 2;
+  internal const int RESOLVE_ACTION_ABANDON_CREATE = 10;
+  internal const int RESOLVE_ACTION_ABANDON_UPDATE = 11;
   internal const int IM_ERROR = 300;
   internal const int SYNC_STATE_NOT_IN_PROGRESS = 10;
   internal const int SYNC_STATE_QUERYING_MODIFIED = 30;
@@ -201,6 +216,36 @@ internal sealed class Store : IDisposable {
       }
     }
     return rows;
+  }
+
+  /// <summary>
+  /// Runs SQL as it is and gives its output as text: for each result, a line of column names and a
+  /// line per row ("|" between columns, NULL as empty); then the rows changed, if it changed any.
+  /// </summary>
+  internal string Listing(string sql) {
+    StringBuilder text = new StringBuilder();
+    lock (Gate) {
+      using (SqliteCommand cmd = Command(sql, null))
+      using (SqliteDataReader r = cmd.ExecuteReader()) {
+        do {
+          if (r.FieldCount == 0)
+            continue;
+          string[] names = new string[r.FieldCount];
+          for (int i = 0; i < r.FieldCount; i++)
+            names[i] = r.GetName(i);
+          text.Append(string.Join("|", names)).Append('\n');
+          while (r.Read()) {
+            string[] values = new string[r.FieldCount];
+            for (int i = 0; i < r.FieldCount; i++)
+              values[i] = r.IsDBNull(i) ? "" : Text(r.GetValue(i));
+            text.Append(string.Join("|", values)).Append('\n');
+          }
+        } while (r.NextResult());
+        if (r.RecordsAffected >= 0)
+          text.Append(r.RecordsAffected.ToString(CultureInfo.InvariantCulture)).Append(" row(s) changed\n");
+      }
+    }
+    return text.ToString();
   }
 
   /// <summary>The columns of a table, empty when there is no such table.</summary>

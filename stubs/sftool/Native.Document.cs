@@ -255,6 +255,15 @@ internal class NativeDocumentSubsystem {
     return 0;
   }
 
+  /// <summary>Removes every installed document from the library folder; the library's list stays.</summary>
+  internal int UnsubscribeAll() {
+    if (db == null)
+      return Codes.DB_APP_UNAVAILABLE;
+    foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT idx FROM Document WHERE localPath IS NOT NULL"))
+      Remove(int.Parse(row[0].Value, CultureInfo.InvariantCulture), false);
+    return 0;
+  }
+
   internal string Folder => folder;
 }
 

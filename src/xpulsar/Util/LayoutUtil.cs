@@ -435,15 +435,12 @@ namespace xpulsar.Util
             {
                 control.Value = DateUtil.getLocalDateTimeFromSalesforceDateTime(raw);
             }
-            System.ComponentModel.PropertyChangedEventHandler changed = async (s, e) =>
+            DateTimeSelectedHandler changed = async (s, e) =>
             {
-                if (e.PropertyName == nameof(LUDateTimeControl.Value))
-                {
-                    await SaveEditedValue(fieldInfo, DateUtil.getSalesforceDateTimeGMTFromDate(control.Value));
-                }
+                await SaveEditedValue(fieldInfo, DateUtil.getSalesforceDateTimeGMTFromDate(control.Value));
             };
-            control.PropertyChanged += changed;
-            ObjectModel.AddDisposable(() => control.PropertyChanged -= changed);
+            control.DateTimeSelected += changed;
+            ObjectModel.AddDisposable(() => control.DateTimeSelected -= changed);
             return control;
         }
 
@@ -873,7 +870,8 @@ namespace xpulsar.Util
             }
             if (!fieldData.getField(fieldName, out string rawValue))
             {
-                return null;
+                // A field of the object that the data holds no value for reads as empty.
+                return fieldObject?.hasField(fieldName) == true ? "" : null;
             }
             rawValue = rawValue ?? "";
 
