@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Garnovia;
+using xpulsar.Util;
+using Xunit;
+
+namespace xpulsar.Tests
+{
+    /// <summary>
+    /// Documents and files: a record's files, the content library, an HTML document and its script
+    /// bridge (typed on the web view as the page's Xamarin.call message), the in-app web page, the
+    /// HTML home app and dispatch to it (J9, J26-J29, J41, J47).
+    /// </summary>
+    public class DocumentTests
+    {
+        static readonly string U = Guid.NewGuid().ToString("N").Substring(0, 6);
+        static int _callback;
+
+        [Fact]
+        public void FilesPickedOnAnAccountAreSavedListedAndOpen()
+        {
+            Phone.Home();
+            var id = NewAccount("Att" + U);
+            var one = Path.Combine(Phone.Folder, $"one{U}.txt");
+            var two = Path.Combine(Phone.Folder, $"two{U}.html");
+            File.WriteAllText(one, "plain one");
+            File.WriteAllText(two, $"<html><body><p>Two{U}</p></body></html>");
+            Phone.OnMain(() => ViewUtil.PushDetailPageForObject(id, "Account"));
+            Until("tap: Related");
+            Phone.Tap("Related");
+            Tap("row: Files (0)", "Files (0)");
+            Tap("(Button_CreateNew)", "(Button_CreateNew)");
+            Tap("tap: Choose files from device", "Choose files from device");
+            Phone.Type(one);
+            Phone.Type(two);
+            Phone.Type("");
+            Tap("Save all", "Save all");
+            Until("All attachments saved.");
+            Phone.Tap("OK");
+            Until($"row: one{U}");
+            Tap($"row: two{U}", $"two{U}");
+            Assert.Contains($"<p>Two{U}</p>", Until($"two{U}.html"));
+            Assert.Equal(2, Query($"SELECT Id FROM [ContentDocument] WHERE Title LIKE '%{U}'").Length);
+        }
+
+        [Fact]
+        public void TheContentLibrarySearchesInstallsOpensAndSendsFiles()
+        {
+            Phone.Home();
+            var parent = NewAccount("Lib" + U);
+            NewFile(parent, $"Lib{U}A.txt", "text a");
+            NewFile(parent, $"Lib{U}B.txt", "text b");
+            NewRecord("Contact", ("LastName", "Mail" + U), ("Email", $"m{U}@example.com"));
+            Library($"Lib{U}A");
+            Assert.DoesNotContain($"Lib{U}B", Phone.Screen);
+            Phone.Tap("Download update");
+            Tap("tap: Open", "Open");
+            Assert.Contains("text a", Until("(PlatformWebPage)"));
+            Library("Lib" + U);
+            Until($"Checkbox_Select:Lib{U}B.txt");
+            Phone.Type(Item("picker") + "=Send files");
+            Phone.Tap($"(Checkbox_Select:Lib{U}B.txt)");
+            Phone.Tap("(Button_MultiApply)");
+            Until("No downloaded documents selected");
+            Phone.Tap("OK");
+            Tap($"(Checkbox_Select:Lib{U}A.txt)", $"(Checkbox_Select:Lib{U}A.txt)");
+            Phone.Tap("(Button_MultiApply)");
+            Phone.Tap("Contact");
+            Phone.Type(Item("search") + "=Mail" + U);
+            Tap($"row: Mail{U}", "Mail" + U);
+            Phone.Tap("Send");
+            Assert.Contains($"EMAIL=[m{U}@example.com]", Until("SEND_MULTIPLE"));
+        }
+
+        [Fact]
+        public void AnHtmlDocumentsScriptReadsAndChangesRecordsThroughTheBridge()
+        {
+            OpenHtml("Bridge" + U);
+            Bridge("{\"type\":\"appversion\"}", "appversionResponse");
+            var id = Reply(Bridge($"{{\"type\":\"create\",\"object\":\"Account\",\"data\":{{\"Name\":\"BrA{U}\"}}}}", "createResponse"));
+            Bridge($"{{\"type\":\"create\",\"object\":\"Account\",\"data\":{{\"Name\":\"BrB{U}\"}}}}", "createResponse");
+            Bridge($"{{\"type\":\"update\",\"object\":\"Account\",\"data\":{{\"Id\":\"{id}\",\"Phone\":\"5550111\"}}}}", "updateResponse");
+            Bridge($"{{\"type\":\"updatequery\",\"data\":{{\"query\":\"UPDATE Account SET Phone = '5550122' WHERE Name = 'BrB{U}'\"}}}}", "updateQueryResponse");
+            Assert.Contains("\"data\":[{\"Phone\":\"5550111\"},{\"Phone\":\"5550122\"}]",
+                Bridge($"{{\"type\":\"select\",\"object\":\"Account\",\"data\":{{\"query\":\"SELECT Phone FROM Account WHERE Name LIKE 'Br_{U}' ORDER BY Name\"}}}}", "selectResponse"));
+            Bridge($"{{\"type\":\"delete\",\"object\":\"Account\",\"data\":{{\"Id\":\"{id}\"}}}}", "deleteResponse");
+            Assert.Empty(Query($"SELECT Id FROM [Account] WHERE Name = 'BrA{U}'"));
+            Assert.Contains("\"name\\\":\\\"Contact\\\"", Bridge("{\"type\":\"getsobjectschema\",\"object\":\"Contact\"}", "sobjectschemaResponse"));
+            Bridge("{\"type\":\"syncdata\",\"data\":{}}", "syncDataFinished");
+        }
+
+        [Fact]
+        public void TheBridgeAnswersUnknownTypesMissingValuesAndFailedCreatesWithAnError()
+        {
+            OpenHtml("Err" + U);
+            Assert.Contains("invalid request type 'nosuchtype'", Bridge("{\"type\":\"nosuchtype\"}", "\"type\":\"error\""));
+            Assert.Contains("missing folder parameter", Bridge("{\"type\":\"getfilelist\",\"data\":{}}", "\"type\":\"error\""));
+            Bridge("{\"type\":\"displayurl\",\"data\":{}}", "No url provided");
+            Send("{\"type\":\"create\",\"object\":\"Account\",\"data\":{\"Phone\":\"5550133\"}}");
+            Until("Please fill in the required fields (Account Name)");
+            Phone.Tap("OK");
+            Until("--- (SObjectEditPage) ---");
+            Phone.Tap("Cancel");
+            Assert.Contains("\"type\":\"error\"", Until("Please fill in the required fields (Account Name)\",\"args\""));
+            Assert.Empty(Query("SELECT Id FROM [Account] WHERE Phone = '5550133'"));
+        }
+
+        [Fact]
+        public void ADisplayedHttpsUrlOpensTheWebPageAndAnHttpUrlGoesToAnotherApp()
+        {
+            OpenHtml("Url" + U);
+            Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"fullUrl\":\"https://example.com/in{U}\"}}}}", "displayUrlResponse");
+            Assert.Contains($"web: https://example.com/in{U}", Until("--- (WebPage) ---"));
+            Phone.Type("back");
+            Until("--- (PlatformWebPage) ---");
+            Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"scheme\":\"http://\",\"path\":\"example.com/out{U}\"}}}}", "displayUrlResponse");
+            Assert.Contains($"[open] http://example.com/out{U}", Phone.Screen);
+            Assert.Equal("(PlatformWebPage)", Phone.Title);
+        }
+
+        [Fact]
+        public void TheHomeButtonDispatchesToTheRegisteredHomeAppAndElsePopsToRoot()
+        {
+            try {
+                OpenHtml("Disp" + U);
+                var id = NewAccount("Disp" + U);
+                Assert.Contains("\"registered\":\"TRUE\"", Bridge("{\"type\":\"registerdispatchtohomeapp\",\"data\":{\"enabled\":\"true\",\"actions\":[\"goHome\"]}}", "registerdispatchtohomeappResponse"));
+                Send($"{{\"type\":\"viewobject\",\"object\":\"Account\",\"data\":{{\"Id\":\"{id}\"}}}}");
+                Until($"--- Disp{U} ---");
+                Phone.Tap("(Button_RightAction)");
+                Assert.Contains("\\\"action\\\":\\\"goH", Until("\\\"handlerName\\\":\\\"dispatchToHomeApp\\\""));
+                Assert.Equal($"Disp{U}", Phone.Title);
+                Phone.Type("back");
+                Assert.Contains("\"registered\":\"FALSE\"", Bridge("{\"type\":\"registerdispatchtohomeapp\",\"data\":{\"enabled\":\"false\"}}", "registerdispatchtohomeappResponse"));
+                Send($"{{\"type\":\"viewobject\",\"object\":\"Account\",\"data\":{{\"Id\":\"{id}\"}}}}");
+                Until($"--- Disp{U} ---");
+                Phone.Tap("(Button_RightAction)");
+                Until("--- (HomePage) ---");
+            } finally {
+                Phone.OnMain(() => App.currentSession.DispatchToHomeAppHandler = null);
+            }
+        }
+
+        [Fact]
+        public void TheHomeWebContentSettingMakesTheDocumentTheHomePage()
+        {
+            Phone.Home();
+            var doc = NewFile(NewAccount("Web" + U), $"Web{U}.html", $"<html><body><h1>Home{U}</h1></body></html>");
+            Library("Web" + U);
+            try {
+                Server(d => d["settings"] = new JsonObject { ["pulsar.home.webContent"] = doc });
+                Refresh();
+                Assert.Contains($"<h1>Home{U}</h1>", Until("--- (PlatformWebPage) ---"));
+                Assert.Equal("(PlatformWebPage)", Phone.Settled());
+            } finally {
+                Server(null);
+                Refresh();
+                Until("--- (HomePage) ---");
+            }
+        }
+
+        // ---- helpers ----
+
+        static string NewAccount(string name) => NewRecord("Account", ("Name", name));
+
+        static string NewRecord(string type, params (string Field, string Value)[] fields)
+        {
+            var vm = Phone.OnMain(() => new ObjectDetailPageViewModel(type, null, null, SFLayoutMode.LayoutModeCreate, fields.ToDictionary(f => f.Field, f => f.Value)));
+            var saved = Phone.OnMain(() => vm.SaveSObject(true));
+            Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
+            return vm.SObjectId;
+        }
+
+        /// <summary>A file on the record, uploaded as the app uploads one it was given; returns its document's id.</summary>
+        static string NewFile(string parentId, string fileName, string text)
+        {
+            var model = new SObjectContentModel {
+                base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(text)), contentDocumentId = "", fileName = fileName,
+                extension = Path.GetExtension(fileName).TrimStart('.'), title = Path.GetFileNameWithoutExtension(fileName),
+                linkedEntityId = parentId, currentDateTime = DateUtil.getSalesforceDateTimeGMTFromNow()
+            };
+            var result = Phone.OnMain(() => ContentUtil.UploadLinkedContentFileData(model));
+            Assert.True(result.WasSuccessful);
+            return result.ContentDocumentId;
+        }
+
+        /// <summary>The content library, searched for the text.</summary>
+        static void Library(string search)
+        {
+            Phone.Home();
+            Phone.Tap("Content Library");
+            Until("(Button_PerformSearch)");
+            Phone.Type(Item("search") + "=" + search);
+            Phone.Tap("(Button_PerformSearch)");
+            Until("Checkbox_Select:" + search);
+        }
+
+        /// <summary>An HTML document of the library, installed and opened.</summary>
+        static void OpenHtml(string title)
+        {
+            Phone.Home();
+            NewFile(NewAccount(title), title + ".html", $"<html><body><p>{title}</p></body></html>");
+            Library(title);
+            Phone.Tap("Download update");
+            Tap("tap: Open", "Open");
+            Until($"<p>{title}</p>");
+            Assert.Equal("(PlatformWebPage)", Phone.Title);
+        }
+
+        // The page's script calling Xamarin.call with a request (what NativeFunc posts), and the reply it gets.
+        static void Send(string request) =>
+            Phone.Type(Item("web") + "={\"a\":\"JSRequest\",\"d\":{\"action\":\"JSRequest\",\"data\":" + request + "},\"c\":\"cb" + (++_callback) + "\"}");
+
+        static string Bridge(string request, string reply)
+        {
+            Send(request);
+            return Until(reply);
+        }
+
+        static void Tap(string shown, string label)
+        {
+            Until(shown);
+            Phone.Tap(label);
+        }
+
+        static string Reply(string screen) => Regex.Match(screen, "\"data\":\"([^\"]*)\"").Groups[1].Value;
+
+        static void Refresh()
+        {
+            for (int i = 0; i < 5 && !Phone.Screen.Contains("Refresh settings"); i++)
+                Phone.Type(Phone.Screen.Contains("(Button_Settings)") ? Phone.Number("(Button_Settings)") : "back");
+            Phone.Tap("Refresh settings");
+        }
+
+        // The server's describe file: the built-in one as the change leaves it (none: the built-in one).
+        static void Server(Action<JsonObject> change)
+        {
+            if (change == null) {
+                Environment.SetEnvironmentVariable("STANDIN_DESCRIBE", null);
+                return;
+            }
+            using var builtIn = typeof(sftoolPINVOKE).Assembly.GetManifestResourceStream("sftool.describe.json");
+            var describe = JsonNode.Parse(builtIn).AsObject();
+            change(describe);
+            var path = Path.Combine(Phone.Folder, "describe-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(path, describe.ToJsonString());
+            Environment.SetEnvironmentVariable("STANDIN_DESCRIBE", path);
+        }
+
+        static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
+
+        /// <summary>The number of the last item of that kind on the screen.</summary>
+        static string Item(string kind) => Regex.Matches(Phone.Screen, $@"\[(\d+)\] {kind}:").Cast<Match>().Last().Groups[1].Value;
+
+        /// <summary>The screen once it shows the text (work handed to other threads shows on a later redraw).</summary>
+        static string Until(string text)
+        {
+            for (int i = 0; i < 30 && !Phone.Screen.Contains(text); i++)
+                Phone.Type("");
+            Assert.True(Phone.Screen.Contains(text), $"\"{text}\" not on the screen:\n{Phone.Screen}");
+            return Phone.Screen;
+        }
+    }
+}
