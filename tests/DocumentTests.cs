@@ -45,7 +45,7 @@ namespace xpulsar.Tests
             Until($"row: one{U}");
             Tap($"row: two{U}", $"two{U}");
             Assert.Contains($"<p>Two{U}</p>", Until($"two{U}.html"));
-            Assert.Equal(2, Query($"SELECT Id FROM [ContentDocument] WHERE Title LIKE '%{U}'").Length);
+            Assert.Equal(2, Query($"SELECT Id FROM [ContentDocument] WHERE Title IN ('one{U}', 'two{U}')").Length);
         }
 
         [Fact]
@@ -72,7 +72,7 @@ namespace xpulsar.Tests
             Phone.Tap("(Button_MultiApply)");
             Phone.Tap("Contact");
             Phone.Type(Item("search") + "=Mail" + U);
-            Tap($"row: Mail{U}", "Mail" + U);
+            Tap($"row: Mail{U}", $"Mail{U} |");
             Phone.Tap("Send");
             Assert.Contains($"EMAIL=[m{U}@example.com]", Until("SEND_MULTIPLE"));
         }
