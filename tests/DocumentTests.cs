@@ -92,6 +92,26 @@ namespace xpulsar.Tests
             Assert.Empty(Query($"SELECT Id FROM [Account] WHERE Name = 'BrA{U}'"));
             Assert.Contains("\"name\\\":\\\"Contact\\\"", Bridge("{\"type\":\"getsobjectschema\",\"object\":\"Contact\"}", "sobjectschemaResponse"));
             Bridge("{\"type\":\"syncdata\",\"data\":{}}", "syncDataFinished");
+            var doc = NewFile(NewAccount("BrC" + U), $"BrC{U}.txt", "gone");
+            Bridge($"{{\"type\":\"deletesffile\",\"data\":{{\"documentIdList\":[\"{doc}\"]}}}}", "deleteSFFileResponse");
+            Assert.Empty(Query($"SELECT Id FROM [ContentDocument] WHERE Id = '{doc}'"));
+        }
+
+        [Fact]
+        public void AnHtmlAppBundleOpensFromTheLibraryAtItsIndexWithTheBridge()
+        {
+            Phone.Home();
+            var zip = new MemoryStream();
+            using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true)) {
+                using (var index = new StreamWriter(archive.CreateEntry("index.html").Open()))
+                    index.Write($"<html><body><p>Bundle{U}</p></body></html>");
+            }
+            var doc = NewFile(NewAccount("Zip" + U), $"Zip{U}.pulsarapp", null, zip.ToArray());
+            Library("Zip" + U);
+            Phone.Tap("Download update");
+            Tap("tap: Open", "Open");
+            Assert.Contains($"{doc}.html? <html><body><p>Bundle{U}</p>", Until("--- (PlatformWebPage) ---"));
+            Bridge("{\"type\":\"appversion\"}", "appversionResponse");
         }
 
         [Fact]
@@ -111,7 +131,7 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void ADisplayedHttpsUrlOpensTheWebPageAndAnHttpUrlGoesToAnotherApp()
+        public void ADisplayedHttpsUrlOpensTheWebPageAnHttpUrlGoesToAnotherAppAndABadUrlShowsAnError()
         {
             OpenHtml("Url" + U);
             Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"fullUrl\":\"https://example.com/in{U}\"}}}}", "displayUrlResponse");
@@ -121,6 +141,8 @@ namespace xpulsar.Tests
             Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"scheme\":\"http://\",\"path\":\"example.com/out{U}\"}}}}", "displayUrlResponse");
             Assert.Contains($"[open] http://example.com/out{U}", Phone.Screen);
             Assert.Equal("(PlatformWebPage)", Phone.Title);
+            Bridge("{\"type\":\"displayurl\",\"data\":{\"fullUrl\":\"no url\"}}", "displayUrlResponse");
+            Assert.Contains("Unfortunately, this page cannot be loaded.", Until("--- (WebPage) ---"));
         }
 
         [Fact]
@@ -177,10 +199,10 @@ namespace xpulsar.Tests
         }
 
         /// <summary>A file on the record, uploaded as the app uploads one it was given; returns its document's id.</summary>
-        static string NewFile(string parentId, string fileName, string text)
+        static string NewFile(string parentId, string fileName, string text, byte[] data = null)
         {
             var model = new SObjectContentModel {
-                base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(text)), contentDocumentId = "", fileName = fileName,
+                base64 = Convert.ToBase64String(data ?? Encoding.UTF8.GetBytes(text)), contentDocumentId = "", fileName = fileName,
                 extension = Path.GetExtension(fileName).TrimStart('.'), title = Path.GetFileNameWithoutExtension(fileName),
                 linkedEntityId = parentId, currentDateTime = DateUtil.getSalesforceDateTimeGMTFromNow()
             };
