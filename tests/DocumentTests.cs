@@ -33,17 +33,17 @@ namespace xpulsar.Tests
             Phone.OnMain(() => ViewUtil.PushDetailPageForObject(id, "Account"));
             Until("tap: Related");
             Phone.Tap("Related");
-            Tap("row: Files (0)", "Files (0)");
-            Tap("(Button_CreateNew)", "(Button_CreateNew)");
-            Tap("tap: Choose files from device", "Choose files from device");
+            Tap("Files (0)");
+            Tap("(Button_CreateNew)");
+            Tap("Choose files from device");
             Phone.Type(one);
             Phone.Type(two);
             Phone.Type("");
-            Tap("Save all", "Save all");
+            Tap("Save all");
             Until("All attachments saved.");
             Phone.Tap("OK");
             Until($"row: one{U}");
-            Tap($"row: two{U}", $"two{U}");
+            Tap($"two{U}");
             Assert.Contains($"<p>Two{U}</p>", Until($"two{U}.html"));
             Assert.Equal(2, Query($"SELECT Id FROM [ContentDocument] WHERE Title IN ('one{U}', 'two{U}')").Length);
         }
@@ -59,7 +59,7 @@ namespace xpulsar.Tests
             Library($"Lib{U}A");
             Assert.DoesNotContain($"Lib{U}B", Phone.Screen);
             Phone.Tap("Download update");
-            Tap("tap: Open", "Open");
+            Tap("Open");
             Assert.Contains("text a", Until("(PlatformWebPage)"));
             Library("Lib" + U);
             Until($"Checkbox_Select:Lib{U}B.txt");
@@ -68,11 +68,11 @@ namespace xpulsar.Tests
             Phone.Tap("(Button_MultiApply)");
             Until("No downloaded documents selected");
             Phone.Tap("OK");
-            Tap($"(Checkbox_Select:Lib{U}A.txt)", $"(Checkbox_Select:Lib{U}A.txt)");
+            Tap($"(Checkbox_Select:Lib{U}A.txt)");
             Phone.Tap("(Button_MultiApply)");
             Phone.Tap("Contact");
             Phone.Type(Item("search") + "=Mail" + U);
-            Tap($"row: Mail{U}", $"Mail{U} |");
+            Tap($"Mail{U} |");
             Phone.Tap("Send");
             Assert.Contains($"EMAIL=[m{U}@example.com]", Until("SEND_MULTIPLE"));
         }
@@ -109,7 +109,7 @@ namespace xpulsar.Tests
             var doc = NewFile(NewAccount("Zip" + U), $"Zip{U}.pulsarapp", null, zip.ToArray());
             Library("Zip" + U);
             Phone.Tap("Download update");
-            Tap("tap: Open", "Open");
+            Tap("Open");
             Assert.Contains($"{doc}.html? <html><body><p>Bundle{U}</p>", Until("--- (PlatformWebPage) ---"));
             Bridge("{\"type\":\"appversion\"}", "appversionResponse");
         }
@@ -229,7 +229,7 @@ namespace xpulsar.Tests
             NewFile(NewAccount(title), title + ".html", $"<html><body><p>{title}</p></body></html>");
             Library(title);
             Phone.Tap("Download update");
-            Tap("tap: Open", "Open");
+            Tap("Open");
             Until($"<p>{title}</p>");
             Assert.Equal("(PlatformWebPage)", Phone.Title);
         }
@@ -244,9 +244,9 @@ namespace xpulsar.Tests
             return Until(reply);
         }
 
-        static void Tap(string shown, string label)
+        static void Tap(string label)
         {
-            Until(shown);
+            Until(label);
             Phone.Tap(label);
         }
 
