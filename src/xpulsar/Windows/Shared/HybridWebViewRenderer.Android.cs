@@ -307,14 +307,10 @@ namespace xpulsar.Windows.Shared
         {
             base.OnElementPropertyChanged(sender, e);
 
-            // A new address (Source as a URL, or LoadFromContent) is loaded; inline HTML too.
+            // A new address (Source as a URL, or LoadFromContent) is loaded.
             if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
             {
                 Load(Element.Uri);
-            }
-            else if (e.PropertyName == HybridWebView.SourceProperty.PropertyName && Element.Source is HtmlWebViewSource)
-            {
-                LoadSource();
             }
         }
 
