@@ -141,6 +141,16 @@ namespace xpulsar
                     _errorAction?.Invoke(string.Format(Resources.AppResources.ErrorInvalidObject, _sobjectType));
                 }
                 ObjectDataDict.TryGetValue("RecordTypeId", out _recordTypeId);
+                // A record opened to edit with values given (changes to make) shows them as changed.
+                if (_layoutMode == SFLayoutMode.LayoutModeEdit)
+                {
+                    foreach (var kvp in DefaultValues.Where(kv => kv.Value != null && kv.Key != "Id"))
+                    {
+                        ObjectDataDict[kvp.Key] = kvp.Value;
+                        UpdatedFields.Add(kvp.Key);
+                        _userChangedDataDict = true;
+                    }
+                }
             }
 
             var shouldContinueLayout = true;

@@ -945,6 +945,7 @@ namespace Android.App
 
         // The system's calls into the activity, for the host.
         public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+        public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
         public void PerformStart() => OnStart();
         public void PerformRestart() => OnRestart();
         public void PerformResume() => OnResume();

@@ -608,6 +608,11 @@ namespace StandIn
                 }
                 return;
             }
+            if (line.StartsWith("link ", StringComparison.Ordinal)) {
+                // Another app opens a link to this one: a VIEW intent reaches the running activity.
+                _activity?.PerformNewIntent(new global::Android.Content.Intent(global::Android.Content.Intent.ActionView, global::Android.Net.Uri.Parse(line.Substring(5).Trim())));
+                return;
+            }
             int eq = line.IndexOf('=');
             string number = eq >= 0 ? line.Substring(0, eq).Trim() : line;
             if (int.TryParse(number, NumberStyles.None, CultureInfo.InvariantCulture, out int n) && n >= 1 && n <= _items.Count) {

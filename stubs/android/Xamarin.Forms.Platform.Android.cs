@@ -389,7 +389,8 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>
     /// The activity that hosts a Xamarin.Forms application. LoadApplication makes the application
     /// current and keeps it in LoadedApplication, where the stand-in screen finds it; the
-    /// activity's start, restart and stop tell the application it starts, resumes and sleeps.
+    /// activity's start, restart and stop tell the application it starts, resumes and sleeps; a
+    /// VIEW intent with a link (the one it started with, or a new one) is the application's app link.
     /// </summary>
     public class FormsAppCompatActivity : AndroidX.AppCompat.App.AppCompatActivity
     {
@@ -413,6 +414,20 @@ namespace Xamarin.Forms.Platform.Android
             LoadedApplication = application;
             LoadedActivity = this;
             ApplicationLoaded?.Invoke(this, EventArgs.Empty);
+            CheckForAppLink(Intent);
+        }
+
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+            CheckForAppLink(intent);
+        }
+
+        /// <summary>A VIEW intent with a link is an app link for the application.</summary>
+        void CheckForAppLink(Intent intent)
+        {
+            if (intent?.Action == Intent.ActionView && !string.IsNullOrWhiteSpace(intent.Data?.ToString()))
+                _application?.SendOnAppLinkRequestReceived(new Uri(intent.Data.ToString()));
         }
 
         protected override void OnStart()
