@@ -35,6 +35,23 @@ internal sealed class DescribeFile {
     }
     Apps = root["apps"]?.AsArray() ?? new JsonArray();
     Settings = root["settings"]?.AsObject() ?? new JsonObject();
+    QuickActions = root["quickActions"]?.AsArray() ?? new JsonArray();
+  }
+
+  /// <summary>The quick actions: name, label, type (Create, Update), target object, parent field, default values, the layouts that list them ("Global" for the global ones) and the fields of their own layout.</summary>
+  internal readonly JsonArray QuickActions;
+
+  internal JsonObject QuickAction(string name) => QuickActions.Select(n => n.AsObject()).FirstOrDefault(q => (string)q["name"] == name);
+
+  /// <summary>A quick action's layout: one section of its fields, as the target object's layout would show them.</summary>
+  internal JsonObject QuickActionLayout(string name) {
+    JsonObject action = QuickAction(name);
+    JsonObject describe = action == null ? null : ObjectDescribe((string)action["targetSobjectType"]);
+    if (describe == null)
+      return null;
+    Dictionary<string, JsonObject> fields = describe["fields"].AsArray().Select(n => n.AsObject()).ToDictionary(f => (string)f["name"]);
+    int tab = 0;
+    return Section(new JsonObject { ["heading"] = (string)action["label"], ["fields"] = action["fields"]?.DeepClone() ?? new JsonArray() }, fields, ref tab);
   }
 
   /// <summary>The describe file at the path given, else the one built in.</summary>
@@ -202,55 +219,60 @@ internal sealed class DescribeFile {
     return null;
   }
 
+  /// <summary>A layout section of the fields the describe's section names, in rows of its columns.</summary>
+  JsonObject Section(JsonNode s, Dictionary<string, JsonObject> fields, ref int tab) {
+    int columns = s["columns"] != null ? (int)s["columns"] : 1;
+    List<string> names = s["fields"].AsArray().Select(n => (string)n).Where(fields.ContainsKey).ToList();
+    JsonArray rows = new JsonArray();
+    for (int i = 0; i < names.Count; i += columns) {
+      JsonArray items = new JsonArray();
+      for (int c = 0; c < columns && i + c < names.Count; c++) {
+        JsonObject f = fields[names[i + c]];
+        bool createable = (bool)f["createable"];
+        items.Add(new JsonObject {
+          ["editableForNew"] = createable,
+          ["editableForUpdate"] = (bool)f["updateable"],
+          ["label"] = (string)f["label"],
+          ["placeholder"] = false,
+          ["required"] = createable && !(bool)f["nillable"] && !(bool)f["defaultedOnCreate"] && (string)f["type"] != "boolean",
+          ["layoutComponents"] = new JsonArray(new JsonObject {
+            ["type"] = "Field",
+            ["value"] = (string)f["name"],
+            ["displayLines"] = (string)f["type"] == "textarea" ? 3 : 1,
+            ["tabOrder"] = ++tab,
+            ["details"] = f.DeepClone(),
+          }),
+        });
+      }
+      rows.Add(new JsonObject { ["numItems"] = items.Count, ["layoutItems"] = items });
+    }
+    return new JsonObject {
+      ["heading"] = (string)s["heading"],
+      ["columns"] = columns,
+      ["rows"] = rows.Count,
+      ["tabOrder"] = "LeftRight",
+      ["useCollapsibleSection"] = false,
+      ["useHeading"] = true,
+      ["layoutRows"] = rows,
+    };
+  }
+
   /// <summary>
   /// The page layout as the server describes it: sections of rows of items, each item a field
   /// component carrying that field's describe, then the related lists.
   /// </summary>
   internal JsonObject Layout(string type) {
     JsonObject o = Raw(type);
-    JsonObject layout = o?["layout"]?.AsObject();
+    JsonObject layout = type == "Global" ? new JsonObject { ["sections"] = new JsonArray() } : o?["layout"]?.AsObject();
     if (layout == null)
       return null;
-    JsonObject describe = ObjectDescribe(type);
+    JsonObject describe = ObjectDescribe(type) ?? new JsonObject { ["fields"] = new JsonArray() };
     Dictionary<string, JsonObject> fields = describe["fields"].AsArray().Select(n => n.AsObject()).ToDictionary(f => (string)f["name"]);
     JsonArray detail = new JsonArray();
     JsonArray edit = new JsonArray();
     int tab = 0;
     foreach (JsonNode s in layout["sections"].AsArray()) {
-      int columns = s["columns"] != null ? (int)s["columns"] : 1;
-      List<string> names = s["fields"].AsArray().Select(n => (string)n).Where(fields.ContainsKey).ToList();
-      JsonArray rows = new JsonArray();
-      for (int i = 0; i < names.Count; i += columns) {
-        JsonArray items = new JsonArray();
-        for (int c = 0; c < columns && i + c < names.Count; c++) {
-          JsonObject f = fields[names[i + c]];
-          bool createable = (bool)f["createable"];
-          items.Add(new JsonObject {
-            ["editableForNew"] = createable,
-            ["editableForUpdate"] = (bool)f["updateable"],
-            ["label"] = (string)f["label"],
-            ["placeholder"] = false,
-            ["required"] = createable && !(bool)f["nillable"] && !(bool)f["defaultedOnCreate"] && (string)f["type"] != "boolean",
-            ["layoutComponents"] = new JsonArray(new JsonObject {
-              ["type"] = "Field",
-              ["value"] = (string)f["name"],
-              ["displayLines"] = (string)f["type"] == "textarea" ? 3 : 1,
-              ["tabOrder"] = ++tab,
-              ["details"] = f.DeepClone(),
-            }),
-          });
-        }
-        rows.Add(new JsonObject { ["numItems"] = items.Count, ["layoutItems"] = items });
-      }
-      JsonObject section = new JsonObject {
-        ["heading"] = (string)s["heading"],
-        ["columns"] = columns,
-        ["rows"] = rows.Count,
-        ["tabOrder"] = "LeftRight",
-        ["useCollapsibleSection"] = false,
-        ["useHeading"] = true,
-        ["layoutRows"] = rows,
-      };
+      JsonObject section = Section(s, fields, ref tab);
       detail.Add(section);
       if (!Flag(s, "detailOnly", false))
         edit.Add(section.DeepClone());
@@ -298,7 +320,12 @@ internal sealed class DescribeFile {
       ["highlightsPanelLayoutSection"] = null,
       ["multirowEditLayoutSections"] = new JsonArray(),
       ["offlineLinks"] = new JsonArray(),
-      ["quickActionList"] = new JsonObject { ["quickActionListItems"] = new JsonArray() },
+      ["quickActionList"] = new JsonObject { ["quickActionListItems"] = new JsonArray(QuickActions.Where(q => q["layouts"]?.AsArray().Any(l => (string)l == type) == true).Select(q => (JsonNode)new JsonObject {
+        ["label"] = (string)q["label"],
+        ["quickActionName"] = (string)q["name"],
+        ["targetSobjectType"] = (string)q["targetSobjectType"],
+        ["type"] = (string)q["type"],
+      }).ToArray()) },
       ["relatedContent"] = null,
       ["relatedLists"] = related,
     };

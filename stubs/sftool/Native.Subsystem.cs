@@ -863,12 +863,35 @@ internal partial class NativeSalesforceSubsystem {
 
   internal int DescribeLayout(ErrorContainer ec, string type, out string json) {
     json = "";
-    JsonObject layout = Have(type) ? Engine.Describe.Layout(type) : null;
+    JsonObject layout = Have(type) || type == "Global" ? Engine.Describe.Layout(type) : null;
     if (layout == null) {
       ec?.Push(Logger.LOG_INFO, "getDescribeLayout: no layout for " + type);
       return Codes.DB_RECORD_NOT_FOUND;
     }
     json = layout.ToJsonString();
+    return 0;
+  }
+
+  /// <summary>A quick action as the server describes it (type, label, target, parent field, default values as JSON); empty for an unknown name.</summary>
+  internal Map<string> QuickActionMap(string name) {
+    Map<string> map = new Map<string>();
+    JsonObject action = Engine.Describe.QuickAction(name);
+    if (action == null)
+      return map;
+    foreach (string key in new[] { "type", "label", "targetSobjectType", "targetParentField", "targetRecordTypeId" })
+      if (action[key] != null)
+        map[key] = (string)action[key];
+    map["defaultValues"] = action["defaultValues"]?.ToJsonString() ?? "[]";
+    return map;
+  }
+
+  internal int QuickActionLayout(ErrorContainer ec, string name, out string json) {
+    JsonObject layout = Engine.Describe.QuickActionLayout(name);
+    json = layout?.ToJsonString() ?? "";
+    if (layout == null) {
+      ec?.Push(Logger.LOG_INFO, "getQuickActionLayout: no quick action " + name);
+      return Codes.DB_RECORD_NOT_FOUND;
+    }
     return 0;
   }
 

@@ -137,7 +137,7 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSubsystem_getDescribeLayoutRecordTypeInfo(HandleRef self, HandleRef ec, string tableName, out string layoutJson) => H.Self<NativeSalesforceSubsystem>(self).RecordTypeInfo(H.Get<ErrorContainer>(ec), tableName, out layoutJson);
   public static int NativeSalesforceSubsystem_getDescribeSearchLayout(HandleRef self, HandleRef ec, string tableName, out string layoutXml) { layoutXml = ""; return 0; }
   public static int NativeSalesforceSubsystem_getDescribe(HandleRef self, HandleRef ec, string tableName, out string schemaJson) => H.Self<NativeSalesforceSubsystem>(self).Describe(H.Get<ErrorContainer>(ec), tableName, out schemaJson);
-  public static int NativeSalesforceSubsystem_getQuickActionLayout(HandleRef self, HandleRef ec, string quickActionName, out string layoutJson) { layoutJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getQuickActionLayout(HandleRef self, HandleRef ec, string quickActionName, out string layoutJson) => H.Self<NativeSalesforceSubsystem>(self).QuickActionLayout(H.Get<ErrorContainer>(ec), quickActionName, out layoutJson);
   public static int NativeSalesforceSubsystem_getFieldServiceTemplate(HandleRef self, HandleRef ec, string templateId, out string templateJson) { templateJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_getFieldServiceFlow(HandleRef self, HandleRef ec, string flowId, out string flowJson) { flowJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_discardDirtyObjects(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSubsystem>(self).DiscardDirty(H.Get<ErrorContainer>(ec));
@@ -173,7 +173,7 @@ public static partial class sftoolPINVOKE {
   public static IntPtr NativeSalesforceSubsystem_getCustomListLayoutFields(HandleRef self, string sobjectType) => H.Own(new List<string>(Containers.Find(H.Self<NativeSalesforceSubsystem>(self).customListLayoutFields, sobjectType) ?? new List<string>()));
   public static IntPtr NativeSalesforceSubsystem_getCustomListLayoutFieldLabels(HandleRef self, string sobjectType) => H.Own(new List<string>(Containers.Find(H.Self<NativeSalesforceSubsystem>(self).customListLayoutFieldLabels, sobjectType) ?? new List<string>()));
   public static string NativeSalesforceSubsystem_getCustomListLayoutNameField(HandleRef self, string sobjectType) => Containers.Find(H.Self<NativeSalesforceSubsystem>(self).customListLayoutNameField, sobjectType) ?? "";
-  public static IntPtr NativeSalesforceSubsystem_getQuickActionMap(HandleRef self, string quickActionName) => H.Own(new Map<string>());
+  public static IntPtr NativeSalesforceSubsystem_getQuickActionMap(HandleRef self, string quickActionName) => H.Own(H.Self<NativeSalesforceSubsystem>(self).QuickActionMap(quickActionName));
   public static IntPtr NativeSalesforceSubsystem_getFieldServiceReportMap(HandleRef self) => H.Own(new Map<string>());
   public static IntPtr NativeSalesforceSubsystem_getFieldServiceFlowMap(HandleRef self) => H.Own(new Map<string>());
   public static IntPtr NativeSalesforceSubsystem_getAdditionalSyncedImagesMap(HandleRef self) => H.Own(new Map<string>());
