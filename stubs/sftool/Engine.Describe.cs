@@ -36,6 +36,34 @@ internal sealed class DescribeFile {
     Apps = root["apps"]?.AsArray() ?? new JsonArray();
     Settings = root["settings"]?.AsObject() ?? new JsonObject();
     QuickActions = root["quickActions"]?.AsArray() ?? new JsonArray();
+    Flows = root["flows"]?.AsArray() ?? new JsonArray();
+  }
+
+  /// <summary>The flows: name, label and steps (a screen of fields, or a record to create from the flow's values).</summary>
+  internal readonly JsonArray Flows;
+
+  internal JsonObject Flow(string name) => Flows.Select(n => n.AsObject()).FirstOrDefault(f => (string)f["name"] == name);
+
+  /// <summary>
+  /// A flow screen's layout: one section of the step's fields (field describes of their own), for
+  /// display and edit; a field the flow holds a value for (a screen shown again) has it as default.
+  /// </summary>
+  internal JsonObject FlowScreenLayout(JsonObject step, IDictionary<string, string> values) {
+    Dictionary<string, JsonObject> fields = (step["fields"]?.AsArray() ?? new JsonArray()).Select(n => FieldDescribe(n.AsObject())).ToDictionary(f => (string)f["name"]);
+    foreach (JsonObject f in fields.Values) {
+      if (!values.TryGetValue((string)f["name"], out string value) || value == null)
+        continue;
+      f["defaultValue"] = value;
+      foreach (JsonNode p in f["picklistValues"]?.AsArray() ?? new JsonArray())
+        p["defaultValue"] = (string)p["value"] == value;
+    }
+    int tab = 0;
+    JsonObject section = Section(new JsonObject { ["heading"] = (string)step["screen"], ["fields"] = new JsonArray(fields.Keys.Select(k => (JsonNode)k).ToArray()) }, fields, ref tab);
+    return new JsonObject {
+      ["detailLayoutSections"] = new JsonArray(section),
+      ["editLayoutSections"] = new JsonArray(section.DeepClone()),
+      ["relatedLists"] = new JsonArray(),
+    };
   }
 
   /// <summary>The quick actions: name, label, type (Create, Update), target object, parent field, default values, the layouts that list them ("Global" for the global ones) and the fields of their own layout.</summary>

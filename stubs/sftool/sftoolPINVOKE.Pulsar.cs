@@ -15,20 +15,20 @@ public static partial class sftoolPINVOKE {
   // PulsarAppDispatcher
   public static void delete_PulsarAppDispatcher(HandleRef self) => H.Delete(self);
   public static void PulsarAppDispatcher_initializePulsarApp(HandleRef self) { }
-  public static void PulsarAppDispatcher_setFlowUISubscriber(HandleRef self, Delegate callback) => H.Self<PulsarAppDispatcher>(self).FlowUISubscriber = callback;
-  public static void PulsarAppDispatcher_setQuickActionUISubscriber(HandleRef self, Delegate callback) => H.Self<PulsarAppDispatcher>(self).QuickActionUISubscriber = callback;
-  public static void PulsarAppDispatcher_FlowRun(HandleRef self, string name, string Id, string title, string appExName, string user, string recordId, string parentId, HandleRef inputMap) { }
-  public static void PulsarAppDispatcher_FlowTerminated(HandleRef self, string flowId) { }
-  public static void PulsarAppDispatcher_FlowBackAction(HandleRef self, string flowId) { }
+  public static void PulsarAppDispatcher_setFlowUISubscriber(HandleRef self, Delegate callback) => PulsarAppDispatcher.FlowUISubscriber = callback;
+  public static void PulsarAppDispatcher_setQuickActionUISubscriber(HandleRef self, Delegate callback) => PulsarAppDispatcher.QuickActionUISubscriber = callback;
+  public static void PulsarAppDispatcher_FlowRun(HandleRef self, string name, string Id, string title, string appExName, string user, string recordId, string parentId, HandleRef inputMap) => PulsarAppDispatcher.FlowRun(name, Id, title, appExName, user, recordId, parentId, H.Get<Map<string>>(inputMap));
+  public static void PulsarAppDispatcher_FlowTerminated(HandleRef self, string flowId) => PulsarAppDispatcher.Terminated(flowId);
+  public static void PulsarAppDispatcher_FlowBackAction(HandleRef self, string flowId) => PulsarAppDispatcher.Back(flowId);
   public static void PulsarAppDispatcher_FlowScreenDisplayInProgress(HandleRef self, string flowId) { }
   public static bool PulsarAppDispatcher_ValidateFlowScreenField(HandleRef self, string validationFormula, HandleRef screenData) => false;
   public static void PulsarAppDispatcher_FlowFinished(HandleRef self, string flowId) { }
-  public static void PulsarAppDispatcher_FlowCancelAction(HandleRef self, string flowId) { }
-  public static void PulsarAppDispatcher_FlowScreenFinished(HandleRef self, string flowId, HandleRef screenData) { }
+  public static void PulsarAppDispatcher_FlowCancelAction(HandleRef self, string flowId) => PulsarAppDispatcher.Cancel(flowId);
+  public static void PulsarAppDispatcher_FlowScreenFinished(HandleRef self, string flowId, HandleRef screenData) => PulsarAppDispatcher.ScreenFinished(flowId, H.Copy(H.Get<Map<string>>(screenData)));
   public static void PulsarAppDispatcher_QuickActionExecuting(HandleRef self, string actionName) { }
   public static void PulsarAppDispatcher_QuickActionFinished(HandleRef self, string actionName, string resId) { }
   public static void PulsarAppDispatcher_QuickActionFailed(HandleRef self, string actionName) { }
-  public static void PulsarAppDispatcher_SObjectCRUDFinished(HandleRef self, string resultList) { }
+  public static void PulsarAppDispatcher_SObjectCRUDFinished(HandleRef self, string resultList) => PulsarAppDispatcher.CRUDFinished(resultList);
   public static IntPtr new_PulsarAppDispatcher() => H.Own(new PulsarAppDispatcher());
 
   // PulsarAppModule
