@@ -54,6 +54,24 @@ namespace xpulsar.Tests
         }
 
         [Fact]
+        public void ALinkBeforeSignInAsksForItAndOpensOnceSignedIn()
+        {
+            Phone.Home();
+            var username = App.currentSession.sessionDetails.Username;
+            NewRecord("Account", ("Name", $"Gate{U}"));
+            SessionTests.SwitchUser();
+            Phone.Type($"link pulsar://view/Account?Name=Gate{U}");
+            Until("You must log in to open the linked content.");
+            Phone.Tap("OK");
+            Phone.Fill("Select user", "New user");
+            Phone.Tap("Production");
+            Phone.Type(username);
+            Until($"Gate{U}");
+            Assert.Equal("(SObjectPage)", Phone.Title);
+            Phone.Home();
+        }
+
+        [Fact]
         public void LinksUpdateEditAndCreateRecordsThroughTheRecordApi()
         {
             Phone.Home();
