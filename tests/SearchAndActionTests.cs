@@ -163,6 +163,43 @@ namespace xpulsar.Tests
             Phone.Home();
         }
 
+        [Fact]
+        public void AFlowUpdatesTheRecordThroughTheAppAndACancelledOneChangesNothing()
+        {
+            Phone.Home();
+            NewRecord("Account", ("Name", $"Upd{U}"), ("Phone", "5550170"));
+            Set("pulsar.detail.custombuttons.show", "true");
+            Set("pulsar.Account.default.buttons", "phone:New Phone");
+            Set("pulsar.buttonActions.Account.phone", "DEFAULT{ Action=Flow; Name=New_Phone; Label=New Phone; }");
+            try {
+                Phone.Type($"link pulsar://view/Account?Name=Upd{U}");
+                Until("SYSTEM INFORMATION");
+                Phone.Type(FirstToolbarIcon());
+                Phone.Tap("New Phone");
+                Until("Step 1 - New Phone");
+                Phone.Type(Field("New phone") + "=5550171");
+                Phone.Tap("Cancel");
+                Phone.Tap("No");
+                Until("Step 1 - New Phone");
+                Phone.Tap("Cancel");
+                Phone.Tap("Yes");
+                Until("SYSTEM INFORMATION");
+                Assert.Equal("5550170", PhoneOf($"Upd{U}"));
+                Phone.Type(FirstToolbarIcon());
+                Phone.Tap("New Phone");
+                Until("Step 1 - New Phone");
+                Phone.Type(Field("New phone") + "=5550172");
+                Phone.Tap("Next");
+                Until("New Phone Completed.");
+                Phone.Tap("Done");
+                Assert.Equal("5550172", PhoneOf($"Upd{U}"));
+            } finally {
+                Set("pulsar.detail.custombuttons.show", "false");
+                Set("pulsar.Account.default.buttons", "");
+            }
+            Phone.Home();
+        }
+
         /// <summary>Quick actions on or off, as the settings sync tells the engine.</summary>
         static void QuickActions(bool on) => Phone.OnMain(() => {
             App.currentSession.ConfSub.setDefaultSetting("pulsar.sync.enableQuickActions", on ? "true" : "false");

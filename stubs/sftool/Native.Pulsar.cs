@@ -11,8 +11,9 @@ namespace Garnovia.Native {
 /// <summary>
 /// The app's dispatcher: one for the whole app (the app makes a proxy each time it calls it). It
 /// runs the describe file's flows: a screen step is sent to the flow UI subscriber and waits for
-/// its values; a create step asks the app to create the record (the CRUD function) and waits for
-/// its answer; after the last step, or on a cancel or a failed create, the flow is finished.
+/// its values; a record step asks the app to create, update or delete the record (the CRUD function)
+/// and waits for its answer; after the last step, or on a cancel or a failed record step, the flow
+/// is finished.
 /// </summary>
 internal class PulsarAppDispatcher {
   public static Delegate FlowUISubscriber;
@@ -84,22 +85,26 @@ internal class PulsarAppDispatcher {
     Run run;
     lock (gate)
       run = current;
-    if (run == null || run.Step >= run.Steps.Count || run.Steps[run.Step]["create"] == null)
+    string kind = run == null || run.Step >= run.Steps.Count ? null : Crud(run.Steps[run.Step].AsObject());
+    if (kind == null)
       return;
     JsonObject result = null;
     try {
       result = JsonNode.Parse(string.IsNullOrEmpty(resultList) ? "[]" : resultList).AsArray().FirstOrDefault()?.AsObject();
     } catch (System.Text.Json.JsonException) {
     }
-    string type = (string)run.Steps[run.Step]["create"];
+    string type = (string)run.Steps[run.Step][kind];
     if ((string)result?["success"] != "TRUE") {
-      Later(() => Finish(run, "The " + type + " could not be created."));
+      Later(() => Finish(run, "The " + type + " could not be " + kind + "d."));
       return;
     }
     run.Values[type + "Id"] = (string)result["resultId"];
     run.Step++;
     Later(() => Go(run, null));
   }
+
+  /// <summary>The record step's kind: create, update or delete (its value names the object).</summary>
+  static string Crud(JsonObject step) => new[] { "create", "update", "delete" }.FirstOrDefault(k => step[k] != null);
 
   static Run Find(string flowId) {
     lock (gate)
@@ -123,7 +128,7 @@ internal class PulsarAppDispatcher {
         ["FlowScreenLayout"] = layout.ToJsonString(),
         ["FlowAllowBack"] = anyScreenBefore ? "TRUE" : "FALSE",
       });
-    } else if (step["create"] != null) {
+    } else if (Crud(step) is string kind) {
       JsonObject record = new JsonObject();
       foreach (var kv in step["values"]?.AsObject() ?? new JsonObject())
         record[kv.Key] = Regex.Replace((string)kv.Value ?? "", @"\{!(\w+)\}", m => run.Values.TryGetValue(m.Groups[1].Value, out string v) ? v ?? "" : "");
@@ -131,7 +136,7 @@ internal class PulsarAppDispatcher {
       if (crud == null)
         Finish(run, "No one creates records.");
       else
-        Engine.Call(crud, "create", (string)step["create"], new JsonArray(record).ToJsonString());
+        Engine.Call(crud, kind, (string)step[kind], new JsonArray(record).ToJsonString());
     } else {
       run.Step++;
       Go(run, null);
