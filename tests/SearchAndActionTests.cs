@@ -106,13 +106,16 @@ namespace xpulsar.Tests
             Phone.Home();
             var id = NewRecord("Account", ("Name", $"Qa{U}"));
             QuickActions(true);
+            Set("pulsar.~auto.QuickActionPredefinedFields.Account.NewContact", "{\"Title\":{\"field\":\"Title\",\"literalValue\":\"Buyer\"}}");
             try {
                 Phone.Type($"link pulsar://view/Account?Name=Qa{U}");
                 Until("SYSTEM INFORMATION");
                 Phone.Type(FirstToolbarIcon());
                 Until("choice: Update Phone");
                 Phone.Tap("New Contact");
-                Assert.Contains($"tap: Qa{U}", Until("NEW CONTACT"));
+                var page = Until("NEW CONTACT");
+                Assert.Contains($"tap: Qa{U}", page);
+                Assert.Contains("entry: Buyer", page);
                 Phone.Tap("Save");
                 Until("Please fill in the required fields (Last Name)");
                 Phone.Tap("OK");
@@ -122,6 +125,7 @@ namespace xpulsar.Tests
                 Assert.Equal(id, Query($"SELECT AccountId FROM [Contact] WHERE LastName = 'Qc{U}'").Single()["AccountId"]);
             } finally {
                 QuickActions(false);
+                Set("pulsar.~auto.QuickActionPredefinedFields.Account.NewContact", "");
             }
             Phone.Home();
         }
