@@ -23,6 +23,7 @@ namespace xpulsar.Tests
             NewRecord("Account", ("Name", $"Srch{U} Co"));
             NewRecord("Contact", ("LastName", $"Srch{U} Person"));
             Phone.Tap("(SearchBar_Home)");
+            Page("(GlobalSearchBarPage)");
             Phone.Type(Item("search") + "=Nothing" + U);
             Until($"No results for \"Nothing{U}\"");
             Phone.Type(Item("search") + "=Srch" + U);
@@ -200,6 +201,28 @@ namespace xpulsar.Tests
             } finally {
                 Set("pulsar.detail.custombuttons.show", "false");
                 Set("pulsar.Account.default.buttons", "");
+            }
+            Phone.Home();
+        }
+
+        [Fact]
+        public void ARecordsCustomLinkOpensItsAddressFilledFromTheRecord()
+        {
+            Phone.Home();
+            NewRecord("Opportunity", ("Name", $"Lk{U} Deal"), ("StageName", "Prospecting"), ("CloseDate", "2030-01-01"));
+            var link = NewRecord("WebLink", ("Name", "Map" + U), ("MasterLabel", "Map " + U), ("Url", "http://maps.example.com/?q={!Opportunity_Name}"),
+                ("PageOrSobjectType", "Opportunity"), ("LinkType", "url"), ("DisplayType", "L"));
+            try {
+                Phone.Type($"link pulsar://view/Opportunity?Name=Lk{U}%20Deal");
+                Until("SYSTEM INFORMATION");
+                Phone.Type(FirstToolbarIcon());
+                Phone.Tap("Map " + U);
+                var opened = $@"\[open\] http://maps\.example\.com/\?q=Lk{U}(%20| )Deal";
+                for (int i = 0; i < 100 && !Regex.IsMatch(Phone.Screen, opened); i++)
+                    Thread.Sleep(100);
+                Assert.Matches(opened, Phone.Screen);
+            } finally {
+                Phone.OnMain(() => App.currentSession.SfSub.safeDeleteSObjectData(new Garnovia.ErrorContainer(), "WebLink", link));
             }
             Phone.Home();
         }
