@@ -18,7 +18,7 @@ namespace StandIn
     /// and timers, lays the current page out at the phone's size as a platform does (elements are
     /// platform-enabled, renderers the app exports are made, pages get Appearing/Disappearing as
     /// they become or stop being current), prints the page once the app has settled, and reads a
-    /// line: N taps item N, N=text types into it, back is the back button, quit ends. Alerts,
+    /// line: N taps item N, N=text types into it, back is the back button, push {json} is a push message arriving, quit ends. Alerts,
     /// action sheets and prompts that pages send print their choices and take the next line.
     /// </summary>
     public static class Screen
@@ -596,6 +596,10 @@ namespace StandIn
                 return;
             if (line == "quit") {
                 _quit = true;
+                return;
+            }
+            if (line.StartsWith("push ", StringComparison.Ordinal)) {
+                Firebase.Messaging.FirebaseMessagingService.Deliver(line.Substring(5));
                 return;
             }
             var dialog = TopDialog();

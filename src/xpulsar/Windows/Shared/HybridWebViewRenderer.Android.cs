@@ -303,6 +303,17 @@ namespace xpulsar.Windows.Shared
             }
         }
 
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+
+            // A new address (Source as a URL, or LoadFromContent) is loaded.
+            if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
+            {
+                Load(Element.Uri);
+            }
+        }
+
         void Unbind(HybridWebView oldElement)
         {
             if (oldElement != null)
