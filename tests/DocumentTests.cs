@@ -276,8 +276,8 @@ namespace xpulsar.Tests
 
         static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
 
-        /// <summary>The number of the last item of that kind on the screen.</summary>
-        static string Item(string kind) => Regex.Matches(Phone.Screen, $@"\[(\d+)\] {kind}:").Cast<Match>().Last().Groups[1].Value;
+        /// <summary>The number of the last item of that kind on the screen, once the screen shows one.</summary>
+        static string Item(string kind) => Regex.Matches(Until($"] {kind}:"), $@"\[(\d+)\] {kind}:").Cast<Match>().Last().Groups[1].Value;
 
         /// <summary>The screen once it shows the text (work handed to other threads shows on a later redraw).</summary>
         static string Until(string text)
