@@ -314,9 +314,7 @@ namespace xpulsar.Tests
             } finally {
                 // The page, shown as a popup, has no way to close itself; the login page hides it.
                 Phone.OnMain(() => { ((LUContentPage)App.CurrentApp.GetTopPage()).HidePopup(); return 0; });
-                Phone.Type("");
-                Tap(user);
-                Shows("(HomePage)");
+                Phone.Home(user);
             }
         }
     }
