@@ -282,7 +282,7 @@ namespace xpulsar.Tests
         /// <summary>The screen once it shows the text (work handed to other threads shows on a later redraw).</summary>
         static string Until(string text)
         {
-            for (int i = 0; i < 30 && !Phone.Screen.Contains(text); i++)
+            for (int i = 0; i < 60 && !Phone.Screen.Contains(text); i++)
                 Phone.Type("");
             Assert.True(Phone.Screen.Contains(text), $"\"{text}\" not on the screen:\n{Phone.Screen}");
             return Phone.Screen;

@@ -109,6 +109,9 @@ namespace xpulsar.Tests
                         Tap("Sign in with Salesforce");
                     Tap("Production");
                     Type(username);
+                } else if (Title.StartsWith("alert: ", StringComparison.Ordinal)) {
+                    // A dialog a test left open (leaving unsaved changes, a result to confirm).
+                    Type("1");
                 } else {
                     Type("back");
                 }

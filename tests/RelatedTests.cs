@@ -33,6 +33,7 @@ namespace xpulsar.Tests
                 Phone.Type(Item("search") + "=Pick" + U);
                 Assert.Contains("2 Records", Until($"row: Pick{U} B"));
                 Phone.Tap("Scan Barcode");
+                Until("text of the code");
                 Phone.Type("5552" + U);
                 Phone.Tap("(Button_Accept)");
                 Assert.DoesNotContain($"Pick{U} A", Until("1 Records"));
