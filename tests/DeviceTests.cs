@@ -321,8 +321,11 @@ namespace xpulsar.Tests
                 Phone.Tap("(Button_Settings)");
                 Phone.Tap("Refresh settings");
                 WaitFor("Location:");
+                // A fix that comes while the refresh's sync runs is dropped.
+                for (int i = 0; i < 120 && App.currentSession.GetDoSyncRunning(); i++)
+                    System.Threading.Thread.Sleep(500);
                 Phone.Type("48.8584,2.2945");
-                for (int i = 0; i < 20 && Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'") == null; i++)
+                for (int i = 0; i < 20 && Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'") is null or DBNull; i++)
                     System.Threading.Thread.Sleep(500);
                 Assert.Equal(48.8584, Convert.ToDouble(Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'"), System.Globalization.CultureInfo.InvariantCulture));
             } finally {

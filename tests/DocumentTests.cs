@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using Garnovia;
 using xpulsar.Util;
 using Xunit;
+using static xpulsar.Tests.Phone;
 
 namespace xpulsar.Tests
 {
@@ -190,14 +191,6 @@ namespace xpulsar.Tests
 
         static string NewAccount(string name) => NewRecord("Account", ("Name", name));
 
-        static string NewRecord(string type, params (string Field, string Value)[] fields)
-        {
-            var vm = Phone.OnMain(() => new ObjectDetailPageViewModel(type, null, null, SFLayoutMode.LayoutModeCreate, fields.ToDictionary(f => f.Field, f => f.Value)));
-            var saved = Phone.OnMain(() => vm.SaveSObject(true));
-            Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
-            return vm.SObjectId;
-        }
-
         /// <summary>A file on the record, uploaded as the app uploads one it was given; returns its document's id.</summary>
         static string NewFile(string parentId, string fileName, string text, byte[] data = null)
         {
@@ -273,8 +266,6 @@ namespace xpulsar.Tests
             File.WriteAllText(path, describe.ToJsonString());
             Environment.SetEnvironmentVariable("STANDIN_DESCRIBE", path);
         }
-
-        static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
 
         /// <summary>The number of the last item of that kind on the screen, once the screen shows one.</summary>
         static string Item(string kind) => Regex.Matches(Until($"] {kind}:"), $@"\[(\d+)\] {kind}:").Cast<Match>().Last().Groups[1].Value;

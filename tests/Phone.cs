@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -8,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using StandIn;
+using xpulsar.Util;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -74,9 +76,10 @@ namespace xpulsar.Tests
         public static string Number(string label)
         {
             // Work the app starts after a timed wait (a search's delay) may show the item a moment
-            // after the screen was printed; the screen prints the page again when it changes.
+            // after the screen was printed; the screen prints the page again when it changes, and
+            // after 10 s it is drawn again (a record page's toolbar may come later on a busy machine).
             var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (true) {
+            for (int redraws = 0; ; ) {
                 var screen = Screen;
                 var items = Regex.Matches(screen, @"\[(\d+)\] (?:([\w ]+): )?([^\[\r\n]*)").Cast<Match>().ToList();
                 // A field holding the label as its text is not what a tap on that label means.
@@ -85,8 +88,13 @@ namespace xpulsar.Tests
                     ?? items.LastOrDefault(m => m.Groups[3].Value.Trim().StartsWith(label, StringComparison.OrdinalIgnoreCase));
                 if (match != null)
                     return match.Groups[1].Value;
-                Assert.True(DateTime.UtcNow < deadline, $"no item \"{label}\" on the screen:\n{screen}");
-                Thread.Sleep(200);
+                Assert.True(redraws < 10, $"no item \"{label}\" on the screen:\n{screen}");
+                if (DateTime.UtcNow < deadline) {
+                    Thread.Sleep(200);
+                } else {
+                    Type("");
+                    redraws++;
+                }
             }
         }
 
@@ -96,12 +104,15 @@ namespace xpulsar.Tests
 
         /// <summary>
         /// Goes back to the home page, signing in as a new user of that name on the production
-        /// server if the login page shows.
+        /// server if the login page shows or another test's user is signed in.
         /// </summary>
         public static string Home(string username = "tester@example.com")
         {
-            for (int i = 0; i < 10 && Settled() != "(HomePage)"; i++) {
-                if (Title == "(LoginPage)") {
+            for (int i = 0; i < 10 && (Settled() != "(HomePage)" || App.currentSession?.SfSess?.getUsername() != username); i++) {
+                if (Title == "(HomePage)") {
+                    Tap("(Button_Settings)");
+                    Tap("Switch / add user");
+                } else if (Title == "(LoginPage)") {
                     // With accounts stored, a new sign-in starts from the picker's last item.
                     if (Screen.Contains("picker: Select user"))
                         Fill("Select user", "New user");
@@ -127,18 +138,47 @@ namespace xpulsar.Tests
         public static string Settled()
         {
             for (int i = 0; i < 10; i++) {
-                var before = Last(Screen);
-                if (Last(Type("")) == before)
+                var before = LastPage(Screen);
+                if (LastPage(Type("")) == before)
                     break;
             }
             return Title;
         }
 
-        static string Last(string screen)
+        /// <summary>The page or dialog printed last, from its title line.</summary>
+        public static string LastPage(string screen = null)
         {
+            screen ??= Screen;
             int start = screen.LastIndexOf("--- ", StringComparison.Ordinal);
             return start < 0 ? screen : screen.Substring(start);
         }
+
+        /// <summary>Waits until the page printed last shows the text (work may end after the input is taken); returns that page.</summary>
+        public static string Until(string text)
+        {
+            for (int i = 0; i < 200 && !LastPage().Contains(text); i++)
+                Thread.Sleep(100);
+            Assert.True(LastPage().Contains(text), $"\"{text}\" is not on the screen:\n{Screen}");
+            return LastPage();
+        }
+
+        /// <summary>Waits until the page of that title is the one printed last; returns it.</summary>
+        public static string Page(string title) => Until($"--- {title} ---");
+
+        /// <summary>The number of the first item of that kind on the page shown last.</summary>
+        public static string Item(string kind) => Regex.Match(LastPage(), $@"\[(\d+)\] {kind}:").Groups[1].Value;
+
+        /// <summary>A record stored through the app's detail view model; returns its id.</summary>
+        public static string NewRecord(string type, params (string Field, string Value)[] fields)
+        {
+            var vm = OnMain(() => new ObjectDetailPageViewModel(type, null, null, SFLayoutMode.LayoutModeCreate, fields.ToDictionary(f => f.Field, f => f.Value)));
+            var saved = OnMain(() => vm.SaveSObject(true));
+            Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
+            Assert.False(string.IsNullOrEmpty(vm.SObjectId));
+            return vm.SObjectId;
+        }
+
+        public static Dictionary<string, string>[] Query(string sql) => OnMain(() => QueryUtil.executeQuery(sql));
 
         /// <summary>Runs the function on the app's main thread and returns its result.</summary>
         public static T OnMain<T>(Func<T> function)

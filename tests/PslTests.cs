@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using xpulsar.OnlineStatus;
 using xpulsar.Util;
 using Xunit;
+using static xpulsar.Tests.Phone;
 
 namespace xpulsar.Tests
 {
@@ -248,8 +249,6 @@ namespace xpulsar.Tests
 
         static PSLResult Run(string script, ObjectDetailPageViewModel vm, string tag = null) =>
             Wait(Phone.OnMain(() => new PSL(vm).Execute(script, "", null, null, tag)));
-
-        static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
 
         /// <summary>Waits for the alert a script shows and answers it; returns what the screen showed.</summary>
         static string Answer(string answer)

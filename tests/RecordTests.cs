@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using xpulsar.Util;
 using Xunit;
+using static xpulsar.Tests.Phone;
 
 namespace xpulsar.Tests
 {
@@ -254,21 +255,6 @@ namespace xpulsar.Tests
             return 0;
         });
 
-        /// <summary>A record stored through the app's detail view model; returns its id.</summary>
-        static string NewRecord(string type, params (string Field, string Value)[] fields)
-        {
-            var vm = Phone.OnMain(() => new ObjectDetailPageViewModel(type, null, null, SFLayoutMode.LayoutModeCreate, fields.ToDictionary(f => f.Field, f => f.Value)));
-            var saved = Phone.OnMain(() => vm.SaveSObject(true));
-            Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
-            Assert.False(string.IsNullOrEmpty(vm.SObjectId));
-            return vm.SObjectId;
-        }
-
-        static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
-
-        /// <summary>The number of the first item of that kind on the page shown last.</summary>
-        static string Item(string kind) => Regex.Match(LastPage(), $@"\[(\d+)\] {kind}:").Groups[1].Value;
-
         /// <summary>The number of the Delete action of the row that starts with the text.</summary>
         static string RowDelete(string row) => Regex.Match(LastPage(), $@"\] row: {Regex.Escape(row)}[^\n]*\n\[(\d+)\] row action: Delete").Groups[1].Value;
 
@@ -278,23 +264,6 @@ namespace xpulsar.Tests
             var match = Regex.Match(LastPage(), $@"^{Regex.Escape(label)}\r?\n(?:\[\d+\] tap: \(icon\)[^\n]*\n)?\[(\d+)\]", RegexOptions.Multiline);
             Assert.True(match.Success, $"no field {label} on the screen:\n{Phone.Screen}");
             return match.Groups[1].Value;
-        }
-
-        /// <summary>The page or dialog printed last, from its title line.</summary>
-        static string LastPage()
-        {
-            var screen = Phone.Screen;
-            var start = screen.LastIndexOf("--- ", StringComparison.Ordinal);
-            return start < 0 ? screen : screen.Substring(start);
-        }
-
-        /// <summary>Waits until the page printed last shows the text (work may end after the input is taken); returns that page.</summary>
-        static string Until(string text)
-        {
-            for (int i = 0; i < 200 && !LastPage().Contains(text); i++)
-                Thread.Sleep(100);
-            Assert.True(LastPage().Contains(text), $"\"{text}\" is not on the screen:\n{Phone.Screen}");
-            return LastPage();
         }
 
         /// <summary>Waits until the page printed last no longer shows the text.</summary>
@@ -313,8 +282,5 @@ namespace xpulsar.Tests
             Phone.Tap(value);
             Page("(SObjectEditPage)");
         }
-
-        /// <summary>Waits until the page of that title is the one printed last; returns it.</summary>
-        static string Page(string title) => Until($"--- {title} ---");
     }
 }

@@ -6,6 +6,7 @@ using System.Threading;
 using xpulsar.Navigation;
 using xpulsar.Util;
 using Xunit;
+using static xpulsar.Tests.Phone;
 
 namespace xpulsar.Tests
 {
@@ -15,7 +16,8 @@ namespace xpulsar.Tests
     /// </summary>
     public class RelatedTests
     {
-        static readonly string U = Guid.NewGuid().ToString("N").Substring(0, 6);
+        // Digits only: the accounts' phones end in it, and the server refuses a phone with letters at the next sync.
+        static readonly string U = new Random().Next(100000, 1000000).ToString();
 
         [Fact]
         public void ALookupListNarrowsToTheRecordWhoseFieldHoldsTheScannedCode()
@@ -239,20 +241,6 @@ namespace xpulsar.Tests
             return 0;
         });
 
-        /// <summary>A record stored through the app's detail view model; returns its id.</summary>
-        static string NewRecord(string type, params (string Field, string Value)[] fields)
-        {
-            var vm = Phone.OnMain(() => new ObjectDetailPageViewModel(type, null, null, SFLayoutMode.LayoutModeCreate, fields.ToDictionary(f => f.Field, f => f.Value)));
-            var saved = Phone.OnMain(() => vm.SaveSObject(true));
-            Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
-            return vm.SObjectId;
-        }
-
-        static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
-
-        /// <summary>The number of the first item of that kind on the page shown last.</summary>
-        static string Item(string kind) => Regex.Match(LastPage(), $@"\[(\d+)\] {kind}:").Groups[1].Value;
-
         /// <summary>The number of the control under a field's label on a record page.</summary>
         static string Field(string label)
         {
@@ -260,23 +248,5 @@ namespace xpulsar.Tests
             Assert.True(match.Success, $"no field {label} on the screen:\n{Phone.Screen}");
             return match.Groups[1].Value;
         }
-
-        static string LastPage()
-        {
-            var screen = Phone.Screen;
-            var start = screen.LastIndexOf("--- ", StringComparison.Ordinal);
-            return start < 0 ? screen : screen.Substring(start);
-        }
-
-        /// <summary>Waits until the page printed last shows the text; returns that page.</summary>
-        static string Until(string text)
-        {
-            for (int i = 0; i < 200 && !LastPage().Contains(text); i++)
-                Thread.Sleep(100);
-            Assert.True(LastPage().Contains(text), $"\"{text}\" is not on the screen:\n{Phone.Screen}");
-            return LastPage();
-        }
-
-        static string Page(string title) => Until($"--- {title} ---");
     }
 }

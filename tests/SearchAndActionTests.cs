@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using xpulsar.Util;
 using Xunit;
+using static xpulsar.Tests.Phone;
 
 namespace xpulsar.Tests
 {
@@ -241,20 +242,6 @@ namespace xpulsar.Tests
 
         static string PhoneOf(string name) => Query($"SELECT Phone FROM [Account] WHERE Name = '{name}'").Single()["Phone"];
 
-        /// <summary>A record stored through the app's detail view model; returns its id.</summary>
-        static string NewRecord(string type, params (string Field, string Value)[] fields)
-        {
-            var vm = Phone.OnMain(() => new ObjectDetailPageViewModel(type, null, null, SFLayoutMode.LayoutModeCreate, fields.ToDictionary(f => f.Field, f => f.Value)));
-            var saved = Phone.OnMain(() => vm.SaveSObject(true));
-            Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
-            return vm.SObjectId;
-        }
-
-        static Dictionary<string, string>[] Query(string sql) => Phone.OnMain(() => QueryUtil.executeQuery(sql));
-
-        /// <summary>The number of the first item of that kind on the page shown last.</summary>
-        static string Item(string kind) => Regex.Match(LastPage(), $@"\[(\d+)\] {kind}:").Groups[1].Value;
-
         /// <summary>The number of the first icon of the record page's bottom toolbar, once it shows the action icon before the edit icon.</summary>
         static string FirstToolbarIcon()
         {
@@ -277,23 +264,5 @@ namespace xpulsar.Tests
             Assert.True(match.Success, $"no field {label} on the screen:\n{Phone.Screen}");
             return match.Groups[1].Value;
         }
-
-        static string LastPage()
-        {
-            var screen = Phone.Screen;
-            var start = screen.LastIndexOf("--- ", StringComparison.Ordinal);
-            return start < 0 ? screen : screen.Substring(start);
-        }
-
-        /// <summary>Waits until the page printed last shows the text; returns that page.</summary>
-        static string Until(string text)
-        {
-            for (int i = 0; i < 200 && !LastPage().Contains(text); i++)
-                Thread.Sleep(100);
-            Assert.True(LastPage().Contains(text), $"\"{text}\" is not on the screen:\n{Phone.Screen}");
-            return LastPage();
-        }
-
-        static string Page(string title) => Until($"--- {title} ---");
     }
 }
