@@ -136,21 +136,25 @@ namespace xpulsar.Tests
         [Fact]
         public void ASyncThatFindsTheSchemaChangedShowsTheSchemaChangePage()
         {
+            // Signed in first: a sign-in takes the server's describes as they are.
+            Phone.Home();
             try {
                 Server(d => {
                     d["syncSeconds"] = 8;
                     var account = d["sobjects"].AsArray().First(o => (string)o["name"] == "Account");
                     account["fields"].AsArray().Add(new JsonObject { ["name"] = "Rating__c", ["label"] = "Rating", ["type"] = "string" });
                 });
-                Phone.Home();
                 Step(StatusButton(), "Autosync:");
                 Assert.Contains("Account: Rating__c added", Tap("Sync now", "--- (SchemaChangePage) ---"));
                 string describe = null;
                 Phone.OnMain(() => App.currentSession.SfSub.getDescribe(new ErrorContainer(), "Account", out describe));
                 Assert.Contains("\"Rating__c\"", describe);
             } finally {
-                Server(null);
+                // The built-in describes back by a sync that takes a moment, as a server's does: the
+                // app's page for an instant schema change may come after the end that pops it.
+                Server(d => d["syncSeconds"] = 2);
                 SyncNow();
+                Server(null);
             }
         }
 
