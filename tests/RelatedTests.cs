@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using xpulsar.Navigation;
-using xpulsar.Util;
 using Xunit;
 using static xpulsar.Tests.Phone;
 

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using xpulsar.Util;
 using Xunit;
 using static xpulsar.Tests.Phone;
 
