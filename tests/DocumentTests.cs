@@ -136,6 +136,8 @@ namespace xpulsar.Tests
             OpenHtml("Url" + U);
             Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"fullUrl\":\"https://example.com/in{U}\"}}}}", "displayUrlResponse");
             Assert.Contains($"web: https://example.com/in{U}", Until("--- (WebPage) ---"));
+            // Loaded, the page has no page to go back to: its back arrow is off and nothing is busy.
+            Assert.DoesNotContain("(working...)", Until("tap: (icon) [icon] (disabled)"));
             Phone.Type("back");
             Until("--- (PlatformWebPage) ---");
             Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"scheme\":\"http://\",\"path\":\"example.com/out{U}\"}}}}", "displayUrlResponse");

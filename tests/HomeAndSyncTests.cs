@@ -57,7 +57,7 @@ namespace xpulsar.Tests
             Phone.Home();
             Create("Account", "Status Co", "");
             Assert.Matches(@"You have [1-9]\d* sync change", Step(StatusButton(), "Autosync:"));
-            Step(Switch("Force work offline:"), "Force work offline mode");
+            Assert.Contains("button: Sync now (disabled)", Step(Switch("Force work offline:"), "Force work offline mode"));
             Phone.Type(Switch("Force work offline:"));
             Until(() => Regex.IsMatch(Phone.Screen, @"offline:\r?\n\[\d+\] switch: off") && !Phone.Screen.Contains("Force work offline mode"));
             Phone.Type(Switch("Autosync:"));

@@ -311,9 +311,10 @@ namespace xpulsar.Tests
                 Tap("Options");
                 Tap("HTTP proxy settings");
                 Shows("Use automatic configuration");
+                // The page, shown as a popup, has no way to close itself; a tap on its background hides it.
+                Tap("(background)");
+                Assert.DoesNotContain("Use automatic configuration", Shows("Options"));
             } finally {
-                // The page, shown as a popup, has no way to close itself; the login page hides it.
-                Phone.OnMain(() => { ((LUContentPage)App.CurrentApp.GetTopPage()).HidePopup(); return 0; });
                 Phone.Home(user);
             }
         }

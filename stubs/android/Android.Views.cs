@@ -500,6 +500,7 @@ namespace Android.Webkit
     {
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) => ShouldOverrideUrlLoading(view, request.Url.ToString());
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
     }
 
@@ -538,7 +539,8 @@ namespace Android.Webkit
 
     /// <summary>
     /// A web view with no script engine: it loads a page (text of a file or the given data), tells
-    /// its client the page finished, and prints it (its text) to PDF. Scripts evaluate to null.
+    /// its client the page finished, goes back and forward in the pages it has shown, and prints
+    /// it (its text) to PDF. Scripts evaluate to null.
     /// </summary>
     public class WebView : ViewGroup
     {
@@ -576,12 +578,40 @@ namespace Android.Webkit
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) =>
             Show(baseUrl ?? "about:blank", data);
 
+        readonly List<(string Url, string Html)> _history = new List<(string Url, string Html)>();
+        int _shown = -1;
+
+        public bool CanGoBack() => _shown > 0;
+        public bool CanGoForward() => _shown < _history.Count - 1;
+
+        public void GoBack()
+        {
+            if (CanGoBack())
+                Show(--_shown);
+        }
+
+        public void GoForward()
+        {
+            if (CanGoForward())
+                Show(++_shown);
+        }
+
         void Show(string url, string html)
         {
-            Url = url;
-            Html = html;
+            _history.RemoveRange(_shown + 1, _history.Count - _shown - 1);
+            _history.Add((url, html));
+            Show(++_shown);
+        }
+
+        void Show(int page)
+        {
+            (Url, Html) = _history[page];
             var client = _client;
-            MainLooper.Post(() => client.OnPageFinished(this, url));
+            var url = Url;
+            MainLooper.Post(() => {
+                client.OnPageStarted(this, url, null);
+                client.OnPageFinished(this, url);
+            });
         }
 
         /// <summary>The scripts the app has run in the page, in order (the stand-in screen shows them).</summary>

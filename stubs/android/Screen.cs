@@ -52,6 +52,7 @@ namespace StandIn
         static Application _app;
         static string _printed;
         static bool _quit;
+        static bool _insideDisabled;
 
         static Rectangle ScreenBounds => new Rectangle(Point.Zero, Device.Info.ScaledScreenSize);
 
@@ -308,6 +309,11 @@ namespace StandIn
 
         static void AddItem(StringBuilder text, List<Item> items, string kind, string shown, Action tap, Action<string> type)
         {
+            if (_insideDisabled && (tap != null || type != null)) {
+                shown += Disabled(false);
+                tap = null;
+                type = null;
+            }
             items.Add(new Item { Text = shown, Tap = tap, Type = type });
             text.AppendLine($"[{items.Count}] {kind}: {shown}");
         }
@@ -335,18 +341,29 @@ namespace StandIn
         static bool Visible(VisualElement element) =>
             element.IsVisible && element.Opacity > 0 && element.Width != 0 && element.Height != 0;
 
+        static bool Covers(VisualElement child, VisualElement parent) =>
+            child.X <= 0 && child.Y <= 0 && child.X + child.Width >= parent.Width && child.Y + child.Height >= parent.Height;
+
+        static bool Tappable(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
         /// <summary>
         /// The children as seen: a child that covers the whole element and takes touches hides the
-        /// children under it; in layouts that place children freely, top to bottom, left to right.
+        /// children under it, but for a backdrop there (a tappable view as large as the element, as a
+        /// popup's background), which takes the touches the covering child leaves; in layouts that
+        /// place children freely, top to bottom, left to right.
         /// </summary>
         static IEnumerable<Element> Children(Element element)
         {
             var children = ((IElementController)element).LogicalChildren.ToList();
             if (element is VisualElement parent && parent.Width > 0 && parent.Height > 0) {
-                int top = children.FindLastIndex(c => c is VisualElement v && Visible(v) && !v.InputTransparent
-                    && v.X <= 0 && v.Y <= 0 && v.X + v.Width >= parent.Width && v.Y + v.Height >= parent.Height);
-                if (top > 0)
+                int top = children.FindLastIndex(c => c is VisualElement v && Visible(v) && !v.InputTransparent && Covers(v, parent));
+                if (top > 0) {
+                    var backdrop = children.Take(top).SelectMany(c => new[] { c }.Concat(c.Descendants())).OfType<View>()
+                        .LastOrDefault(v => Visible(v) && Tappable(v) && v.Width >= parent.Width && v.Height >= parent.Height);
                     children = children.Skip(top).ToList();
+                    if (backdrop != null)
+                        children.Insert(0, backdrop);
+                }
             }
             if (element is Grid)
                 return children.Select((c, i) => (c, i)).OrderBy(p => Grid.GetRow(p.c)).ThenBy(p => Grid.GetColumn(p.c)).ThenBy(p => p.i).Select(p => p.c);
@@ -362,10 +379,24 @@ namespace StandIn
         {
             if (element is VisualElement visual && !Visible(visual))
                 return;
-            if (element is View view && !(view is Button) && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) {
+            // A disabled view takes no touch, nor does anything inside it (the platform's renderer
+            // intercepts them).
+            bool outer = _insideDisabled;
+            _insideDisabled |= element is VisualElement disabled && !disabled.IsEnabled;
+            try {
+                WalkVisible(element, text, items, labelsShown);
+            } finally {
+                _insideDisabled = outer;
+            }
+        }
+
+        static void WalkVisible(Element element, StringBuilder text, List<Item> items, bool labelsShown)
+        {
+            if (element is View view && !(view is Button) && Tappable(view)) {
                 var labels = string.Join(" ", LabelsIn(view));
                 var image = (view as Image)?.Source ?? view.Descendants().OfType<Image>().FirstOrDefault()?.Source;
-                AddItem(text, items, "tap", Name(labels, image, view.AutomationId) + Disabled(view.IsEnabled), view.IsEnabled ? () => {
+                var backdrop = view.Parent is VisualElement parent && Covers(view, parent) ? "background" : null;
+                AddItem(text, items, "tap", Name(labels, image, view.AutomationId ?? backdrop) + Disabled(view.IsEnabled), view.IsEnabled ? () => {
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         tap.SendTapped(view);
                 } : (Action)null, null);

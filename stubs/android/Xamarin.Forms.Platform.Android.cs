@@ -17,6 +17,9 @@ using StandIn;
 using Xamarin.Forms.Internals;
 using AView = Android.Views.View;
 
+// The platform's own renderer for web views, as Xamarin.Forms.Platform.Android registers it.
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(Xamarin.Forms.Platform.Android.WebViewRenderer))]
+
 namespace Xamarin.Forms
 {
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
@@ -744,9 +747,15 @@ namespace Xamarin.Forms.Platform.Android
         protected override global::Android.Widget.ListView CreateNativeControl() => new global::Android.Widget.ListView(Context);
     }
 
-    /// <summary>Shows a Xamarin.Forms WebView's source in the native web view.</summary>
+    /// <summary>
+    /// Shows a Xamarin.Forms WebView's source in the native web view, goes back and forward when
+    /// the element asks, and raises the element's Navigating and Navigated as the native pages
+    /// start and finish.
+    /// </summary>
     public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
     {
+        WebNavigationEvent _navigation = WebNavigationEvent.NewPage;
+
         public WebViewRenderer(Context context) : base(context) { }
 
         protected override global::Android.Webkit.WebView CreateNativeControl() => new global::Android.Webkit.WebView(Context);
@@ -754,8 +763,59 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
         {
             base.OnElementChanged(e);
-            if (e.NewElement != null)
+            if (e.OldElement is IWebViewController old) {
+                old.GoBackRequested -= OnGoBackRequested;
+                old.GoForwardRequested -= OnGoForwardRequested;
+            }
+            if (e.NewElement is IWebViewController controller) {
+                Control.SetWebViewClient(new FormsWebViewClient(this));
+                controller.GoBackRequested += OnGoBackRequested;
+                controller.GoForwardRequested += OnGoForwardRequested;
                 Load(e.NewElement.Source);
+            }
+        }
+
+        void OnGoBackRequested(object sender, EventArgs e)
+        {
+            _navigation = WebNavigationEvent.Back;
+            Control.GoBack();
+            UpdateCanGoBackForward();
+        }
+
+        void OnGoForwardRequested(object sender, EventArgs e)
+        {
+            _navigation = WebNavigationEvent.Forward;
+            Control.GoForward();
+            UpdateCanGoBackForward();
+        }
+
+        void UpdateCanGoBackForward()
+        {
+            ((IWebViewController)Element).CanGoBack = Control.CanGoBack();
+            ((IWebViewController)Element).CanGoForward = Control.CanGoForward();
+        }
+
+        /// <summary>The client a platform's web view renderer gives its native view: it tells the element of each page.</summary>
+        public class FormsWebViewClient : global::Android.Webkit.WebViewClient
+        {
+            readonly WebViewRenderer _renderer;
+
+            public FormsWebViewClient(WebViewRenderer renderer) { _renderer = renderer; }
+
+            public override void OnPageStarted(global::Android.Webkit.WebView view, string url, global::Android.Graphics.Bitmap favicon)
+            {
+                if (_renderer.Element is IWebViewController controller)
+                    controller.SendNavigating(new WebNavigatingEventArgs(_renderer._navigation, new UrlWebViewSource { Url = url }, url));
+            }
+
+            public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
+            {
+                if (!(_renderer.Element is IWebViewController controller))
+                    return;
+                controller.SendNavigated(new WebNavigatedEventArgs(_renderer._navigation, new UrlWebViewSource { Url = url }, url, WebNavigationResult.Success));
+                _renderer.UpdateCanGoBackForward();
+                _renderer._navigation = WebNavigationEvent.NewPage;
+            }
         }
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
