@@ -50,13 +50,18 @@ namespace xpulsar.Tests
             var run = Run("DEFAULT{ Action=SetResult; /* not = this */ Result=a{{b}}c; }", id);
             Assert.Equal("a{b}c", run.ResultString);
             Assert.Equal("called", Run("DEFAULT{ Action=__Two; } two { Action=SetResult; Result=called; }", id).ResultString);
-            Assert.True(Run("", id).DidExecute);
+            // Run on the record's page, as its rules run: an empty or refused script leaves it free to use.
+            Phone.OnMain(() => ViewUtil.PushDetailPageForObject(id, "Account"));
+            Until("SYSTEM INFORMATION");
+            var page = Phone.OnMain(() => App.CurrentApp.GetTopPage());
+            Assert.True(Run("", id, page: page).DidExecute);
             foreach (var bad in new[] { "DEFAULT{ Action=SetResult; Result=x; } MY BLOCK { Action=Log; }",
                                         "DEFAULT{ Action=SetResult; Result=x; } b { Action=Log; } B { Action=Log; }" }) {
-                run = Run(bad, id);
+                run = Run(bad, id, page: page);
                 Assert.False(run.DidExecute);
                 Assert.Equal("", run.ResultString);
             }
+            Assert.DoesNotContain("(working...)", Phone.Type(""));
         }
 
         [Fact]
@@ -245,10 +250,10 @@ namespace xpulsar.Tests
             return vm.SObjectId;
         }
 
-        static PSLResult Run(string script, string id, string tag = null) => Run(script, Model(id, SFLayoutMode.LayoutModeDisplay), tag);
+        static PSLResult Run(string script, string id, string tag = null, Xamarin.Forms.Page page = null) => Run(script, Model(id, SFLayoutMode.LayoutModeDisplay), tag, page);
 
-        static PSLResult Run(string script, ObjectDetailPageViewModel vm, string tag = null) =>
-            Wait(Phone.OnMain(() => new PSL(vm).Execute(script, "", null, null, tag)));
+        static PSLResult Run(string script, ObjectDetailPageViewModel vm, string tag = null, Xamarin.Forms.Page page = null) =>
+            Wait(Phone.OnMain(() => new PSL(vm).Execute(script, "", page, null, tag)));
 
         /// <summary>Waits for the alert a script shows and answers it; returns what the screen showed.</summary>
         static string Answer(string answer)

@@ -315,8 +315,7 @@ namespace xpulsar
             result.SettingExists = true;
             result.SettingKey = settingTag;
 
-            // The HUD is shown before parsing. The early returns below skip hideHudIfNecessary, so
-            // a popup shown here stays up on those paths.
+            // The HUD is shown before parsing and hidden on each way out, the early returns too.
             LUActivityPopup activityPopup = await ViewUtil.ShowHudIfPossible(contentPage, activityMessage);
 
             HashSet<string> fieldsUpdated = new HashSet<string>();
@@ -327,6 +326,7 @@ namespace xpulsar
             {
                 Log(LOG_t.WARN, "setting is empty");
                 result.DidExecute = true;
+                await hideHudIfNecessary(activityPopup, fieldsUpdated);
                 LogExitAndPSLResult(result);
                 return result;
             }
@@ -370,6 +370,7 @@ namespace xpulsar
                     {
                         Log(LOG_t.ERR, "Fatal: null block detected");
                         result.DidExecute = false;
+                        await hideHudIfNecessary(activityPopup, fieldsUpdated);
                         LogExitAndPSLResult(result);
                         return result;
                     }
@@ -418,6 +419,7 @@ namespace xpulsar
                         {
                             Log(LOG_t.ERR, "block with missing block name detected");
                             result.DidExecute = false;
+                            await hideHudIfNecessary(activityPopup, fieldsUpdated);
                             LogExitAndPSLResult(result);
                             return result;
                         }
@@ -425,6 +427,7 @@ namespace xpulsar
                         {
                             Log(LOG_t.ERR, "block name containing spaces or newlines detected (" + blockName + ")");
                             result.DidExecute = false;
+                            await hideHudIfNecessary(activityPopup, fieldsUpdated);
                             LogExitAndPSLResult(result);
                             return result;
                         }
@@ -442,6 +445,7 @@ namespace xpulsar
                         {
                             Log(LOG_t.ERR, "duplicate block name detected (" + blockName + ")");
                             result.DidExecute = false;
+                            await hideHudIfNecessary(activityPopup, fieldsUpdated);
                             LogExitAndPSLResult(result);
                             return result;
                         }
