@@ -380,9 +380,9 @@ namespace StandIn
             if (element is VisualElement visual && !Visible(visual))
                 return;
             // A disabled view takes no touch, nor does anything inside it (the platform's renderer
-            // intercepts them).
+            // intercepts them); a disabled pull-to-refresh layout only stops its own pull.
             bool outer = _insideDisabled;
-            _insideDisabled |= element is VisualElement disabled && !disabled.IsEnabled;
+            _insideDisabled |= element is VisualElement disabled && !disabled.IsEnabled && !(element is Refractored.XamForms.PullToRefresh.PullToRefreshLayout);
             try {
                 WalkVisible(element, text, items, labelsShown);
             } finally {
