@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.Data.Sqlite;
 using StandIn;
 using xpulsar.Util;
 using Xunit;
@@ -176,6 +177,20 @@ namespace xpulsar.Tests
             Assert.True(saved.Wait(TimeSpan.FromSeconds(60)) && saved.Result);
             Assert.False(string.IsNullOrEmpty(vm.SObjectId));
             return vm.SObjectId;
+        }
+
+        /// <summary>A setting as the server would send it, in the signed-in user's settings store (null removes it).</summary>
+        public static void ServerSetting(string key, string value)
+        {
+            var user = OnMain(() => App.currentSession.sessionDetails.Username);
+            var file = Directory.GetFiles(Folder, "config-" + user + ".db", SearchOption.AllDirectories).Single();
+            using var connection = new SqliteConnection("Data Source=" + file + ";Pooling=False");
+            connection.Open();
+            var command = connection.CreateCommand();
+            command.CommandText = value == null ? "DELETE FROM Settings WHERE Key = $k" : "INSERT OR REPLACE INTO Settings (Key, Value) VALUES ($k, $v)";
+            command.Parameters.AddWithValue("$k", key);
+            command.Parameters.AddWithValue("$v", (object)value ?? DBNull.Value);
+            command.ExecuteNonQuery();
         }
 
         public static Dictionary<string, string>[] Query(string sql) => OnMain(() => QueryUtil.executeQuery(sql));

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using xpulsar.Navigation;
 using Xunit;
 using static xpulsar.Tests.Phone;
 
@@ -164,19 +163,15 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void TheExperimentalListOpensOnItsEntryPointSearchesAndPinsItsListView()
+        public void TheExperimentalListOpensFromAListTabWhileItsSwitchIsOnSearchesAndPinsItsListView()
         {
-            // Setting.ExperimentalFeaturesEnabled is false in the first commit, so the home page
-            // never opens this list; the test opens it where the home page would.
             Phone.Home();
-            Assert.False(Phone.OnMain(() => Setting.Instance.ExperimentalFeaturesEnabled));
             NewRecord("Account", ("Name", $"Exp{U} One"));
             NewRecord("Account", ("Name", $"Exp{U} Two"));
             var pinned = Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account"));
+            ServerSetting(Setting.kPulsarSettingUseExperimentalFeatures, "true");
             try {
-                var home = (HomePage)Phone.OnMain(() => App.CurrentApp.GetTopPage());
-                Phone.OnMain(() => home.HomePageModel.NewListPageForSObjectType("Account").ContinueWith(t => LUNavigation.PushAsync(t.Result)));
-                Page("Accounts");
+                OpenList("Accounts");
                 Phone.Type(Item("picker") + "=All Accounts");
                 Phone.Type(Item("search") + "=Exp" + U);
                 Assert.Contains($"row: Exp{U} Two", Until("2 records"));
@@ -187,7 +182,17 @@ namespace xpulsar.Tests
                     Thread.Sleep(100);
                 Assert.Equal(list.SelectedListView.Id, Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account")));
                 Assert.True(list.CurrentListIsPinned);
+                // The settings page's switch, seeded from the setting, turned off: the tab opens the old list.
+                Phone.Home();
+                Phone.Tap("(Button_Settings)");
+                Phone.Tap("Advanced settings");
+                Phone.Type(Regex.Match(Until("ENABLE EXPERIMENTAL LISTVIEWS"), @"LISTVIEWS\r?\n\[(\d+)\] switch: on").Groups[1].Value);
+                Until("switch: off");
+                OpenList("Accounts");
+                Until("(ListView_IsPinned)");
             } finally {
+                ServerSetting(Setting.kPulsarSettingUseExperimentalFeatures, null);
+                Phone.OnMain(() => App.currentSession.ToggleExperimentalFeatures = null);
                 Phone.OnMain(() => Setting.Instance.SetPinnedFilter("Account", pinned ?? ""));
             }
         }

@@ -1,12 +1,11 @@
 using System;
-using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Garnovia;
-using Microsoft.Data.Sqlite;
 using Xunit;
+using static xpulsar.Tests.Phone;
 
 namespace xpulsar.Tests
 {
@@ -66,19 +65,6 @@ namespace xpulsar.Tests
             for (int i = 0; i < 80 && result() == before; i++)
                 Thread.Sleep(250);
             return result();
-        }
-
-        /// <summary>A setting as the server would send it, in the signed-in user's settings store (null removes it).</summary>
-        static void ServerSetting(string key, string value)
-        {
-            var file = Directory.GetFiles(Phone.Folder, "config-" + User + ".db", SearchOption.AllDirectories).Single();
-            using var connection = new SqliteConnection("Data Source=" + file + ";Pooling=False");
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = value == null ? "DELETE FROM Settings WHERE Key = $k" : "INSERT OR REPLACE INTO Settings (Key, Value) VALUES ($k, $v)";
-            command.Parameters.AddWithValue("$k", key);
-            command.Parameters.AddWithValue("$v", (object)value ?? DBNull.Value);
-            command.ExecuteNonQuery();
         }
 
         [Fact]

@@ -3013,11 +3013,12 @@ namespace xpulsar
             }
         }
 
-        public bool ExperimentalFeaturesEnabled => false;
+        public bool ExperimentalFeaturesEnabled => App.currentSession?.ToggleExperimentalFeatures?.IsToggled ?? ExperimentalFeaturesEnabledBySetting(out _);
 
         public bool ExperimentalFeaturesEnabledBySetting(out bool settingExists) {
-            settingExists = false;
-            return false;
+            var enabled = false;
+            settingExists = GetBoolSetting(kPulsarSettingUseExperimentalFeatures, ref enabled);
+            return enabled;
         }
 
         /// <summary>
