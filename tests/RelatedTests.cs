@@ -47,6 +47,27 @@ namespace xpulsar.Tests
         }
 
         [Fact]
+        public void AnAccountCreatedFromALookupListFillsTheLookupOnTheEditPage()
+        {
+            OpenList("Contacts");
+            Phone.Tap("(Button_CreateNew)");
+            Page("(SObjectEditPage)");
+            Phone.Type(Field("Account ID"));
+            Page("Account ID");
+            Phone.Tap("(Button_CreateNew)");
+            Until("ACCOUNT INFORMATION");
+            Phone.Type(Field("Account Name") + "=Made" + U);
+            Phone.Type(Field("Account Phone") + "=5554" + U);
+            Phone.Tap("Save");
+            var filled = $@"CONTACT INFORMATION[\s\S]*Account ID\r?\n\[\d+\] tap: Made{U}\r?\n";
+            for (int i = 0; i < 200 && !Regex.IsMatch(LastPage(), filled); i++)
+                Thread.Sleep(100);
+            Assert.Matches(filled, LastPage());
+            Phone.Tap("Cancel");
+            Phone.Tap("Discard");
+        }
+
+        [Fact]
         public void AnAccountsRelatedContactIsAddedOpenedFoundAndDeleted()
         {
             Phone.Home();

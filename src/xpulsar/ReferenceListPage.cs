@@ -58,8 +58,21 @@ namespace xpulsar
                 // changing ShowScanBarcode later does not add it.
                 _topBarRightAction = async () => await ViewModel.UseBarcodeScannerToSearch();
             }
+            // A record created from this list's create button is picked: its edit page and this page close.
+            this.Subscribe<SObjectEditPage, string>("SObjectCreated", async (sender, id) =>
+            {
+                await LUNavigation.PopAsync();
+                ViewModel.DidSelectItem(new Dictionary<string, string> { { "Id", id } });
+                await LUNavigation.PopAsync();
+            });
         }
         #endregion
+
+        public override void ManagedDispose()
+        {
+            this.UnsubscribeAll<SObjectEditPage, string>();
+            base.ManagedDispose();
+        }
 
         //---------- OVERRIDES ----------//
         #region OVERRIDES
