@@ -94,6 +94,9 @@ namespace xpulsar.Tests
             OpenCalendarDay(5);
             var end = NewEventAt(9, "Backwards", "08:00");
             Assert.EndsWith(DateTime.Today.AddHours(10).ToString(" h:mm tt", CultureInfo.GetCultureInfo("en-US")), end);
+            // The save rule sets the stored start and its date.
+            var saved = Phone.Query("SELECT StartDateTime, ActivityDateTime, ActivityDate FROM [Event] WHERE Subject = 'Backwards'").Single();
+            Assert.Equal((saved["StartDateTime"], saved["StartDateTime"].Substring(0, 10)), (saved["ActivityDateTime"], saved["ActivityDate"]));
         }
 
         static SObjectData EventData(DateTime start, DateTime end, string recurrenceType = null)

@@ -66,9 +66,11 @@ namespace xpulsar.Tests
             var id = NewAccount("O'Neil" + U);
             var run = Run("DEFAULT{ Action=SetVar; VarName=A; VarValue=\"7\"; | Action=SetVar; VarName=B; VarValue=%%A%% * 6;" +
                           " | Action=SetVar; VarName=Who; VarValue=@@CurrentUsername; | Action=SetVar; VarName=N; VarValue=@@CurrentObject.Name;" +
-                          " | Action=AppendToVar; VarName=A; AppendText=-more; | Action=SetResult; Result=%%B%%/%%Who%%/%%N%%/%%A%%; }", id);
+                          " | Action=SetVar; VarName=C; VarValue=CreatedDate; | Action=AppendToVar; VarName=A; AppendText=-more;" +
+                          " | Action=SetResult; Result=%%B%%/%%Who%%/%%N%%/%%A%%/%%C%%; }", id);
             var user = Phone.OnMain(() => App.currentSession.sessionDetails.Username);
-            Assert.Equal($"42/{user}/O''Neil{U}/7-more", run.ResultString);
+            var created = Query($"SELECT CreatedDate FROM [Account] WHERE Id = '{id}'").Single()["CreatedDate"];
+            Assert.Equal($"42/{user}/O''Neil{U}/7-more/{created}", run.ResultString);
             Assert.Equal($"OwnerId = '{Phone.OnMain(() => App.currentSession.sessionDetails.UserId)}'", PSL.ResolveUserVariables("OwnerId = '@@CurrentUserId'"));
 
             run = Run("DEFAULT{ Action=AppendToVar; VarName=A; AppendText=%%Nowhere%%; | Action=SetResult; Result=reached; }", id);

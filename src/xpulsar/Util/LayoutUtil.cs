@@ -848,25 +848,32 @@ namespace xpulsar.Util
 
         public static string ValueForRelationshipChain(string relationshipChain, SObject so, SObjectData sod, bool formatValue, SFLayout layout)
         {
-            return ValueForRelationshipChain(relationshipChain, so, sod, formatValue, false, layout, out string _, out bool _);
+            var value = ValueForRelationshipChain(relationshipChain, so, sod, false, formatValue, layout, out string formattedValue, out bool _);
+            return formatValue ? formattedValue ?? value : value;
         }
 
         /// <summary>
-        /// The value the chain leads to, formatted when formatValue is set. When
-        /// wantFormattedValue is set, formattedValue gets the formatted value whatever the return
-        /// is; pickListValueRestricted tells whether the field is a restricted picklist.
+        /// The value the chain leads to, as stored. With valueForSQL set (PSL puts it into SQL),
+        /// typeOrFormattedValue gets the field's type; with wantFormattedValue set, it gets the
+        /// formatted value. interpolated stays false: the value is the field's own, never an
+        /// expression to put into SQL unescaped.
         /// </summary>
-        public static string ValueForRelationshipChain(string relationshipChain, SObject so, SObjectData sod, bool formatValue,
+        public static string ValueForRelationshipChain(string relationshipChain, SObject so, SObjectData sod, bool valueForSQL,
                                                        bool wantFormattedValue, SFLayout layout,
-                                                       out string formattedValue, out bool pickListValueRestricted)
+                                                       out string typeOrFormattedValue, out bool interpolated)
         {
-            formattedValue = null;
-            pickListValueRestricted = false;
+            typeOrFormattedValue = null;
+            interpolated = false;
 
             if (!ResolveRelationshipChain(relationshipChain, so, sod, out SObject fieldObject, out SObjectData fieldData,
                                           out string fieldName, out bool followedRelationship))
             {
                 return null;
+            }
+            var schema = fieldObject?.hasField(fieldName) == true ? fieldObject.getFieldSchema(fieldName) : null;
+            if (valueForSQL)
+            {
+                typeOrFormattedValue = schema?.type;
             }
             if (!fieldData.getField(fieldName, out string rawValue))
             {
@@ -875,10 +882,7 @@ namespace xpulsar.Util
             }
             rawValue = rawValue ?? "";
 
-            var schema = fieldObject?.hasField(fieldName) == true ? fieldObject.getFieldSchema(fieldName) : null;
-            pickListValueRestricted = schema?.restrictedPicklist ?? false;
-
-            if (!formatValue && !wantFormattedValue)
+            if (!wantFormattedValue)
             {
                 return rawValue;
             }
@@ -895,12 +899,8 @@ namespace xpulsar.Util
             {
                 SFLayoutFieldInfo.GetFieldInfoFromCache(fieldName, fieldLayout.LayoutInfo, fieldLayout.LayoutMode, out fieldInfo);
             }
-            var formatted = formattedValueForField(fieldName, rawValue, objectInfo, fieldData.toDictionary(), fieldLayout, fieldInfo);
-            if (wantFormattedValue)
-            {
-                formattedValue = formatted;
-            }
-            return formatValue ? formatted : rawValue;
+            typeOrFormattedValue = formattedValueForField(fieldName, rawValue, objectInfo, fieldData.toDictionary(), fieldLayout, fieldInfo);
+            return rawValue;
         }
 
         /// <summary>
