@@ -28,7 +28,7 @@ namespace xpulsar.Tests
             Phone.Type(Item("search") + "=Row" + U);
             Assert.DoesNotContain($"Row{U} Two", Until($"row: Row{U} One"));
             Phone.Type(Item("picker") + "=All Accounts");
-            Phone.Type(Item("search") + "=Row" + U);
+            Phone.Type(Item("search") + "=Row" + U.Remove(3));
             Assert.Contains("2 Records", Until($"row: Row{U} Two"));
             Phone.Type(RowDelete($"Row{U} Two"));
             Phone.Tap("Yes");
@@ -241,7 +241,7 @@ namespace xpulsar.Tests
             Set("pulsar.Account.toplevellist.filters", "BillingCity");
             OpenAccounts();
             Phone.Tap("Billing City");
-            Phone.Type(Item("search") + "=" + city);
+            Phone.Type(Item("search") + "=" + city.Remove(city.Length - 3));
             Until("row: " + city);
             Phone.Tap(city);
             Page("Accounts");

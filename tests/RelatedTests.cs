@@ -93,7 +93,7 @@ namespace xpulsar.Tests
             Until($"row: Kid{U} C");
             Phone.Tap("(Button_PushSearchPage)");
             Page("Contacts");
-            Phone.Type(Item("search") + $"=Kid{U} B");
+            Phone.Type(Item("search") + $"=Kid{U.Remove(3)} B");
             Assert.DoesNotContain($"Kid{U} A", Until("1 Records"));
             Phone.Type("back");
             Until($"row: Kid{U} C");

@@ -25,7 +25,7 @@ namespace xpulsar.Tests
             Page("(GlobalSearchBarPage)");
             Phone.Type(Item("search") + "=Nothing" + U);
             Until($"No results for \"Nothing{U}\"");
-            Phone.Type(Item("search") + "=Srch" + U);
+            Phone.Type(Item("search") + "=Srch" + U.Remove(3));
             var results = Until("Contacts (1)");
             Assert.Contains("Accounts (1)", results);
             Assert.Contains($"tap: Srch{U} Co", results);

@@ -136,14 +136,16 @@ namespace xpulsar.Util
         }
 
         /// <summary>
-        /// Search text for a full-text MATCH '...' clause: trimmed, double quotes removed (they
-        /// would open a phrase) and single quotes doubled. Null gives "".
+        /// Search text for a full-text MATCH '...' clause: double quotes removed (they would open
+        /// a phrase), single quotes doubled, and each word a prefix ("Bet Far" gives "Bet* Far*").
+        /// Null gives "".
         /// </summary>
         public static string SafenSQLStringForMatchQuery(string value)
         {
             if (value == null)
                 return "";
-            return SafenSQLString(value.Trim(WhitespaceAndNewLineChars())) ?? "";
+            var words = (SafenSQLString(value) ?? "").Split(WhitespaceAndNewLineChars(), StringSplitOptions.RemoveEmptyEntries);
+            return string.Join(" ", words.Select(word => word + "*"));
         }
 
         /// <summary>
