@@ -97,8 +97,16 @@ namespace xpulsar.Tests
             Assert.DoesNotContain($"Kid{U} A", Until("1 Records"));
             Phone.Type("back");
             Until($"row: Kid{U} C");
+            string Mark(string row) => Regex.Match(LastPage(), $@"\] row: {row}[^\n]*\n\[(\d+)\] button: \(Checkbox_Delete\)").Groups[1].Value;
             Phone.Tap("(Button_DeleteRelatedItem)");
-            Phone.Type(Regex.Match(LastPage(), $@"\] row: Kid{U} A[^\n]*\n\[(\d+)\] button: \(Checkbox_Delete\)").Groups[1].Value);
+            Phone.Type(Mark($"Kid{U} B"));
+            Phone.Tap("(Button_DeleteRelatedItem)");
+            Until("Are you sure you want to delete 1 items?");
+            Phone.Tap("No");
+            // Delete mode again: the declined mark is gone.
+            Phone.Tap("(Button_DeleteRelatedItem)");
+            Assert.DoesNotContain("(Checkbox_Delete) [icon]", Until("(Checkbox_Delete)"));
+            Phone.Type(Mark($"Kid{U} A"));
             Phone.Tap("(Button_DeleteRelatedItem)");
             Until("Are you sure you want to delete 1 items?");
             Phone.Tap("Yes");

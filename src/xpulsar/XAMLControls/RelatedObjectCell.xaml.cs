@@ -69,6 +69,14 @@ namespace xpulsar.XAMLControls
                 return mark;
             }
             mark.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(RelatedListViewModel.IsDeleteEnabled), source: list));
+            // Shown or hidden with delete mode, the mark shows again what ItemsToDelete holds (a delete empties it).
+            mark.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(VisualElement.IsVisible))
+                {
+                    mark.IsSelected = list.ParentView?.ItemsToDelete.Contains(model) == true;
+                }
+            };
             mark.CheckboxToggled += (sender, e) =>
             {
                 var items = list.ParentView?.ItemsToDelete;
