@@ -90,7 +90,7 @@ namespace xpulsar.Tests
             Phone.Home();
             var id = Create("Account", "Refused Co", "call me");
             Step(StatusButton(), "Autosync:");
-            Assert.Contains("Account Phone may hold only digits", Tap("Sync now", "--- alert: Fix offline created record ---"));
+            Assert.Contains("Salesforce refused the created Account \"Refused Co\": Account Phone may hold only digits", Tap("Sync now", "--- alert: Fix offline created record ---"));
             Tap("Correct", "choice: Abandon offline create");
             Tap("Abandon offline create", "answer: Abandon");
             Tap("Abandon", "--- (HomePage) ---");
