@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using xpulsar.Navigation;
 using Xunit;
 using static xpulsar.Tests.Phone;
 
@@ -48,6 +47,27 @@ namespace xpulsar.Tests
         }
 
         [Fact]
+        public void AnAccountCreatedFromALookupListFillsTheLookupOnTheEditPage()
+        {
+            OpenList("Contacts");
+            Phone.Tap("(Button_CreateNew)");
+            Page("(SObjectEditPage)");
+            Phone.Type(Field("Account ID"));
+            Page("Account ID");
+            Phone.Tap("(Button_CreateNew)");
+            Until("ACCOUNT INFORMATION");
+            Phone.Type(Field("Account Name") + "=Made" + U);
+            Phone.Type(Field("Account Phone") + "=5554" + U);
+            Phone.Tap("Save");
+            var filled = $@"CONTACT INFORMATION[\s\S]*Account ID\r?\n\[\d+\] tap: Made{U}\r?\n";
+            for (int i = 0; i < 200 && !Regex.IsMatch(LastPage(), filled); i++)
+                Thread.Sleep(100);
+            Assert.Matches(filled, LastPage());
+            Phone.Tap("Cancel");
+            Phone.Tap("Discard");
+        }
+
+        [Fact]
         public void AnAccountsRelatedContactIsAddedOpenedFoundAndDeleted()
         {
             Phone.Home();
@@ -73,12 +93,20 @@ namespace xpulsar.Tests
             Until($"row: Kid{U} C");
             Phone.Tap("(Button_PushSearchPage)");
             Page("Contacts");
-            Phone.Type(Item("search") + $"=Kid{U} B");
+            Phone.Type(Item("search") + $"=Kid{U.Remove(3)} B");
             Assert.DoesNotContain($"Kid{U} A", Until("1 Records"));
             Phone.Type("back");
             Until($"row: Kid{U} C");
+            string Mark(string row) => Regex.Match(LastPage(), $@"\] row: {row}[^\n]*\n\[(\d+)\] button: \(Checkbox_Delete\)").Groups[1].Value;
             Phone.Tap("(Button_DeleteRelatedItem)");
-            Phone.Type(Regex.Match(LastPage(), $@"\] row: Kid{U} A[^\n]*\n\[(\d+)\] button: \(Checkbox_Delete\)").Groups[1].Value);
+            Phone.Type(Mark($"Kid{U} B"));
+            Phone.Tap("(Button_DeleteRelatedItem)");
+            Until("Are you sure you want to delete 1 items?");
+            Phone.Tap("No");
+            // Delete mode again: the declined mark is gone.
+            Phone.Tap("(Button_DeleteRelatedItem)");
+            Assert.DoesNotContain("(Checkbox_Delete) [icon]", Until("(Checkbox_Delete)"));
+            Phone.Type(Mark($"Kid{U} A"));
             Phone.Tap("(Button_DeleteRelatedItem)");
             Until("Are you sure you want to delete 1 items?");
             Phone.Tap("Yes");
@@ -164,19 +192,15 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void TheExperimentalListOpensOnItsEntryPointSearchesAndPinsItsListView()
+        public void TheExperimentalListOpensFromAListTabWhileItsSwitchIsOnSearchesAndPinsItsListView()
         {
-            // Setting.ExperimentalFeaturesEnabled is false in the first commit, so the home page
-            // never opens this list; the test opens it where the home page would.
             Phone.Home();
-            Assert.False(Phone.OnMain(() => Setting.Instance.ExperimentalFeaturesEnabled));
             NewRecord("Account", ("Name", $"Exp{U} One"));
             NewRecord("Account", ("Name", $"Exp{U} Two"));
             var pinned = Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account"));
+            ServerSetting(Setting.kPulsarSettingUseExperimentalFeatures, "true");
             try {
-                var home = (HomePage)Phone.OnMain(() => App.CurrentApp.GetTopPage());
-                Phone.OnMain(() => home.HomePageModel.NewListPageForSObjectType("Account").ContinueWith(t => LUNavigation.PushAsync(t.Result)));
-                Page("Accounts");
+                OpenList("Accounts");
                 Phone.Type(Item("picker") + "=All Accounts");
                 Phone.Type(Item("search") + "=Exp" + U);
                 Assert.Contains($"row: Exp{U} Two", Until("2 records"));
@@ -187,7 +211,17 @@ namespace xpulsar.Tests
                     Thread.Sleep(100);
                 Assert.Equal(list.SelectedListView.Id, Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account")));
                 Assert.True(list.CurrentListIsPinned);
+                // The settings page's switch, seeded from the setting, turned off: the tab opens the old list.
+                Phone.Home();
+                Phone.Tap("(Button_Settings)");
+                Phone.Tap("Advanced settings");
+                Phone.Type(Regex.Match(Until("ENABLE EXPERIMENTAL LISTVIEWS"), @"LISTVIEWS\r?\n\[(\d+)\] switch: on").Groups[1].Value);
+                Until("switch: off");
+                OpenList("Accounts");
+                Until("(ListView_IsPinned)");
             } finally {
+                ServerSetting(Setting.kPulsarSettingUseExperimentalFeatures, null);
+                Phone.OnMain(() => App.currentSession.ToggleExperimentalFeatures = null);
                 Phone.OnMain(() => Setting.Instance.SetPinnedFilter("Account", pinned ?? ""));
             }
         }
