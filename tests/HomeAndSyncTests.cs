@@ -116,21 +116,23 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void PullToRefreshSyncsTheRecordAndSaysSoWhenItFails()
+        public void PullToRefreshSendsOnlyTheRecordsChangeAndSaysSoWhenItFails()
         {
             Phone.Home();
             var id = Create("Account", "Pulled Co", "555 0100");
+            Create("Account", "Not Pulled Co", "555 0102");
+            var others = Unpushed() - 1;
             Phone.OnMain(() => ViewUtil.PushDetailPageForObject(id, "Account"));
             Wait("pull: refresh");
             Tap("refresh", "pull: refresh");
-            Until(() => Unpushed() == 0);
+            Until(() => Unpushed() == others);
 
             Update(id, "not a phone");
             Tap("refresh", "Pull to refresh encountered an issue");
             Tap("OK", "pull: refresh");
             Update(id, "555 0101");
             Tap("refresh", "pull: refresh");
-            Until(() => Unpushed() == 0);
+            Until(() => Unpushed() == others);
         }
 
         [Fact]

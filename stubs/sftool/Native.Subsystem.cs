@@ -786,10 +786,11 @@ internal partial class NativeSalesforceSubsystem {
   }
 
   /// <summary>
-  /// A sync: no server to fetch from or send to, so the local changes are marked as sent (unless
-  /// a validation rule refuses one) and a generation is counted (a normal sync, which also takes in
-  /// changed describes) or the record is just refreshed (a mini or single object sync). Progress,
-  /// log lines and the result reach the app through its callbacks.
+  /// A sync: no server to fetch from or send to, so the local changes (a single object sync: its
+  /// root record's only) are marked as sent (unless a validation rule refuses one) and a
+  /// generation is counted (a normal sync, which also takes in changed describes) or the record is
+  /// just refreshed (a mini or single object sync). Progress, log lines and the result reach the
+  /// app through its callbacks.
   /// </summary>
   internal int Sync(ErrorContainer ec, SyncArgs sa) {
     if (db == null) {
@@ -811,31 +812,32 @@ internal partial class NativeSalesforceSubsystem {
       if (sa == null || sa.kind == SyncArgs.Normal)
         MigrateChangedSchemas();
       List<string> types = schemas.Keys.ToList();
-      uint unpushed = 0;
-      CalcNumUnpushedChanges(ec, ref unpushed);
+      string root = sa?.kind == SyncArgs.SingleObject ? sa.rootObjectId : null;
+      long total = 0;
       for (int i = 0; i < types.Count; i++) {
         if (ServerTime(Engine.Describe.SyncSeconds / types.Count)) {
           result = Codes.SYNC_INTERRUPTED;
           break;
         }
-        result = Refused(ec, types[i]);
+        result = Refused(ec, types[i], root);
         if (result != 0)
           break;
-        db.Exec("DELETE FROM GarnoviaSent WHERE Type = @p0", types[i]);
-        int sent = db.Exec("UPDATE " + Store.Quote(types[i]) + " SET GarnoviaDirty = 0 WHERE GarnoviaDirty <> 0");
+        db.Exec("DELETE FROM GarnoviaSent WHERE Type = @p1 AND (@p0 IS NULL OR Id = @p0)", root, types[i]);
+        int sent = db.Exec("UPDATE " + Store.Quote(types[i]) + " SET GarnoviaDirty = 0 WHERE GarnoviaDirty <> 0 AND (@p0 IS NULL OR Id = @p0)", root);
+        total += sent;
         if (sent > 0)
           Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, types[i] + ": " + sent + " local change(s) marked as sent");
         Engine.Call(callbacks?.SyncPercentDoneFunc, 1, (i + 1) / (double)types.Count);
       }
       if (result == 0) {
-        db.Exec("DELETE FROM GarnoviaDeleted");
+        total += db.Exec("DELETE FROM GarnoviaDeleted WHERE @p0 IS NULL OR Id = @p0", root);
         if (sa == null || sa.kind == SyncArgs.Normal) {
           SetProperty("syncGeneration", (IntProperty("syncGeneration") + 1).ToString(CultureInfo.InvariantCulture));
           SetProperty("syncSuccessRuns", (IntProperty("syncSuccessRuns") + 1).ToString(CultureInfo.InvariantCulture));
           SetProperty("syncWindowBeginDate", Property("syncWindowBeginDate") ?? begin);
           SetProperty("syncWindowEndDate", Engine.Now());
         }
-        Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync completed: " + unpushed + " local change(s) sent, nothing to receive");
+        Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Sync completed: " + total + " local change(s) sent, nothing to receive");
       } else {
         Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, result == Codes.SYNC_INTERRUPTED ? "Sync interrupted" : "Sync stopped: " + ec?.sfErrorDescription);
       }
@@ -855,12 +857,12 @@ internal partial class NativeSalesforceSubsystem {
   /// that breaks one is refused, and the sync stops there until the record is corrected or its
   /// change abandoned.
   /// </summary>
-  int Refused(ErrorContainer ec, string type) {
+  int Refused(ErrorContainer ec, string type, string root) {
     foreach (JsonNode rule in Engine.Describe.ValidationRules(type)) {
       string field = (string)rule["field"];
       if (!Schema(type).HasField(field))
         continue;
-      foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT Id, GarnoviaDirty, " + Store.Quote(field) + " FROM " + Store.Quote(type) + " WHERE GarnoviaDirty <> 0")) {
+      foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT Id, GarnoviaDirty, " + Store.Quote(field) + " FROM " + Store.Quote(type) + " WHERE GarnoviaDirty <> 0 AND (@p0 IS NULL OR Id = @p0)", root)) {
         string value = row[2].Value ?? "";
         if (Regex.IsMatch(value, (string)rule["pattern"]))
           continue;
