@@ -176,12 +176,27 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void TheOtherRepairsReportAndResyncingIsRefusedOffline()
+        public void FixingDirtyRecordsUnmarksOneEditedBackTheOtherRepairsReportAndResyncingIsRefusedOffline()
         {
+            Phone.Home();
+            var sfsub = Phone.OnMain(() => App.currentSession.SfSub);
+            var data = new SObjectData();
+            data.setField("Name", "Fixed Settings Co");
+            Assert.Equal(0, sfsub.createSObjectData(new ErrorContainer(), "Account", data, out string id));
+            Phone.OnMain(() => Services.SingleObjectSyncService.SyncObjectWithId(id)).Wait();
+            foreach (var name in new[] { "Edited Settings Co", "Fixed Settings Co" }) {
+                data.setField("Name", name);
+                Assert.Equal(0, sfsub.updateSObjectData(new ErrorContainer(), "Account", id, data));
+            }
+            Assert.Equal(0, sfsub.createSObjectData(new ErrorContainer(), "Account", data, out _));
+            uint before = 0, after = 0;
+            sfsub.calcNumUnpushedChanges(new ErrorContainer(), ref before);
             OpenSettings(advanced: true);
             Tap("Fix dirty records");
             Shows("Dirty records fixed");
             Tap("OK");
+            sfsub.calcNumUnpushedChanges(new ErrorContainer(), ref after);
+            Assert.Equal(before - 1, after);
             Tap("Delete local attachments");
             Shows("Deleted all local attachments");
             Tap("OK");

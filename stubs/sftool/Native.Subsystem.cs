@@ -771,6 +771,31 @@ internal partial class NativeSalesforceSubsystem {
     return 0;
   }
 
+  /// <summary>
+  /// Fixes the records marked updated that hold again the values the last sync sent (their fields
+  /// edited back, or saved unchanged): with nothing to send they get those values back, system
+  /// fields too, and count as unchanged. Records with real local changes keep them.
+  /// </summary>
+  internal int FixDirty(ErrorContainer ec) {
+    int denied = WriteDenied(ec, "fixDirtyObjects");
+    if (denied != 0)
+      return denied;
+    int n = 0;
+    lock (db.Gate) {
+      foreach (KeyValuePair<string, string>[] sent in db.Rows("SELECT Id, Type, Data FROM GarnoviaSent")) {
+        SObject schema = Schema(sent[1].Value);
+        SObjectData current = new SObjectData();
+        JsonObject data = JsonNode.Parse(sent[2].Value).AsObject();
+        if (schema != null && Read(ec, schema.objectType, sent[0].Value, current) == 0 && schema.fields.Where(f => f.updateable)
+          .All(f => Containers.Find(current.fields, f.name) is SObjectFieldData v && (v.isNull ? null : v.value) == (string)data[f.name])
+          && PutBackSent(ec, schema.objectType, sent[0].Value) == 0)
+          n++;
+      }
+    }
+    Logger.Write(Logger.LOG_INFO, "sfsub: " + n + " record(s) marked changed with nothing changed fixed");
+    return 0;
+  }
+
   internal bool SyncRunning => syncRunning;
 
   internal int GetSyncInfo(out string beginDate, out string endDate, ref int generation, ref int successRuns, ref bool runAnalyze, ref int state) {

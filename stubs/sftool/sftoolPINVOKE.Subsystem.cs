@@ -142,7 +142,7 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSubsystem_getFieldServiceFlow(HandleRef self, HandleRef ec, string flowId, out string flowJson) { flowJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_discardDirtyObjects(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSubsystem>(self).DiscardDirty(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSubsystem_getLWCObjectInfoTemplate(HandleRef self, HandleRef ec, string objectType, out string templateJson) { templateJson = ""; return 0; }
-  public static int NativeSalesforceSubsystem_fixDirtyObjects(HandleRef self, HandleRef ec) => 0;
+  public static int NativeSalesforceSubsystem_fixDirtyObjects(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSubsystem>(self).FixDirty(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSubsystem_isSafeToDeleteSalesforceDb(HandleRef self, HandleRef ec, ref bool isSafe, ref int notSafeReason, out string notSafeMessage) { notSafeMessage = ""; return 0; }
   public static int NativeSalesforceSubsystem_deleteSalesforceDb(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSubsystem>(self).DeleteDb(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSubsystem_deleteAllUserDbs(HandleRef self, HandleRef ec) => 0;
