@@ -98,6 +98,21 @@ namespace xpulsar.Tests
         }
 
         [Fact]
+        public void AnHtmlDocumentsScriptFindsTheFieldServiceTemplateAndRunsAFlowByItsId()
+        {
+            OpenHtml("Fsl" + U);
+            var id = NewAccount("FslP" + U);
+            Assert.Contains("\"New_Phone\":\"300000000000002AAA\"", Bridge("{\"type\":\"getfslflows\"}", "fslFlowsResponse"));
+            Assert.Contains("\\\"id\\\":\\\"0SL000000000001AAA\\\"", Bridge("{\"type\":\"getfsltemplate\",\"data\":{\"TemplateName\":\"Visit_Report\"}}", "fslTemplateResponse"));
+            Send($"{{\"type\":\"executefslflow\",\"data\":{{\"FlowId\":\"300000000000002AAA\",\"Id\":\"{id}\"}}}}");
+            Until("Step 1 - New Phone");
+            Phone.Type(Item("entry") + "=5550181");
+            Phone.Tap("Next");
+            Tap("Done");
+            Assert.Equal("5550181", Query($"SELECT Phone FROM [Account] WHERE Id = '{id}'").Single()["Phone"]);
+        }
+
+        [Fact]
         public void AnHtmlAppBundleOpensFromTheLibraryAtItsIndexWithTheBridge()
         {
             Phone.Home();

@@ -37,12 +37,27 @@ internal sealed class DescribeFile {
     Settings = root["settings"]?.AsObject() ?? new JsonObject();
     QuickActions = root["quickActions"]?.AsArray() ?? new JsonArray();
     Flows = root["flows"]?.AsArray() ?? new JsonArray();
+    ReportTemplates = root["reportTemplates"]?.AsArray() ?? new JsonArray();
   }
 
-  /// <summary>The flows: name, label and steps (a screen of fields, or a record to create from the flow's values).</summary>
+  /// <summary>The flows: name, id, label and steps (a screen of fields, or a record to create from the flow's values).</summary>
   internal readonly JsonArray Flows;
 
-  internal JsonObject Flow(string name) => Flows.Select(n => n.AsObject()).FirstOrDefault(f => (string)f["name"] == name);
+  internal JsonObject Flow(string nameOrId) => Flows.Select(n => n.AsObject()).FirstOrDefault(f => (string)f["name"] == nameOrId || (string)f["id"] == nameOrId);
+
+  /// <summary>The field service report templates: name, id, label and sections; the first is the default.</summary>
+  internal readonly JsonArray ReportTemplates;
+
+  /// <summary>Flows or report templates, name to id, as the server lists them for field service.</summary>
+  internal static Map<string> IdsByName(JsonArray items) {
+    Map<string> map = new Map<string>();
+    foreach (JsonNode n in items)
+      map[(string)n["name"]] = (string)n["id"];
+    return map;
+  }
+
+  /// <summary>A flow or report template as JSON, by its id; empty for an unknown id.</summary>
+  internal static string ById(JsonArray items, string id) => items.FirstOrDefault(n => (string)n["id"] == id)?.ToJsonString() ?? "";
 
   /// <summary>
   /// A flow screen's layout: one section of the step's fields (field describes of their own), for

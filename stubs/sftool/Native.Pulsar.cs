@@ -30,7 +30,8 @@ internal class PulsarAppDispatcher {
   static Run current;
 
   internal static void FlowRun(string name, string id, string title, string appExName, string user, string recordId, string parentId, Map<string> inputs) {
-    JsonObject flow = Engine.Describe.Flow(name);
+    string nameOrId = string.IsNullOrEmpty(name) ? id : name;
+    JsonObject flow = Engine.Describe.Flow(nameOrId);
     Run run = new Run {
       Id = string.IsNullOrEmpty(id) ? Guid.NewGuid().ToString("N") : id,
       Label = !string.IsNullOrEmpty(title) ? title : (string)flow?["label"] ?? name,
@@ -44,7 +45,7 @@ internal class PulsarAppDispatcher {
       run.Values[kv.Key] = kv.Value;
     lock (gate)
       current = run;
-    Later(() => Go(run, flow == null ? "No flow named " + name : null));
+    Later(() => Go(run, flow == null ? "No flow named " + nameOrId : null));
   }
 
   internal static void ScreenFinished(string flowId, Map<string> data) {

@@ -131,15 +131,15 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSubsystem_setRelSyncMainSettingDate(HandleRef self, string dateVal, ref bool isNewerSetting) => 0;
   public static int NativeSalesforceSubsystem_setRelSyncCDLSettingDate(HandleRef self, string dateVal, ref bool isNewerSetting) => 0;
   public static int NativeSalesforceSubsystem_patchMissingRecordsDbState(HandleRef self, HandleRef ec) => 0;
-  public static int NativeSalesforceSubsystem_getFieldServiceDefaultTemplateId(HandleRef self, HandleRef ec, out string defaultId) { defaultId = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getFieldServiceDefaultTemplateId(HandleRef self, HandleRef ec, out string defaultId) { defaultId = (string)Engine.Describe.ReportTemplates.FirstOrDefault()?["id"] ?? ""; return 0; }
   public static int NativeSalesforceSubsystem_getPicklistEntries(HandleRef self, HandleRef ec, string tableName, string fieldName, HandleRef entries) { SObjectFieldSchemaListEntry f = H.Self<NativeSalesforceSubsystem>(self).Schema(tableName)?.Field(fieldName); if (f == null) return Codes.DB_NO_SCHEMA; H.Self<List<SObjectPickListEntry>>(entries).AddRange(H.Copy(f.picklistEntries)); return 0; }
   public static int NativeSalesforceSubsystem_getDescribeLayout(HandleRef self, HandleRef ec, string tableName, string recordTypeId, out string layoutJson) => H.Self<NativeSalesforceSubsystem>(self).DescribeLayout(H.Get<ErrorContainer>(ec), tableName, out layoutJson);
   public static int NativeSalesforceSubsystem_getDescribeLayoutRecordTypeInfo(HandleRef self, HandleRef ec, string tableName, out string layoutJson) => H.Self<NativeSalesforceSubsystem>(self).RecordTypeInfo(H.Get<ErrorContainer>(ec), tableName, out layoutJson);
   public static int NativeSalesforceSubsystem_getDescribeSearchLayout(HandleRef self, HandleRef ec, string tableName, out string layoutXml) { layoutXml = ""; return 0; }
   public static int NativeSalesforceSubsystem_getDescribe(HandleRef self, HandleRef ec, string tableName, out string schemaJson) => H.Self<NativeSalesforceSubsystem>(self).Describe(H.Get<ErrorContainer>(ec), tableName, out schemaJson);
   public static int NativeSalesforceSubsystem_getQuickActionLayout(HandleRef self, HandleRef ec, string quickActionName, out string layoutJson) => H.Self<NativeSalesforceSubsystem>(self).QuickActionLayout(H.Get<ErrorContainer>(ec), quickActionName, out layoutJson);
-  public static int NativeSalesforceSubsystem_getFieldServiceTemplate(HandleRef self, HandleRef ec, string templateId, out string templateJson) { templateJson = ""; return 0; }
-  public static int NativeSalesforceSubsystem_getFieldServiceFlow(HandleRef self, HandleRef ec, string flowId, out string flowJson) { flowJson = ""; return 0; }
+  public static int NativeSalesforceSubsystem_getFieldServiceTemplate(HandleRef self, HandleRef ec, string templateId, out string templateJson) { templateJson = DescribeFile.ById(Engine.Describe.ReportTemplates, templateId); return templateJson.Length > 0 ? 0 : Codes.DB_RECORD_NOT_FOUND; }
+  public static int NativeSalesforceSubsystem_getFieldServiceFlow(HandleRef self, HandleRef ec, string flowId, out string flowJson) { flowJson = DescribeFile.ById(Engine.Describe.Flows, flowId); return flowJson.Length > 0 ? 0 : Codes.DB_RECORD_NOT_FOUND; }
   public static int NativeSalesforceSubsystem_discardDirtyObjects(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSubsystem>(self).DiscardDirty(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSubsystem_getLWCObjectInfoTemplate(HandleRef self, HandleRef ec, string objectType, out string templateJson) { templateJson = ""; return 0; }
   public static int NativeSalesforceSubsystem_fixDirtyObjects(HandleRef self, HandleRef ec) => 0;
@@ -174,8 +174,8 @@ public static partial class sftoolPINVOKE {
   public static IntPtr NativeSalesforceSubsystem_getCustomListLayoutFieldLabels(HandleRef self, string sobjectType) => H.Own(new List<string>(Containers.Find(H.Self<NativeSalesforceSubsystem>(self).customListLayoutFieldLabels, sobjectType) ?? new List<string>()));
   public static string NativeSalesforceSubsystem_getCustomListLayoutNameField(HandleRef self, string sobjectType) => Containers.Find(H.Self<NativeSalesforceSubsystem>(self).customListLayoutNameField, sobjectType) ?? "";
   public static IntPtr NativeSalesforceSubsystem_getQuickActionMap(HandleRef self, string quickActionName) => H.Own(H.Self<NativeSalesforceSubsystem>(self).QuickActionMap(quickActionName));
-  public static IntPtr NativeSalesforceSubsystem_getFieldServiceReportMap(HandleRef self) => H.Own(new Map<string>());
-  public static IntPtr NativeSalesforceSubsystem_getFieldServiceFlowMap(HandleRef self) => H.Own(new Map<string>());
+  public static IntPtr NativeSalesforceSubsystem_getFieldServiceReportMap(HandleRef self) => H.Own(DescribeFile.IdsByName(Engine.Describe.ReportTemplates));
+  public static IntPtr NativeSalesforceSubsystem_getFieldServiceFlowMap(HandleRef self) => H.Own(DescribeFile.IdsByName(Engine.Describe.Flows));
   public static IntPtr NativeSalesforceSubsystem_getAdditionalSyncedImagesMap(HandleRef self) => H.Own(new Map<string>());
   public static void NativeSalesforceSubsystem_setFilterFields(HandleRef self, HandleRef values) => H.Self<NativeSalesforceSubsystem>(self).filterFields = H.Copy(H.Self<Map<List<FilterField>>>(values));
   public static void NativeSalesforceSubsystem_setCustomListLayoutFields(HandleRef self, HandleRef values) => H.Self<NativeSalesforceSubsystem>(self).customListLayoutFields = H.Copy(H.Self<Map<List<string>>>(values));
