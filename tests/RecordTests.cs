@@ -23,18 +23,27 @@ namespace xpulsar.Tests
             Phone.Home();
             NewRecord("Account", ("Name", $"Row{U} One"), ("Type", "Customer - Direct"));
             NewRecord("Account", ("Name", $"Row{U} Two"), ("Type", "Prospect"));
-            OpenAccounts();
-            Phone.Type(Item("picker") + "=Customers");
-            Phone.Type(Item("search") + "=Row" + U);
-            Assert.DoesNotContain($"Row{U} Two", Until($"row: Row{U} One"));
-            Phone.Type(Item("picker") + "=All Accounts");
-            Phone.Type(Item("search") + "=Row" + U.Remove(3));
-            Assert.Contains("2 Records", Until($"row: Row{U} Two"));
-            Phone.Type(RowDelete($"Row{U} Two"));
-            Phone.Tap("Yes");
-            Until($"row: Row{U} One");
-            Without($"Row{U} Two");
-            Assert.Empty(Query($"SELECT Id FROM [Account] WHERE Name = 'Row{U} Two'"));
+            Set(Setting.kPulsarSettingEnableOnlineSearch, "true");
+            try {
+                OpenAccounts();
+                Phone.Type(Item("picker") + "=Customers");
+                Phone.Type(Item("search") + "=Row" + U);
+                Assert.DoesNotContain($"Row{U} Two", Until($"row: Row{U} One"));
+                Phone.Type(Item("picker") + "=All Accounts");
+                Phone.Type(Item("search") + "=Row" + U.Remove(3));
+                Assert.Contains("2 Records", Until($"row: Row{U} Two"));
+                Phone.Type(RowDelete($"Row{U} Two"));
+                Phone.Tap("Yes");
+                Until($"row: Row{U} One");
+                Without($"Row{U} Two");
+                Assert.Empty(Query($"SELECT Id FROM [Account] WHERE Name = 'Row{U} Two'"));
+                // The online search finds what the server holds: the record that is left.
+                Phone.Tap("Click to turn on online search");
+                Until("Showing Salesforce results");
+                Assert.DoesNotContain($"Row{U} Two", Until($"row: Row{U} One"));
+            } finally {
+                Set(Setting.kPulsarSettingEnableOnlineSearch, "false");
+            }
         }
 
         [Fact]

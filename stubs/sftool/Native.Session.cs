@@ -149,13 +149,14 @@ internal class NativeSalesforceSession {
 
   /// <summary>
   /// A SOQL query, answered from the local store where its form allows (SELECT fields FROM Type
-  /// [WHERE ...] [ORDER BY ...] [LIMIT n]), in the JSON shape the server answers with.
+  /// [WHERE ...] [ORDER BY ...] [LIMIT n]), in the JSON shape the server answers with; or, with
+  /// search, a SOSL search (FIND {text} IN ALL FIELDS RETURNING Type(fields)) answered the same way.
   /// </summary>
-  internal int DoSoqlQuery(ErrorContainer ec, string query, Response response) {
+  internal int DoSoqlQuery(ErrorContainer ec, string query, Response response, bool search = false) {
     NativeSalesforceSubsystem sfsub = NativeSalesforceSubsystem.Instance;
     string errorCode = "";
     string message = "";
-    string body = sfsub != null ? sfsub.Soql(query, out errorCode, out message) : null;
+    string body = sfsub == null ? null : search ? sfsub.Sosl(query, out errorCode, out message) : sfsub.Soql(query, out errorCode, out message);
     if (sfsub == null) {
       errorCode = "NOT_AVAILABLE";
       message = "the local store is not open";
@@ -175,7 +176,7 @@ internal class NativeSalesforceSession {
     if (ec != null) {
       ec.sfError = errorCode;
       ec.sfErrorDescription = message;
-      ec.Push(Logger.LOG_ERR, "doSoqlQuery: " + errorCode + ": " + message);
+      ec.Push(Logger.LOG_ERR, (search ? "doSoslQuery: " : "doSoqlQuery: ") + errorCode + ": " + message);
     }
     return result;
   }

@@ -1202,6 +1202,44 @@ internal partial class NativeSalesforceSubsystem {
       message = e.Message;
       return null;
     }
+    JsonArray records = Records(schema, rows);
+    return new JsonObject { ["totalSize"] = records.Count, ["done"] = true, ["records"] = records }.ToJsonString();
+  }
+
+  static readonly Regex SoslForm = new Regex(@"^\s*FIND\s+\{(?<text>(?:\\.|[^\\}])*)\}\s+IN\s+ALL\s+FIELDS\s+RETURNING\s+(?<type>\w+)\s*\((?<fields>[^)]*)\)\s*$",
+    RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+  /// <summary>
+  /// Answers a SOSL search (FIND {text} IN ALL FIELDS RETURNING Type(fields)) from the store in the
+  /// server's JSON shape ({searchRecords}): the records of the type with a word in one of their
+  /// text fields that starts with the text; null with the server's error code and message when the
+  /// search has another form or names an unknown type or field.
+  /// </summary>
+  internal string Sosl(string query, out string errorCode, out string message) {
+    Match m = SoslForm.Match(query ?? "");
+    SObject schema = m.Success ? schemas.Values.FirstOrDefault(s => string.Equals(s.objectType, m.Groups["type"].Value, StringComparison.OrdinalIgnoreCase)) : null;
+    if (schema == null) {
+      errorCode = "MALFORMED_SEARCH";
+      message = "only FIND {text} IN ALL FIELDS RETURNING Type(fields) of a known type is answered here";
+      return null;
+    }
+    errorCode = "";
+    message = "";
+    string fields = string.Join(", ", m.Groups["fields"].Value.Split(',').Select(f => Store.Quote(f.Trim())));
+    string where = string.Join(" OR ", schema.fields.Where(f => new[] { "string", "textarea", "email", "phone", "url", "picklist", "combobox" }.Contains(f.type))
+      .Select(f => "(' ' || " + Store.Quote(f.name) + ") LIKE @p0"));
+    try {
+      return new JsonObject { ["searchRecords"] = Records(schema, db.Rows("SELECT " + fields + " FROM " + Store.Quote(schema.objectType) + " WHERE " + where,
+        "% " + Regex.Replace(m.Groups["text"].Value, @"\\(.)", "$1") + "%")) }.ToJsonString();
+    } catch (SqliteException e) {
+      errorCode = "INVALID_FIELD";
+      message = e.Message;
+      return null;
+    }
+  }
+
+  /// <summary>The rows as the server's records: attributes (type, url), and each value as JSON (booleans and numbers as such).</summary>
+  JsonArray Records(SObject schema, List<KeyValuePair<string, string>[]> rows) {
     JsonArray records = new JsonArray();
     foreach (KeyValuePair<string, string>[] row in rows) {
       JsonObject r = new JsonObject();
@@ -1220,7 +1258,7 @@ internal partial class NativeSalesforceSubsystem {
       }
       records.Add(r);
     }
-    return new JsonObject { ["totalSize"] = records.Count, ["done"] = true, ["records"] = records }.ToJsonString();
+    return records;
   }
 
   #endregion

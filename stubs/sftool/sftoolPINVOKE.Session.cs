@@ -32,7 +32,7 @@ public static partial class sftoolPINVOKE {
   public static IntPtr NativeSalesforceSession_buildSoqlQueryOperation__SWIG_0(HandleRef self, string query, bool isToolingAPI) => IntPtr.Zero;
   public static IntPtr NativeSalesforceSession_buildSoqlQueryOperation__SWIG_1(HandleRef self, string query) => IntPtr.Zero;
   public static int NativeSalesforceSession_completeSoqlQueryOperation(HandleRef self, HandleRef ec, HandleRef rop, HandleRef response) => 0;
-  public static int NativeSalesforceSession_doSoslQuery(HandleRef self, HandleRef ec, string query, HandleRef response) => 0;
+  public static int NativeSalesforceSession_doSoslQuery(HandleRef self, HandleRef ec, string query, HandleRef response) => H.Self<NativeSalesforceSession>(self).DoSoqlQuery(H.Get<ErrorContainer>(ec), query, H.Self<Response>(response), true);
   public static string NativeSalesforceSession_buildSoslQueryUrl__SWIG_0(HandleRef self, string query, bool isToolingAPI) => "";
   public static string NativeSalesforceSession_buildSoslQueryUrl__SWIG_1(HandleRef self, string query) => "";
   public static int NativeSalesforceSession_doDataQuery(HandleRef self, HandleRef ec, string query, HandleRef response) => 0;
