@@ -9,7 +9,7 @@ namespace xpulsar.Tests
 {
     /// <summary>
     /// Global search, deep links and the record API they reach, the record's lightning menu with
-    /// its quick actions, and a flow started from a custom button that creates a record.
+    /// its quick actions and app extensions, and a flow started from a custom button that creates a record.
     /// </summary>
     public class SearchAndActionTests
     {
@@ -105,11 +105,17 @@ namespace xpulsar.Tests
         {
             Phone.Home();
             var id = NewRecord("Account", ("Name", $"Qa{U}"));
+            var extension = NewRecord("AppExtension", ("AppExtensionName", "Map" + U), ("AppExtensionLabel", "Map " + U), ("Type", "Android"),
+                ("LaunchValue", "http://maps.example.com/?q={!Account_Name}"), ("ScopedToObjectTypes", "Account"));
             QuickActions(true);
             Set("pulsar.~auto.QuickActionPredefinedFields.Account.NewContact", "{\"Title\":{\"field\":\"Title\",\"literalValue\":\"Buyer\"}}");
             try {
                 Phone.Type($"link pulsar://view/Account?Name=Qa{U}");
                 Until("SYSTEM INFORMATION");
+                Phone.Type(FirstToolbarIcon());
+                Until("choice: Update Phone");
+                // An app extension for the phone's platform opens its launch value filled from the record.
+                Assert.Contains($"[open] http://maps.example.com/?q=Qa{U}", Phone.Tap("Map " + U));
                 Phone.Type(FirstToolbarIcon());
                 Until("choice: Update Phone");
                 Phone.Tap("New Contact");
@@ -126,6 +132,7 @@ namespace xpulsar.Tests
             } finally {
                 QuickActions(false);
                 Set("pulsar.~auto.QuickActionPredefinedFields.Account.NewContact", "");
+                Phone.OnMain(() => App.currentSession.SfSub.safeDeleteSObjectData(new Garnovia.ErrorContainer(), "AppExtension", extension));
             }
             Phone.Home();
         }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace Garnovia.Native {
 
@@ -9,6 +10,17 @@ internal class NativeCrashTests {
   /// <summary>The engine would raise the signal here and the app would end; the stand-in says so and goes on.</summary>
   internal static void Raise(string signal) {
     StandIn.StandInConsole.WriteLine("[native crash test] " + signal + " would be raised in the engine here and end the app");
+  }
+}
+
+/// <summary>
+/// An app extension's launch value with its variables filled from the record: {!Type_Field}, the
+/// record's type and one of its fields, as the app writes them; the rest stays as it is.
+/// </summary>
+internal static class AppExtensionVariables {
+  internal static string Replace(string text, SObjectData record) {
+    string type = NativeSalesforceSubsystem.Instance?.SchemaForId(record?.FieldFor("Id")?.value)?.objectType;
+    return Regex.Replace(text ?? "", @"\{!" + type + @"_(\w+)\}", m => record?.FieldFor(m.Groups[1].Value)?.value ?? m.Value, RegexOptions.IgnoreCase);
   }
 }
 

@@ -156,7 +156,7 @@ public static partial class sftoolPINVOKE {
   public static void DecodeFromBase64(string codedString, out string plainString) { try { plainString = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(codedString ?? "")); } catch (FormatException) { plainString = ""; } }
   public static bool IsBase64String(string unknownString) { Span<byte> buffer = new byte[((unknownString ?? "").Length * 3 + 3) / 4]; return !string.IsNullOrEmpty(unknownString) && Convert.TryFromBase64String(unknownString, buffer, out int written); }
   public static string PulsarSObjectModuleName_get() => sftoolGlobals.PulsarSObjectModuleName;
-  public static string replaceAppExtensionVariablesInString(string varString, HandleRef objectData) => "";
+  public static string replaceAppExtensionVariablesInString(string varString, HandleRef objectData) => AppExtensionVariables.Replace(varString, H.Get<SObjectData>(objectData));
 }
 
 }
