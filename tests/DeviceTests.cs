@@ -171,10 +171,8 @@ namespace xpulsar.Tests
             Phone.Fill("10,10 not-a-point", "10,40 40,10 70,40 100,10; 20,60 200,60");
             Assert.Contains("Attach signature", Phone.Tap("Save"));
 
-            // The upload's own outcome follows; a frame that made no file says "creation failed".
-            var attached = Phone.Tap("Attach");
-            Assert.Contains("[toast]", attached);
-            Assert.DoesNotContain("creation failed", attached);
+            // The upload's own outcome follows: the signature is saved as the record's Attachment.
+            Assert.Contains("Attachment saved.", Phone.Tap("Attach"));
         }
 
         [Fact]

@@ -178,12 +178,15 @@ namespace xpulsar.Tests
         [Fact]
         public void TheOtherRepairsReportAndResyncingIsRefusedOffline()
         {
+            Phone.Home();
+            NewRecord("Attachment", ("Name", "note.txt"), ("Body", "aGk="), ("ParentId", NewRecord("Account", ("Name", "Attached Co"))));
             OpenSettings(advanced: true);
             Tap("Fix dirty records");
             Shows("Dirty records fixed");
             Tap("OK");
             Tap("Delete local attachments");
             Shows("Deleted all local attachments");
+            Assert.Empty(Query("SELECT Id FROM Attachment WHERE Body IS NOT NULL"));
             Tap("OK");
             Tap("Resync content libraries");
             Shows("Deleted all local content library documents");

@@ -73,7 +73,8 @@ internal partial class NativeSalesforceSubsystem {
 
   /// <summary>
   /// Opens the user's store and makes a table for each wanted type the describe file knows (all of
-  /// them when none is named), with its search index; then the signed-in user's User row.
+  /// them when none is named), with its search index, and for Attachment, which the app writes to
+  /// when it is not synced (signatures, clearing bodies); then the signed-in user's User row.
   /// </summary>
   internal int Init(ErrorContainer ec, string dbFileName, List<string> wantedTypes) {
     try {
@@ -90,7 +91,7 @@ internal partial class NativeSalesforceSubsystem {
       if (!wanted.Contains("User") && describe.Has("User"))
         wanted.Add("User");
       schemas.Clear();
-      foreach (string type in wanted) {
+      foreach (string type in wanted.Append("Attachment").Distinct().Where(describe.Has)) {
         SObject schema = new SObject();
         schema.Parse(describe.ObjectDescribe(type).ToJsonString());
         CreateTable(schema);
