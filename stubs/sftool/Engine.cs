@@ -138,6 +138,7 @@ internal static class Codes {
   internal const int DB_DENIED_SYNC_IN_PROGRESS = 178;
   internal const int SF_FAILED = 120;
   internal const int SF_INVALID_GRANT = 126;
+  internal const int SF_RESPONSE_HTTP_NOT_OK = 133;
   internal const int SF_INVALID_FIELD = 144;
   internal const int SF_INVALID_TYPE = 146;
   internal const int SF_NOT_FOUND = 147;

@@ -140,6 +140,23 @@ internal class NativeSalesforceSession {
     return 0;
   }
 
+  /// <summary>
+  /// The licence check. The licence server's stand-in refuses every user: HTTP 403, and an error
+  /// body naming the user it has no licence for.
+  /// </summary>
+  internal int LicenseCheck(ErrorContainer ec, Response response) {
+    string message = "no licence for " + Username;
+    response.sfResult = Codes.SF_RESPONSE_HTTP_NOT_OK;
+    response.httpCode = 403;
+    response.body = new JsonArray(new JsonObject { ["errorCode"] = "NO_LICENSE", ["message"] = message }).ToJsonString();
+    if (ec != null) {
+      ec.sfError = "NO_LICENSE";
+      ec.sfErrorDescription = message;
+      ec.Push(Logger.LOG_ERR, "doRestLicenseCheck: 403 " + message);
+    }
+    return Codes.SF_RESPONSE_HTTP_NOT_OK;
+  }
+
   internal string Username => user.username.Length > 0 ? user.username : (string)Identity()?["username"] ?? "";
 
   static string HostOf(string url) {

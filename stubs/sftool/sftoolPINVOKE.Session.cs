@@ -22,7 +22,7 @@ public static partial class sftoolPINVOKE {
   public static int NativeSalesforceSession_loginIfSessionOld(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSession>(self).LoginIfSessionOld(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSession_login(HandleRef self, HandleRef ec) => H.Self<NativeSalesforceSession>(self).Login(H.Get<ErrorContainer>(ec));
   public static int NativeSalesforceSession_offlineLogin(HandleRef self, HandleRef ec, HandleRef userInfo) => H.Self<NativeSalesforceSession>(self).OfflineLogin(H.Get<ErrorContainer>(ec), H.Get<SalesforceUserInfo>(userInfo));
-  public static int NativeSalesforceSession_doRestLicenseCheck(HandleRef self, HandleRef ec, HandleRef response) => 0;
+  public static int NativeSalesforceSession_doRestLicenseCheck(HandleRef self, HandleRef ec, HandleRef response) => H.Self<NativeSalesforceSession>(self).LicenseCheck(H.Get<ErrorContainer>(ec), H.Self<Response>(response));
   public static IntPtr NativeSalesforceSession_buildGenericGETOperation(HandleRef self, out string url) { url = ""; return IntPtr.Zero; }
   public static string NativeSalesforceSession_getDataAPIUrl(HandleRef self) => "";
   public static string NativeSalesforceSession_getToolingAPIUrl(HandleRef self) => "";
