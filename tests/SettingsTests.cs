@@ -189,6 +189,7 @@ namespace xpulsar.Tests
                 Assert.Equal(0, sfsub.updateSObjectData(new ErrorContainer(), "Account", id, data));
             }
             Assert.Equal(0, sfsub.createSObjectData(new ErrorContainer(), "Account", data, out _));
+            NewRecord("Attachment", ("Name", "note.txt"), ("Body", "aGk="), ("ParentId", NewRecord("Account", ("Name", "Attached Co"))));
             uint before = 0, after = 0;
             sfsub.calcNumUnpushedChanges(new ErrorContainer(), ref before);
             OpenSettings(advanced: true);
@@ -199,6 +200,7 @@ namespace xpulsar.Tests
             Assert.Equal(before - 1, after);
             Tap("Delete local attachments");
             Shows("Deleted all local attachments");
+            Assert.Empty(Query("SELECT Id FROM Attachment WHERE Body IS NOT NULL"));
             Tap("OK");
             Tap("Resync content libraries");
             Shows("Deleted all local content library documents");
