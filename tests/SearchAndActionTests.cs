@@ -203,6 +203,7 @@ namespace xpulsar.Tests
                 Phone.Tap("Next");
                 Until("New Phone Completed.");
                 Phone.Tap("Done");
+                Until("SYSTEM INFORMATION");
                 Assert.Equal("5550172", PhoneOf($"Upd{U}"));
             } finally {
                 Set("pulsar.detail.custombuttons.show", "false");

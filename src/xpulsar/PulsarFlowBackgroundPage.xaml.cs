@@ -114,10 +114,12 @@ namespace xpulsar
             this.Dispose(false);
         }
 
+        /// <summary>
+        /// Every flow reuses the singleton, so a pop that disposes it flushes nothing: its pool
+        /// holds the close button's hook, which the next flow's Cancel and Done need.
+        /// </summary>
         public virtual void Dispose()
         {
-            this.Dispose(true);
-            IsDisposed = false;
         }
 
         public virtual void ManagedDispose() { }
