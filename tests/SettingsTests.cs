@@ -156,11 +156,16 @@ namespace xpulsar.Tests
         }
 
         [Fact]
-        public void DiscardingLocalChangesDropsARecordMadeHere()
+        public void DiscardingLocalChangesDropsARecordMadeHereAndPutsBackAnEditedOnesSyncedValues()
         {
             Phone.Home();
             var sfsub = Phone.OnMain(() => App.currentSession.SfSub);
             var data = new SObjectData();
+            data.setField("Name", "Synced Settings Co");
+            Assert.Equal(0, sfsub.createSObjectData(new ErrorContainer(), "Account", data, out string synced));
+            Phone.OnMain(() => Services.SingleObjectSyncService.SyncObjectWithId(synced)).Wait();
+            data.setField("Name", "Edited Settings Co");
+            Assert.Equal(0, sfsub.updateSObjectData(new ErrorContainer(), "Account", synced, data));
             data.setField("Name", "Discarded Settings Co");
             Assert.Equal(0, sfsub.createSObjectData(new ErrorContainer(), "Account", data, out string id));
             OpenSettings(advanced: true);
@@ -170,6 +175,7 @@ namespace xpulsar.Tests
             int found = 0;
             sfsub.readSObjectData(new ErrorContainer(), "Account", id, ref found);
             Assert.Equal((int)DbResult_t.DB_RESULT_RECORD_NOT_FOUND, found);
+            Assert.Equal("Synced Settings Co", Query($"SELECT Name FROM [Account] WHERE Id = '{synced}'").Single()["Name"]);
             uint unpushed = 1;
             sfsub.calcNumUnpushedChanges(new ErrorContainer(), ref unpushed);
             Assert.Equal(0u, unpushed);

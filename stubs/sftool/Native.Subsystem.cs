@@ -746,8 +746,8 @@ internal partial class NativeSalesforceSubsystem {
 
   /// <summary>
   /// Drops the local changes: records created here and never sent are deleted, the deletes waiting
-  /// to be sent are forgotten, and updated records count as unchanged again (a server would send
-  /// its values back with the next sync; there is none here, so they keep theirs).
+  /// to be sent are forgotten, and updated records get back the values the server has for them
+  /// (those the last sync sent) and count as unchanged again.
   /// </summary>
   internal int DiscardDirty(ErrorContainer ec) {
     int denied = WriteDenied(ec, "discardDirtyObjects");
@@ -755,6 +755,8 @@ internal partial class NativeSalesforceSubsystem {
       return denied;
     try {
       lock (db.Gate) {
+        foreach (KeyValuePair<string, string>[] sent in db.Rows("SELECT Id, Type FROM GarnoviaSent"))
+          PutBackSent(ec, sent[1].Value, sent[0].Value);
         foreach (SObject schema in schemas.Values) {
           string table = Store.Quote(schema.objectType);
           foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT Id FROM " + table + " WHERE GarnoviaDirty = 1"))
