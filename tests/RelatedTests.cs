@@ -195,13 +195,13 @@ namespace xpulsar.Tests
         public void TheExperimentalListOpensFromAListTabWhileItsSwitchIsOnSearchesAndPinsItsListView()
         {
             Phone.Home();
-            NewRecord("Account", ("Name", $"Exp{U} One"));
-            NewRecord("Account", ("Name", $"Exp{U} Two"));
+            NewRecord("Account", ("Name", $"Exp{U} One"), ("Type", "Customer - Direct"));
+            NewRecord("Account", ("Name", $"Exp{U} Two"), ("Type", "Customer - Direct"));
             var pinned = Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account"));
             ServerSetting(Setting.kPulsarSettingUseExperimentalFeatures, "true");
             try {
                 OpenList("Accounts");
-                Phone.Type(Item("picker") + "=All Accounts");
+                Phone.Type(Item("picker") + "=Customers");
                 Phone.Type(Item("search") + "=Exp" + U);
                 Assert.Contains($"row: Exp{U} Two", Until("2 records"));
                 var list = (ListViewPerformance.INewObjectListViewModel)Phone.OnMain(() => App.CurrentApp.GetTopPage().BindingContext);
@@ -211,6 +211,12 @@ namespace xpulsar.Tests
                     Thread.Sleep(100);
                 Assert.Equal(list.SelectedListView.Id, Phone.OnMain(() => Setting.Instance.GetPinnedFilter("Account")));
                 Assert.True(list.CurrentListIsPinned);
+                // The search emptied: the whole list again, each row once.
+                Phone.Type(Item("search") + "=");
+                Settled();
+                var whole = LastPage();
+                Assert.Single(Regex.Matches(whole, $"row: Exp{U} One"));
+                Assert.Equal(Regex.Match(whole, @"(\d+) records").Groups[1].Value, Regex.Matches(whole, @"\] row: ").Count.ToString());
                 // The settings page's switch, seeded from the setting, turned off: the tab opens the old list.
                 Phone.Home();
                 Phone.Tap("(Button_Settings)");

@@ -416,7 +416,7 @@ namespace StandIn
                     return;
                 case SearchBar search:
                     AddItem(text, items, "search", Field(search.Text, search.Placeholder, false) + Disabled(search.IsEnabled), null,
-                        search.IsEnabled ? t => Typed(search, () => { search.Text = t; search.OnSearchButtonPressed(); }) : (Action<string>)null);
+                        search.IsEnabled ? t => Typed(search, () => { search.Text = t; if (t.Length > 0) search.OnSearchButtonPressed(); }) : (Action<string>)null);
                     return;
                 case Entry entry:
                     AddItem(text, items, "entry", Field(entry.Text, entry.Placeholder, entry.IsPassword) + Disabled(entry.IsEnabled && !entry.IsReadOnly), null,

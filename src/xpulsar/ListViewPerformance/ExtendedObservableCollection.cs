@@ -17,12 +17,18 @@ namespace xpulsar.ListViewPerformance
             InsertRange(Count, items);
         }
 
+        /// <summary>
+        /// Inserting nothing raises nothing: a Reset has a list view draw its rows anew, and its
+        /// last row asks for more again.
+        /// </summary>
         public void InsertRange(int index, IEnumerable<T> items)
         {
             CheckReentrancy();
+            int count = Count;
             foreach (var item in items.ToList())
                 Items.Insert(index++, item);
-            RaiseReset();
+            if (Count > count)
+                RaiseReset();
         }
 
         public void RemoveItems(IEnumerable<T> items)
