@@ -87,7 +87,7 @@ public class NativeConfigurationSubsystem : xpulsar.IConfigurationSubsystem, IDi
     IntPtr cPtr = sftoolPINVOKE.NativeConfigurationSubsystem_get_instance();
     // Each call builds a fresh wrapper, so two results of get_instance are different managed
     // objects even for the same native pointer.
-    NativeConfigurationSubsystem ret = (cPtr == IntPtr.Zero) ? null : new NativeConfigurationSubsystem(cPtr, true);
+    NativeConfigurationSubsystem ret = (cPtr == IntPtr.Zero) ? null : new NativeConfigurationSubsystem(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
