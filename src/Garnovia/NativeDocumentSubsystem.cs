@@ -78,9 +78,9 @@ public virtual void Dispose() {
 
   public static NativeDocumentSubsystem get_instance() {
     IntPtr cPtr = sftoolPINVOKE.NativeDocumentSubsystem_get_instance();
-    // This wrapper is also created as owning, so disposing it releases the native object it points
-    // to.
-    NativeDocumentSubsystem ret = (cPtr == IntPtr.Zero) ? null : new NativeDocumentSubsystem(cPtr, true);
+    // This wrapper is created as non-owning, so disposing it leaves the shared native object in
+    // place.
+    NativeDocumentSubsystem ret = (cPtr == IntPtr.Zero) ? null : new NativeDocumentSubsystem(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
