@@ -76,12 +76,12 @@ public class NativeImageSubsystem : xpulsar.IImageSubsystem, global::System.IDis
   }
 
   /// <summary>
-  /// As with create_instance, a zero pointer yields null, and any returned wrapper is marked as
-  /// owner.
+  /// As with create_instance, a zero pointer yields null, but the returned wrapper does not own
+  /// the shared object.
   /// </summary>
   public static NativeImageSubsystem get_instance() {
     global::System.IntPtr cPtr = sftoolPINVOKE.NativeImageSubsystem_get_instance();
-    NativeImageSubsystem ret = (cPtr == global::System.IntPtr.Zero) ? null : new NativeImageSubsystem(cPtr, true);
+    NativeImageSubsystem ret = (cPtr == global::System.IntPtr.Zero) ? null : new NativeImageSubsystem(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
