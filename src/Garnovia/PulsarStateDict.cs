@@ -312,9 +312,9 @@ public class PulsarStateDict : global::System.IDisposable, global::System.Collec
 
   public PulsarBaseModel getitem(string key) {
     IntPtr cPtr = sftoolPINVOKE.PulsarStateDict_getitem(swigCPtr, key);
-    // Like getitemcopy, this wraps the result with ownership, so disposing it deletes the native
-    // object.
-    PulsarBaseModel ret = (cPtr == IntPtr.Zero) ? null : new PulsarBaseModel(cPtr, true);
+    // Unlike getitemcopy, the map keeps ownership, so disposing the wrapper leaves the native
+    // object in place.
+    PulsarBaseModel ret = (cPtr == IntPtr.Zero) ? null : new PulsarBaseModel(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }

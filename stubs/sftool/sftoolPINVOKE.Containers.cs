@@ -35,7 +35,7 @@ public static partial class sftoolPINVOKE {
   public static bool PulsarStateDict_empty(HandleRef self) => H.Self<Map<PulsarBaseModel>>(self).Count == 0;
   public static void PulsarStateDict_Clear(HandleRef self) => H.Self<Map<PulsarBaseModel>>(self).Clear();
   public static IntPtr PulsarStateDict_getitemcopy(HandleRef self, string key) => H.Own(H.Copy(Containers.Item(H.Self<Map<PulsarBaseModel>>(self), key)));
-  public static IntPtr PulsarStateDict_getitem(HandleRef self, string key) => H.Own(H.Copy(Containers.Item(H.Self<Map<PulsarBaseModel>>(self), key)));
+  public static IntPtr PulsarStateDict_getitem(HandleRef self, string key) => H.Ref(Containers.Item(H.Self<Map<PulsarBaseModel>>(self), key));
   public static void PulsarStateDict_setitem(HandleRef self, string key, HandleRef x) => H.Self<Map<PulsarBaseModel>>(self)[key] = H.Copy(H.Get<PulsarBaseModel>(x));
   public static bool PulsarStateDict_ContainsKey(HandleRef self, string key) => H.Self<Map<PulsarBaseModel>>(self).ContainsKey(key);
   public static void PulsarStateDict_Add(HandleRef self, string key, HandleRef val) => Containers.Add(H.Self<Map<PulsarBaseModel>>(self), key, H.Copy(H.Get<PulsarBaseModel>(val)));
