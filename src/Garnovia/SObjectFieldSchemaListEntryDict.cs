@@ -298,15 +298,16 @@ public class SObjectFieldSchemaListEntryDict : global::System.IDisposable, globa
 
   private SObjectFieldSchemaListEntry getitemcopy(string key) {
     global::System.IntPtr cPtr = sftoolPINVOKE.SObjectFieldSchemaListEntryDict_getitemcopy(swigCPtr, key);
-    // The wrapper is created with cMemoryOwn false, so it is not given ownership of the native
-    // entry. A null pointer returns null.
-    SObjectFieldSchemaListEntry ret = (cPtr == global::System.IntPtr.Zero) ? null : new SObjectFieldSchemaListEntry(cPtr, false);
+    // The wrapper is created with cMemoryOwn true, so it owns the native copy and deletes it
+    // on Dispose. A null pointer returns null.
+    SObjectFieldSchemaListEntry ret = (cPtr == global::System.IntPtr.Zero) ? null : new SObjectFieldSchemaListEntry(cPtr, true);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
 
   public SObjectFieldSchemaListEntry getitem(string key) {
-    // Public counterpart of getitemcopy with the same ownership and null handling.
+    // Public counterpart of getitemcopy with the same null handling; the wrapper does not own the
+    // native entry.
     global::System.IntPtr cPtr = sftoolPINVOKE.SObjectFieldSchemaListEntryDict_getitem(swigCPtr, key);
     SObjectFieldSchemaListEntry ret = (cPtr == global::System.IntPtr.Zero) ? null : new SObjectFieldSchemaListEntry(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
