@@ -149,7 +149,7 @@ namespace PulsarFlow
         }
         private void RefreshFields(HashSet<string> fieldsToRefresh, EventArgs e)
         {
-            OnRefreshFields(fieldsToRefresh, e);
+            CreateFieldCache();
         }
 
         public PulsarAppFlowViewModel( string flowLabel, string flowLayoutJSON, string screenName) 
