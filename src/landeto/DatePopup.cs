@@ -38,13 +38,15 @@ namespace xpulsar
             _cancelAction = cancelAction;
             _selectAction = selectAction;
 
-            // With no starting value, "date" fields default to today. Every other type defaults to
-            // the current date-time in GMT.
+            // With no starting value, "date" fields default to today and "time" fields to the
+            // current time of day. Every other type defaults to the current date-time in GMT.
             if (string.IsNullOrWhiteSpace(_initialValue))
             {
                 _salesforceDateString = _fieldType == "date"
                     ? DateUtil.getSalesforceDateFromToday()
-                    : DateUtil.getSalesforceDateTimeGMTFromNow();
+                    : _fieldType == "time"
+                        ? DateUtil.GetSalesforceTimeStringFromSpan(DateTime.Now.TimeOfDay)
+                        : DateUtil.getSalesforceDateTimeGMTFromNow();
                 // Writing the default back means the pickers below start from it rather than from
                 // their own defaults.
                 _initialValue = _salesforceDateString;
