@@ -196,9 +196,9 @@ namespace xpulsar
                 var grid = _parentLayout as Grid;
                 Grid.SetRow(this, 0);
                 // Spans every row and column so the overlay covers the whole grid.
-                Grid.SetRowSpan(this, grid.RowDefinitions.Count);
+                Grid.SetRowSpan(this, Math.Max(1, grid.RowDefinitions.Count));
                 Grid.SetColumn(this, 0);
-                Grid.SetColumnSpan(this, grid.ColumnDefinitions.Count);
+                Grid.SetColumnSpan(this, Math.Max(1, grid.ColumnDefinitions.Count));
                 _parentLayout.Children.Add(this);
 
             }
