@@ -17,6 +17,7 @@ namespace xpulsar
         
         private AbsoluteLayout _parentLayout;
         private bool _isModal;
+        private bool _isShown;
         private BoxView _backgroundView;
 
         /// <summary>
@@ -77,6 +78,7 @@ namespace xpulsar
         public void Show(bool isModal = false)
         {
             _isModal = isModal;
+            _isShown = true;
 
             // Modal popups get a darker shade.
             _backgroundView.Opacity = _isModal ? 0.3 : 0.1;
@@ -93,8 +95,10 @@ namespace xpulsar
         public void Hide()
         {
             // Queued on the main thread, so it can be called from any thread.
+            _isShown = false;
             Device.BeginInvokeOnMainThread(() =>
             {
+                if (_isShown) return;
                 AbsoluteLayout.SetLayoutBounds(this, new Rectangle(0, 0, 0, 0));
                 _parentLayout.Children.Remove(this);
             });
