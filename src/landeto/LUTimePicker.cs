@@ -18,7 +18,7 @@ namespace xpulsar
         /// <summary>
         /// TwoWay by default, so edits in the picker flow back to bound sources.
         /// </summary>
-        public static readonly BindableProperty NullableTimeProperty = BindableProperty.Create(propertyName: "NullableTime", returnType: typeof(TimeSpan?), declaringType: typeof(LUTimePicker), defaultValue: null, defaultBindingMode: BindingMode.TwoWay);
+        public static readonly BindableProperty NullableTimeProperty = BindableProperty.Create(propertyName: "NullableTime", returnType: typeof(TimeSpan?), declaringType: typeof(LUTimePicker), defaultValue: null, defaultBindingMode: BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => ((LUTimePicker)bindable).UpdateTime());
 
         public TimeSpan? NullableTime
         {
@@ -41,7 +41,8 @@ namespace xpulsar
             {
                 // The current format is saved before blanking, so a later non-null value shows the
                 // original format again.
-                _format = this.Format;
+                if (this.Format != "''")
+                    _format = this.Format;
                 // A format made of two quote marks is an empty literal, so the picker shows no
                 // text.
                 this.Format = "''";
