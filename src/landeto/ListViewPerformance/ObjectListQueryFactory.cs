@@ -54,7 +54,7 @@ namespace xpulsar.ListViewPerformance
         {
             if (!string.IsNullOrEmpty(additionalWhereClause))
             {
-                return selectQuery += " WHERE " + additionalWhereClause;
+                return selectQuery += " WHERE (" + additionalWhereClause + ")";
             }
 
             if (selectedListViewKey == "GarnoviaLocalRecentListView")
@@ -178,7 +178,7 @@ namespace xpulsar.ListViewPerformance
                 if (!string.IsNullOrEmpty(val))
                 {
                     var whereClausedValue = listViewsDictionaryFull[WhereClauseKey];
-                    selectQuery = string.Format("{0} WHERE {1}",
+                    selectQuery = string.Format("{0} WHERE ({1})",
                         selectQuery,
                         whereClausedValue);
                 }
