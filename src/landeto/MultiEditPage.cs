@@ -116,6 +116,7 @@ namespace xpulsar
                 if (fields.Contains(_viewModel.FieldList[col]))
                 {
                     var refreshedControl = await _viewModel.GetControl(row, col);
+                    _grid.Children.Remove(_gridSubviews[row][col]);
                     _grid.Children.Add(refreshedControl, col, row);
                     // Replaces the tracked entry so a later ClearRowFields removes the refreshed
                     // control.
@@ -534,6 +535,7 @@ namespace xpulsar
                 {
                     _grid.Children.Remove(subview);
                 }
+                _gridSubviews[gridRowIndex].Clear();
             }
         }
 
