@@ -182,8 +182,8 @@ namespace xpulsar.OnlineStatus
 
                 string lastSyncStartTime = "";
 
-                string lastSuccessSyncStart;
-                string lastSuccessSyncEnd;
+                string lastSuccessSyncStart = "";
+                string lastSuccessSyncEnd = "";
                 int numSyncsFound = 0;
                 int numIterations = 0;
                 bool hasFutureSyncTimes = false;
@@ -192,13 +192,15 @@ namespace xpulsar.OnlineStatus
                 SyncArgs syncArgs = new SyncArgs();
                 syncArgs.initializeForNormalSync();
 
-                // Here sfSub is dereferenced without the null check used for
-                // calcNumUnpushedChanges above, so a null SfSub throws on this worker thread and
-                // the repaint posted below never runs.
-                dbRes = (DbResult_t)sfSub.getSyncInfo(errors, syncArgs,
-                                                      out lastSuccessSyncStart, out lastSuccessSyncEnd,
-                                                      ref numSyncsFound, ref numIterations, ref hasFutureSyncTimes,
-                                                      ref syncState);
+                // As with calcNumUnpushedChanges above, the sync info is read only when the
+                // subsystem exists; otherwise dbRes keeps its previous value and no time is shown.
+                if (sfSub != null)
+                {
+                    dbRes = (DbResult_t)sfSub.getSyncInfo(errors, syncArgs,
+                                                          out lastSuccessSyncStart, out lastSuccessSyncEnd,
+                                                          ref numSyncsFound, ref numIterations, ref hasFutureSyncTimes,
+                                                          ref syncState);
+                }
                 if (dbRes == DbResult_t.DB_RESULT_OK && numSyncsFound > 0)
                 {
                     // While no sync is running the end of the last successful sync is shown,
@@ -778,7 +780,7 @@ namespace xpulsar.OnlineStatus
             iconLabel.FontSize = Setting.Instance.toolbarIconSize;
 
             // toggle the text
-            bool syncInProgress = sfSub.getSyncThreadRunning();
+            bool syncInProgress = sfSub != null && sfSub.getSyncThreadRunning();
             if (syncInProgress)
             {
                 iconLabel.LightningIcon = LightningUtilityIcon.UtilityClose;
