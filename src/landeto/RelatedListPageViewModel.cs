@@ -395,6 +395,7 @@ public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPag
     readonly string joinTableAlias = "t";
 
     private void AddJoinTableToFromClause(List<String> fromClause) {
+        int joinIndex = 0;
         foreach (var s in ListSort) {
             string sortField = s["column"];
             if (!sortField.Contains(".")) {
@@ -403,16 +404,17 @@ public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPag
 
             SFDCUtil.processSchemaRelationshipChain(SfSub, sortField, SObjectType, out var tableList, out var parentFieldName , out var parentNameFieldList , out var joinReferenceFieldName);
 
-            // Only the first FROM clause gets the join, and every dotted sort column reuses the
-            // alias "t", so the order clause built by AddRelatedAttributeToOrderClause refers to
-            // that single alias.
-            fromClause[0] += " left join [" + tableList[0] + "] " + joinTableAlias + " on [" + SObjectType + "]." + joinReferenceFieldName + " = " + joinTableAlias + ".Id";
+            // Only the first FROM clause gets the join, and each dotted sort column gets its own
+            // numbered alias, matching the order clause built by AddRelatedAttributeToOrderClause.
+            string alias = joinTableAlias + joinIndex++;
+            fromClause[0] += " left join [" + tableList[0] + "] " + alias + " on [" + SObjectType + "]." + joinReferenceFieldName + " = " + alias + ".Id";
         }
     }
 
     private List<string> AddRelatedAttributeToOrderClause(List<string> orderClauseList) {
 
         string orderClause = AddTableNameToOrderClause(orderClauseList);
+        int joinIndex = 0;
         foreach (var s in ListSort) {
             string sortField = s["column"];
             if (!sortField.Contains(".")) {
@@ -425,10 +427,11 @@ public class RelatedListPageViewModel : ObjectListPageViewModel, IRelatedListPag
             string sortOrder = ascending ? "ASC" : "DESC";
 
             orderClause += orderClause.Length > 0 ? ", " : "";
+            string alias = joinTableAlias + joinIndex++;
             if (SFObjectInfo.isNumericFieldType(ObjectInfo.fieldType(parentFieldName))) {
-                orderClause += "CAST(" + joinTableAlias + "." + parentFieldName + " AS REAL) COLLATE NOCASE " + sortOrder;
+                orderClause += "CAST(" + alias + "." + parentFieldName + " AS REAL) COLLATE NOCASE " + sortOrder;
             } else {
-                orderClause += joinTableAlias + "." + parentFieldName  + " COLLATE NOCASE " + sortOrder;
+                orderClause += alias + "." + parentFieldName  + " COLLATE NOCASE " + sortOrder;
             }
         }
 
