@@ -443,16 +443,23 @@ namespace xpulsar.Util
             return "";
         }
 
+        private int fieldObjectIndex(string fieldName)
+        {
+            int objIndex;
+            hasField(fieldName, out objIndex);
+            return objIndex;
+        }
+
         /// <summary>
-        /// The type check can succeed via a later constituent while the scale is read from
-        /// CurrentObjects[0]. The same holds for precision and digits below.
+        /// The type check can succeed via a later constituent, and the scale is read from that same
+        /// constituent. The same holds for precision and digits below.
         /// </summary>
         public bool getNumericFieldScale(string fieldName, out int scale)
         {
             scale = -1;
             if (isNumericFieldType(fieldType(fieldName)))
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 scale = schemaEntry.scale;
                 return true;
             }
@@ -462,7 +469,7 @@ namespace xpulsar.Util
         {
             if (isNumericFieldType(fieldType(fieldName)))
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 return schemaEntry.scale;
             }
             return -1;
@@ -472,7 +479,7 @@ namespace xpulsar.Util
             precision = -1;
             if (isNumericFieldType(fieldType(fieldName)))
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 precision = schemaEntry.precision;
                 return true;
             }
@@ -482,7 +489,7 @@ namespace xpulsar.Util
         {
             if (isNumericFieldType(fieldType(fieldName)))
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 return schemaEntry.precision;
             }
             return -1;
@@ -492,7 +499,7 @@ namespace xpulsar.Util
             digits = -1;
             if (isNumericFieldType(fieldType(fieldName)))
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 digits = schemaEntry.digits;
                 return true;
             }
@@ -502,7 +509,7 @@ namespace xpulsar.Util
         {
             if (isNumericFieldType(fieldType(fieldName)))
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 return schemaEntry.digits;
             }
             return -1;
@@ -525,7 +532,7 @@ namespace xpulsar.Util
             var fieldType = this.fieldType(fieldName);
             if (fieldType == "picklist")
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 var vals = schemaEntry.picklistValues;
                 ret.AddRange(vals);
             }
@@ -539,7 +546,7 @@ namespace xpulsar.Util
             var fieldType = this.fieldType(fieldName);
             if (fieldType == "picklist")
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 var vals = schemaEntry.picklistEntries;
                 // Labels are taken from picklistEntries while values come from picklistValues, so
                 // matching them by position depends on the two lists being in the same order.
@@ -556,7 +563,7 @@ namespace xpulsar.Util
             var fieldType = this.fieldType(fieldName);
             if (fieldType == "reference")
             {
-                var schemaEntry = CurrentObjects[0].getFieldSchema(fieldName);
+                var schemaEntry = CurrentObjects[fieldObjectIndex(fieldName)].getFieldSchema(fieldName);
                 var refs = schemaEntry.referenceTo;
                 ret.AddRange(refs);
             }
