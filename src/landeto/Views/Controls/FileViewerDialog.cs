@@ -92,7 +92,7 @@ namespace xpulsar.Views.Controls
                                                                 <table>
                                                                     <tr>
                                                                         <td>
-                                                                            <img src='{janky_path}{filename}' width='100' height='100'/>
+                                                                            <img src='{janky_path}{filename}'/>
                                                                         </td>
                                                                     </tr>
                                                                 </table>
