@@ -95,8 +95,8 @@ namespace xpulsar.Views.Controls {
 			if (type == PopupType.loader) {
 				Hide(type);
 				loaderPopup = popupView;
-				// Input is blocked while the loader shows. Only hiding or fading the non-loader
-				// popup turns it back on; Hide(loader) leaves input blocked.
+				// Input is blocked while the loader shows. Hide(loader), or hiding or fading the
+				// non-loader popup, turns it back on.
 				layout.InputTransparent = true;
 				// content must already be set, or this line throws.
 				content.InputTransparent = true;
@@ -141,6 +141,10 @@ namespace xpulsar.Views.Controls {
 				if (loaderPopup != null) {
 					layout.Children.Remove(loaderPopup);
 					loaderPopup = null;
+					layout.InputTransparent = false;
+					if (content != null) {
+						content.InputTransparent = false;
+					}
 				}
 			}
 			else {
