@@ -74,6 +74,7 @@ namespace xpulsar.Views.Controls
                     })
                 });
 
+                _ts?.t?.Dispose();
                 _ts = new Models.TimerStateModel();
                 var autoEvent = new TimerCallback(InvokeShowImage);
                 // The timer fires on a thread-pool thread, so InvokeShowImage marshals to the UI
