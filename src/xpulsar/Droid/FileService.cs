@@ -319,7 +319,7 @@ namespace xpulsar.Droid
 
                     if (file != null)
                     {
-                        using (var stream = await attachmentFile.OpenAsync(PCLStorage.FileAccess.ReadAndWrite, System.Threading.CancellationToken.None))
+                        using (var stream = await attachmentFile.OpenAsync(PCLStorage.FileAccess.Read, System.Threading.CancellationToken.None))
                         {
                             // The whole source is buffered in memory at once, sized from
                             // stream.Length, so very large files use matching memory. A single
