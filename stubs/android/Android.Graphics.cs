@@ -382,6 +382,10 @@ namespace Android.Graphics.Pdf
                 using (var canvas = new SKCanvas(destination.SK))
                     canvas.Clear(SKColors.White);
             }
+
+            public void Close()
+            {
+            }
         }
     }
 }

@@ -136,6 +136,7 @@ namespace xpulsar.Droid
 				// With no clip or transform, the page is scaled to fill the whole bitmap, so the
 				// requested width and height set the aspect ratio.
 				page.Render(bitmap, null, null, PdfRenderMode.ForDisplay);
+				page.Close();
 
 				// Android ImageView is a specific representation of "image"
 				var imageView = new ImageView(MainActivity.ActivityContext);
