@@ -184,6 +184,16 @@ namespace xpulsar.Droid
                     System.Threading.CancellationTokenSource cancellationTokenSource = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(20));
                     System.Threading.CancellationToken ct = cancellationTokenSource.Token;
 
+                    // The finish message is sent only once. If polling times out, it is sent with a null file.
+                    int reported = 0;
+                    Action<string> reportOnce = (fileName) => {
+                        if (System.Threading.Interlocked.Exchange(ref reported, 1) == 0)
+                        {
+                            finishPrinting.Invoke(fileName);
+                        }
+                    };
+                    ct.Register(() => reportOnce(null));
+
                     Task.Factory.StartNewTaskContinuously(
                         () => 
                         {
@@ -200,14 +210,14 @@ namespace xpulsar.Droid
                                 cancellationTokenSource.Cancel();
                                 log.Info("Failed or cancelled print job - Proceeding to cleanup");
 
-                                finishPrinting.Invoke(null);
+                                reportOnce(null);
                             }
 
                             if (job.IsCompleted)
                             {
-                                cancellationTokenSource.Cancel();
+                                reportOnce(_pdfFilePath);
 
-                                finishPrinting.Invoke(_pdfFilePath);
+                                cancellationTokenSource.Cancel();
                             }
                         }, ct, TimeSpan.FromSeconds(1)
                     );
@@ -233,6 +243,7 @@ namespace xpulsar.Droid
             private string printDocumentName;
             private IPrintPageSource pageSource;
             private float scale;
+            private PrintAttributes printAttributes;
 
             public int PageCount { get; private set; }
 
@@ -251,6 +262,7 @@ namespace xpulsar.Droid
             public async override void OnLayout(PrintAttributes oldAttributes, PrintAttributes newAttributes, CancellationSignal cancellationSignal, LayoutResultCallback callback, Bundle extras)
             {
                 document = new PrintedPdfDocument(context, newAttributes);
+                printAttributes = newAttributes;
 
                 // GetPage takes the height before the width.
                 view = (Android.Views.View)await pageSource.GetPage(0, (uint)document.PageContentRect.Height(),
@@ -338,10 +350,11 @@ namespace xpulsar.Droid
 
                     WritePrintedPdfDoc(destination);
 
-                    // The document is closed here, so another OnLayout must run before any further
-                    // OnWrite.
+                    // The document is closed here and a fresh one with the same attributes is made,
+                    // so a further OnWrite can run without another OnLayout.
                     document.Close();
                     document.Dispose();
+                    document = new PrintedPdfDocument(context, printAttributes);
 
                     callback?.OnWriteFinished(pages);
 
