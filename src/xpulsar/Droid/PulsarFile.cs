@@ -140,10 +140,10 @@ namespace xpulsar.Droid
         /// <param name="bytes">The source bytes to write</param>
         public async Task WriteAllDataAsync(byte[] bytes)
         {
-            // ReadAndWrite opens without truncation, so bytes beyond the new length remain when
-            // the old file is longer.
+            // ReadAndWrite opens without truncation, so the stream is emptied before writing.
             using (Stream st = await file.OpenStreamForWriteAsync())
             {
+                st.SetLength(0);
                 // write from top down
                 WriteAllDataAsync(bytes, st);
             }
