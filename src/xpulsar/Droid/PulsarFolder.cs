@@ -351,7 +351,7 @@ namespace xpulsar.Droid
                 // pathBase is "a". Deeper levels are handled by the recursive call.
                 var followingFolder = await CreateFolderAsync(pathBase, folderCollisionOption);
 
-                return await followingFolder.CreatePathAsync(fileLocation.Substring(separatorIndex + 1),
+                return await followingFolder.CreatePathAsync(relpath.Substring(separatorIndex + 1),
                                                          fileCollisionOption, folderCollisionOption, dataStream);
 
             }
