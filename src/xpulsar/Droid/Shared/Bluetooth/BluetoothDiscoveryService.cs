@@ -80,7 +80,7 @@ namespace xpulsar.Droid.Shared.Bluetooth
 
                     // Devices are deduplicated by case-insensitive name, not by uuid. Devices
                     // without a name are skipped.
-                    if (!String.IsNullOrEmpty(scanResult.Name) && !peripherals.Any(p => p.Name.Equals(scanResult.Name, StringComparison.OrdinalIgnoreCase)))
+                    if (!String.IsNullOrEmpty(scanResult.Name))
                     {
                         try
                         {
@@ -88,9 +88,15 @@ namespace xpulsar.Droid.Shared.Bluetooth
                             // device is added to the set only after the handler has run.
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                OnDeviceFound?.Invoke(this, new NewDeviceFoundEventArgs(scanResult));
+                                lock (peripherals)
+                                {
+                                    if (peripherals.Any(p => p.Name.Equals(scanResult.Name, StringComparison.OrdinalIgnoreCase)))
+                                        return;
 
-                                peripherals.Add(scanResult);
+                                    OnDeviceFound?.Invoke(this, new NewDeviceFoundEventArgs(scanResult));
+
+                                    peripherals.Add(scanResult);
+                                }
                             });
                         }
                         catch (Exception e)
@@ -102,7 +108,10 @@ namespace xpulsar.Droid.Shared.Bluetooth
 
                 bool completed = await taskCompletion.Task;
 
-                return peripherals.ToList();
+                lock (peripherals)
+                {
+                    return peripherals.ToList();
+                }
             }
         }
 
@@ -157,6 +166,7 @@ namespace xpulsar.Droid.Shared.Bluetooth
 
                 bool completed = await valueReadTask.Task;
                 sw.Stop();
+                Stop();
 
                 log.Debug($"Reading vlaue from device took {sw.Elapsed} ({sw.ElapsedMilliseconds} ms)");
 
@@ -165,8 +175,8 @@ namespace xpulsar.Droid.Shared.Bluetooth
         }
 
         /// <summary>
-        /// Disposes subscriptions only while a scan is running. During a connect-and-read with no
-        /// scan, nothing is released.
+        /// Stops a running scan and disposes all subscriptions, including those of a
+        /// connect-and-read.
         /// </summary>
         public void Stop()
         {
@@ -175,15 +185,15 @@ namespace xpulsar.Droid.Shared.Bluetooth
                 log.Debug("Stopping device discovery...");
 
                 manager?.StopScan();
-                scanningDisposable?.Dispose();
-                connectedDisposable?.Dispose();
-                connectingDisposable?.Dispose();
-                serviceDisposable?.Dispose();
-                characteristicDisposable?.Dispose();
-                readDisposable?.Dispose();
-                readDescriptorDisposable?.Dispose();
-                characteristicDescriptorDisposable?.Dispose();
             }
+            scanningDisposable?.Dispose();
+            connectedDisposable?.Dispose();
+            connectingDisposable?.Dispose();
+            serviceDisposable?.Dispose();
+            characteristicDisposable?.Dispose();
+            readDisposable?.Dispose();
+            readDescriptorDisposable?.Dispose();
+            characteristicDescriptorDisposable?.Dispose();
         }
 
         void OnConnected(IPeripheral peripheral)
