@@ -84,6 +84,11 @@ namespace xpulsar.Tests
             Until("Please fill in the required fields (Account Name)");
             Phone.Tap("OK");
             Assert.Equal("5550161", PhoneOf($"Api{U}"));
+            // A key given twice takes its last value.
+            Phone.Type($"link pulsar://update/Account?__field=Name&__value=Api{U}&Phone=5550164&Phone=5550165");
+            for (int i = 0; i < 100 && PhoneOf($"Api{U}") != "5550165"; i++)
+                Thread.Sleep(100);
+            Assert.Equal("5550165", PhoneOf($"Api{U}"));
             Phone.Home();
             Phone.Type($"link pulsar://edit/Account?__field=Name&__value=Api{U}&Phone=5550163");
             Until("entry: 5550163");

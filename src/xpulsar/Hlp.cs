@@ -17,7 +17,7 @@ namespace xpulsar
 
         /// <summary>
         /// Runs inline when already on the main thread, otherwise queues it there and waits; an
-        /// exception in the queued action never completes the task.
+        /// exception in the queued action faults the task.
         /// </summary>
         public static async Task MainThreadActionAsync(Action doAction)
         {
@@ -29,8 +29,15 @@ namespace xpulsar
             var tcs = new TaskCompletionSource<bool>();
             Device.BeginInvokeOnMainThread(() =>
             {
-                doAction();
-                tcs.SetResult(true);
+                try
+                {
+                    doAction();
+                    tcs.SetResult(true);
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
             });
             await tcs.Task;
         }
@@ -44,8 +51,15 @@ namespace xpulsar
             var tcs = new TaskCompletionSource<T>();
             Device.BeginInvokeOnMainThread(() =>
             {
-                T result = doAction();
-                tcs.SetResult(result);
+                try
+                {
+                    T result = doAction();
+                    tcs.SetResult(result);
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
             });
             var ret = await tcs.Task;
             return ret;
@@ -63,8 +77,15 @@ namespace xpulsar
             // through tcs after the awaited work ends.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await doAction();
-                tcs.SetResult(true);
+                try
+                {
+                    await doAction();
+                    tcs.SetResult(true);
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
             });
             await tcs.Task;
         }
@@ -78,8 +99,15 @@ namespace xpulsar
             var tcs = new TaskCompletionSource<T>();
             Device.BeginInvokeOnMainThread(async () =>
             {
-                T result = await doAction();
-                tcs.SetResult(result);
+                try
+                {
+                    T result = await doAction();
+                    tcs.SetResult(result);
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
             });
             var ret = await tcs.Task;
             return ret;
@@ -242,13 +270,15 @@ namespace xpulsar
 
         public static Dictionary<string, string> GetHTMLParams(string uri)
         {
-            // Group 2 is the key and group 3 the value, both unescaped; a repeated key makes
-            // ToDictionary throw.
+            // Group 2 is the key and group 3 the value, both unescaped; a repeated key keeps
+            // its last value.
             MatchCollection querymatches = Regex.Matches(uri, @"[\?&](([^&=]+)=([^&=#]*))", RegexOptions.None);
-            return querymatches.Cast<Match>().ToDictionary(
-                m => Uri.UnescapeDataString(m.Groups[2].Value),
-                m => Uri.UnescapeDataString(m.Groups[3].Value)
-            );
+            return querymatches.Cast<Match>()
+                .GroupBy(m => Uri.UnescapeDataString(m.Groups[2].Value))
+                .ToDictionary(
+                    g => g.Key,
+                    g => Uri.UnescapeDataString(g.Last().Groups[3].Value)
+                );
         }
 
         public static string BuildHTMLQuery(Dictionary<string, string> qdict)
@@ -304,7 +334,7 @@ namespace xpulsar
                     sb = url.Substring(0, queryStart);
                 }
 
-                var q = GetHTMLParams(u.Query);
+                var q = GetHTMLParams(u.Query).ToDictionary(p => Uri.EscapeDataString(p.Key), p => Uri.EscapeDataString(p.Value));
                 if (q.Keys.Contains(key))
                 {
                     q[key] = value;
