@@ -565,6 +565,10 @@ namespace xpulsar
 							{
 								// The bar is shown only while progress is strictly between 0 and
 								// 1, so it hides itself when progress reaches 0 or 1.
+								if (progressBar == null)
+								{
+									return;
+								}
 								progressBar.IsVisible = pctdone > 0 && pctdone < 1;
 								await progressBar.ProgressTo(pctdone, 250, Easing.Linear);
 
@@ -576,7 +580,10 @@ namespace xpulsar
 							
 							await Hlp.MainThreadActionAsync(() =>
 							{
-								progressBar.IsVisible = true;
+								if (progressBar != null)
+								{
+									progressBar.IsVisible = true;
+								}
 								button.AddActivityOverlay();
 							});
 							
@@ -589,13 +596,20 @@ namespace xpulsar
 							{
 								if (page == null)
 								{
-									progressBar.IsVisible = false;
+									if (progressBar != null)
+									{
+										progressBar.IsVisible = false;
+									}
+									button.IsEnabled = true;
 									await DisplayAlert(global::Resources.AppResources.Error, global::Resources.AppResources.ErrorTabAction, global::Resources.AppResources.OK);
 									button.UpdateViews();
 								}
 								else
 								{
-									progressBar.IsVisible = false;
+									if (progressBar != null)
+									{
+										progressBar.IsVisible = false;
+									}
 									button.IsEnabled = true;
 									button.UpdateViews();
 									await LUNavigation.PushAsync(page);
