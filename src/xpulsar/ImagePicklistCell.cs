@@ -190,13 +190,18 @@ namespace xpulsar
 					// does no layout work.
 					if (foundOneToBind)
 					{
-						// Anything darker than 0.9 luminosity gets white text; the colour is never
-						// set back for lighter rows.
+						// Anything darker than 0.9 luminosity gets white text; lighter rows get the
+						// default label colour.
 						if (_contentLayout.BackgroundColor.Luminosity < 0.9)
 						{
 							_picklistItemLabel.TextColor = Color.White;
 						}
+						else
+						{
+							_picklistItemLabel.TextColor = LabelTextColor;
+						}
 
+						_picklistItemImageView = null;
 						_contentLayout.Children.Clear();
 						_contentLayout.Children.Add(PicklistItemImageView);
 						_contentLayout.Children.Add(_picklistItemLabel);
