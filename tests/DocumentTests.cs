@@ -95,6 +95,10 @@ namespace xpulsar.Tests
             var doc = NewFile(NewAccount("BrC" + U), $"BrC{U}.txt", "gone");
             Bridge($"{{\"type\":\"deletesffile\",\"data\":{{\"documentIdList\":[\"{doc}\"]}}}}", "deleteSFFileResponse");
             Assert.Empty(Query($"SELECT Id FROM [ContentDocument] WHERE Id = '{doc}'"));
+            var path = Path.Combine(Phone.Folder, $"up{U}.txt");
+            File.WriteAllText(path, "uploaded");
+            Bridge($"{{\"type\":\"createattachmentfromfilepath\",\"data\":{{\"ParentId\":\"{NewAccount("BrD" + U)}\",\"FilePath\":\"{path}\",\"Name\":\"up{U}.txt\",\"ContentType\":\"text/csv\"}}}}", "createAttachmentResponse");
+            Assert.Equal("text/csv", Query($"SELECT ContentType FROM [Attachment] WHERE Name = 'up{U}.txt'").Single()["ContentType"]);
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace xpulsar
                 string contentType = null;
                 string fileName = null;
 
-                if (dict.TryGetStringValue("Name", out fileName) || dict.TryGetStringValue("ContentType", out contentType))
+                if (dict.TryGetStringValue("Name", out fileName) | dict.TryGetStringValue("ContentType", out contentType))
                 {
                     // we received content type and/or filename - create custom AttachmentModel to provide modified filename/content type
                     AttachmentModel model = new AttachmentModel
