@@ -217,7 +217,7 @@ namespace xpulsar
                 var tcs = new TaskCompletionSource<bool>();
                 await Hlp.MainThreadActionAsync ( async delegate {
                     page.Disappearing += (sender, e) => {
-                        tcs.SetResult(true);
+                        tcs.TrySetResult(true);
                     };
 
                     await PushAsync(page);
