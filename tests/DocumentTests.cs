@@ -162,6 +162,9 @@ namespace xpulsar.Tests
             Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"scheme\":\"http://\",\"path\":\"example.com/out{U}\"}}}}", "displayUrlResponse");
             Assert.Contains($"[open] http://example.com/out{U}", Phone.Screen);
             Assert.Equal("(PlatformWebPage)", Phone.Title);
+            Bridge($"{{\"type\":\"displayurl\",\"data\":{{\"fullUrl\":\"http://example.com/full{U}\"}}}}", "displayUrlResponse");
+            Assert.Contains($"[open] http://example.com/full{U}", Phone.Screen);
+            Assert.Equal("(PlatformWebPage)", Phone.Title);
             Bridge("{\"type\":\"displayurl\",\"data\":{\"fullUrl\":\"no url\"}}", "displayUrlResponse");
             Assert.Contains("Unfortunately, this page cannot be loaded.", Until("--- (WebPage) ---"));
         }

@@ -311,7 +311,7 @@ namespace xpulsar
             string maybeQuestionMark = queryParamsDict != null ? "?" : string.Empty;
             string urlString = string.IsNullOrEmpty(fullUrl) ? scheme + path + maybeQuestionMark + queryParamsString : fullUrl;
             
-            if (scheme.ToLower() == "http://")
+            if (urlString.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
             {
                 log.Warn($"FORCING url {urlString} to launch in external browser because it's HTTP!");
                 IExternalUrlHandler externalUrlHandler = DependencyService.Get<IExternalUrlHandler>();
