@@ -67,6 +67,8 @@ namespace xpulsar
                 _parentDisposable = value;
                 if (_parentDisposable != null)
                 {
+                    base.Clicked -= LUButton_Clicked;
+                    base.Clicked += LUButton_Clicked;
                     // When the owner disposes, this removes the base.Clicked hook and clears the
                     // owner reference.
                     _parentDisposable.AddDisposable(() => {
@@ -117,8 +119,9 @@ namespace xpulsar
                 var control = bindable as LUButton;
                 var icon = newValue as LightningBaseIcon;
                 control.LightningIcon = icon;
-                control.UnderlyingText = icon.ToString();
-                control.FontFamily = icon.FontFamily;
+                control.UnderlyingText = icon?.ToString();
+                if (icon != null)
+                    control.FontFamily = icon.FontFamily;
             });
 
         public LightningBaseIcon Icon
@@ -144,8 +147,9 @@ namespace xpulsar
             set
             {
                 _lightningIcon = value;
-                this.UnderlyingText = _lightningIcon.ToString();
-                this.FontFamily = _lightningIcon.FontFamily;
+                this.UnderlyingText = _lightningIcon?.ToString();
+                if (_lightningIcon != null)
+                    this.FontFamily = _lightningIcon.FontFamily;
             }
         }
 
