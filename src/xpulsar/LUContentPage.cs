@@ -142,7 +142,7 @@ namespace xpulsar
         protected sealed override async void OnSizeAllocated(double width, double height)
         {
 
-            if (PageWidth != width)
+            if (PageWidth != width || PageHeight != height)
             {
                 base.OnSizeAllocated(width, height);
 
