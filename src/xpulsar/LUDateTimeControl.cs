@@ -11,6 +11,7 @@ namespace xpulsar
 	{
 		readonly LUDatePicker _date;
 		readonly LUTimePicker _time;
+		bool _syncing;
 
 		public event DateTimeSelectedHandler DateTimeSelected;
 
@@ -90,6 +91,7 @@ namespace xpulsar
 					var time = DateTime.Now.TimeOfDay;
 					_time.Time = new TimeSpan(time.Hours, time.Minutes, time.Seconds);
 				}
+				SyncValue();
 				if (DateTimeSelected != null) {
 					DateTimeSelected(this, e);
 				}
@@ -100,6 +102,7 @@ namespace xpulsar
 		{
 			if (e == null || e.PropertyName == LUTimePicker.NullableTimeProperty.PropertyName) {
 				_time.NullableTime = _time.Time;
+				SyncValue();
 				if (DateTimeSelected != null) {
 					DateTimeSelected(this, e);
 				}
@@ -114,8 +117,20 @@ namespace xpulsar
 			return _time.Focus();
 		}
 
+		void SyncValue()
+		{
+			if (_syncing) return;
+			_syncing = true;
+			try { SetValue(ValueProperty, Value); }
+			finally { _syncing = false; }
+		}
+
 		public static readonly BindableProperty ValueProperty =
-			BindableProperty.Create("Value", typeof(DateTime), typeof(LUDateTimeControl), default(DateTime), BindingMode.TwoWay);
+			BindableProperty.Create("Value", typeof(DateTime), typeof(LUDateTimeControl), default(DateTime), BindingMode.TwoWay,
+				propertyChanged: (bindable, oldValue, newValue) => {
+					var control = (LUDateTimeControl)bindable;
+					if (!control._syncing) control.Value = (DateTime)newValue;
+				});
 
 		public DateTime Value
 		{
@@ -130,9 +145,15 @@ namespace xpulsar
 				// Incoming values are converted to local time before being split into date and
 				// time.
 				var val = value.ToLocalTime();
-				_date.SetValue(DatePicker.DateProperty, val);
-				_date.DateDidChange();
-				_time.SetValue(TimePicker.TimeProperty, val.TimeOfDay);
+				_syncing = true;
+				try {
+					_date.SetValue(DatePicker.DateProperty, val);
+					_date.DateDidChange();
+					_time.SetValue(TimePicker.TimeProperty, val.TimeOfDay);
+				} finally {
+					_syncing = false;
+				}
+				SyncValue();
 			}
 		}
 	}
