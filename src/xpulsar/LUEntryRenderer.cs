@@ -25,7 +25,7 @@ namespace xpulsar
 			base.OnElementChanged(e);
 
 			var element = (LUEntry)e.NewElement;
-			if (Control != null)
+			if (Control != null && element != null)
 			{
 				// Text color comes from the app setting, not from the element.
 				Android.Graphics.Color tColor = Setting.Instance.MainTextColor.ToAndroid();
