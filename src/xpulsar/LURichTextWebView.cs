@@ -43,7 +43,7 @@ namespace xpulsar
 				var cacheFile = await cacheDirectory.CreateFileAsync (cacheFileName, CollisionOption.ReplaceExisting);
 				ErrorUtil.LUAssert (cacheFile != null);
 
-				await cacheFile.WriteAllTextAsync (htmlString);
+				await cacheFile.WriteAllTextAsync ("<div id='pulsarDiv'>" + htmlString + "</div>");
 
 				String localUrl = await FileUtil.GetLocalURLFromPathAsync (cacheFile.path, false);
 				_contentUrl = localUrl;
