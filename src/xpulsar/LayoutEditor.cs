@@ -18,8 +18,8 @@ namespace xpulsar
 
 		public double FontSize
 		{
-			get { return _fontSize; }
-			set { _fontSize = value; }
+			get { return base.FontSize; }
+			set { _fontSize = value; base.FontSize = value; }
 		}
 
 		private Color _bgColor;
@@ -50,6 +50,7 @@ namespace xpulsar
 			_bgColor = Setting.Instance.MainBackgroundColor;
 			_textColor = Setting.Instance.MainTextColor;
             FontFamily = Setting.Instance.FontFamilyRegular;
+            FontSize = _fontSize;
             // adding required behavior
             Behaviors.Add(new ValidateEditorTextBehavior());
 		}
