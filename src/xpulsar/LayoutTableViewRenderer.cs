@@ -31,7 +31,8 @@ namespace xpulsar
 				_listView.DividerHeight = -1;
 			}
 
-			((LayoutTableView)e.NewElement).ScrollToRow = ScrollTableViewToRow;
+			if (e.NewElement != null)
+				((LayoutTableView)e.NewElement).ScrollToRow = ScrollTableViewToRow;
 
 		}
 
