@@ -50,9 +50,10 @@ namespace xpulsar.ListViewPerformance
         DataTemplate CreatePhoneTemplate(int fieldsCount)
         {
             // The display width is split into fifths: header takes two, value three. For example,
-            // a 1080-pixel wide display gives units of 216, so 432 and 648. This uses the physical
-            // display width, not the page width.
-            var unitWidth = DeviceDisplay.MainDisplayInfo.Width / 5;
+            // a 1080-pixel wide display at density 1 gives units of 216, so 432 and 648. This uses the
+            // physical display width in device-independent units, not the page width.
+            var displayInfo = DeviceDisplay.MainDisplayInfo;
+            var unitWidth = displayInfo.Width / displayInfo.Density / 5;
 
             return new DataTemplate(() =>
             {
