@@ -45,7 +45,12 @@ namespace xpulsar.ListViews
             {
                 // dict["Id"] and dict["LinkUrl"] throw KeyNotFoundException if the select list
                 // ever stops returning these columns.
-                attachments = await ChatterUtil.AttachmentsForChatterId(dict["Id"]);
+                var fetchedAttachments = await ChatterUtil.AttachmentsForChatterId(dict["Id"]);
+                if (!ReferenceEquals(this.BindingContext, dict))
+                {
+                    return;
+                }
+                attachments = fetchedAttachments;
                 _linkUrl = dict["LinkUrl"];
             }
             base.OnBindingContextChanged();
