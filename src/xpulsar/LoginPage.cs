@@ -484,8 +484,9 @@ namespace xpulsar
                 CornerRadius = 10
             };
 
-            // Users with an empty Username are left out of the picker, so an item index only
-            // matches _userList when no such user comes before it.
+            // Users with an empty Username are left out of the picker; pickerUsers holds the
+            // listed users in item order.
+            var pickerUsers = new List<ISalesforceUser>();
             for (int ndx = 0; ndx < _userList.Count; ndx++)
             {
                 var user = _userList[ndx];
@@ -497,6 +498,7 @@ namespace xpulsar
                     buttonText = $"{buttonText} ({typeString})";
 
                     picker.Items.Add(buttonText);
+                    pickerUsers.Add(user);
                 }
             }
 
@@ -518,9 +520,8 @@ namespace xpulsar
                     }
                     else
                     {
-                        // The picker index is used as a position in _userList, which holds only
-                        // while every user has a non-empty Username.
-                        var selectedUser = _userList[index];
+                        // The picker index is used as a position in pickerUsers.
+                        var selectedUser = pickerUsers[index];
                         _loginWithUserButton.Text = GetUsernameForButtonDisplay(selectedUser);
 
                         var newBaseUrlString = selectedUser.BaseServerUrlString;
