@@ -68,13 +68,13 @@ namespace xpulsar.Models
 
 		/// <summary>
 		/// Builds a fresh non-recurring event from the given times and opens the Event detail page
-		/// with no record Id. The times must be UTC or the setters assert.
+		/// with no record Id. The times are turned into UTC, which the setters require.
 		/// </summary>
 		public static async Task PushDetailPageForNewEvent(DateTime startTime, DateTime endTime)
 		{
 			EventModel em = new EventModel();
-			em.StartDate = startTime;
-			em.EndDate = endTime;
+			em.StartDate = startTime.ToUniversalTime();
+			em.EndDate = endTime.ToUniversalTime();
 			em.IsRecurrence = false;
 			em.IsRecurrence2 = false;
 			await ViewUtil.PushDetailPageForObject(null, "Event", em.ToDictionary(), false, SFLayoutMode.LayoutModeCreate);
@@ -86,8 +86,8 @@ namespace xpulsar.Models
 		public EventModel()
 		{
 			Id = "";
-			StartDate = DateTime.Today.ToLocalTime();
-			EndDate = DateTime.Today.ToLocalTime();
+			StartDate = DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Utc);
+			EndDate = DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Utc);
 			IsAllDay = false;
 			Name = "";
 			Place = "";
