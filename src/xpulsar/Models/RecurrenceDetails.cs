@@ -563,7 +563,8 @@ namespace xpulsar.Models
                 return;
             }
 
-            for (int i = 0; mask != 0; mask >>= 1, ++i)
+            // Only the seven day bits are read, so a mask of -1 (all bits) ends after Saturday.
+            for (int i = 0; i < 7 && mask != 0; mask >>= 1, ++i)
             {
                 // Bit i of the mask is day i counting from Sunday at bit 0. For Nth types only the
                 // lowest set bit is kept, stored one-based as recurrenceDayOfWeek (bit 2, Tuesday,
