@@ -1023,7 +1023,7 @@ namespace xpulsar.Models
             // Syncs only this record, rooted at its Id, then reloads the detail data. The field
             // views, page title and primary display field are refreshed only after that.
             using (var awaiter = new SyncAwaiter(null, args))
-            await awaiter.Task.ContinueWith ( async arg => await DetailViewModel.LoadSObjectData());
+            await awaiter.Task.ContinueWith ( async arg => await DetailViewModel.LoadSObjectData()).Unwrap();
 
             if (showRefresh)
             {
