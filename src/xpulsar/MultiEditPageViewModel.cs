@@ -145,10 +145,9 @@ namespace xpulsar
 
             // try to get record type id
             var shouldContinueLayout = true;
-            // The first default-value dictionary supplies the record type for every row, so the
-            // list must hold at least one entry here; an empty list throws before any layout is
-            // built.
-            IDictionary<string, string> defaultValueDict = defaultValueDictList[0];
+            // The first default-value dictionary supplies the record type for every row; with no
+            // entries there is no preset record type.
+            IDictionary<string, string> defaultValueDict = _defaultValueDictList.Count > 0 ? _defaultValueDictList[0] : null;
             if (defaultValueDict != null && defaultValueDict.ContainsKey("RecordTypeId"))
             {
                 _recordTypeId = defaultValueDict["RecordTypeId"];
@@ -198,7 +197,7 @@ namespace xpulsar
             for (var i = 0; i < rowCount; ++i)
             {
                 // create an instance of object detail view model for each row
-                var defaultValueDict = _multiCreateMode == MultiCreateMode_t.CreateNoMultiSelect ? _defaultValueDictList[0] : _defaultValueDictList[i];
+                var defaultValueDict = _multiCreateMode == MultiCreateMode_t.CreateNoMultiSelect ? (_defaultValueDictList.Count > 0 ? _defaultValueDictList[0] : null) : _defaultValueDictList[i];
                 if (defaultValueDict == null)
                 {
                     defaultValueDict = new Dictionary<string, string>();
@@ -230,7 +229,7 @@ namespace xpulsar
 
             // process Title label & value pair
             var titleFieldList = Setting.Instance.GetMultiCreateTitleFields(SObjectType, _recordTypeId);
-            if (titleFieldList != null && titleFieldList.Count > 0)
+            if (ParentPVM != null && titleFieldList != null && titleFieldList.Count > 0)
             {
                 TitleLabelAndValueList = new List<KeyValuePair<string, string>>();
                 var odvm = ParentPVM;
