@@ -298,10 +298,11 @@ namespace xpulsar
                     bool showProductChainingAlert = false;
                     await ActivityPopup.Show(AppResources.AttachmentDialog_Save_Saving___);
                     var saveSucceeded = await _viewModel.SaveButtonPressedAsync();
-                    // If a trigger deleted the object, the page is popped and the method returns
-                    // early, before ActivityPopup.Hide is reached.
+                    // If a trigger deleted the object, the page is popped, the spinner is hidden
+                    // and the method returns early.
                     if (await PopIfNecessary(_viewModel.ObjectTrigger.Result))
                     {
+                        await ActivityPopup.Hide();
                         return;
                     }
 
@@ -820,7 +821,10 @@ namespace xpulsar
                                         verticalContainerLayout.Children.Clear();
                                     }
 
-                                    cellGrid.Children.Add(verticalContainerLayout, fieldInfo.ItemIndex, 0);
+                                    if (!cellGrid.Children.Contains(verticalContainerLayout))
+                                    {
+                                        cellGrid.Children.Add(verticalContainerLayout, fieldInfo.ItemIndex, 0);
+                                    }
                                     // Width is split evenly across the grid's children, e.g. 360
                                     // wide with 3 stacks gives 120 each. Checkboxes keep their own
                                     // width.
@@ -836,8 +840,11 @@ namespace xpulsar
                                         }
                                     }
 
-                                    // The grid is added once for each field in the row.
-                                    topLevelStack.Children.Add(cellGrid);
+                                    // The grid is added once per row.
+                                    if (!topLevelStack.Children.Contains(cellGrid))
+                                    {
+                                        topLevelStack.Children.Add(cellGrid);
+                                    }
                                     verticalContainerLayout = null;
                                 }
                             }
@@ -893,9 +900,10 @@ namespace xpulsar
                 if (isEditable || isCreatable)
                 {
                     // Recurrence flags are shown read-only, and only on a recurring event.
+                    isEditable = false;
+                    isCreatable = false;
                     if (!isAnyRecurrence)
                     {
-                        isEditable = false;
                         return false;
                     }
                 }
@@ -1017,7 +1025,14 @@ namespace xpulsar
                         }
                     }
 
-                    container.Children.Insert(childIndex, newControl);
+                    if (childIndex < 0)
+                    {
+                        container.Children.Add(newControl);
+                    }
+                    else
+                    {
+                        container.Children.Insert(childIndex, newControl);
+                    }
 
                     // The tappable control is stored when there is one, so FocusOnControl runs its
                     // gesture.
