@@ -444,8 +444,8 @@ namespace xpulsar
                 if (idx != -1)
                 {
                     // This index is taken from ListViewNameIds but applied to the picker.
-                    // CreateListViewPicker skips empty names, so the two line up only when no name
-                    // is empty.
+                    // CreateListViewPicker adds an entry for every name, empty ones included, so
+                    // the two line up.
                     this._listViewPicker.SelectedIndex = idx;
                     return true;
                 }
@@ -574,10 +574,7 @@ namespace xpulsar
             for (int i = 0; i < this._listViewList.Count; i++)
             {
                 var s = this._listViewList[i];
-                if (s.Length > 0)
-                {
-                    listViewPicker.Items.Add(s);
-                }
+                listViewPicker.Items.Add(s);
             }
 
             listViewPicker.SelectedIndexChanged += ListViewPicker_SelectedIndexChanged;
