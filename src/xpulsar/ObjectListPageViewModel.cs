@@ -333,10 +333,11 @@ namespace xpulsar
                 vm.selectedPicklistItem = ( async (item) => {
                     if(item != null)
                     {
-                        // Two slots are created to match the two-entry FilterLabelStrings default.
-                        // An index of 2 or more would throw here unless FilterInfoList has already
-                        // replaced the label list.
+                        // Two slots are created to match the two-entry FilterLabelStrings default,
+                        // and more are added when a later filter index is selected.
                         _selectedFilterItems = _selectedFilterItems ?? new List<IDictionary<string, string>> { null, null };
+                        while (_selectedFilterItems.Count <= i)
+                            _selectedFilterItems.Add(null);
                         _selectedFilterItems[i] = item;
 
                         // The list view is reloaded before the label is updated, so the filter
@@ -441,10 +442,13 @@ namespace xpulsar
                 var listViewName = t.Item1;
                 var listViewId = t.Item2;
                 if (!getListViewInfo(_sobjectType, listViewName, listViewId, out dict))
+                {
                     log.Error(string.Format("OLPVM: list {0}/{1} for objectype ({2}): cannot get list of listviews!", listViewName, listViewId, _sobjectType));
+                    return null;
+                }
                 
-                // On failure an empty dictionary is cached, so later reads of "Fields" or "Select"
-                // for that index will throw KeyNotFoundException instead of returning null.
+                // Only successful lookups are cached, so a failed one returns null and is retried
+                // on the next read.
                 _listViewDictList[idx] = dict;
                 return dict;
             }
@@ -1116,8 +1120,7 @@ namespace xpulsar
                                 SFObjectInfo filterObjectInfo;
                                 if (!SFObjectInfo.GetSFObjectInfo(fi.sobjectType, out filterObjectInfo))
                                     currentWhereClause = currentWhereClause + "(1 = 1)";
-
-                                if (filterObjectInfo.fieldType(fieldKey) == "reference")
+                                else if (filterObjectInfo.fieldType(fieldKey) == "reference")
                                 {
                                     string idVal;
                                     if (_selectedFilterItems[i].TryGetValue("Id", out idVal))
@@ -1184,9 +1187,9 @@ namespace xpulsar
                 string fieldType = ObjectInfo.fieldType(fieldName);
                 Action a = null;
 
-                // Sorting is attached when the field has a type. An untyped field throws here
-                // because Equals is called on null.
-                if (!String.IsNullOrEmpty(fieldType) || (fieldType.Equals("id") || fieldType.Equals("reference")))
+                // Sorting is attached when the field has a type. An untyped field gets no sort
+                // action.
+                if (!String.IsNullOrEmpty(fieldType) || (fieldType == "id" || fieldType == "reference"))
                 {
                     a = async () =>
                     {
