@@ -112,11 +112,15 @@ namespace xpulsar
             if (ospvm.DetailPVM.ObjectDidPassValidation(out string headline, out string errorMessage))
             {
                 var b = false;
-                // If the save returns false, afterUpdate is never called.
+                // If the save returns false, afterUpdate is called with false.
                 var ret = await ospvm.DetailPVM.SaveButtonPressedAsync(b);
                 if (ret)
                 {
                     afterUpdate(true, objectId);
+                }
+                else
+                {
+                    afterUpdate(false, objectId);
                 }
             }
             else
