@@ -151,7 +151,7 @@ namespace xpulsar
 
         void SendNotification(string messageTitle, string messageBody, System.Collections.Generic.IDictionary<string, string> data)
         {
-            var intent = new Intent(MainActivity.ActivityContext, typeof(MainActivity));
+            var intent = new Intent(this, typeof(MainActivity));
             // ClearTop reuses a MainActivity already running instead of stacking a new one.
             intent.AddFlags(ActivityFlags.ClearTop);
             foreach (var key in data.Keys) {
@@ -161,8 +161,8 @@ namespace xpulsar
 
             // A fixed request code and notification id mean each new push replaces the previous
             // notification and its pending intent.
-            var pendingIntent = PendingIntent.GetActivity(MainActivity.ActivityContext, NOTIFICATION_ID, intent, PendingIntentFlags.OneShot);
-            var notificationBuilder = new NotificationCompat.Builder(MainActivity.ActivityContext, CHANNEL_ID)
+            var pendingIntent = PendingIntent.GetActivity(this, NOTIFICATION_ID, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+            var notificationBuilder = new NotificationCompat.Builder(this, CHANNEL_ID)
                 .SetSmallIcon(Resource.Drawable.notification_icon)
                 .SetColorized(true)
                 .SetColor(Resource.Color.colorPrimary)
@@ -175,7 +175,7 @@ namespace xpulsar
                 notificationBuilder.SetContentTitle(messageTitle);
             if(!String.IsNullOrEmpty(messageBody))
                 notificationBuilder.SetContentText(messageBody);
-            var notificationManager = NotificationManagerCompat.From(MainActivity.ActivityContext);
+            var notificationManager = NotificationManagerCompat.From(this);
             notificationManager.Notify(NOTIFICATION_ID, notificationBuilder.Build());
         }
 
