@@ -286,6 +286,12 @@ namespace xpulsar.Tests
             Assert.Contains("\"pendingNotificationTotal\":1,", Request("getnotifications", "{}"));
             var inbox = Phone.OnMain(() => PushMessaging.GetLocalNotifications());
             Assert.Single(inbox.notifications, n => n.body == "Order 42 is on its way" && n.unread);
+            // Removing notifications lowers the count to the unread ones left.
+            Phone.Type("push {\"title\":\"Order shipped\",\"body\":\"Order 43 is on its way\",\"nid\":\"n43\"}");
+            Request("removenotification", "{\"notificationId\":\"n42\"}");
+            Assert.Contains("\"pendingNotificationTotal\":1,", Request("getnotifications", "{}"));
+            Request("removenotification", "{\"notificationId\":\"*\"}");
+            Assert.Contains("\"pendingNotificationTotal\":0,", Request("getnotifications", "{}"));
         }
 
         [Fact]

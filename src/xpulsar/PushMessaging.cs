@@ -295,9 +295,9 @@ namespace xpulsar
             // unchanged.
             var localNotifList = GetLocalNotifications();
 
-            string notifId;
-            // data is read here before the null check below, so a null data throws at this point.
-            if (data.TryGetValue("nid", out notifId))
+            string notifId = null;
+            // data may be null, so it is checked before it is read.
+            if (data != null && data.TryGetValue("nid", out notifId))
             {
                 if (!localNotifList.shouldSaveNotificationId(notifId))
                     return;
@@ -312,7 +312,7 @@ namespace xpulsar
             String recordId;
             // A "sid" entry replaces the whole payload with the record id and its derived object
             // type, and every other key is dropped.
-            if (data.TryGetValue("sid", out recordId))
+            if (data != null && data.TryGetValue("sid", out recordId))
             {
                 payloadData = new Dictionary<string, object>();
                 payloadData["recordid"] = recordId;
@@ -400,10 +400,6 @@ namespace xpulsar
         public static bool RemoveLocalNotification(string notificationId)
         {
             var notifList = GetLocalNotifications();
-			// Raises the pending count even on a removal, and the new count is only saved when
-			// something is actually removed.
-			notifList.pendingNotificationTotal += 1;
-
 			if (notifList.notifications != null && !String.IsNullOrEmpty(notificationId))
             {
                 var result = -1;
@@ -419,6 +415,8 @@ namespace xpulsar
                 // No matching id gives 0, and then nothing is saved and false is returned.
                 if (result != 0)
                 {
+                    // The pending count is the number of unread notifications left.
+                    notifList.pendingNotificationTotal = notifList.notifications.Count(notif => notif.unread);
                     return SetLocalNotifications(notifList);
                 }
             }
