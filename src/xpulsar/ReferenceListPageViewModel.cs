@@ -260,11 +260,10 @@ namespace xpulsar
                 var itemCount = 0;
                 if (ListDataSource != null)
                 {
-                    // ResetAsync is not awaited; the 500 ms delay gives the reload time to use the
-                    // barcode clause before it is replaced by the old one.
-                    ListDataSource.ResetAsync();
-                    // The count is read right after the reset starts, so it may reflect the state
-                    // before the reload.
+                    // ResetAsync is awaited so the reload uses the barcode clause before it is
+                    // replaced by the old one.
+                    await ListDataSource.ResetAsync();
+                    // The count is read after the reload completes.
                     itemCount = (int)ResultsCXR.cacheCount(); 
 
                     await Task.Delay(500);
