@@ -165,11 +165,17 @@ namespace xpulsar
                 var pricebookName = await ShowPricebookActionSheet();
                 if (pricebookName != null)
                 {
-                    // The activity popup is hidden only after the save completes; if the save
-                    // throws, Hide is skipped and the popup stays up.
+                    // The activity popup is hidden once the save finishes, whether it completes
+                    // or throws.
                     await ActivityPopup.Show(AppResources.RelatedListPage_GetPricebook2Id_Updating_Pricebook);
-                    Pricebook2Id = await ViewModel.SavePricebookSelectionAsync(pricebookName);
-                    await ActivityPopup.Hide();
+                    try
+                    {
+                        Pricebook2Id = await ViewModel.SavePricebookSelectionAsync(pricebookName);
+                    }
+                    finally
+                    {
+                        await ActivityPopup.Hide();
+                    }
                 }
             }
             return Pricebook2Id;
