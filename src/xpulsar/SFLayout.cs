@@ -217,9 +217,9 @@ namespace xpulsar
 
         public void toggleLayoutMode()
         {
-            // Toggling always leaves display mode: display goes to edit, and edit or create go to
-            // create.
-            LayoutMode = (_layoutMode == SFLayoutMode.LayoutModeDisplay) ? SFLayoutMode.LayoutModeEdit : SFLayoutMode.LayoutModeCreate;
+            // Toggling switches between modes: display goes to edit, and edit or create go back to
+            // display.
+            LayoutMode = (_layoutMode == SFLayoutMode.LayoutModeDisplay) ? SFLayoutMode.LayoutModeEdit : SFLayoutMode.LayoutModeDisplay;
             FieldInfoList = null;
 
         }
