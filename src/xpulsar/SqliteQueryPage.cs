@@ -119,14 +119,13 @@ namespace xpulsar
             Xamarin.Forms.StackLayout queryLayout = new Xamarin.Forms.StackLayout
             {
                 Orientation = Xamarin.Forms.StackOrientation.Vertical,
-                Children = { querybuttonLayout, _queryEntry, _queryResultLabel },
+                Children = { querybuttonLayout, _queryEntry },
                 Spacing = 5,
                 Padding = new Xamarin.Forms.Thickness(5)
             };
 
-            // _queryResultLabel is listed in both queryLayout and outerLayout. Adding it to the
-            // second layout reparents it, so changing the order of these blocks moves where it
-            // appears.
+            // _queryResultLabel is listed only in outerLayout, where it appears beside
+            // queryLayout.
             Xamarin.Forms.StackLayout outerLayout = new Xamarin.Forms.StackLayout
             {
                 Orientation = Xamarin.Forms.StackOrientation.Horizontal,
