@@ -86,8 +86,7 @@ namespace xpulsar
             Handler = action;
 
             // A non-null view passed in here replaces lazy creation. In that case the Text setter
-            // runs setupActionText on that view, which must then be an LUButton or an LULabel
-            // matching UseButton.
+            // runs setupActionText on that view, which must then be an LUButton or an LULabel.
             View = view;
             Text = text;
 
@@ -208,9 +207,9 @@ namespace xpulsar
 
         void setupActionText()
         {
-            // The cast follows UseButton, so flipping UseButton after the view exists makes the
-            // cast return null.
-            if (UseButton)
+            // The cast follows the actual type of the view, so a view supplied to the constructor
+            // works whatever UseButton is set to later.
+            if (_view is LUButton)
             {
                 var button = _view as LUButton;
                 button.Text = _text.Text ?? "";
