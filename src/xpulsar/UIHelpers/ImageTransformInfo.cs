@@ -63,9 +63,9 @@ namespace xpulsar.UIHelpers
             var needsCrop = widthDiff > 0 || heightDiff > 0;
             if (needsCrop)
             {
-                // Whichever side has the smaller overshoot is fitted exactly, and the other side
+                // Whichever side has the smaller relative overshoot is fitted exactly, and the other side
                 // is scaled by the same ratio, so it may end up larger than the space.
-                var widthDiffIsSmaller = widthDiff < heightDiff;
+                var widthDiffIsSmaller = widthDiff * initialImageHeight < heightDiff * initialImageWidth;
                 cropImageToClosestDimension(widthDiffIsSmaller);
             }
             else
