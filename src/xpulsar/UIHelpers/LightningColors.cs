@@ -1668,7 +1668,7 @@ namespace xpulsar.UIHelpers
         private static IDictionary<int, Color> colorCache = new Dictionary<int, Color>();
 
         /// <summary>
-        /// Returns the color for one row of SLDSColor, built from its R, G and B columns and cached
+        /// Returns the color for one row of SLDSColor, built from its R, G, B and A columns and cached
         /// by index. Callers pass a fill, border, background, text or gray enum value cast to int.
         /// Icon enum values also start at 0, so passing one here reads an unrelated color row
         /// instead of failing. Icon values belong to IconBackgroundColorForIndex.
@@ -1689,10 +1689,9 @@ namespace xpulsar.UIHelpers
                 // The index is the row number, which is the numeric value of a color enum member.
                 // For example, SLDSBackgroundColorType.SLDSColorBackgroundPrimary is 78, and row
                 // 78 gives R 1.0, G 1.0, B 1.0. An index below 0 or above 340 throws
-                // IndexOutOfRangeException here, before anything is cached. Only columns 0 to 2
-                // are read, and the three-argument Xamarin.Forms Color constructor sets alpha to
-                // 1. A row's A value, such as 0.5 or 0.0, therefore does not reach the caller.
-                color = new Color(SLDSColor[index, 0], SLDSColor[index, 1], SLDSColor[index, 2]);
+                // IndexOutOfRangeException here, before anything is cached. All four columns
+                // are read, so a row's A value, such as 0.5 or 0.0, reaches the caller.
+                color = new Color(SLDSColor[index, 0], SLDSColor[index, 1], SLDSColor[index, 2], SLDSColor[index, 3]);
                 // Each Color is built once per index and reused afterwards. Readonly on SLDSColor
                 // protects only the array reference, not its elements. A later write to an element
                 // does not change a color that is already cached.
