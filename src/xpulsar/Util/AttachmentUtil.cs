@@ -252,10 +252,9 @@ namespace xpulsar.Util
                         await RemoveTempFile(attachmentFile);
                         string messageSelectedFileTooLarge = String.Format(Resources.AppResources.AttachmentUtil_GetBase64FromAttachmentModel_The_file_you_have_selected_is_too_large, System.Math.Round(sizeInMb, 2), limitMb);
                         await ErrorUtil.ShowAlertAsync(attachmentFile.name, messageSelectedFileTooLarge, Resources.AppResources.OK);
-                        // This break leaves the whole loop, not just this file. Every file after
-                        // the first oversized one is kept in imageList without being size-checked
-                        // or scaled, and the user sees only one alert.
-                        break;
+                        // Only this file is skipped. The files after it are still size-checked and
+                        // scaled, and each oversized file shows its own alert.
+                        continue;
                     }
 
                     a.IsContentDocument = isContentDocument;
@@ -499,9 +498,10 @@ namespace xpulsar.Util
             // with 500 ms waits between them, about 2.5 seconds in all before giving up.
             do
             {
-                // Once BytesFromStream has run, the stream is already closed, so any read after
-                // the first one gets back the same result or throws. Later attempts only help if
-                // the first read came back empty.
+                // Once BytesFromStream has run, the stream is closed, so each later attempt opens
+                // the file again before reading it.
+                if (attempt < 4)
+                    s = await FileUtil.GetFileStreamFromPathAsync(a.File.Path);
                 base64 = AttachmentUtil.GetBase64StringFromStream(s);
                 if (!string.IsNullOrEmpty(base64))
                 {
