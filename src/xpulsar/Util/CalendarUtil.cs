@@ -42,8 +42,10 @@ namespace xpulsar.Util
             if (result != DbResult_t.DB_RESULT_OK) {
                 return null;
             }
-            // Assumes at least one row came back; an id with no matching record makes this indexer
-            // fail.
+            // An id with no matching record gives null, the same as a failed query.
+            if (queryResults.Count == 0) {
+                return null;
+            }
             EventModel eventModel = eventFromSObjectData(queryResults[0]);
             return eventModel;
         }
