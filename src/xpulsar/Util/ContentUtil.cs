@@ -236,6 +236,8 @@ namespace xpulsar.Util
                             break;
                         await Task.Delay(500);
                         attempt--;
+                        if (attempt >= 0)
+                            s = await FileUtil.GetFileStreamFromPathAsync(m.File.Path);
                     } while (attempt >= 0);
 
                     var path = m.File.Path;
@@ -772,9 +774,11 @@ namespace xpulsar.Util
                 }
 
                 // On the download path contentFile can still be null here, because it was read
-                // before the download; CreateContentThumbnail then receives null.
+                // before the download; it is read again from disk before the thumbnail is made.
                 if (cr.WasSuccessful)
                 {
+                    if (contentFile == null)
+                        contentFile = await FileUtil.GetFileFromPathAsync(contentFilePath);
                     var thumbFile = await CreateContentThumbnail(contentFile, thumbFilePath);
                     cr.ThumbPath = thumbFile == null ? "" : thumbFile.path;
                 }
