@@ -99,6 +99,8 @@ namespace xpulsar.Tests
         [Fact]
         public void DeletingTheSelectedAccountAsksFirstThenRemovesItAndItsData()
         {
+            // Another user whose name holds this one keeps its data.
+            SignInAs("del.session@example.com.dev");
             SignInAs("del.session@example.com");
             SwitchUser();
             Phone.Fill("Select user", PickerItem("del.session@example.com"));
@@ -115,8 +117,9 @@ namespace xpulsar.Tests
             Phone.Tap("Yes");
             Assert.Null(Stored("del.session@example.com"));
             Assert.False(hasData());
+            Assert.Single(Directory.GetFiles(Phone.Folder, "del.session@example.com.dev.db", SearchOption.AllDirectories));
             Phone.Tap("Select user");
-            Assert.DoesNotContain("del.session@example.com", Phone.Screen);
+            Assert.DoesNotContain("choice: del.session@example.com (", Phone.Screen);
             Phone.Type("back");
         }
 

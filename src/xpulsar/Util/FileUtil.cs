@@ -277,13 +277,16 @@ namespace xpulsar.Util
 
         private static IPulsarFolder _userImageDirectory = null;
         /// <summary>
-        /// Cached on first use under the username of the session at that time. It needs a current
-        /// session, and the cache is never reset here when the user changes.
+        /// Cached under the username of the current session and created again when that username
+        /// changes. It needs a current session on first use.
         /// </summary>
         public static async Task<IPulsarFolder> GetUserImageDirectory()
         {
-            if (_userImageDirectory == null)
+            var currentName = App.currentSession?.sessionDetails?.Username;
+            if (_userImageDirectory == null || (currentName != null && _userImageDirectory.name != "image-" + currentName))
             {
+                _userPhotoDirectory = null;
+                _richTextImageCacheDirectory = null;
                 var library = await GetApplicationGarnoviaDirectory();
                 var userImageFolder = await library.CreateFolderAsync("image-" + App.currentSession.sessionDetails.Username, CollisionOption.OpenIfExists);
                 _userImageDirectory = userImageFolder;
@@ -301,6 +304,7 @@ namespace xpulsar.Util
         private static IPulsarFolder _userPhotoDirectory = null;
         public static async Task<IPulsarFolder> GetUserPhotoDirectory()
         {
+            await GetUserImageDirectory();
             if (_userPhotoDirectory == null)
             {
                 var parent = await GetUserImageDirectory();
@@ -320,6 +324,7 @@ namespace xpulsar.Util
         private static IPulsarFolder _richTextImageCacheDirectory = null;
         public static async Task<IPulsarFolder> GetRichTextImageCacheDirectory()
         {
+            await GetUserImageDirectory();
             if (_richTextImageCacheDirectory == null)
             {
                 var parent = await GetUserImageDirectory();
@@ -339,11 +344,12 @@ namespace xpulsar.Util
         private static IPulsarFolder _userTabCacheDirectory = null;
         public static async Task<IPulsarFolder> GetUserTabCacheDirectory()
         {
-            if (_userTabCacheDirectory == null)
+            var currentName = App.currentSession?.sessionDetails?.Username;
+            if (_userTabCacheDirectory == null || (currentName != null && _userTabCacheDirectory.name != currentName))
             {
                 var tabCache = await GetTabCacheDirectory();
-                // Like the image directory, this is cached once per process under the first
-                // session's username.
+                // Like the image directory, this is cached under the current session's
+                // username.
                 var uname = App.currentSession.sessionDetails.Username;
                 var userTabCacheFolder = await tabCache.CreateFolderAsync(uname, CollisionOption.OpenIfExists);
                 _userTabCacheDirectory = userTabCacheFolder;
@@ -706,10 +712,12 @@ namespace xpulsar.Util
                 
                 var garnovia = await GetApplicationGarnoviaDirectory();
                 ErrorUtil.LUAssert(garnovia != null, "Assertion failure");
-                // CONTAINS matches any item whose name includes the username, such as
-                // "config-jdoe.db.crypt.1" or "image-jdoe". It would also match another user whose
-                // name contains this one as a substring.
-                await DeleteItemsInDirectoryAsync(garnovia, new string[] { username }, FileFilterType.CONTAINS);
+                // EQUALS matches only the exact names built from the username, such as
+                // "config-jdoe.db", "config-jdoe.db.crypt.1", "jdoe.db.crypt.2" or "image-jdoe".
+                await DeleteItemsInDirectoryAsync(garnovia, new string[] {
+                    "config-" + username + ".db", "docs-" + username + ".db", username + ".db",
+                    "config-" + username + ".db.crypt.1", "docs-" + username + ".db.crypt.1", username + ".db.crypt.1", username + ".db.crypt.2",
+                    "config-" + username, "docs-" + username, "image-" + username }, FileFilterType.EQUALS);
 
                 var tabcache = await GetTabCacheDirectory();
                 ErrorUtil.LUAssert(tabcache != null, "Assertion failure");
@@ -919,19 +927,23 @@ namespace xpulsar.Util
             // prefix is "Report". With no paren, LastIndexOf gives -1 and index becomes -2, so the
             // code falls back to cutting before the last dot.
             int index = tmpFile.name.LastIndexOf("(") - 1;  // won't copy the space, so -1
-            // A name with neither a paren nor a dot leaves index at -1, and Substring then throws.
+            // A name with neither a paren nor a dot keeps the whole name as the prefix.
             // A paren at position 0 gives index -1, and the code switches to the dot rule.
             if (index < 0) {
                 index = tmpFile.name.LastIndexOf("."); // no paren, just cut before dot
             }
-            // The prefix is passed as a wildcard pattern, so "Report*" also matches unrelated
-            // files such as "Reports.pdf". Every match except tmpFile itself is returned for
-            // deletion.
+            if (index < 0) {
+                index = tmpFile.name.Length;
+            }
+            // The prefix is passed as a wildcard pattern to narrow the listing. Only files named
+            // by the prefix, an optional " (n)" suffix and the same extension are returned for
+            // deletion, except tmpFile itself.
+            var versionPattern = new Regex("^" + Regex.Escape(tmpFile.name.Substring(0, index)) + @"( \(\d+\))?" + Regex.Escape(Path.GetExtension(tmpFile.name)) + "$");
             var matchFiles = searchDir.EnumerateFiles(tmpFile.name.Substring(0, index) + "*");
             var fileList = new List<string>();
             foreach(var existingFile in matchFiles) {
                 // The name check is exact, so only the file being kept is excluded.
-                if (existingFile.Name != tmpFile.name) {
+                if (existingFile.Name != tmpFile.name && versionPattern.IsMatch(existingFile.Name)) {
                     fileList.Add(existingFile.FullName);
                 }
             }
