@@ -86,6 +86,12 @@ namespace xpulsar.Tests
             Assert.Matches($@"tap: {day.Day} Review 14:00", Phone.Screen);
             Phone.Tap($"{day.Day} Review");
             Assert.Contains("tap: Review", Phone.Screen);
+
+            // Opened again, the calendar still moves between days.
+            OpenCalendarDay(1);
+            NewEventAt(12, "Again");
+            Assert.Equal(DateTime.Today.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                Phone.Query("SELECT ActivityDate FROM [Event] WHERE Subject = 'Again'").Single()["ActivityDate"]);
         }
 
         [Fact]

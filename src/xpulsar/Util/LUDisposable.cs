@@ -6,7 +6,7 @@ namespace xpulsar.Util
     // A LUDisposePool is a collection of disposables, which are normally weakly referenced.
     // It is itself disposable, and when disposed, it disposes any undisposed disposables it's ref'ing.
     // If a LUDisposePool is disposed, the pool will release its refs from its collection of disposables.
-    // Therefore WeakReference<Action> values are more useful than WeakReference<IDisposable> values
+    // Actions are held strongly, so they run when the pool is flushed.
     public static class LUDisposableExtension
     {
         public static void Dispose(this LUDisposable luDisposable, bool disposing)
@@ -63,11 +63,10 @@ namespace xpulsar.Util
                 log.Warn($"Ignoring adding null disposable action for {luDisposable.GetType().Name} {luDisposable.GetHashCode()} ...");
                 return;
             }
-            // A weak reference to a lambda can be collected as soon as the caller drops it, so the
-            // action may never run.
-            var wr = new WeakReference<Action>(dispAction);
+            // Held strongly, since a lambda is often referenced only by the pool and would
+            // otherwise be collected before it runs.
             var pool = GetDisposablePool(luDisposable);
-            pool.AddDisposable(wr);
+            pool.AddDisposable(dispAction);
         }
 
         static LUDisposePool GetDisposablePool(LUDisposable luDisposable)
@@ -99,7 +98,7 @@ namespace xpulsar.Util
 
         public void AddDisposable(object obj)
         {
-            ErrorUtil.LUAssert(obj is WeakReference<IDisposable> || obj is WeakReference<Action>);
+            ErrorUtil.LUAssert(obj is WeakReference<IDisposable> || obj is WeakReference<Action> || obj is Action);
 
             lock (this)
             {
@@ -158,6 +157,17 @@ namespace xpulsar.Util
                             disp.Dispose();
                         }
                     } 
+                    else if (o is Action strongAction)
+                    {
+                        try
+                        {
+                            strongAction();
+                        }
+                        catch(Exception err)
+                        {
+                            log.Error($"Exception while disposing : {err}");
+                        }
+                    }
                     else if (o is WeakReference<Action> wr2) 
                     {
                         if (wr2.TryGetTarget(out Action dispAction))

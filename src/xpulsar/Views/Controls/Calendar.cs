@@ -50,7 +50,7 @@ namespace xpulsar.Views.Controls
         static public void ClearInstance() {
             lock (_instanceLock)
             {
-                _instance?.Dispose();
+                _instance?.Dispose(true);
                 _instance = null;
 
                 _dayNames = null;
@@ -282,6 +282,15 @@ namespace xpulsar.Views.Controls
             _dayView?.OnCalendarDisappearing();
             _weekView?.OnCalendarDisappearing();
             _monthView?.OnCalendarDisappearing();
+        }
+
+        /// <summary>
+        /// Every visit reuses the instance, so a pop that disposes it flushes nothing: its pool
+        /// holds the header and footer buttons' hooks, which the next visit needs. ClearInstance
+        /// releases them.
+        /// </summary>
+        public override void Dispose()
+        {
         }
 
         /// <summary>
