@@ -105,6 +105,7 @@ namespace xpulsar.Util
                 Task.Run(async () =>  {
 
                     PulsarAppDispatcher pAppDispatcher = new PulsarAppDispatcher();
+                    try {
                     var serializer = new JsonSerializer();
 
                     // Each list element holds the fields of one record, keyed by field name, with
@@ -146,6 +147,12 @@ namespace xpulsar.Util
                     // each with "resultId" and "success" set to "TRUE" or "FALSE".
                     LingeringString = serializer.Serialize(resultList);
                     pAppDispatcher.SObjectCRUDFinished(LingeringString);
+                    }
+                    catch (Exception e)
+                    {
+                        log.Error("CRUDHandler() : " + e.Message);
+                        pAppDispatcher.SObjectCRUDFinished("");
+                    }
                 });
             }
             catch (Exception e)
