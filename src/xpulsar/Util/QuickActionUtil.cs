@@ -159,15 +159,17 @@ namespace xpulsar.Util
                                     log.Error("Error evaluating SFDC Formula for default value field of Quick Action named `" + quickActionName + "`: " + dvFormula);
                                 }
                                 else {
-                                    // A null formula result stores the raw formula text as the
-                                    // value, not an empty value.
+                                    // A null formula result stores an empty value.
                                     if (!result.is_null) {
                                         dvFormula = SFDCUtil.FormulaResultString(result, true);
                                     }
-                                    // Add throws if the field was already added, for example when
-                                    // it equals targetParentField or RecordTypeId, or repeats
-                                    // within the list.
-                                    additionalDefaults.Add(dvField, dvFormula);
+                                    else {
+                                        dvFormula = String.Empty;
+                                    }
+                                    // A field that was already added, for example when it equals
+                                    // targetParentField or RecordTypeId, or repeats within the
+                                    // list, takes the later value.
+                                    additionalDefaults[dvField] = dvFormula;
                                 }
                             }
                         }
