@@ -509,7 +509,7 @@ namespace xpulsar.Util
                     if (mtoq.Groups[1].Captures.Count > 0) {
                         string node = mtoq.Groups[1].Captures[0].Value;
                         string node18 = convert15CharTo18CharId(node);
-                        if (node18.Length > 0) {
+                        if (node18.Length > 0 && localWhereClause.Contains("'" + node + "'")) {
                             // Replaces every occurrence of the token in the clause, including
                             // unquoted ones.
                             localWhereClause = localWhereClause.TryReplace(node, node18);
