@@ -838,7 +838,7 @@ namespace xpulsar.Util
                         {
                             // "default" puts the entire defaultActions list at this position,
                             // keeping its order.
-                            customActions.AddRange(defaultActions);
+                            customActions.AddRange(defaultActions ?? new List<Dictionary<string, string>>());
                         }
                         else
                         {
