@@ -144,7 +144,7 @@ namespace xpulsar.Util
             colorString = colorString.Trim();
             char[] arrayOfCSV = new char[] { ',', ';', '\r', '\n' };
             // Commas, semicolons and line breaks all act as separators. Anything other than
-            // exactly three parts gives Color.Default. Each part is parsed with the current
+            // exactly three parts gives Color.Default. Each part is parsed with the invariant
             // culture, and Color treats each channel as running from 0 to 1, as in "0.2, 0.4,
             // 0.6".
             string[] queryPairs = colorString.Split(arrayOfCSV, StringSplitOptions.RemoveEmptyEntries);
@@ -152,9 +152,9 @@ namespace xpulsar.Util
             {
                 return Color.Default;
             }
-            var r = double.Parse(queryPairs[0]);
-            var g = double.Parse(queryPairs[1]);
-            var b = double.Parse(queryPairs[2]);
+            var r = double.Parse(queryPairs[0], System.Globalization.CultureInfo.InvariantCulture);
+            var g = double.Parse(queryPairs[1], System.Globalization.CultureInfo.InvariantCulture);
+            var b = double.Parse(queryPairs[2], System.Globalization.CultureInfo.InvariantCulture);
             return new Color(r, g, b);
         }
 
@@ -884,9 +884,16 @@ namespace xpulsar.Util
                     // running on a background thread.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        var svm = await SObjectViewModel.CreateNew(ospvm);
-                        SObjectEditPage editPage = await SObjectEditPage.CreateNew(svm);
-                        tcs.SetResult(editPage);
+                        try
+                        {
+                            var svm = await SObjectViewModel.CreateNew(ospvm);
+                            SObjectEditPage editPage = await SObjectEditPage.CreateNew(svm);
+                            tcs.SetResult(editPage);
+                        }
+                        catch (Exception ex)
+                        {
+                            tcs.SetException(ex);
+                        }
                     });
                     pg = await tcs.Task;
                     
