@@ -104,9 +104,9 @@ namespace xpulsar.Util
             else if (fieldName == "IsTask")
             {
                 source.TryGetValue(fieldName, out string data);
-                // Any non-empty value shows a check-mark glyph, which is why the font switches to
-                // the icon family.
-                labelText = string.IsNullOrEmpty(data) ? "" : LightningUtilityIcon.UtilityCheck.ToString();
+                // Any non-empty value other than false shows a check-mark glyph, which is why the
+                // font switches to the icon family.
+                labelText = string.IsNullOrEmpty(data) || string.Equals(data.Trim(), bool.FalseString, StringComparison.OrdinalIgnoreCase) ? "" : LightningUtilityIcon.UtilityCheck.ToString();
                 font = LightningBaseIcon.LightningIconsFontFamily;
             }
             else
