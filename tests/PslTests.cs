@@ -214,6 +214,8 @@ namespace xpulsar.Tests
             asked = Phone.OnMain(() => validator.Validate(ValidationAction.BeforeDelete));
             Answer("Yes");
             Assert.True(Wait(asked));
+            // Nothing is validated after a delete that passed.
+            Assert.False(Wait(Phone.OnMain(() => validator.Validate(ValidationAction.BeforeEdit))));
 
             validator = Phone.OnMain(() => new Validator(vm));
             var refused = Phone.OnMain(() => validator.Validate(ValidationAction.BeforeChildCreate, "Event"));

@@ -45,8 +45,7 @@ namespace xpulsar
         }
 
         /// <summary>
-        /// The action before the current one; Validate compares it against BeforeDelete before
-        /// pushing the new action.
+        /// The action before the current one.
         /// </summary>
         ValidationAction PreviousState
         {
@@ -86,7 +85,7 @@ namespace xpulsar
         {
             // Delete validations happen only once -- at the detail page level --
             // don't run any other validations after this kind of validation has been run
-            if (PreviousState == ValidationAction.BeforeDelete)
+            if (ActionState == ValidationAction.BeforeDelete)
                 return false;
 
             ActionState = vaction;
@@ -153,7 +152,7 @@ namespace xpulsar
             else if(_validationTarget == ValidationTarget.MultiCreate)
                 log.Info(string.Format("{0} multi edit validation issue for object type: {1}", vaction, MultiEditPVM.SObjectType));
 
-            // Pops the action pushed above so a failed attempt does not affect the PreviousState
+            // Pops the action pushed above so a failed attempt does not affect the BeforeDelete
             // check of the next call.
             RollbackState();
             return false;
