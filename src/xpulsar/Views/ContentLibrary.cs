@@ -544,6 +544,11 @@ namespace xpulsar.Views
 
 
 
+                if (_selectedFolder == null)
+                {
+                    return;
+                }
+
                 _searchResult = new List<FileModel>();
 
                 // Search only looks inside the selected folder. A file matches when its title or
