@@ -206,6 +206,7 @@ namespace xpulsar.Views.Controls
             {
                 if (String.IsNullOrWhiteSpace(m.Filename))
                 {
+                    await ViewUtil.HideHudIfPossible();
                     await ErrorUtil.ShowAlertAsync(AppResources.AttachmentDialog_Save_Validation_Error, AppResources.AttachmentDialog_Save_A_valid_file_name_is_required_, AppResources.AttachmentDialog_Save_Let_me_fix_it_);
                     break;
                 }
@@ -214,6 +215,7 @@ namespace xpulsar.Views.Controls
 
                 if (!uploadResult.WasSuccessful)
                 {
+                    await ViewUtil.HideHudIfPossible();
                     await ErrorUtil.ShowAlertAsync(AppResources.File_Upload_Error, uploadResult.Message);
                     break;
                 }
