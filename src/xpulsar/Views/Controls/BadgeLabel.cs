@@ -263,7 +263,7 @@ namespace xpulsar.Views.Controls {
             };
             // Set before the flags below; when the day is today, SetColors replaces this colour
             // with the selected text colour.
-            b.BadgeTextColor = (weekDay == 0 || weekDay == 6) ? Cst.COLOR_CALENDAR_HOLIDAY_FG : Color.Black;
+            b.BadgeNormalTextColor = (weekDay == 0 || weekDay == 6) ? Cst.COLOR_CALENDAR_HOLIDAY_FG : Color.Black;
             // Today is marked both highlighted and selected, which fills the badge with the
             // highlight colour.
             b.IsHighlighted = isToday;
