@@ -104,8 +104,9 @@ namespace xpulsar.Views.Controls
                         {
                             if (m > 12) break;
 
-                            // A column definition is added for every cell, not once per column, so
-                            // the grid ends up with more definitions than it has visible columns.
+                            // A column definition is added once per column, while the first row is
+                            // filled, so the grid has as many definitions as visible columns.
+                            if (r == 0)
                             _grid.ColumnDefinitions.Add(new ColumnDefinition
                             {
                                 Width = (GridLength)cellWidth
