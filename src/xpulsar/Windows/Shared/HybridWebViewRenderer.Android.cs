@@ -187,7 +187,7 @@ namespace xpulsar.Windows.Shared
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var baseUri = new Uri((hwv.Source as UrlWebViewSource)?.Url);
+                    var baseUri = new Uri((hwv.Source as UrlWebViewSource)?.Url ?? hwv.Uri?.AbsoluteUri ?? "file:///android_asset/");
                     var dpUri = new Uri(baseUri, ".");
                     var wtops = new WebToPdfService();
                     if (!wtops.IsAvailable)
@@ -653,7 +653,15 @@ namespace xpulsar.Windows.Shared
 
             public override void OnGeolocationPermissionsShowPrompt(string origin, GeolocationPermissions.ICallback callback)
             {
-                callback.Invoke(origin, true, false);
+                string message = string.Format(AppResources.ChromeClient_OnPermissionRequest_The_app_is_requesting_permission_to_access_the_following_resources___0_, $"{origin} (geolocation)");
+
+                var builder = new AlertDialog.Builder(currentContext);
+                builder.SetTitle(AppResources.ChromeClient_OnPermissionRequest_Permission_Request);
+                builder.SetMessage(message);
+                builder.SetPositiveButton(AppResources.ChromeClient_OnPermissionRequest_Allow, (s, e) => callback.Invoke(origin, true, false));
+                builder.SetNegativeButton(AppResources.ChromeClient_OnPermissionRequest_Deny, (s, e) => callback.Invoke(origin, false, false));
+
+                builder.Create().Show();
             }
 
             public override void OnPermissionRequest(PermissionRequest request)
