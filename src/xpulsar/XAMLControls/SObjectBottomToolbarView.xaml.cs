@@ -23,8 +23,8 @@ namespace xpulsar.XAMLControls
         }
 
         /// <summary>
-        /// This assumes the binding context is an SObjectViewModel, and any other value fails with
-        /// a null reference. The refresh handler is removed only when the model disposes, so the
+        /// This expects the binding context to be an SObjectViewModel, and any other value is
+        /// ignored. The refresh handler is removed only when the model disposes, so the
         /// subscription lives as long as the model, not this view.
         /// </summary>
         protected override async void OnBindingContextChanged() {
@@ -32,6 +32,9 @@ namespace xpulsar.XAMLControls
             base.OnBindingContextChanged ();
 
             Models.SObjectViewModel model = this.BindingContext as Models.SObjectViewModel;
+            if (model == null) {
+                return;
+            }
             model.RefreshBottomToolbarEvent += RefreshBottomToolbarHandler;
             model.AddDisposable (() => { model.RefreshBottomToolbarEvent -= RefreshBottomToolbarHandler; });
             await AddBottomToolbarItems ();
