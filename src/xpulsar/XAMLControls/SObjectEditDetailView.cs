@@ -15,6 +15,7 @@ namespace xpulsar.XAMLControls
     {
         ObjectDetailPageViewModel _viewModel;
         Dictionary<string, SObjectRowViewModel> RowDictionary;
+        private int _buildGeneration;
 
         public SObjectEditDetailView()
         {
@@ -25,6 +26,7 @@ namespace xpulsar.XAMLControls
         {
             base.OnBindingContextChanged();
             SObjectViewModel svm = BindingContext as SObjectViewModel;
+            if (svm == null) return;
             _viewModel = svm.SuperModel.DetailPVM as ObjectDetailPageViewModel;
             // Unsubscribing first keeps the handler registered once when the same view model is
             // bound again.
@@ -74,6 +76,7 @@ namespace xpulsar.XAMLControls
         }
 
         private async Task BuildViews() {
+            int generation = ++_buildGeneration;
             TopLevelStack.AutomationId = _viewModel.LayoutMode == SFLayoutMode.LayoutModeDisplay ? "Page_Detail_" + _viewModel.SObjectType : "Page_Detail_" + _viewModel.SObjectType + "_Edit";
             TopLevelStack.BackgroundColor = PulsarStyle.MainBackgroundColor;
             this.TopLevelStack.Children.Clear();
@@ -88,7 +91,8 @@ namespace xpulsar.XAMLControls
                 for (int rowIndex = 0; rowIndex < numRows; rowIndex++)
                 {
                     List<SFLayoutFieldInfo> rowFieldList = viewModel.FieldsForSection(sectionIndex, rowIndex);
-                    SObjectEditRowViewModel rowViewModel = await SObjectEditRowViewModel.Create(rowFieldList, this.BindingContext as SObjectViewModel);
+                    SObjectEditRowViewModel rowViewModel = await SObjectEditRowViewModel.Create(rowFieldList, viewModel);
+                    if (generation != _buildGeneration) return;
                     SObjectRowViewModel svm = rowViewModel;
 
                     SObjectDetailRowView view = new SObjectDetailRowView() { BindingContext = svm };
