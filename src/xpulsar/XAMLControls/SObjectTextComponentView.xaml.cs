@@ -29,6 +29,7 @@ namespace xpulsar.XAMLControls
             var model = this.BindingContext as SObjectComponentModel;
 
             if (model == null) return;
+            _tapGestureRecognizer.Tapped -= TapGestureRecognizer_Tapped;
             _tapGestureRecognizer.Tapped += TapGestureRecognizer_Tapped;
             // The id is "Component:" plus the field name, e.g. "Component:Subject".
             Content.AutomationId = "Component:" + model.FieldName;
