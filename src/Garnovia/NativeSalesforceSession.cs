@@ -142,13 +142,13 @@ public class NativeSalesforceSession : xpulsar.ISalesforceSession, IDisposable {
   }
 
   /// <summary>
-  /// The result is wrapped as owned, the same as create_instance. Disposing or finalizing the
-  /// returned wrapper deletes the native object it points at. It returns null when the native side
-  /// hands back a zero pointer.
+  /// The result is wrapped as not owned, so disposing or finalizing the returned wrapper leaves the
+  /// shared native session in place. It returns null when the native side hands back a zero
+  /// pointer.
   /// </summary>
   public static NativeSalesforceSession get_instance() {
     IntPtr cPtr = sftoolPINVOKE.NativeSalesforceSession_get_instance();
-    NativeSalesforceSession ret = (cPtr == IntPtr.Zero) ? null : new NativeSalesforceSession(cPtr, true);
+    NativeSalesforceSession ret = (cPtr == IntPtr.Zero) ? null : new NativeSalesforceSession(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }

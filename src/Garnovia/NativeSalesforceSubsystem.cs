@@ -103,7 +103,7 @@ public class NativeSalesforceSubsystem : xpulsar.ISalesforceSubsystem, IDisposab
     IntPtr cPtr = sftoolPINVOKE.NativeSalesforceSubsystem_get_instance();
     // Yields null when the native call returns a zero pointer. Callers must handle null before
     // calling any method on the result.
-    NativeSalesforceSubsystem ret = (cPtr == IntPtr.Zero) ? null : new NativeSalesforceSubsystem(cPtr, true);
+    NativeSalesforceSubsystem ret = (cPtr == IntPtr.Zero) ? null : new NativeSalesforceSubsystem(cPtr, false);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
