@@ -242,7 +242,7 @@ public class SObjectFieldDataDict : global::System.IDisposable, global::System.C
 
   private SObjectFieldData getitemcopy(string key) {
     global::System.IntPtr cPtr = sftoolPINVOKE.SObjectFieldDataDict_getitemcopy(swigCPtr, key);
-    SObjectFieldData ret = (cPtr == global::System.IntPtr.Zero) ? null : new SObjectFieldData(cPtr, false);
+    SObjectFieldData ret = (cPtr == global::System.IntPtr.Zero) ? null : new SObjectFieldData(cPtr, true);
     if (sftoolPINVOKE.SWIGPendingException.Pending) throw sftoolPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
