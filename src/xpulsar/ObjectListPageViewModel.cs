@@ -1067,11 +1067,11 @@ namespace xpulsar
             if (string.IsNullOrWhiteSpace(clause))
                 return;
 
-            // The extra clause is joined with AND without added parentheses, so operator
-            // precedence depends on how the earlier parts were wrapped.
+            // The extra clause is joined with AND in parentheses, so an OR in it cannot escape the
+            // earlier parts.
             if (currentWhereClause.Length > 0)
                 currentWhereClause = currentWhereClause + " AND ";
-            currentWhereClause = currentWhereClause + clause;
+            currentWhereClause = currentWhereClause + "(" + clause + ")";
         }
 
         public void appendFilterWhereClause(ref string currentWhereClause)
