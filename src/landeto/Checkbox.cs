@@ -114,6 +114,8 @@ namespace xpulsar
             // attached.
             if(parentDisposable != null)
             {
+                Clicked -= this.Checkbox_Clicked;
+                Clicked += this.Checkbox_Clicked;
                 parentDisposable.AddDisposable(() => {
                     Clicked -= this.Checkbox_Clicked;  }); 
             }

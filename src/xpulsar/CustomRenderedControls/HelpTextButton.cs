@@ -39,6 +39,8 @@ namespace xpulsar.CustomRenderedControls
 
 		protected override void OnLUDisposableHooked(LUDisposable parentDisposable)
 		{
+			Clicked -= HelpTextButton_Clicked;
+			Clicked += HelpTextButton_Clicked;
 			parentDisposable.AddDisposable(() => {
 				Clicked -= HelpTextButton_Clicked;
 			});
