@@ -38,6 +38,7 @@ namespace xpulsar.XAMLControls
             base.OnBindingContextChanged();
 
             var sObjectPageViewModel = BindingContext as SObjectViewModel;
+            if (sObjectPageViewModel == null) return;
             _viewModel = sObjectPageViewModel.SuperModel.DetailPVM;
             // Removing before adding keeps one subscription when the binding context is set again
             // with the same view model.
