@@ -196,13 +196,13 @@ namespace xpulsar.Views.Controls
 					ErrorUtil.LUAssert(cell.WhatId != null, "Assertion failure");
 					async void callback(string fieldName, string sfTime, DateTime rawDate)
 					{
-						// The chosen Salesforce time is converted to local time; the meeting
-						// always lasts one hour, e.g. 14:00 to 15:00.
+						// The chosen Salesforce time is kept in UTC, which the model's setters
+						// require; the meeting always lasts one hour, e.g. 14:00 to 15:00.
 						DateTime startTime = DateUtil.getDateTimeFromSalesforceDateTime(sfTime);
 						var eventModel = new EventModel()
 						{
-							StartDate = startTime.ToLocalTime(),
-							EndDate = startTime.AddHours(1).ToLocalTime(),
+							StartDate = startTime,
+							EndDate = startTime.AddHours(1),
 							Name = String.Format(AppResources.CalendarDragDropList_SetupViewList__0__meeting, cell.Name),
 							WhatId = cell.WhatId
 						};
