@@ -52,7 +52,7 @@ namespace xpulsar.Droid
         {
             var intent = new Intent(MainActivity.ActivityContext, typeof(MainActivity));
             intent.AddFlags(ActivityFlags.ClearTop);
-            var pendingIntent = PendingIntent.GetActivity(MainActivity.ActivityContext, id, intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = PendingIntent.GetActivity(MainActivity.ActivityContext, id, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             var notificationBuilder = new NotificationCompat.Builder(MainActivity.ActivityContext, CHANNEL_ID)
                 .SetSmallIcon(Resource.Drawable.notification_icon)
