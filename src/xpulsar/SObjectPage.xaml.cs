@@ -1035,8 +1035,14 @@ namespace xpulsar
                 if (pricebook != null)
                 {
                     await ActivityPopup.Show(AppResources.RelatedListPage_GetPricebook2Id_Updating_Pricebook);
-                    id = await ViewModel.SavePricebookSelectionAsync(pricebook);
-                    await ActivityPopup.Hide();
+                    try
+                    {
+                        id = await ViewModel.SavePricebookSelectionAsync(pricebook);
+                    }
+                    finally
+                    {
+                        await ActivityPopup.Hide();
+                    }
                 }
             }
 
