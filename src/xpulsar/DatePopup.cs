@@ -75,7 +75,7 @@ namespace xpulsar
 
                 if (_initialValue.Length > 0)
                 {
-                    DateTime initialDate = DateUtil.getDateFromSalesforceDate_2(_initialValue);
+                    DateTime initialDate = DateUtil.getLocalDateFromSalesforceDateOrDateTime(_initialValue);
                     datePicker.NullableDate = initialDate;
                     datePicker.Date = initialDate;
                 }

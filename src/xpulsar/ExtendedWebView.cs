@@ -30,11 +30,11 @@ namespace xpulsar
 			{
 				string tmp = "<HTML><Body><div id='pulsarDiv'>" + value + "</div></Body></HTML>";
 
-				HtmlWebViewSource tmpCls = new HtmlWebViewSource();
-				tmpCls.Html = tmp;
+				HtmlWebViewSource htmlSource = new HtmlWebViewSource();
+				htmlSource.Html = tmp;
 
 				SetValue(HtmlProperty, tmp);
-				Source = tmpCls;
+				Source = htmlSource;
 			}
 		}
 

@@ -359,13 +359,13 @@ namespace xpulsar
 
                 void JSAPICreateCallBack(bool createResult, string createId) => tcs.TrySetResult(Tuple.Create(createResult, createId));
 
-                async Task clf()
+                async Task pushCreatePage()
                 {
                     await ViewUtil.PushDetailPageForObject(null, objectType, dataDict, false, SFLayoutMode.LayoutModeCreate, null, JSAPICreateCallBack);
                 }
 
                 // JSAPICreateCallBack sets the result on the tcs when the create page is dismissed
-                await Hlp.MainThreadActionAsync(clf);
+                await Hlp.MainThreadActionAsync(pushCreatePage);
 
                 var resp = await tcs.Task;
 
@@ -596,13 +596,13 @@ namespace xpulsar
 
                     var result = await tcs.Task;
 
-                    var strtostr = new Dictionary<string, string>();
+                    var deviceNamesById = new Dictionary<string, string>();
                     foreach (var device in result)
                     {
-                        strtostr.Add(device.Key.ToString(), device.Value.Name);
+                        deviceNamesById.Add(device.Key.ToString(), device.Value.Name);
                     }
 
-                    RequestObject response = Response("readbluetoothDataResponse", strtostr);
+                    RequestObject response = Response("readbluetoothDataResponse", deviceNamesById);
                     callback.Invoke(response);
                 }
             }

@@ -120,7 +120,7 @@ namespace xpulsar.Util
         /// The date a date picker shows for a field value: a date is taken as it reads, a date-time
         /// (with a time part) as its local date.
         /// </summary>
-        public static DateTime getDateFromSalesforceDate_2(string salesforceDate)
+        public static DateTime getLocalDateFromSalesforceDateOrDateTime(string salesforceDate)
         {
             DateTime utc;
             if (salesforceDate != null && salesforceDate.Contains("T") && TryParseSalesforceDateTime(salesforceDate, out utc))

@@ -33,7 +33,7 @@ namespace xpulsar.Views.Controls
             string ext = Path.GetExtension(filename).ToLower();
             // Prefixed to every media src below; while it stays empty, the src is the file name
             // resolved against the BaseUrl.
-            string janky_path = "";
+            string srcPrefix = "";
 
             cWebView webView = new cWebView
             {
@@ -92,7 +92,7 @@ namespace xpulsar.Views.Controls
                                                                 <table>
                                                                     <tr>
                                                                         <td>
-                                                                            <img src='{janky_path}{filename}'/>
+                                                                            <img src='{srcPrefix}{filename}'/>
                                                                         </td>
                                                                     </tr>
                                                                 </table>
@@ -116,7 +116,7 @@ namespace xpulsar.Views.Controls
                                                                 video{{max-width:100%; max-height:100%; display:inline-block;}}
                                                             </style>
                                                             <video id='vid' style='width:100%;' controls autoplay>
-                                                                <source src='{janky_path}{filename}' type='video/mp4'>
+                                                                <source src='{srcPrefix}{filename}' type='video/mp4'>
                                                             </video>
                                                         </html>";
 
@@ -134,7 +134,7 @@ namespace xpulsar.Views.Controls
                     htmlSource.Html = $@"<!DOCTYPE html>
                                                         <html>
                                                             <audio style='width:100%;' controls autoplay>
-                                                                <source src='{janky_path}{filename}' type='audio/mpeg'>
+                                                                <source src='{srcPrefix}{filename}' type='audio/mpeg'>
                                                             </audio>
                                                         </html>";
 
@@ -150,7 +150,7 @@ namespace xpulsar.Views.Controls
                     htmlSource.Html = $@"<!DOCTYPE html>
                                                         <html>
                                                             <audio style='width:100%;' controls autoplay>
-                                                                <source src='{janky_path}{filename}' type='audio/wav'>
+                                                                <source src='{srcPrefix}{filename}' type='audio/wav'>
                                                             </audio>
                                                         </html>";
 
@@ -166,7 +166,7 @@ namespace xpulsar.Views.Controls
                     htmlSource.Html = $@"<!DOCTYPE html>
                                                         <html>
                                                             <audio style='width:100%;' controls autoplay>
-                                                                <source src='{janky_path}{filename}' type='audio/ogg'>
+                                                                <source src='{srcPrefix}{filename}' type='audio/ogg'>
                                                             </audio>
                                                         </html>";
 
