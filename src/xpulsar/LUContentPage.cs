@@ -485,8 +485,7 @@ namespace xpulsar
                 bool performAction = true;
                 if(WaitForBackButton)
                 {
-                    var userResponse = await ShowConfirmAsync(global::Resources.AppResources.Continue + "?", BackButtonConfirmationMessage, global::Resources.AppResources.Yes + " - " + global::Resources.AppResources.Continue, global::Resources.AppResources.No + " - " + global::Resources.AppResources.Cancel);
-                    performAction = userResponse;
+                    performAction = await ShowConfirmAsync(global::Resources.AppResources.Continue + "?", BackButtonConfirmationMessage, global::Resources.AppResources.Yes + " - " + global::Resources.AppResources.Continue, global::Resources.AppResources.No + " - " + global::Resources.AppResources.Cancel);
                 }
                 if(performAction)
                 {

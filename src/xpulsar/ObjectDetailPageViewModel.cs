@@ -1333,8 +1333,7 @@ namespace xpulsar
                 return null;
             }
             var button = _customButtons[selectedIndex];
-            var result = await new PSL(this).Execute(button.ButtonAction, button.ButtonLabel, settingTag: "custom button (" + button.ButtonLabel + ")");
-            return result;
+            return await new PSL(this).Execute(button.ButtonAction, button.ButtonLabel, settingTag: "custom button (" + button.ButtonLabel + ")");
         }
 
         public List<string> CustomLinkLabelList()

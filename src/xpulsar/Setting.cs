@@ -2641,8 +2641,7 @@ namespace xpulsar
             if (fslSettings != null &&
                 fslSettings.TryGetValue("IsShowEditFullRecord", out fslFullEditSetting))
             {
-                var fslFullEditVal = BoolUtil.ToBoolean(fslFullEditSetting);
-                return fslFullEditVal;
+                return BoolUtil.ToBoolean(fslFullEditSetting);
             }
 
             return true; // If the value is not set for some reason, we can default it to be true, meaning buttons should always be shown

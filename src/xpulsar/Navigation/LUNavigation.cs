@@ -121,7 +121,7 @@ namespace xpulsar.Navigation
 			{
 				// Popped before the real pop; an empty stack throws and is only logged, so the
 				// page is still popped.
-				var xhb = LUNavigation.PageStackModality.Pop();
+				LUNavigation.PageStackModality.Pop();
 			}
 			catch(Exception e)
             {

@@ -88,8 +88,7 @@ namespace xpulsar.Util
             // CreateFolderAsync, which OpenIfExists tolerates.
             if (_applicationLibraryDirectory == null)
             {
-                var folder = await FS.BaseStorageFolder.CreateFolderAsync("Library", CollisionOption.OpenIfExists);
-                _applicationLibraryDirectory = folder;
+                _applicationLibraryDirectory = await FS.BaseStorageFolder.CreateFolderAsync("Library", CollisionOption.OpenIfExists);
             }
             return _applicationLibraryDirectory;
         }
@@ -164,8 +163,7 @@ namespace xpulsar.Util
             // Unlike the other accessors, this runs on every call and overwrites the cache, so it
             // follows the current user.
             var docdata = await GetDocumentStagingDirectory();
-            var resources = await docdata.CreateFolderAsync(DOCUMENT_RESOURCES_STRING, CollisionOption.OpenIfExists);
-            _documentStagingResourcesDirectory = resources;
+            _documentStagingResourcesDirectory = await docdata.CreateFolderAsync(DOCUMENT_RESOURCES_STRING, CollisionOption.OpenIfExists);
             return _documentStagingResourcesDirectory;
         }
 
@@ -195,8 +193,7 @@ namespace xpulsar.Util
         {
             // Runs on every call like the resources accessor. It needs a current user id.
             var docdata = await GetDocumentStagingDirectory();
-            var resources = await docdata.CreateFolderAsync(DOCUMENT_DATACACHE_STRING, CollisionOption.OpenIfExists);
-            _documentStagingDataCacheDirectory = resources;
+            _documentStagingDataCacheDirectory = await docdata.CreateFolderAsync(DOCUMENT_DATACACHE_STRING, CollisionOption.OpenIfExists);
             return _documentStagingDataCacheDirectory;
         }
 
@@ -216,8 +213,7 @@ namespace xpulsar.Util
             if (_appSupportDirectory == null)
             {
                 var library = await GetApplicationLibraryDirectory();
-                var supportfolder = await library.CreateFolderAsync("Application Support", CollisionOption.OpenIfExists);
-                _appSupportDirectory = supportfolder;
+                _appSupportDirectory = await library.CreateFolderAsync("Application Support", CollisionOption.OpenIfExists);
             }
             return _appSupportDirectory;
         }
@@ -238,8 +234,7 @@ namespace xpulsar.Util
             if (_garnoviaDirectory == null)
             {
                 var parent = await GetApplicationSupportDirectory();
-                var curiumfolder = await parent.CreateFolderAsync("Garnovia", CollisionOption.OpenIfExists);
-                _garnoviaDirectory = curiumfolder;
+                _garnoviaDirectory = await parent.CreateFolderAsync("Garnovia", CollisionOption.OpenIfExists);
             }
             return _garnoviaDirectory;
         }
@@ -262,8 +257,7 @@ namespace xpulsar.Util
         {
             if (_tabCacheDirectory == null) {
                 var garnovia = await GetApplicationGarnoviaDirectory();
-                var tabcachefolder = await garnovia.CreateFolderAsync("SFDC_Tabs", CollisionOption.OpenIfExists);
-                _tabCacheDirectory = tabcachefolder;
+                _tabCacheDirectory = await garnovia.CreateFolderAsync("SFDC_Tabs", CollisionOption.OpenIfExists);
             }
             return _tabCacheDirectory;
         }
@@ -288,8 +282,7 @@ namespace xpulsar.Util
                 _userPhotoDirectory = null;
                 _richTextImageCacheDirectory = null;
                 var library = await GetApplicationGarnoviaDirectory();
-                var userImageFolder = await library.CreateFolderAsync("image-" + App.currentSession.sessionDetails.Username, CollisionOption.OpenIfExists);
-                _userImageDirectory = userImageFolder;
+                _userImageDirectory = await library.CreateFolderAsync("image-" + App.currentSession.sessionDetails.Username, CollisionOption.OpenIfExists);
             }
             return _userImageDirectory;
         }
@@ -308,8 +301,7 @@ namespace xpulsar.Util
             if (_userPhotoDirectory == null)
             {
                 var parent = await GetUserImageDirectory();
-                var userPhotoFolder = await parent.CreateFolderAsync("UserPhoto", CollisionOption.OpenIfExists);
-                _userPhotoDirectory = userPhotoFolder;
+                _userPhotoDirectory = await parent.CreateFolderAsync("UserPhoto", CollisionOption.OpenIfExists);
             }
             return _userPhotoDirectory;
         }
@@ -328,8 +320,7 @@ namespace xpulsar.Util
             if (_richTextImageCacheDirectory == null)
             {
                 var parent = await GetUserImageDirectory();
-                var richTextFolder = await parent.CreateFolderAsync("RichTextField", CollisionOption.OpenIfExists);
-                _richTextImageCacheDirectory = richTextFolder;
+                _richTextImageCacheDirectory = await parent.CreateFolderAsync("RichTextField", CollisionOption.OpenIfExists);
             }
             return _richTextImageCacheDirectory;
         }
@@ -351,8 +342,7 @@ namespace xpulsar.Util
                 // Like the image directory, this is cached under the current session's
                 // username.
                 var uname = App.currentSession.sessionDetails.Username;
-                var userTabCacheFolder = await tabCache.CreateFolderAsync(uname, CollisionOption.OpenIfExists);
-                _userTabCacheDirectory = userTabCacheFolder;
+                _userTabCacheDirectory = await tabCache.CreateFolderAsync(uname, CollisionOption.OpenIfExists);
             }
             return _userTabCacheDirectory;
         }

@@ -166,7 +166,7 @@ namespace xpulsar.Views.Controls {
 					// Under the new UI, the page refresh replaces the forced redraw.
 					return;
 				}
-				var vvv = ((LUContentPage)parentPage).ForceDrawLayout();
+				_ = ((LUContentPage)parentPage).ForceDrawLayout();
 			}
 		}
 
