@@ -2162,7 +2162,7 @@ namespace xpulsar {
                     // handleSyncResult may change the result. Level 6 is below 7, so the message
                     // also becomes the visible status line.
                     syncResult = ErrorUtil.handleSyncResult(syncResult, ec, out string statusMessage, out ErrorUtil.SyncStatus_t syncStatus);
-                    syncLog(6, statusMessage);
+                    syncLog(log.LOG_INFO, statusMessage);
 
                     bool shouldInteract;
                     // No dialog appears for a stale sync, success, interruption or a sync already

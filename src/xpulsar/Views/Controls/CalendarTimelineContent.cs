@@ -85,7 +85,7 @@ namespace xpulsar.Views.Controls
                             Cst.CALENDAR_TIMELINE_ROW_HEIGHT,
                             CalendarTimeline.TimelineColumnWidth
                     ));
-                now = now.AddMinutes(60);
+                now = now.AddMinutes(MinutesInHour);
             }
         }
 
