@@ -10,7 +10,7 @@ using Xunit;
 
 namespace xpulsar.Tests
 {
-    /// <summary>The device jobs (issue 17): scanner, signature, dialer, mail, print, location, bluetooth, notifications.</summary>
+    /// <summary>The device jobs: scanner, signature, dialer, mail, print, location, bluetooth, notifications.</summary>
     public class DeviceTests
     {
         const string User = "tester@example.com";

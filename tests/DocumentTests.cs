@@ -14,7 +14,7 @@ namespace xpulsar.Tests
     /// <summary>
     /// Documents and files: a record's files, the content library, an HTML document and its script
     /// bridge (typed on the web view as the page's Xamarin.call message), the in-app web page, the
-    /// HTML home app and dispatch to it (J9, J26-J29, J41, J47).
+    /// HTML home app and dispatch to it.
     /// </summary>
     public class DocumentTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace xpulsar.Tests
 {
-    /// <summary>Existing users and auto-login, login options, the session's preparation, logout and refresh (J3-J7).</summary>
+    /// <summary>Existing users and auto-login, login options, the session's preparation, logout and refresh.</summary>
     public class SessionTests
     {
         /// <summary>From the home page: Settings, then "Switch / add user", which ends the session.</summary>
