@@ -7,8 +7,6 @@ using xpulsar.Util;
 using xpulsar.UIHelpers;
 using Xamarin.Forms;
 using NodaTime;
-using NConfiguration = Newtonsoft.Json.Linq.JObject;
-using NArray = Newtonsoft.Json.Linq.JArray;
 using Math = System.Math;
 using Timer = System.Timers.Timer;
 using ZXing;

@@ -6,7 +6,6 @@ using xpulsar.CustomRenderedControls;
 using Newtonsoft.Json;
 using System.Reactive.Subjects;
 using xpulsar.Util;
-using IErrorMessenger = Acr.UserDialogs.IUserDialogs;
 using xpulsar.Views.Controls;
 using System.Collections.Concurrent;
 
