@@ -142,7 +142,7 @@ namespace xpulsar {
                 // Setting should be a set of key-value pairs (name:label,name:label) nonwhitespace string:
                 // If an isCommunityTabs string is set, parse it and return it as the tab set:
                 Dictionary<string, string> customTabDict;
-                StringUtil.ParseStringToDict2(overridingSetting, out customTabDict, true, false, ",");
+                StringUtil.ParseStringToDictWithOptions(overridingSetting, out customTabDict, true, false, ",");
 
                 customTabs = setupCustomTabItems(customTabDict);
 

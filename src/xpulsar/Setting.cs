@@ -718,7 +718,7 @@ namespace xpulsar
             if (result)
             {
                 Dictionary<string, string> d;
-                StringUtil.ParseStringToDict2(settingValue, out d, true, false, ",;", ':', true, false, false);
+                StringUtil.ParseStringToDictWithOptions(settingValue, out d, true, false, ",;", ':', true, false, false);
                 dict = d;
             }
             else
@@ -1235,7 +1235,7 @@ namespace xpulsar
             else
             {
                 Dictionary<string, string> settingDictionary;
-                StringUtil.ParseStringToDict2(value, out settingDictionary, true, false, ",", ':', true, false, false);
+                StringUtil.ParseStringToDictWithOptions(value, out settingDictionary, true, false, ",", ':', true, false, false);
 
                 if (settingDictionary.ContainsKey(tabLabel))
                 {
@@ -3197,7 +3197,7 @@ namespace xpulsar
 
             Dictionary<string, string> recordtypeMap;
 
-            StringUtil.ParseStringToDict2(settingValue, out recordtypeMap, true, false, null, ':', true, true, false);
+            StringUtil.ParseStringToDictWithOptions(settingValue, out recordtypeMap, true, false, null, ':', true, true, false);
 
             // Default to no visible items on the toolbar.
             var set = new HashSet<string>();

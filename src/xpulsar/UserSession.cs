@@ -1462,7 +1462,7 @@ namespace xpulsar {
 
                 StringList syncObjects = new StringList();
                 if (confsub.getSetting(Setting.kPulsarSettingSyncCDLAllowedObjects, out string cdlAllowedObjects)) {
-                    StringUtil.ParseStringToDict2(cdlAllowedObjects, out Dictionary<string, string> cdlDict, true, false, null, ':', true, false, true);
+                    StringUtil.ParseStringToDictWithOptions(cdlAllowedObjects, out Dictionary<string, string> cdlDict, true, false, null, ':', true, false, true);
                     StringStringDict entityMap = new StringStringDict();
                     if (cdlDict.Count > 0) {
                         foreach (KeyValuePair<string, string> entry in cdlDict) {
@@ -1581,7 +1581,7 @@ namespace xpulsar {
             confsub.getSetting(Setting.kPulsarSettingImageURLs, out string imageUrls);
             if (!string.IsNullOrEmpty(imageUrls)) {
                 StringStringDict urlMap = new StringStringDict();
-                StringUtil.ParseStringToDict2(imageUrls, out Dictionary<string, string> urlDict, true, false, ",", ':', true, false, false);
+                StringUtil.ParseStringToDictWithOptions(imageUrls, out Dictionary<string, string> urlDict, true, false, ",", ':', true, false, false);
                 if (urlDict.Count > 0) {
                     foreach (KeyValuePair<string, string> entry in urlDict) {
                         urlMap[entry.Key] = entry.Value;
@@ -1862,7 +1862,7 @@ namespace xpulsar {
             StringList syncObjects = new StringList();
             haveSetting = confsub.getSetting(Setting.kPulsarSettingSyncCDLAllowedObjects, out string cdlAllowedObjects);
             if (haveSetting) {
-                StringUtil.ParseStringToDict2(cdlAllowedObjects, out Dictionary<string, string> cdlDict, true, false, null, ':', true, false, true);
+                StringUtil.ParseStringToDictWithOptions(cdlAllowedObjects, out Dictionary<string, string> cdlDict, true, false, null, ':', true, false, true);
                 StringStringDict entityMap = new StringStringDict();
                 if (cdlDict.Count > 0) {
                     foreach (KeyValuePair<string, string> entry in cdlDict) {

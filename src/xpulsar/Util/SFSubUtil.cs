@@ -1377,7 +1377,7 @@ namespace xpulsar.Util
         {
             string initialSyncLimitsDictString = Setting.Instance.GetInitialSyncRecordLimits();
             Dictionary<string, string> initialSyncLimitsDict = new Dictionary<string, string>();
-            StringUtil.ParseStringToDict2(initialSyncLimitsDictString, out initialSyncLimitsDict, true, false, null, ':', 
+            StringUtil.ParseStringToDictWithOptions(initialSyncLimitsDictString, out initialSyncLimitsDict, true, false, null, ':', 
                                           true, false, false);
 
             foreach (KeyValuePair<string, string> limit in initialSyncLimitsDict)

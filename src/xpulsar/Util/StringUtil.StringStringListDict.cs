@@ -13,7 +13,7 @@ namespace xpulsar.Util
         public static void ParseStringToStringStringListDict(string value, out StringStringListDict dict)
         {
             dict = new StringStringListDict();
-            ParseStringToDict2(value, out var entries, true, true, null, ':', true, true, false);
+            ParseStringToDictWithOptions(value, out var entries, true, true, null, ':', true, true, false);
             foreach (var entry in entries)
             {
                 ParseStringToList(entry.Value, out var fields, true, true, ",");

@@ -73,11 +73,11 @@ namespace xpulsar.Util
         }
 
         /// <summary>
-        /// "key:value" entries, as ParseStringToDict2 with ':' between key and value.
+        /// "key:value" entries, as ParseStringToDictWithOptions with ':' between key and value.
         /// </summary>
         public static void ParseStringToDict(string value, out Dictionary<string, string> dict, bool trim = true, bool removeEmpty = true, string separators = null)
         {
-            ParseStringToDict2(value, out dict, trim, removeEmpty, separators);
+            ParseStringToDictWithOptions(value, out dict, trim, removeEmpty, separators);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace xpulsar.Util
         /// "a:1,2,b:3" gives a = "1,2" and b = "3"); a key with an empty value when
         /// allowKeyWithoutValue; else dropped.
         /// </summary>
-        public static void ParseStringToDict2(string value, out Dictionary<string, string> dict, bool trim = true, bool removeEmpty = true,
+        public static void ParseStringToDictWithOptions(string value, out Dictionary<string, string> dict, bool trim = true, bool removeEmpty = true,
                                               string separators = null, char keyValueSeparator = ':', bool splitAtFirstSeparator = true,
                                               bool appendValuesWithoutKey = false, bool allowKeyWithoutValue = false)
         {
