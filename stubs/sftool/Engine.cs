@@ -274,7 +274,7 @@ internal sealed class Store : IDisposable {
   /// <summary>The SQLite result code of a failed statement, as the engine's DbResult_t numbers them.</summary>
   internal static int ResultOf(Exception e) {
     SqliteException se = e as SqliteException;
-    return se != null && se.SqliteErrorCode > 0 ? se.SqliteErrorCode : 1;
+    return se != null && se.SqliteErrorCode > 0 ? se.SqliteErrorCode : Codes.DB_ERROR;
   }
 
   internal static string Quote(string name) {

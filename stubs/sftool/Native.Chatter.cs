@@ -29,7 +29,7 @@ internal partial class NativeSalesforceSubsystem {
   internal int CreateChatterPostOrComment(ErrorContainer ec, bool isComment, SObjectData postData, string mentionIds, out string id) {
     id = "";
     int denied = WriteDenied(ec, "createChatterPostOrComment");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     string type = isComment ? "FeedComment" : "FeedItem";
     string bodyField = isComment ? "CommentBody" : "Body";
@@ -45,13 +45,13 @@ internal partial class NativeSalesforceSubsystem {
       return Refuse(ec, "createChatterPostOrComment", "INVALID_CROSS_REFERENCE_KEY", "no feed item " + feedItemId + " to comment on", Codes.DB_RECORD_NOT_FOUND);
     data.SetField(bodyField, body);
     int result = Create(ec, type, data, out id);
-    if (result != 0)
+    if (result != Codes.OK)
       return result;
     if (isComment)
       db.Exec("UPDATE [FeedItem] SET CommentCount = COALESCE(CommentCount, 0) + 1, LastModifiedDate = @p1 WHERE Id = @p0", feedItemId, Engine.Now());
     else
       db.Exec("UPDATE [FeedItem] SET CommentCount = 0, LikeCount = 0 WHERE Id = @p0", id);
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>" @Name" for each mentioned user (ids joined with commas) that the store knows.</summary>
@@ -94,7 +94,7 @@ internal partial class NativeSalesforceSubsystem {
       like.SetField("FeedItemId", feedItemId);
       like.SetField("FeedEntityId", id);
       int result = Create(ec, "FeedLike", like, out likeId);
-      if (result != 0)
+      if (result != Codes.OK)
         return result;
       if (type == "FeedItem")
         db.Exec("UPDATE [FeedItem] SET LikeCount = COALESCE(LikeCount, 0) + 1 WHERE Id = @p0", id);
@@ -106,7 +106,7 @@ internal partial class NativeSalesforceSubsystem {
       ["likedItem"] = new JsonObject { ["id"] = id },
       ["user"] = new JsonObject { ["id"] = UserId, ["name"] = session?.user.userFullName ?? "" },
     }.ToJsonString();
-    return 0;
+    return Codes.OK;
   }
 
   void OpenMessages() {
@@ -125,7 +125,7 @@ internal partial class NativeSalesforceSubsystem {
   internal int SendChatterPrivateMessage(ErrorContainer ec, string inReplyTo, List<string> recipients, string text, ref bool sendConfirmed) {
     sendConfirmed = false;
     int denied = WriteDenied(ec, "sendChatterPrivateMessage");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     OpenMessages();
     if (string.IsNullOrWhiteSpace(text))
@@ -145,7 +145,7 @@ internal partial class NativeSalesforceSubsystem {
     db.Exec("INSERT INTO GarnoviaChatterMessage (Id, ConversationId, Members, SenderId, Body, SentDate, InReplyToId) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
       Engine.NewId("03d"), conversationId, members, UserId, text, Engine.Now(), string.IsNullOrEmpty(inReplyTo) ? null : inReplyTo);
     sendConfirmed = true;
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>The messages of the conversation with these members sent after the date (all of them for no date).</summary>
@@ -171,7 +171,7 @@ internal partial class NativeSalesforceSubsystem {
     try {
       foreach (KeyValuePair<string, string>[] row in db.Rows(sql, sinceDate ?? "", members))
         list.Add(DataOf(row, null));
-      return 0;
+      return Codes.OK;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "conversations: " + e.Message);
       return Store.ResultOf(e);

@@ -55,7 +55,7 @@ internal class NativeConfigurationSubsystem {
       if (!string.IsNullOrEmpty(configSubDir))
         Directory.CreateDirectory(Engine.DataPath(configSubDir));
       Logger.Write(Logger.LOG_INFO, "confsub: opened " + db.FilePath);
-      return 0;
+      return Codes.OK;
     } catch (Exception e) {
       ec?.Push(Logger.LOG_ERR, "confsub init: " + e.Message);
       return Store.ResultOf(e);
@@ -81,7 +81,7 @@ internal class NativeConfigurationSubsystem {
         db.Exec("INSERT INTO Settings (Key, Value, LastModifiedDate) VALUES (@p0, @p1, @p2)", setting.Key, (string)setting.Value ?? "", Engine.Now());
     }
     Logger.Write(Logger.LOG_INFO, "confsub: settings synced, " + Convert.ToString(db.Scalar("SELECT COUNT(*) FROM Settings"), CultureInfo.InvariantCulture) + " setting(s) held");
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -98,7 +98,7 @@ internal class NativeConfigurationSubsystem {
     Engine.Call(callbacks?.SetupConfigurationDefaultsFunc);
     prepared = true;
     WriteSettingsFile();
-    return 0;
+    return Codes.OK;
   }
 
   void WriteSettingsFile() {
@@ -234,7 +234,7 @@ internal class NativeConfigurationSubsystem {
     if (rows.Count == 0)
       return Codes.DB_RECORD_NOT_FOUND;
     value = rows[0][0].Value ?? "";
-    return 0;
+    return Codes.OK;
   }
 
   internal int SetLocal(ErrorContainer ec, string key, string value) {
@@ -243,13 +243,13 @@ internal class NativeConfigurationSubsystem {
       return Codes.DB_APP_UNAVAILABLE;
     }
     db.Exec("INSERT INTO LocalProperties (Key, Value) VALUES (@p0, @p1) ON CONFLICT(Key) DO UPDATE SET Value = @p1", key ?? "", value ?? "");
-    return 0;
+    return Codes.OK;
   }
 
   internal int GetLocalBool(ErrorContainer ec, string key, ref bool value) {
     string s;
     int r = GetLocal(ec, key, out s);
-    if (r == 0)
+    if (r == Codes.OK)
       value = s == "1" || string.Equals(s, "true", StringComparison.OrdinalIgnoreCase);
     return r;
   }
@@ -258,7 +258,7 @@ internal class NativeConfigurationSubsystem {
     string s;
     int r = GetLocal(ec, key, out s);
     long n;
-    if (r == 0 && long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out n))
+    if (r == Codes.OK && long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out n))
       value = n;
     return r;
   }
@@ -270,7 +270,7 @@ internal class NativeConfigurationSubsystem {
       db.Exec("DELETE FROM LocalProperties WHERE substr(Key, 1, length(@p0)) = @p0", key ?? "");
     else
       db.Exec("DELETE FROM LocalProperties WHERE Key = @p0", key ?? "");
-    return 0;
+    return Codes.OK;
   }
 
   #endregion
@@ -305,7 +305,7 @@ internal class NativeConfigurationSubsystem {
       }
     }
     Logger.Write(Logger.LOG_INFO, "confsub: " + describe.Apps.Count + " app(s) described");
-    return 0;
+    return Codes.OK;
   }
 
   internal int GetApps(ErrorContainer ec, List<SObjectData> list, string appName) {
@@ -314,7 +314,7 @@ internal class NativeConfigurationSubsystem {
     string sql = "SELECT DeveloperName, Label FROM Apps" + (appName != null ? " WHERE DeveloperName = @p0" : "") + " ORDER BY SortOrder";
     foreach (KeyValuePair<string, string>[] row in db.Rows(sql, appName))
       list.Add(Data(row));
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>The app's tabs whose objects are among the given types (tabs without an object always).</summary>
@@ -326,7 +326,7 @@ internal class NativeConfigurationSubsystem {
       if (type.Length == 0 || types == null || types.Contains(type))
         list.Add(Data(row));
     }
-    return 0;
+    return Codes.OK;
   }
 
   internal int ReadSqlList(ErrorContainer ec, string sql, List<SObjectData> list) {
@@ -335,7 +335,7 @@ internal class NativeConfigurationSubsystem {
     try {
       foreach (KeyValuePair<string, string>[] row in db.Rows(sql))
         list.Add(Data(row));
-      return 0;
+      return Codes.OK;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "confsub readSqlList: " + e.Message);
       return Store.ResultOf(e);
@@ -356,7 +356,7 @@ internal class NativeConfigurationSubsystem {
     ShutdownNow();
     try {
       File.Delete(path);
-      return 0;
+      return Codes.OK;
     } catch (IOException e) {
       ec?.Push(Logger.LOG_ERR, "deleteConfigDb: " + e.Message);
       return Codes.DB_ERROR;

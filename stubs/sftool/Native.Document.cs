@@ -59,7 +59,7 @@ internal class NativeDocumentSubsystem {
       db.Exec("CREATE TABLE IF NOT EXISTS ServerVersion (versionId TEXT PRIMARY KEY, data TEXT)");
       folder = Engine.DataPath(string.IsNullOrEmpty(docsSubDir) ? "docs" : docsSubDir);
       Directory.CreateDirectory(folder);
-      return 0;
+      return Codes.OK;
     } catch (Exception e) {
       ec?.Push(Logger.LOG_ERR, "docsub init: " + e.Message);
       return Store.ResultOf(e);
@@ -70,7 +70,7 @@ internal class NativeDocumentSubsystem {
   internal void ReloadInBackground() {
     Task.Run(() => {
       running = true;
-      int result = 0;
+      int result = Codes.OK;
       try {
         result = Reload();
       } catch (Exception e) {
@@ -88,11 +88,11 @@ internal class NativeDocumentSubsystem {
   int Reload() {
     NativeSalesforceSubsystem sfsub = NativeSalesforceSubsystem.Instance;
     if (db == null || sfsub == null || !sfsub.Ready || !sfsub.Have("ContentDocument") || !sfsub.Have("ContentVersion"))
-      return 0;
+      return Codes.OK;
     List<SObjectData> documents = new List<SObjectData>();
     int r = sfsub.ReadSqlList(null, "SELECT d.Id, d.Title, d.FileType, d.ContentSize, d.LatestPublishedVersionId, d.CreatedDate, v.PathOnClient, v.Description, v.LastModifiedDate, v.VersionData, "
       + "(SELECT Name FROM [User] WHERE [User].Id = d.OwnerId) AS Owner FROM [ContentDocument] d LEFT JOIN [ContentVersion] v ON v.Id = d.LatestPublishedVersionId", documents);
-    if (r != 0)
+    if (r != Codes.OK)
       return r;
     HashSet<string> ids = new HashSet<string>();
     foreach (SObjectData d in documents) {
@@ -121,7 +121,7 @@ internal class NativeDocumentSubsystem {
       if (!ids.Contains(row[1].Value))
         Remove(int.Parse(row[0].Value, CultureInfo.InvariantCulture), true);
     }
-    return 0;
+    return Codes.OK;
   }
 
   internal List<SObjectData> SoqlList() {
@@ -145,7 +145,7 @@ internal class NativeDocumentSubsystem {
           data.fields[column.Key] = new SObjectFieldData { value = column.Value ?? "", isNull = column.Value == null };
         list.Add(data);
       }
-      return 0;
+      return Codes.OK;
     } catch (Microsoft.Data.Sqlite.SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "docsub readSqlList: " + e.Message + " (" + sql + ")");
       return Store.ResultOf(e);
@@ -169,7 +169,7 @@ internal class NativeDocumentSubsystem {
     }
     idx = int.Parse(row["idx"], CultureInfo.InvariantCulture);
     title = row["serverTitle"];
-    return 0;
+    return Codes.OK;
   }
 
   internal int LocalFile(ErrorContainer ec, int idx, out string path, out string id) {
@@ -182,7 +182,7 @@ internal class NativeDocumentSubsystem {
     }
     id = row["crmId"];
     path = row["localPath"];
-    return 0;
+    return Codes.OK;
   }
 
   internal int LocalFileByTitle(ErrorContainer ec, string title, out string path, out string id) {
@@ -193,7 +193,7 @@ internal class NativeDocumentSubsystem {
       return Codes.DB_RECORD_NOT_FOUND;
     id = row["crmId"];
     path = row["localPath"];
-    return 0;
+    return Codes.OK;
   }
 
   internal int State(ErrorContainer ec, int idx, ref bool needInstall, ref bool needUpdate) {
@@ -203,7 +203,7 @@ internal class NativeDocumentSubsystem {
     bool installed = row["localLatestVersion"].Length > 0 && File.Exists(row["localPath"]);
     needInstall = !installed;
     needUpdate = installed && row["localLatestVersion"] != row["serverLatestVersion"];
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>Writes the document's latest version from the record store into the library folder, then reports "finished".</summary>
@@ -212,8 +212,8 @@ internal class NativeDocumentSubsystem {
     if (row == null)
       return Codes.DB_RECORD_NOT_FOUND;
     string data = db.Scalar("SELECT data FROM ServerVersion WHERE versionId = @p0", row["serverLatestVersion"]) as string;
-    int result = data != null ? 0 : Codes.DB_RECORD_NOT_FOUND;
-    if (result == 0) {
+    int result = data != null ? Codes.OK : Codes.DB_RECORD_NOT_FOUND;
+    if (result == Codes.OK) {
       string name = string.Join("_", (row["serverClientFileName"].Length > 0 ? row["serverClientFileName"] : row["serverTitle"]).Split(Path.GetInvalidFileNameChars()));
       string path = Path.Combine(folder, row["crmId"], name);
       try {
@@ -229,16 +229,16 @@ internal class NativeDocumentSubsystem {
     }
     int finished = result;
     Task.Run(() => {
-      if (finished != 0)
+      if (finished != Codes.OK)
         Engine.Call(callbacks?.SyncDownloadErrorFunc, Codes.SYNC_ERROR);
-      Engine.Call(callbacks?.OperationFinishedFunc, idx, finished == 0 ? 0 : Codes.SYNC_ERROR);
+      Engine.Call(callbacks?.OperationFinishedFunc, idx, finished == Codes.OK ? Codes.OK : Codes.SYNC_ERROR);
     });
     return result;
   }
 
   internal int TouchViewed(int idx) {
     db?.Exec("UPDATE Document SET lastViewedTimestampMillis = @p0 WHERE idx = @p1", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), idx);
-    return db != null ? 0 : Codes.DB_APP_UNAVAILABLE;
+    return db != null ? Codes.OK : Codes.DB_APP_UNAVAILABLE;
   }
 
   /// <summary>Deletes the installed file; the row goes too when its document is gone from the record store.</summary>
@@ -252,7 +252,7 @@ internal class NativeDocumentSubsystem {
       db.Exec("DELETE FROM Document WHERE idx = @p0", idx);
     else
       db.Exec("UPDATE Document SET localLatestVersion = NULL, localLatestContentVersionDate = NULL, localPath = NULL, state = @p0 WHERE idx = @p1", STATE_NEEDS_INSTALLING, idx);
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>Removes every installed document from the library folder; the library's list stays.</summary>
@@ -261,7 +261,7 @@ internal class NativeDocumentSubsystem {
       return Codes.DB_APP_UNAVAILABLE;
     foreach (KeyValuePair<string, string>[] row in db.Rows("SELECT idx FROM Document WHERE localPath IS NOT NULL"))
       Remove(int.Parse(row[0].Value, CultureInfo.InvariantCulture), false);
-    return 0;
+    return Codes.OK;
   }
 
   internal string Folder => folder;

@@ -25,7 +25,7 @@ internal class NativeImageSubsystem {
   internal int Init(string username) {
     folder = Engine.DataPath("image-" + username);
     System.IO.Directory.CreateDirectory(folder);
-    return 0;
+    return Codes.OK;
   }
 
   internal int Sync(ImageSyncStats stats) {
@@ -37,7 +37,7 @@ internal class NativeImageSubsystem {
     }
     Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, "Image sync: no images to download");
     Engine.Call(callbacks?.SyncPercentDoneFunc, 1, 1.0);
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>An image already in the cache folder, by its file name.</summary>

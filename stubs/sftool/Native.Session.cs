@@ -107,13 +107,13 @@ internal class NativeSalesforceSession {
     user.sessionIdAcquiredAtMillis = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
     user.sessionValidSeconds = 7200;
     loggedIn = true;
-    return 0;
+    return Codes.OK;
   }
 
   internal int LoginIfSessionOld(ErrorContainer ec) {
     long ageSeconds = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - user.sessionIdAcquiredAtMillis) / 1000;
     if (loggedIn && ageSeconds < user.sessionValidSeconds)
-      return 0;
+      return Codes.OK;
     return Login(ec);
   }
 
@@ -137,7 +137,7 @@ internal class NativeSalesforceSession {
       user.singleCurrencyOrgIsoCode = "USD";
       user.singleCurrencyOrgSymbol = "$";
     }
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -182,7 +182,7 @@ internal class NativeSalesforceSession {
       response.sfResult = 0;
       response.httpCode = 200;
       response.body = body;
-      return 0;
+      return Codes.OK;
     }
     int result = errorCode == "INVALID_FIELD" ? Codes.SF_INVALID_FIELD
       : errorCode == "INVALID_TYPE" ? Codes.SF_INVALID_TYPE

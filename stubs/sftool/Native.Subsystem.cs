@@ -106,7 +106,7 @@ internal partial class NativeSalesforceSubsystem {
       return Store.ResultOf(e);
     }
     Engine.Call(callbacks?.NotifySObjectsInitializedFunc);
-    return 0;
+    return Codes.OK;
   }
 
   void CreateTable(SObject schema) {
@@ -210,7 +210,7 @@ internal partial class NativeSalesforceSubsystem {
     try {
       foreach (KeyValuePair<string, string>[] row in db.Rows(sql))
         list.Add(DataOf(row, null));
-      return 0;
+      return Codes.OK;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "readSqlList: " + e.Message + " (" + sql + ")");
       return Store.ResultOf(e);
@@ -256,7 +256,7 @@ internal partial class NativeSalesforceSubsystem {
         return Codes.DB_RECORD_NOT_FOUND;
       }
       value.fields = DataOf(rows[0], schema).fields;
-      return 0;
+      return Codes.OK;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "readSObjectData: " + e.Message);
       return Store.ResultOf(e);
@@ -267,7 +267,7 @@ internal partial class NativeSalesforceSubsystem {
     SObjectData data = new SObjectData();
     result = Read(ec, type, id, data);
     string value = "";
-    if (result == 0 && !data.GetField(field, out value)) {
+    if (result == Codes.OK && !data.GetField(field, out value)) {
       ec?.Push(Logger.LOG_ERR, "readSObjectValueForField: " + type + " has no field " + field);
       result = Codes.DB_ERROR;
     }
@@ -279,7 +279,7 @@ internal partial class NativeSalesforceSubsystem {
     SObject schema = SchemaForId(id);
     if (schema != null) {
       type = schema.objectType;
-      return 0;
+      return Codes.OK;
     }
     ec?.Push(Logger.LOG_INFO, "findSObjectforId: no object type for " + id);
     return Codes.DB_RECORD_NOT_FOUND;
@@ -333,7 +333,7 @@ internal partial class NativeSalesforceSubsystem {
       ec?.Push(Logger.LOG_ERR, what + ": the store is not open");
       return Codes.DB_APP_UNAVAILABLE;
     }
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -345,7 +345,7 @@ internal partial class NativeSalesforceSubsystem {
   internal int Create(ErrorContainer ec, string type, SObjectData value, out string id) {
     id = "";
     int denied = WriteDenied(ec, "createSObjectData");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     SObject schema = Schema(type);
     if (schema == null) {
@@ -401,8 +401,8 @@ internal partial class NativeSalesforceSubsystem {
       return Store.ResultOf(e);
     }
     Logger.Write(Logger.LOG_INFO, "sfsub: created " + type + " " + id);
-    ReportWrite(0);
-    return 0;
+    ReportWrite(Codes.OK);
+    return Codes.OK;
   }
 
   /// <summary>
@@ -411,7 +411,7 @@ internal partial class NativeSalesforceSubsystem {
   /// </summary>
   internal int Update(ErrorContainer ec, string type, string id, SObjectData value) {
     int denied = WriteDenied(ec, "updateSObjectData");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     SObject schema = Schema(type);
     if (schema == null) {
@@ -420,7 +420,7 @@ internal partial class NativeSalesforceSubsystem {
     }
     SObjectData current = new SObjectData();
     int read = Read(ec, type, id, current);
-    if (read != 0)
+    if (read != Codes.OK)
       return read;
     Dictionary<string, object> row = new Dictionary<string, object>();
     foreach (SObjectFieldSchemaListEntry f in schema.fields) {
@@ -473,8 +473,8 @@ internal partial class NativeSalesforceSubsystem {
       return Store.ResultOf(e);
     }
     Logger.Write(Logger.LOG_INFO, "sfsub: updated " + type + " " + id);
-    ReportWrite(0);
-    return 0;
+    ReportWrite(Codes.OK);
+    return Codes.OK;
   }
 
   /// <summary>
@@ -484,7 +484,7 @@ internal partial class NativeSalesforceSubsystem {
   internal int Delete(ErrorContainer ec, string type, string id, out string failureMessage) {
     failureMessage = "";
     int denied = WriteDenied(ec, "deleteSObjectData");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     SObject schema = Schema(type);
     if (schema == null) {
@@ -518,14 +518,14 @@ internal partial class NativeSalesforceSubsystem {
       return Store.ResultOf(e);
     }
     Logger.Write(Logger.LOG_INFO, "sfsub: deleted " + type + " " + id);
-    ReportWrite(0);
-    return 0;
+    ReportWrite(Codes.OK);
+    return Codes.OK;
   }
 
   /// <summary>The app's UPDATE statement on the type's table; the rows its WHERE text selects count as local changes.</summary>
   internal int UpdateSql(ErrorContainer ec, string type, string whereClause, string updateQuery, ref int numUpdated) {
     int denied = WriteDenied(ec, "updateSqlQuery");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     if (!Have(type)) {
       ec?.Push(Logger.LOG_ERR, "updateSqlQuery: no table for " + type);
@@ -537,7 +537,7 @@ internal partial class NativeSalesforceSubsystem {
           + (string.IsNullOrWhiteSpace(whereClause) ? "" : " WHERE " + whereClause));
         numUpdated = db.Exec(updateQuery);
       }
-      return 0;
+      return Codes.OK;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "updateSqlQuery: " + e.Message);
       return Store.ResultOf(e);
@@ -585,7 +585,7 @@ internal partial class NativeSalesforceSubsystem {
             + string.Join(", ", fields.Select(Store.Quote)) + " FROM " + Store.Quote(schema.objectType));
         }
       }
-      return 0;
+      return Codes.OK;
     } catch (SqliteException e) {
       ec?.Push(Logger.LOG_ERR, "initializeSearchEngine: " + e.Message);
       return Store.ResultOf(e);
@@ -619,7 +619,7 @@ internal partial class NativeSalesforceSubsystem {
   /// </summary>
   internal int CreateLinkedContentDocument(ErrorContainer ec, SObjectContentModel cm) {
     int denied = WriteDenied(ec, "createLinkedContentDocument");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     if (!Have("ContentDocument") || !Have("ContentVersion") || !Have("ContentDocumentLink")) {
       ec?.Push(Logger.LOG_ERR, "createLinkedContentDocument: no tables for files");
@@ -668,8 +668,8 @@ internal partial class NativeSalesforceSubsystem {
     cm.contentVersionId = versionId;
     cm.contentDocumentLinkId = linkId;
     Logger.Write(Logger.LOG_INFO, "sfsub: created file " + docId + " version " + versionId);
-    ReportWrite(0);
-    return 0;
+    ReportWrite(Codes.OK);
+    return Codes.OK;
   }
 
   /// <summary>Deletes files: each document with its versions and links.</summary>
@@ -677,10 +677,10 @@ internal partial class NativeSalesforceSubsystem {
     foreach (string id in ids) {
       string ignored;
       int r = Delete(ec, "ContentDocument", id, out ignored);
-      if (r != 0)
+      if (r != Codes.OK)
         return r;
     }
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>Where a file's latest version is kept on the phone (content/&lt;document id&gt;/&lt;file name&gt;), its data and title.</summary>
@@ -688,13 +688,13 @@ internal partial class NativeSalesforceSubsystem {
     filePath = thumbPath = base64 = title = "";
     SObjectData document = new SObjectData(), version = new SObjectData();
     int r = Read(ec, "ContentDocument", id, document);
-    if (r != 0)
+    if (r != Codes.OK)
       return r;
     string versionId, name;
     document.GetField("Title", out title);
     document.GetField("LatestPublishedVersionId", out versionId);
     r = Read(ec, "ContentVersion", versionId, version);
-    if (r != 0)
+    if (r != Codes.OK)
       return r;
     version.GetField("VersionData", out base64);
     version.GetField("PathOnClient", out name);
@@ -702,19 +702,19 @@ internal partial class NativeSalesforceSubsystem {
     filePath = Path.Combine(Engine.DataPath("content"), id, name);
     thumbPath = Path.Combine(Engine.DataPath("content"), id, "thumb-" + name);
     Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>Writes a record's base64 field (an attachment's body, a version's data) to the file the app names.</summary>
   internal int DownloadBase64(ErrorContainer ec, string type, string field, string id, string path) {
-    int r = 0;
+    int r = Codes.OK;
     string data = ReadValue(ec, type, id, field, ref r);
-    if (r != 0 || data.Length == 0)
+    if (r != Codes.OK || data.Length == 0)
       return Codes.SYNC_ERROR;
     try {
       Directory.CreateDirectory(Path.GetDirectoryName(path));
       File.WriteAllBytes(path, Convert.FromBase64String(data));
-      return 0;
+      return Codes.OK;
     } catch (Exception e) {
       ec?.Push(Logger.LOG_ERR, "downloadBase64Document: " + e.Message);
       return Codes.SYNC_ERROR;
@@ -723,11 +723,11 @@ internal partial class NativeSalesforceSubsystem {
 
   internal int UpdateAttachmentBody(ErrorContainer ec, string id, string body) {
     int denied = WriteDenied(ec, "updateAttachmentBody");
-    if (denied != 0 || !Have("Attachment"))
-      return denied != 0 ? denied : Codes.DB_NO_SCHEMA;
+    if (denied != Codes.OK || !Have("Attachment"))
+      return denied != Codes.OK ? denied : Codes.DB_NO_SCHEMA;
     int n = db.Exec("UPDATE [Attachment] SET Body = @p0, BodyLength = @p1, GarnoviaDirty = CASE GarnoviaDirty WHEN 1 THEN 1 ELSE 2 END WHERE Id = @p2",
       body, (body ?? "").Length * 3 / 4, id);
-    return n > 0 ? 0 : Codes.DB_RECORD_NOT_FOUND;
+    return n > 0 ? Codes.OK : Codes.DB_RECORD_NOT_FOUND;
   }
 
   #endregion
@@ -741,7 +741,7 @@ internal partial class NativeSalesforceSubsystem {
     foreach (string type in schemas.Keys)
       n += Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM " + Store.Quote(type) + " WHERE GarnoviaDirty <> 0"), CultureInfo.InvariantCulture);
     count = (uint)n;
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -751,7 +751,7 @@ internal partial class NativeSalesforceSubsystem {
   /// </summary>
   internal int DiscardDirty(ErrorContainer ec) {
     int denied = WriteDenied(ec, "discardDirtyObjects");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     try {
       lock (db.Gate) {
@@ -771,7 +771,7 @@ internal partial class NativeSalesforceSubsystem {
       return Store.ResultOf(e);
     }
     Logger.Write(Logger.LOG_INFO, "sfsub: local changes discarded");
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -781,7 +781,7 @@ internal partial class NativeSalesforceSubsystem {
   /// </summary>
   internal int FixDirty(ErrorContainer ec) {
     int denied = WriteDenied(ec, "fixDirtyObjects");
-    if (denied != 0)
+    if (denied != Codes.OK)
       return denied;
     int n = 0;
     lock (db.Gate) {
@@ -789,14 +789,14 @@ internal partial class NativeSalesforceSubsystem {
         SObject schema = Schema(sent[1].Value);
         SObjectData current = new SObjectData();
         JsonObject data = JsonNode.Parse(sent[2].Value).AsObject();
-        if (schema != null && Read(ec, schema.objectType, sent[0].Value, current) == 0 && schema.fields.Where(f => f.updateable)
+        if (schema != null && Read(ec, schema.objectType, sent[0].Value, current) == Codes.OK && schema.fields.Where(f => f.updateable)
           .All(f => Containers.Find(current.fields, f.name) is SObjectFieldData v && (v.isNull ? null : v.value) == (string)data[f.name])
-          && PutBackSent(ec, schema.objectType, sent[0].Value) == 0)
+          && PutBackSent(ec, schema.objectType, sent[0].Value) == Codes.OK)
           n++;
       }
     }
     Logger.Write(Logger.LOG_INFO, "sfsub: " + n + " record(s) marked changed with nothing changed fixed");
-    return 0;
+    return Codes.OK;
   }
 
   internal bool SyncRunning => syncRunning;
@@ -810,7 +810,7 @@ internal partial class NativeSalesforceSubsystem {
     successRuns = IntProperty("syncSuccessRuns");
     runAnalyze = false;
     state = syncRunning ? Codes.SYNC_STATE_QUERYING_MODIFIED : Codes.SYNC_STATE_NOT_IN_PROGRESS;
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -831,7 +831,7 @@ internal partial class NativeSalesforceSubsystem {
       syncRunning = true;
       interruptRequested = false;
     }
-    int result = 0;
+    int result = Codes.OK;
     refused = null;
     try {
       string begin = Engine.Now();
@@ -848,7 +848,7 @@ internal partial class NativeSalesforceSubsystem {
           break;
         }
         result = Refused(ec, types[i], root);
-        if (result != 0)
+        if (result != Codes.OK)
           break;
         db.Exec("DELETE FROM GarnoviaSent WHERE Type = @p1 AND (@p0 IS NULL OR Id = @p0)", root, types[i]);
         int sent = db.Exec("UPDATE " + Store.Quote(types[i]) + " SET GarnoviaDirty = 0 WHERE GarnoviaDirty <> 0 AND (@p0 IS NULL OR Id = @p0)", root);
@@ -857,7 +857,7 @@ internal partial class NativeSalesforceSubsystem {
           Engine.Call(callbacks?.SyncLogFunc, Logger.LOG_INFO, types[i] + ": " + sent + " local change(s) marked as sent");
         Engine.Call(callbacks?.SyncPercentDoneFunc, 1, (i + 1) / (double)types.Count);
       }
-      if (result == 0) {
+      if (result == Codes.OK) {
         total += db.Exec("DELETE FROM GarnoviaDeleted WHERE @p0 IS NULL OR Id = @p0", root);
         if (sa == null || sa.kind == SyncArgs.Normal) {
           SetProperty("syncGeneration", (IntProperty("syncGeneration") + 1).ToString(CultureInfo.InvariantCulture));
@@ -903,7 +903,7 @@ internal partial class NativeSalesforceSubsystem {
         return Codes.SYNC_FIELD_VALIDATION;
       }
     }
-    return 0;
+    return Codes.OK;
   }
 
   sealed class ResolveItem {
@@ -921,7 +921,7 @@ internal partial class NativeSalesforceSubsystem {
     field = r?.field ?? "";
     if (r != null && localValue != null)
       localValue.SetField(r.localValue);
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -939,10 +939,10 @@ internal partial class NativeSalesforceSubsystem {
       ec?.Push(Logger.LOG_ERR, "resolve: action " + action + " does not apply to a refused record");
       return Codes.SYNC_INVALID_RESOLVE;
     }
-    if (result != 0)
+    if (result != Codes.OK)
       return Codes.SYNC_ERROR;
     refused = null;
-    return 0;
+    return Codes.OK;
   }
 
   int PutBackSent(ErrorContainer ec, string type, string id) {
@@ -961,7 +961,7 @@ internal partial class NativeSalesforceSubsystem {
       db.Exec("DELETE FROM GarnoviaSent WHERE Id = @p0", id);
       Reindex(schema, id);
     }
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>
@@ -1007,7 +1007,7 @@ internal partial class NativeSalesforceSubsystem {
   internal int RequestSyncInterrupt() {
     if (syncRunning)
       interruptRequested = true;
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>Deletes the store's file; the next init makes a new one.</summary>
@@ -1019,7 +1019,7 @@ internal partial class NativeSalesforceSubsystem {
     SqliteConnection.ClearAllPools();
     try {
       System.IO.File.Delete(path);
-      return 0;
+      return Codes.OK;
     } catch (System.IO.IOException e) {
       ec?.Push(Logger.LOG_ERR, "deleteSalesforceDb: " + e.Message);
       return Codes.DB_ERROR;
@@ -1038,7 +1038,7 @@ internal partial class NativeSalesforceSubsystem {
       return Codes.DB_RECORD_NOT_FOUND;
     }
     json = layout.ToJsonString();
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>A quick action as the server describes it (type, label, target, parent field, default values as JSON); empty for an unknown name.</summary>
@@ -1061,7 +1061,7 @@ internal partial class NativeSalesforceSubsystem {
       ec?.Push(Logger.LOG_INFO, "getQuickActionLayout: no quick action " + name);
       return Codes.DB_RECORD_NOT_FOUND;
     }
-    return 0;
+    return Codes.OK;
   }
 
   internal int Describe(ErrorContainer ec, string type, out string json) {
@@ -1071,19 +1071,19 @@ internal partial class NativeSalesforceSubsystem {
       ec?.Push(Logger.LOG_INFO, "getDescribe: no schema for " + type);
       return Codes.DB_NO_SCHEMA;
     }
-    return 0;
+    return Codes.OK;
   }
 
   internal int RecordTypeInfo(ErrorContainer ec, string type, out string json) {
     json = Have(type) ? Engine.Describe.RecordTypeMappings(type).ToJsonString() : "";
-    return Have(type) ? 0 : Codes.DB_NO_SCHEMA;
+    return Have(type) ? Codes.OK : Codes.DB_NO_SCHEMA;
   }
 
   internal int CompactLayoutFields(string type, List<string> names) {
     if (!Have(type))
       return Codes.DB_NO_SCHEMA;
     names.AddRange(Engine.Describe.Strings(type, "compactLayout").Where(n => schemas[type].HasField(n)));
-    return 0;
+    return Codes.OK;
   }
 
   /// <summary>The list columns of a type: the app's own columns for it when it set any, else the search layout.</summary>
