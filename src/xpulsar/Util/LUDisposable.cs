@@ -98,7 +98,7 @@ namespace xpulsar.Util
 
         public void AddDisposable(object obj)
         {
-            ErrorUtil.LUAssert(obj is WeakReference<IDisposable> || obj is WeakReference<Action> || obj is Action);
+            ErrorUtil.LUAssert(obj is WeakReference<IDisposable> || obj is Action);
 
             lock (this)
             {
@@ -157,29 +157,15 @@ namespace xpulsar.Util
                             disp.Dispose();
                         }
                     } 
-                    else if (o is Action strongAction)
+                    else if (o is Action dispAction) 
                     {
-                        try
+                        try 
                         {
-                            strongAction();
+                            dispAction();
                         }
                         catch(Exception err)
                         {
                             log.Error($"Exception while disposing : {err}");
-                        }
-                    }
-                    else if (o is WeakReference<Action> wr2) 
-                    {
-                        if (wr2.TryGetTarget(out Action dispAction))
-                        {
-                            try 
-                            {
-                                dispAction();
-                            }
-                            catch(Exception err)
-                            {
-                                log.Error($"Exception while disposing : {err}");
-                            }
                         }
                     }
                 }
