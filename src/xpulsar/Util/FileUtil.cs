@@ -297,10 +297,9 @@ namespace xpulsar.Util
         private static IPulsarFolder _userPhotoDirectory = null;
         public static async Task<IPulsarFolder> GetUserPhotoDirectory()
         {
-            await GetUserImageDirectory();
+            var parent = await GetUserImageDirectory();
             if (_userPhotoDirectory == null)
             {
-                var parent = await GetUserImageDirectory();
                 _userPhotoDirectory = await parent.CreateFolderAsync("UserPhoto", CollisionOption.OpenIfExists);
             }
             return _userPhotoDirectory;
@@ -316,10 +315,9 @@ namespace xpulsar.Util
         private static IPulsarFolder _richTextImageCacheDirectory = null;
         public static async Task<IPulsarFolder> GetRichTextImageCacheDirectory()
         {
-            await GetUserImageDirectory();
+            var parent = await GetUserImageDirectory();
             if (_richTextImageCacheDirectory == null)
             {
-                var parent = await GetUserImageDirectory();
                 _richTextImageCacheDirectory = await parent.CreateFolderAsync("RichTextField", CollisionOption.OpenIfExists);
             }
             return _richTextImageCacheDirectory;
