@@ -1189,7 +1189,7 @@ namespace xpulsar
 
                 // Sorting is attached when the field has a type. An untyped field gets no sort
                 // action.
-                if (!String.IsNullOrEmpty(fieldType) || (fieldType == "id" || fieldType == "reference"))
+                if (!String.IsNullOrEmpty(fieldType))
                 {
                     a = async () =>
                     {
