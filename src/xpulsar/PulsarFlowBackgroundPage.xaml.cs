@@ -132,57 +132,52 @@ namespace xpulsar
 
         public async void MaybeShow(Action<bool> showProceedCallback)
         {
+            bool shouldProceed = false;
             await this.AcquireLockAsync(async () =>
             {
-                bool shouldProceed = false;
-                try
+                if (IsDisplayed) return;
+
+                // A non-null parent means the page is still in a navigation stack from an
+                // earlier flow; pushing the singleton a second time would put the same page in
+                // the stack twice.
+                if (Parent != null)
                 {
-                    if (IsDisplayed) return;
-
-                    // A non-null parent means the page is still in a navigation stack from an
-                    // earlier flow; pushing the singleton a second time would put the same page in
-                    // the stack twice.
-                    if (Parent != null)
-                    {
-                        ErrorUtil.LUAssert(false, "Assert: PulsarFlowBackgroundPage: this.Parent is still showing!");
-                        return;
-                    }
-
-                    IsDisplayed = true;
-                    ScreenIndex = 0;
-                    CloseButtonTitle = AppResources.Cancel;
-                    FlowStatus = AppResources.FlowInProgress;
-                    FlowInProgress = true;
-
-                    log.Info("FlowPage: Pushing PulsarFlowBackgroundPage");
-
-                    // The push must run on the main thread, while this code runs inside the page
-                    // lock; the completion source holds the lock until the push has finished, so a
-                    // later screen cannot be pushed before this page.
-                    TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
-                    Device.BeginInvokeOnMainThread(async () =>
-                    {
-                        Page currentPage = App.CurrentApp.GetTopPage();
-
-                        log.Debug($"**** Flow Presentation **** NavigationStack:: [ " + this.Navigation.NavigationStack.Count + " ]");
-                        log.Debug($"**** Flow Presentation **** CurrentPage:: [ " + currentPage + " ]");
-
-                        await LUNavigation.PushAsync(this);
-                        tcs.SetResult(true);
-                    });
-
-                    await tcs.Task;
-
-                    shouldProceed = true;
+                    ErrorUtil.LUAssert(false, "Assert: PulsarFlowBackgroundPage: this.Parent is still showing!");
+                    return;
                 }
-                finally
+
+                IsDisplayed = true;
+                ScreenIndex = 0;
+                CloseButtonTitle = AppResources.Cancel;
+                FlowStatus = AppResources.FlowInProgress;
+                FlowInProgress = true;
+
+                log.Info("FlowPage: Pushing PulsarFlowBackgroundPage");
+
+                // The push must run on the main thread, while this code runs inside the page
+                // lock; the completion source holds the lock until the push has finished, so a
+                // later screen cannot be pushed before this page.
+                TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // The callback is invoked in every case, including the early returns, so the
-                    // caller is always told whether to proceed; it receives false when the page is
-                    // already shown or still attached to a parent.
-                    showProceedCallback.Invoke(shouldProceed);
-                }
+                    Page currentPage = App.CurrentApp.GetTopPage();
+
+                    log.Debug($"**** Flow Presentation **** NavigationStack:: [ " + this.Navigation.NavigationStack.Count + " ]");
+                    log.Debug($"**** Flow Presentation **** CurrentPage:: [ " + currentPage + " ]");
+
+                    await LUNavigation.PushAsync(this);
+                    tcs.SetResult(true);
+                });
+
+                await tcs.Task;
+
+                shouldProceed = true;
             });
+
+            // The callback is invoked in every case, including the early returns and a lock held
+            // by another flow, so the caller is always told whether to proceed. It runs outside
+            // the lock: the engine answers it with the flow's first screen, which takes the lock.
+            showProceedCallback.Invoke(shouldProceed);
         }
 
         public async void MaybeHide(string errorMessage, string flowLabel, Action<bool> hideProceedCallback)
@@ -499,9 +494,10 @@ namespace xpulsar
 
         private async void Flow_NextScreen(object sender, EventArgs e)
         {
+            PulsarFlow.PulsarAppFlowViewModel model = sender as PulsarFlow.PulsarAppFlowViewModel;
+            Action<IDictionary<string, string>> nextScreen = null;
             await this.AcquireLockAsync(async () =>
             {
-                PulsarFlow.PulsarAppFlowViewModel model = sender as PulsarFlow.PulsarAppFlowViewModel;
                 // Events from a screen that arrive after the flow was hidden are ignored.
                 if (!IsDisplayed) return;
 
@@ -545,13 +541,17 @@ namespace xpulsar
 
                 // The action is read and cleared before it is invoked, so a second Next event on
                 // the same screen finds null and cannot advance the flow twice.
-                var nextScreen = NextScreenAction;
+                nextScreen = NextScreenAction;
                 NextScreenAction = null;
-
-                log.Info(string.Format("FlowPage: PulsarFlowPage invoking Next Action : {0}", ScreenIndex));
-
-                nextScreen?.Invoke(model.ObjectModel.ObjectDataDict);
             });
+
+            // As with the cancel action, the next action runs outside the lock: the engine answers
+            // it with the next screen or the flow's end, which take the lock themselves.
+            if (nextScreen == null) return;
+
+            log.Info(string.Format("FlowPage: PulsarFlowPage invoking Next Action : {0}", ScreenIndex));
+
+            nextScreen.Invoke(model.ObjectModel.ObjectDataDict);
         }
 
         private async void Flow_PreviousScreen(object sender, EventArgs e)
