@@ -174,6 +174,25 @@ namespace xpulsar.Tests
             const string isChanged = "DEFAULT{ Action=IsChanged; FieldName=Name; ReturnValue=c; | Action=SetResult; Result=%%c%%; }";
             Assert.Equal("FALSE", Run(isChanged, id).ResultString);
             Assert.False(Run(isChanged, id, "pulsar.onSave.Account").IsValidated);
+            // Custom labels: a missing Labels key gives no names, and a repeated return name is overwritten.
+            Assert.Equal("done", Run("DEFAULT{ Action=GetCustomLabels; ReturnLabels=x; | Action=GetCustomLabels; Labels=Nope; ReturnLabels=y;" +
+                                     " | Action=GetCustomLabels; Labels=Nope; ReturnLabels=y; | Action=SetResult; Result=done%%y%%; }", id).ResultString);
+        }
+
+        [Fact]
+        public void ABranchChoiceRunsTheChosenBlockBeforeTheScriptEnds()
+        {
+            Phone.Home();
+            var vm = Model(NewAccount("Branch" + U), SFLayoutMode.LayoutModeDisplay);
+            var asked = Phone.OnMain(() => new PSL(vm).Execute("DEFAULT{ Action=Alert; AlertType=BranchChoice; Message=Branch?; YesButtonAction=Sure; }" +
+                " Sure{ Action=Alert; AlertType=ChoiceAlert; Message=Sure?; | Action=SetVar; VarName=r; VarValue=\"chosen\"; } ALL{ Action=SetResult; Result=%%r%%; }", ""));
+            Answer("Yes");
+            Answer("Yes");
+            Assert.Equal("chosen", Wait(asked).ResultString);
+            // With no named blocks the choice has nowhere to go, and the block goes on.
+            asked = Phone.OnMain(() => new PSL(vm).Execute("DEFAULT{ Action=Alert; AlertType=BranchChoice; Message=Go?; YesButtonAction=Gone; | Action=SetResult; Result=after; }", ""));
+            Answer("Yes");
+            Assert.Equal("after", Wait(asked).ResultString);
         }
 
         [Fact]
@@ -193,7 +212,8 @@ namespace xpulsar.Tests
             } finally {
                 Set("pulsar.detail.custombuttons.show", "false");
             }
-            Assert.True(Wait(Phone.OnMain(() => new PSL(vm).Execute(launch, "", null, null, null, true))).IsValidated);
+            foreach (var script in new[] { launch, "FIELD{ Name=Name; } IF{ Condition=IsNotEmpty; Action=LaunchDocument; DocumentId=069000000000001AAA; }" })
+                Assert.True(Wait(Phone.OnMain(() => new PSL(vm).Execute(script, "", null, null, null, true))).IsValidated);
             Assert.False(Run(launch, id, "pulsar.beforeSave.Account").IsValidated);
         }
 

@@ -726,9 +726,7 @@ namespace xpulsar
                         for (var i = 0; i < actionList.Count && shouldContinueBlockDict[blockName]; i++)
                         {
                             Dictionary<string, string> currAction = actionList[i];
-                            // Conditional blocks always pass false for forValidation, so
-                            // launchdocument runs here even during a validation pass.
-                            ret = await ExecuteAction(currAction, defaultValues, variableDict, logicBlockDict, fieldsUpdated, false);
+                            ret = await ExecuteAction(currAction, defaultValues, variableDict, logicBlockDict, fieldsUpdated, forValidation);
                             if (!ret)
                             {
                                 break;
@@ -1266,8 +1264,8 @@ namespace xpulsar
 
             // remove all whitespaces from string in `labels` and `returnlabels`
             var labels = new List<string>();
-            if (!actionDict
-                .TryGetValue("labels", out var labelsString) ||
+            if (actionDict
+                .TryGetValue("labels", out var labelsString) &&
                 !string.IsNullOrEmpty(labelsString))
             {
                 // Spaces are removed so "A, B" and "A,B" give the same label names.
@@ -1276,9 +1274,9 @@ namespace xpulsar
             }
             ErrorUtil.LUAssert(labels != null);
             var returnLabels = new List<string>();
-            if (!actionDict
-                .TryGetValue("returnlabels", out var returnLabelsString) ||
-                !string.IsNullOrEmpty(labelsString))
+            if (actionDict
+                .TryGetValue("returnlabels", out var returnLabelsString) &&
+                !string.IsNullOrEmpty(returnLabelsString))
             {
                 returnLabelsString = returnLabelsString?.Replace(" ", string.Empty);
                 returnLabels = returnLabelsString?.Split(",").ToList();
@@ -1302,9 +1300,7 @@ namespace xpulsar
                 // given.
                 if (Setting.Instance.GetLocalProperty(key, ref value))
                 {
-                    // Dictionary.Add throws if the return name already exists as a variable, which
-                    // includes running this action twice in one script.
-                    variableDict.Add(pair.ReturnLabel, value);
+                    variableDict[pair.ReturnLabel] = value;
                     continue;
                 }
 
@@ -1322,7 +1318,7 @@ namespace xpulsar
                         key = Garnovia.sftool.CS_PROPERTY_CUSTOM_LABEL(pair.Label, firstLocaleInPair);
                         if (Setting.Instance.GetLocalProperty(key, ref value))
                         {
-                            variableDict.Add(pair.ReturnLabel, value);
+                            variableDict[pair.ReturnLabel] = value;
                             continue;
                         }
                     }
@@ -1332,7 +1328,7 @@ namespace xpulsar
                     key = Garnovia.sftool.CS_PROPERTY_CUSTOM_LABEL(pair.Label, "en_US");
                     if (Setting.Instance.GetLocalProperty(key, ref value))
                     {
-                        variableDict.Add(pair.ReturnLabel, value);
+                        variableDict[pair.ReturnLabel] = value;
                         continue;
                     }
                 }
@@ -1341,7 +1337,7 @@ namespace xpulsar
                     pair));
                 // A label that is not found is stored as null. ReplaceVariablesInString turns a
                 // null into an empty string.
-                variableDict.Add(pair.ReturnLabel, null);
+                variableDict[pair.ReturnLabel] = null;
             }
 
             return true;
@@ -1484,7 +1480,7 @@ namespace xpulsar
                 var lookupKey = didPressYes ? yesButtonBlock?.ToLower() : noButtonBlock?.ToLower();
 
                 Log(LOG_t.DEBUG, "BranchChoice Alert, attempt to branch to block (" + lookupKey + ")", blockName, actionType);
-                if (lookupKey != null && logicBlockDict.ContainsKey(lookupKey))
+                if (lookupKey != null && logicBlockDict != null && logicBlockDict.ContainsKey(lookupKey))
                 {
                     var logicBlockActionList = logicBlockDict[lookupKey];
                     if (logicBlockActionList != null)
@@ -1495,12 +1491,7 @@ namespace xpulsar
                         // would have followed.
                         shouldContinueBlockDict[blockName] = false;
 
-                        // The chosen block runs in the background and is not awaited. Execute can
-                        // therefore finish and report its result before that block is done.
-                        Task.Run(async () =>
-                        {
-                            await ExecuteBlock(logicBlockActionList, "Default", defaultValues, variableDict, logicBlockDict, fieldsUpdated, false);
-                        });
+                        await ExecuteBlock(logicBlockActionList, "Default", defaultValues, variableDict, logicBlockDict, fieldsUpdated, false);
                         return true;
                     }
                 }
@@ -3390,7 +3381,8 @@ namespace xpulsar
             var recordId = ObjectModel.RawValueForFieldInMemory("Id");
             var userId = App.currentSession.sessionDetails.UserId;
             actionDict.TryGetValue("parentid", out var parentId);
-            PulsarAppUtil.ExecuteFlow(name, null, actionDict["label"], actionDict["name"], userId, recordId, parentId, new Garnovia.StringStringDict(), null);
+            actionDict.TryGetValue("label", out var label);
+            PulsarAppUtil.ExecuteFlow(name, null, label, actionDict["name"], userId, recordId, parentId, new Garnovia.StringStringDict(), null);
             return true;
         }
 
