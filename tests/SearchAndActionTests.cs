@@ -44,9 +44,11 @@ namespace xpulsar.Tests
             Page("(SObjectPage)");
             Until($"Lnk{U} One");
             Phone.Home();
-            Phone.Type($"link pulsar://view/Account?Name=Nobody{U}");
-            Until("A linked record could not be found");
-            Phone.Tap("OK");
+            foreach (var link in new[] { $"Name=Nobody{U}", $"__field=Name&__value=Nobody{U}" }) {
+                Phone.Type($"link pulsar://view/Account?{link}");
+                Until("A linked record could not be found");
+                Phone.Tap("OK");
+            }
             Phone.Type("link pulsar://frobnicate/Account");
             Until("--- alert: Invalid Link ---");
             Phone.Tap("OK");

@@ -142,6 +142,9 @@ namespace xpulsar.Util
 
             if (!String.IsNullOrEmpty(selectorId)) {
                 queryFields = AddIdToParameters(selectorId, queryFields);
+            } else if (options.TryGetValue(kDeepLinkIdSearchField, out var searchField) && SFSubUtilLocator.SubUtil.SObjectHasField(objectType, searchField)) {
+                options.TryGetValue(kDeepLinkIdSearchValue, out var searchValue);
+                queryFields[searchField] = searchValue;
             }
 
             var whereClause = QueryUtil.whereClauseFromDictionary(queryFields);
