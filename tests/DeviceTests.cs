@@ -332,6 +332,15 @@ namespace xpulsar.Tests
                 for (int i = 0; i < 20 && Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'") is null or DBNull; i++)
                     System.Threading.Thread.Sleep(500);
                 Assert.Equal(48.8584, Convert.ToDouble(Record("SELECT LastKnownLatitude FROM ServiceResource WHERE Id = '0Hn000000000001AAA'"), System.Globalization.CultureInfo.InvariantCulture));
+                // Off at the server at one sync and on again at the next: tracking starts again.
+                var args = new Garnovia.SyncArgs();
+                args.initializeForNormalSync();
+                foreach (var on in new[] { "FALSE", "TRUE" }) {
+                    Record($"UPDATE FieldServiceMobileSettings SET IsSendLocationHistory = '{on}'");
+                    Phone.OnMain(() => App.currentSession.DoSync(args)).Wait();
+                }
+                WaitFor("Location:");
+                Phone.Type("");
             } finally {
                 Environment.SetEnvironmentVariable("STANDIN_DESCRIBE", null);
             }

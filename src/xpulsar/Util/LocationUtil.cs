@@ -63,7 +63,7 @@ namespace xpulsar.Util
             Setting.Instance.GetBoolSetting(Setting.kPulsarSettingFieldServiceEnabled, ref isOnSetting);
 
             // Tracking needs both the local setting and the server setting. If either is off,
-            // updates are unregistered.
+            // the location service is stopped; this listener stays to check again after each sync.
             if (isOnSetting && isOnServer)
             {
                 bool isOkay = await HandleAlwaysOnTrackingRequest();
@@ -80,7 +80,7 @@ namespace xpulsar.Util
             }
             else
             {
-                await LocationUtil.UnregisterForLocationUpdates();
+                LocationUtil.StopLocationService();
             }
         }
 
