@@ -99,6 +99,27 @@ namespace xpulsar.Tests
             File.WriteAllText(path, "uploaded");
             Bridge($"{{\"type\":\"createattachmentfromfilepath\",\"data\":{{\"ParentId\":\"{NewAccount("BrD" + U)}\",\"FilePath\":\"{path}\",\"Name\":\"up{U}.txt\",\"ContentType\":\"text/csv\"}}}}", "createAttachmentResponse");
             Assert.Equal("text/csv", Query($"SELECT ContentType FROM [Attachment] WHERE Name = 'up{U}.txt'").Single()["ContentType"]);
+
+            // A callout: an empty answer with no content type succeeds, and a lower-case content type header is the body's only one.
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            var url = $"http://localhost:{((System.Net.IPEndPoint)free.LocalEndpoint).Port}/";
+            free.Stop();
+            using var server = new System.Net.HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            var served = System.Threading.Tasks.Task.Run(() => {
+                var empty = server.GetContext();
+                empty.Response.StatusCode = 204;
+                empty.Response.Close();
+                var typed = server.GetContext();
+                typed.Response.ContentType = "text/plain";
+                typed.Response.Close(Encoding.UTF8.GetBytes(typed.Request.ContentType), false);
+            });
+            Assert.Contains("\"status\":\"NoContent\",\"body\":\"\"", Bridge($"{{\"type\":\"callout\",\"data\":{{\"resource\":\"{url}\"}}}}", "calloutResponse"));
+            Assert.Contains("\"body\":\"application/json\"", Bridge($"{{\"type\":\"callout\",\"data\":{{\"resource\":\"{url}\",\"options\":{{\"method\":\"POST\",\"body\":\"{{}}\"," +
+                "\"headers\":{\"content-type\":\"application/json\"}}}}", "calloutResponse"));
+            served.Wait();
         }
 
         [Fact]

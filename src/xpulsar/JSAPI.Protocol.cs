@@ -299,7 +299,7 @@ namespace xpulsar
 
             foreach (var item in failedHeaders)
             {
-              if (item.Key == "Content-Type")
+              if (string.Equals(item.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
                 content.Headers.ContentType = null;
 
               if (!content.Headers.TryAddWithoutValidation(item.Key, item.Value))
@@ -312,12 +312,12 @@ namespace xpulsar
           HttpResponseMessage resp = await client.SendAsync(req);
           if (resp?.IsSuccessStatusCode == true)
           {
-            if (!string.IsNullOrWhiteSpace(resp.Content?.Headers?.ContentType?.MediaType))
+            if (resp.Content != null)
             {
-              var mediaType = resp.Content.Headers.ContentType.MediaType;
+              var mediaType = resp.Content.Headers.ContentType?.MediaType;
               string dataByteString = null;
                               
-              if (MimeTypes.MimeTypeMap.IsTextType(mediaType))
+              if (string.IsNullOrWhiteSpace(mediaType) || MimeTypes.MimeTypeMap.IsTextType(mediaType))
               {
                 dataByteString = await resp.Content.ReadAsStringAsync();
               }
@@ -466,6 +466,8 @@ namespace xpulsar
           tcs.SetResult(null);
         }
       });
+      // a record page closes with no id, so the id that was shown is answered
+      callback(Response("viewObjectResponse", await tcs.Task ?? objId, objectType));
     }
 
     // JS Supported..
