@@ -368,12 +368,11 @@ namespace xpulsar
             {
                 RelatedListPage rlPage = null;
                 string relationship = RelatedPVM.Relationship;
+                item.PageType = SplitDetailPage_t.RELATED_LIST;
+                item.Relationship = relationship;
 
                 if (!_relatedPageCache.TryGetValue(relationship, out rlPage))
                 {
-                    item.PageType = SplitDetailPage_t.RELATED_LIST;
-                    item.Relationship = relationship;
-
                     rlPage = new RelatedListPage(RelatedPVM);
                     rlPage.IsModal = IsModal;
                     _relatedPageCache.Add(relationship, rlPage);
