@@ -63,7 +63,7 @@ namespace xpulsar.Views.EventRecurrence
         {
             // The checkboxes are flipped with a null argument so the toggle handler returns early
             // and does not write back into details while they are being loaded.
-            if (popup.details.recurrenceType == SFRecurrenceType.SFRecursDaily)
+            if (popup.details.recurrenceType == SFRecurrenceType.SFRecursEveryWeekday)
             {
                 if (!everyWeekdayCheckbox.IsSelected)
                     everyWeekdayCheckbox.OnToggled(null);
