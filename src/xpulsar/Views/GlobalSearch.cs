@@ -327,8 +327,8 @@ namespace xpulsar.Views {
             }
             CurrentSearchMode = searchMode;
             CurrentLayoutMode = layoutMode;
-            // Because Search returns early on unchanged text, a rerun here only refreshes results
-            // when the text differs from the saved query.
+            // Search returns early on unchanged text, so the saved query is forgotten first.
+            SavedSearchText = null;
             if (!String.IsNullOrEmpty(SearchPageBar.Text)) {
                 await Task.Run(async () => {
                     await Search(SearchPageBar.Text);
