@@ -482,14 +482,14 @@ namespace xpulsar.Models
                 string rawIsRecurevalue = ParentViewModel.ObjectModel.RawValueForFieldInMemoryExceptNumeric("IsRecurrence");
                 bool isThisSeriesOfEventsToBeCreated = rawIsRecurevalue.Length > 0  ? BoolUtil.ToBoolean(rawIsRecurevalue) : false;
 
-                if (isRecurrenceField2)
+                if (isRecurrenceField2 && ParentViewModel.LayoutMode == SFLayoutMode.LayoutModeCreate)
                 {
-                    // IsRecurrence2 on an Event is always made creatable, whatever layout mode is
-                    // active.
+                    // IsRecurrence2 on a new Event is always made creatable, so a series can be
+                    // started.
                     isCreatable = true;
                 }
-                // When the event is not a series, an editable or creatable recurrence field is
-                // hidden. Its editable flag is cleared, but a forced creatable flag is left set.
+                // Otherwise, when the event is not a series, an editable recurrence field is
+                // hidden.
                 if ((isEditable || isCreatable) && isThisSeriesOfEventsToBeCreated == false)
                 {
                     isEditable = false;
