@@ -275,16 +275,25 @@ namespace xpulsar
                     TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        // The index goes up on the main thread just before the title is built, so
-                        // the first screen after MaybeShow is shown as step 1.
-                        ScreenIndex++;
-                        string title = string.Format(AppResources.PulsarAppUtil_pulsarQuickActionSubscriber_Step__0_____1_, ScreenIndex, flowLabel);
-                        var model = new PulsarFlow.PulsarAppFlowViewModel(flowLabel, layoutJson, title);
-                        SetupForFlowPage(model);
+                        try
+                        {
+                            // The index goes up on the main thread just before the title is built, so
+                            // the first screen after MaybeShow is shown as step 1.
+                            ScreenIndex++;
+                            string title = string.Format(AppResources.PulsarAppUtil_pulsarQuickActionSubscriber_Step__0_____1_, ScreenIndex, flowLabel);
+                            var model = new PulsarFlow.PulsarAppFlowViewModel(flowLabel, layoutJson, title);
+                            SetupForFlowPage(model);
 
-                        var flowPage = await model.GetFlowPage();
-                        await LUNavigation.PushAsync(flowPage);
-                        tcs.SetResult(true);
+                            var flowPage = await model.GetFlowPage();
+                            await LUNavigation.PushAsync(flowPage);
+                            tcs.SetResult(true);
+                        }
+                        catch (Exception e)
+                        {
+                            // The failure reaches the awaiting code, which lets the lock go and
+                            // tells the caller not to proceed.
+                            tcs.SetException(e);
+                        }
                     });
 
                     await tcs.Task;
