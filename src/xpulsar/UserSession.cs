@@ -1954,13 +1954,13 @@ namespace xpulsar {
                     sfsub = SfSub;
                 }
 
-                // This does nothing unless a configuration sync has run since the settings were
-                // last applied.
-                PrepareSyncSettings(confsub, sfsub);
-
                 OnlineManager om = OnlineManager.Instance;
                 SyncResult_t syncResult = SyncResult_t.SYNC_RESULT_SUCCESS;
                 try {
+                    // This does nothing unless a configuration sync has run since the settings were
+                    // last applied.
+                    PrepareSyncSettings(confsub, sfsub);
+
                     log.Info($"doSyncAsync Task is running on thread {Environment.CurrentManagedThreadId}");
                     DocSub.reloadInBackground();
 
