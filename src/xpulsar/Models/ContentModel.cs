@@ -67,8 +67,8 @@ namespace xpulsar.Models
             }
             set
             {
-                OnPropertyChanged("Id");
                 _Id = value;
+                OnPropertyChanged("Id");
             }
         }
 
@@ -82,8 +82,8 @@ namespace xpulsar.Models
             }
             set
             {
-                OnPropertyChanged("Title");
                 _Title = value;
+                OnPropertyChanged("Title");
             }
         }
 
@@ -100,8 +100,8 @@ namespace xpulsar.Models
             }
             set
             {
-                OnPropertyChanged("Filename");
                 _Filename = Hlp.GetValidFilename(value);
+                OnPropertyChanged("Filename");
             }
         }
         // The actual file name being used by the MediaPickers to locate the file
