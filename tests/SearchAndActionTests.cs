@@ -203,14 +203,14 @@ namespace xpulsar.Tests
                 Phone.Tap("Yes");
                 Until("SYSTEM INFORMATION");
                 Assert.Equal("5550170", PhoneOf($"Upd{U}"));
-                // A flow action with no Label runs too.
+                // A flow action with no Label runs under the flow's own label.
                 Set("pulsar.buttonActions.Account.phone", "DEFAULT{ Action=Flow; Name=New_Phone; }");
                 Phone.Type(FirstToolbarIcon());
                 Phone.Tap("New Phone");
-                Until("Step 1 - ");
+                Until("Step 1 - New Phone");
                 Phone.Type(Field("New phone") + "=5550172");
                 Phone.Tap("Next");
-                Until("Completed.");
+                Until("New Phone Completed.");
                 Phone.Tap("Done");
                 Until("SYSTEM INFORMATION");
                 Assert.Equal("5550172", PhoneOf($"Upd{U}"));
